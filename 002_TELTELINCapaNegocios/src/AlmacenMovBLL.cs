@@ -1,0 +1,141 @@
+using System;
+using System.Data.Common;
+using TELTELIN.CapaDatos;
+using TELTELIN.CapaDatos.Entities;
+using TELTELIN.CapaDatos.ProviderSql;
+
+namespace TELTELIN.CapaNegocios
+{
+	public class AlmacenMovBLL
+	{
+		/// <summary>
+		/// A successful withdrawal returns a result with no Error set; validation failures return
+		/// an Error with zero affected records instead of throwing.
+		/// </summary>
+		public static Results.AlmacenMovResult SalidaProduccionMasa(
+			int idProducto, decimal cantidadSalida, TipoFolioEnum tipoMov,
+			bool esSuma, int idUsuario, int? idLote, int? antibiotico,
+			int? idMedico, int? retenida, string noReceta, string observaciones,
+			string connString, bool ralveTiaEsActivo, int? idSucursal,
+			Guid? usuarioIdApp, Guid? idAplicacion)
+		{
+			decimal costoProducto = 5M;
+			Results.AlmacenMovResult operacion = new Results.AlmacenMovResult();
+
+			try
+			{
+				// Negative quantities and ids also land in the else branch, where only an exact
+				// zero gets the quantity message; anything else is reported as a missing product.
+				if (cantidadSalida > 0 && idProducto > 0)
+				{
+					//Actualizar existencia
+					ExistenciaSql.ExistenciaResult resultEx = ExistenciaSql.ActualizarExistencia(idProducto,
+						cantidadSalida, esSuma, connString, ralveTiaEsActivo, idSucursal);
+
+					//Actualizar la serie de la tabla folio
+					SistemaSql.SistemaResult resulFolioA = SistemaSql.UpdateSelectFolio(tipoMov, connString);
+
+					SistemaSql sistema = new SistemaSql(connString);
+					sistema.Get(1);
+
+					// The folio value returned before the update becomes this movement's number,
+					// and the same value is written to the ledger entry below.
+					int folioConsecutivo = resulFolioA.FolioAnterior;
+
+					AlmacenMovimiento entityAlmMov = new AlmacenMovimiento()
+					{
+						IDTIPOMOV = 2,
+						FECHA = DateTime.Now,
+						FOLIO = folioConsecutivo.ToString(),
+						SUBTOTAL = 0M,
+						IVA = 0M,
+						TOTAL = 0M,
+						AFECTO = -1,
+						OBSERVACIONES = observaciones,
+						CANCELADO = 0,
+						FECHACANCELADO = null,
+						IDESTATUS = (int)Estatus.Terminado,
+						IDUSUARIO = idUsuario,
+						IDSUCURSALORIGEN = null,
+						IDSUCURSALDESTINO = null,
+						FACTURADO = null,
+						IDCAUSA = null,
+						IDMOTIVOMOV = (int)MotivoMovimientoEnum.Bascula,
+						IDAPLICACION = idAplicacion,
+						USUARIOIDAPP = usuarioIdApp,
+						IDALMMOVRELACIONADO = null,
+						CONCILIADO = null,
+						IDAPLICACIONRELACIONADO = null
+					};
+
+					int idAlmMov = AlmacenMovimientoSql.Insert(entityAlmMov, connString, ralveTiaEsActivo);
+
+					// The detail line points to the header through the id returned by the insert
+					// above, so the header must be saved first.
+					AlmacenMovimientoDetalle entityAMDet = new AlmacenMovimientoDetalle()
+					{
+						IDALMMOV = idAlmMov,
+						IDPRODUCTO = idProducto,
+						CANTIDAD = Double.Parse(cantidadSalida.ToString()),
+						COSTO = costoProducto,
+						IMPORTE = 0M,
+						SUBTOTALU = 0M,
+						IVAU = 0M,
+						SUBTOTAL = 0M,
+						TOTALIVA = 0M,
+						IVA = 0M,
+						LOTE = null,
+						FECHACAD = null,
+						IDLOTE = null,
+						ANTIBIOTICO = (short)0,
+						UMEDIDA = "",
+						KIT = (short)0,
+						EXISTENCIA = Double.Parse(resultEx.ExistenciaFinal.ToString()),
+						FALTANTE = 0,
+						SOBRANTE = 0,
+						IDAPLICACION = idAplicacion
+					};
+
+					int idAlmMovDet = AlmacenMovimientoDetalleSql.Insert(entityAMDet, connString, ralveTiaEsActivo);
+
+					// Initial and final stock come from the stock update at the top, so the ledger
+					// records the balance change made by this same call.
+					int idKardex = KardexSql.FnKardex(idUsuario, idProducto, idAlmMov, resultEx.ExistenciaInicial,
+						resultEx.ExistenciaFinal, cantidadSalida, idLote,
+						0, antibiotico, TipoMovEnum.Salida, resulFolioA.FolioAnterior.ToString(),
+						connString, idMedico, retenida, noReceta, ralveTiaEsActivo, idSucursal, usuarioIdApp, idAplicacion);
+				}
+				else
+				{
+					operacion.Error = new Error();
+					operacion.RegistrosAfectados = 0;
+
+					if (cantidadSalida == 0)
+					{
+						operacion.Error.Mensaje = "No puedes hacer una salida de cantidad 0";
+						operacion.Error.Codigo = "CÓDIGO";
+					}
+					else
+					{
+						operacion.Error.Mensaje = "No puedes hacer una salida sin un IdProducto";
+						operacion.Error.Codigo = "CÓDIGO";
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				// Any exception from the data calls is rethrown, so steps already saved stay
+				// saved.
+				throw ex;
+			}
+
+			return operacion;
+		}
+	}
+
+	public class Error
+	{
+		public string Mensaje { get; set; }
+		public string Codigo { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+using System.Data.Odbc;
+
+namespace Valvatro.San.DataAccess
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class TransferenciaArt
+    {
+    }
+}

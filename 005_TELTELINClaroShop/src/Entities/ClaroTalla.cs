@@ -1,0 +1,40 @@
+using Newtonsoft.Json;
+using System;
+using System.Linq;
+using System.Text;
+
+namespace TELTELIN.ClaroShop.Entities
+{
+    /// <summary>
+    /// Size of a colour, with its stock and SKU.
+    /// </summary>
+    public class ClaroTalla
+    {
+        public int transactionid { get; set; }
+        public int idTalla { get; set; }
+        public string talla { get; set; }
+        public int stock { get; set; }
+        public string sku { get; set; }
+        public string ean { get; set; }
+        public string estatus { get; set; }
+        public int idColor { get; set; }
+        /// <summary>
+        /// Builds a form body. On update, idcolor and sku are left out, so the body starts with
+        /// "&amp;talla=". Values are not URL-encoded.
+        /// </summary>
+        public string ToString(Boolean update = false)
+        {
+            StringBuilder sb = new StringBuilder();
+            if(!update)
+            {
+                sb.Append("idcolor=" + idColor);
+                sb.Append("&sku=" + sku);
+            }
+            sb.Append("&talla=" + talla);
+            sb.Append("&ean=" + ean);
+            sb.Append("&estatus=" + estatus);
+            sb.Append("&stock=" + stock);
+            return sb.ToString();
+        }
+    }
+}
