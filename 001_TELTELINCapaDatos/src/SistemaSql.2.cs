@@ -2,8 +2,6 @@
 
 using System;
 using System.Data.SqlClient;
-using TELTELIN.CapaModelo;
-using Core;
 #endregion
 
 namespace TELTELIN.CapaDatos

@@ -1,6 +1,6 @@
 namespace TELTELIN.CapaDatos
 {
-    public class SistemaSql
+    public partial class SistemaSql
     {
         /// <summary>
         /// Result of a folio operation: the last folio before and after the operation and how many

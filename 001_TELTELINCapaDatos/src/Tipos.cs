@@ -96,7 +96,31 @@ namespace TELTELIN.CapaDatos
         CambioCosto = 22,
         AbonoSaldo = 23,
         AbonoSaldoCancelado = 24,
-        DevolucionSaldo = 25
+        DevolucionSaldo = 25,
+        // Movimientos de saldo (monedero) que registra SaldoBLL en TBASALDOMOV; el nombre viaja
+        // tal cual a la API de la nube, así que no comparten valor con otro miembro.
+        DEPOSITOCAJA = 26,
+        RETIROCAJA = 27,
+        CARGO = 28,
+        REDUCIRCARGO = 29,
+        ABONO = 30
+    }
+
+    /// <summary>
+    /// Valores de IDESTATUS de los movimientos; 2 es el estatus con que los reportes reconocen un
+    /// movimiento terminado (aplicado).
+    /// </summary>
+    public enum EstatusEnum
+    {
+        Terminado = 2
+    }
+
+    /// <summary>
+    /// Valores de IDMOTIVOMOV (TBAMOTIVOMOV) que el código asigna por sí mismo.
+    /// </summary>
+    public enum MotivoMovimientoEnum
+    {
+        Bascula = 1
     }
 
     /// <summary>

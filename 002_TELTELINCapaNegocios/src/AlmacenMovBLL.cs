@@ -54,7 +54,7 @@ namespace TELTELIN.CapaNegocios
 						OBSERVACIONES = observaciones,
 						CANCELADO = 0,
 						FECHACANCELADO = null,
-						IDESTATUS = (int)Estatus.Terminado,
+						IDESTATUS = (int)EstatusEnum.Terminado,
 						IDUSUARIO = idUsuario,
 						IDSUCURSALORIGEN = null,
 						IDSUCURSALDESTINO = null,

@@ -69,13 +69,13 @@ namespace TELTELIN.CapaNegocios
                                 permiso.Respuesta = "No tiene permiso para abrir esta pantalla.";
                             else if (PermisoEnum.CORTEZ == permisoSolicitado && permiso.CORTEZ == false)
                                 permiso.Respuesta = "No tiene permiso para realizar esta acción";
-                            else if (PermisoEnum.EDIT == permisoSolicitado && permiso.EDITAR == false)
+                            else if (PermisoEnum.EDITAR == permisoSolicitado && permiso.EDITAR == false)
                                 permiso.Respuesta = "No tiene permiso para editar.";
-                            else if (PermisoEnum.CHANGE == permisoSolicitado && permiso.CAMBIOS == false)
+                            else if (PermisoEnum.CAMBIOS == permisoSolicitado && permiso.CAMBIOS == false)
                                 permiso.Respuesta = "No tiene permiso para hacer cambios.";
-                            else if (PermisoEnum.CANCEL == permisoSolicitado && permiso.CANCELAR == false)
+                            else if (PermisoEnum.CANCELAR == permisoSolicitado && permiso.CANCELAR == false)
                                 permiso.Respuesta = "No tiene permiso para cancelar.";
-                            else if (PermisoEnum.DEL == permisoSolicitado && permiso.ELIMINAR == false)
+                            else if (PermisoEnum.ELIMINAR == permisoSolicitado && permiso.ELIMINAR == false)
                                 permiso.Respuesta = "No tiene permiso para eliminar.";
                         }
                     }
@@ -89,13 +89,13 @@ namespace TELTELIN.CapaNegocios
                             permiso.Respuesta = "No tiene permiso para abrir esta pantalla.";
                         else if (PermisoEnum.CORTEZ == permisoSolicitado)
                             permiso.Respuesta = ""; //El usuario aca puede comprar productos porque es de natiraleza de venta, no lo vamos restringir
-                        else if (PermisoEnum.EDIT == permisoSolicitado)
+                        else if (PermisoEnum.EDITAR == permisoSolicitado)
                             permiso.Respuesta = "No tiene permiso para editar.";
-                        else if (PermisoEnum.CHANGE == permisoSolicitado)
+                        else if (PermisoEnum.CAMBIOS == permisoSolicitado)
                             permiso.Respuesta = "No tiene permiso para hacer cambios.";
-                        else if (PermisoEnum.CANCEL == permisoSolicitado)
+                        else if (PermisoEnum.CANCELAR == permisoSolicitado)
                             permiso.Respuesta = "No tiene permiso para cancelar.";
-                        else if (PermisoEnum.DEL == permisoSolicitado)
+                        else if (PermisoEnum.ELIMINAR == permisoSolicitado)
                             permiso.Respuesta = "No tiene permiso para eliminar.";
 
                         permiso.ABRIR = false;
@@ -199,13 +199,13 @@ namespace TELTELIN.CapaNegocios
                                 permiso.Respuesta = "No tiene permiso para abrir esta pantalla.";
                             else if (PermisoEnum.CORTEZ == permisoSolicitado && permiso.CORTEZ == false)
                                 permiso.Respuesta = "No tiene permiso para realizar esta acción";
-                            else if (PermisoEnum.EDIT == permisoSolicitado && permiso.EDITAR == false)
+                            else if (PermisoEnum.EDITAR == permisoSolicitado && permiso.EDITAR == false)
                                 permiso.Respuesta = "No tiene permiso para editar.";
-                            else if (PermisoEnum.CHANGE == permisoSolicitado && permiso.CAMBIOS == false)
+                            else if (PermisoEnum.CAMBIOS == permisoSolicitado && permiso.CAMBIOS == false)
                                 permiso.Respuesta = "No tiene permiso para hacer cambios.";
-                            else if (PermisoEnum.CANCEL == permisoSolicitado && permiso.CANCELAR == false)
+                            else if (PermisoEnum.CANCELAR == permisoSolicitado && permiso.CANCELAR == false)
                                 permiso.Respuesta = "No tiene permiso para cancelar.";
-                            else if (PermisoEnum.DEL == permisoSolicitado && permiso.ELIMINAR == false)
+                            else if (PermisoEnum.ELIMINAR == permisoSolicitado && permiso.ELIMINAR == false)
                                 permiso.Respuesta = "No tiene permiso para eliminar.";
                         }
                         else
@@ -217,13 +217,13 @@ namespace TELTELIN.CapaNegocios
                                 permiso.Respuesta = "No tiene permiso para abrir esta pantalla.";
                             else if (PermisoEnum.CORTEZ == permisoSolicitado)
                                 permiso.Respuesta = ""; //El usuario aca puede comprar productos porque es de natiraleza de venta, no lo vamos restringir
-                            else if (PermisoEnum.EDIT == permisoSolicitado)
+                            else if (PermisoEnum.EDITAR == permisoSolicitado)
                                 permiso.Respuesta = "No tiene permiso para editar.";
-                            else if (PermisoEnum.CHANGE == permisoSolicitado)
+                            else if (PermisoEnum.CAMBIOS == permisoSolicitado)
                                 permiso.Respuesta = "No tiene permiso para hacer cambios.";
-                            else if (PermisoEnum.CANCEL == permisoSolicitado)
+                            else if (PermisoEnum.CANCELAR == permisoSolicitado)
                                 permiso.Respuesta = "No tiene permiso para cancelar.";
-                            else if (PermisoEnum.DEL == permisoSolicitado)
+                            else if (PermisoEnum.ELIMINAR == permisoSolicitado)
                                 permiso.Respuesta = "No tiene permiso para eliminar.";
 
                             permiso.ABRIR = false;

@@ -54,5 +54,6 @@ namespace TELTELIN.CapaDatos.Entities
         public string FOLIO { get; set; }
         public string TIPODOC { get; set; }
         public string TIPOMOV { get; set; }
+        public decimal? TOTALVENTA { get; set; }
     }
 }

@@ -28,5 +28,9 @@ namespace TELTELIN.CapaDatos.Entities
         public int? IDFRMPADRE { get; set; }
         public Guid? USUARIOIDAPP { get; set; }
         public Guid? IDAPLICACION { get; set; }
+        /// <summary>
+        /// Texto de negación para la acción solicitada; vacío o null cuando se permite.
+        /// </summary>
+        public string Respuesta { get; set; }
     }
 }

@@ -1,5 +1,3 @@
-using Connection;
-using TELTELIN.CapaDatos.DatosWrapper;
 using System;
 using System.Collections.Generic;
 using System.Data;

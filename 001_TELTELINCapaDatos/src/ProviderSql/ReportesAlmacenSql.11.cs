@@ -6,33 +6,8 @@ using System.Linq;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class ReportesAlmacenSql
+    public partial class ReportesAlmacenSql
     {
-
-        private static string ListaParametros(List<SqlParameter> prms, string prefijo, string valores)
-        {
-            // Null or empty input adds no parameters and returns an empty string, so callers must
-            // only put the result into SQL when the list had a value, or the statement would
-            // contain an empty IN ().
-            if (string.IsNullOrEmpty(valores))
-            {
-                return string.Empty;
-            }
-
-            List<string> nombres = new List<string>();
-            string[] partes = valores.Split(',');
-            for (int i = 0; i < partes.Length; i++)
-            {
-                // The prefix keeps names unique when several lists share one prms collection; each
-                // caller passes a distinct prefix per list.
-                string nombre = "@" + prefijo + i;
-                // Each item is trimmed of spaces and then of single quotes, so quoted and unquoted
-                // ids give the same value. Values are sent as strings.
-                prms.Add(new SqlParameter(nombre, (object)partes[i].Trim().Trim('\'')));
-                nombres.Add(nombre);
-            }
-            return string.Join(",", nombres);
-        }
 
         /// <summary>
         /// Returns, per active non-ingredient product, summed stock and summed ideal stock, ordered
@@ -52,9 +27,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // All three lists are built up front, even when a branch below does not use one,
                 // so every parameter in prms is added to the command whichever query text is
                 // chosen.
-                string sucursales = ListaParametros(prms, "LSUC", IdSucursal);
-                string grupos = ListaParametros(prms, "LGRU", IdGrupo);
-                string departamentos = ListaParametros(prms, "LDEP", IdDepartamento);
+                string sucursales = ListaParametros(prms, "@LSUC", IdSucursal);
+                string grupos = ListaParametros(prms, "@LGRU", IdGrupo);
+                string departamentos = ListaParametros(prms, "@LDEP", IdDepartamento);
 
                 SqlCommand dr;
                 if (string.IsNullOrEmpty(IdDepartamento))
@@ -151,11 +126,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 oCnn.Open();
 
                 List<SqlParameter> prms = new List<SqlParameter>();
-                string tiposMov = ListaParametros(prms, "LTIP", IdTipoMov);
-                string motivosMov = ListaParametros(prms, "LMOT", IdMotMov);
+                string tiposMov = ListaParametros(prms, "@LTIP", IdTipoMov);
+                string motivosMov = ListaParametros(prms, "@LMOT", IdMotMov);
                 // Branch parameters are created only for the cloud database, because only the
                 // cloud queries filter on IDSUCURSALORIGEN.
-                string sucursales = RalveTiaEsActivo ? ListaParametros(prms, "LSUC", IdSucursal) : string.Empty;
+                string sucursales = RalveTiaEsActivo ? ListaParametros(prms, "@LSUC", IdSucursal) : string.Empty;
 
                 SqlCommand dr;
                 if (RalveTiaEsActivo)
@@ -314,9 +289,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 SqlConnection oCnn = new SqlConnection(connString);
 
                 List<SqlParameter> prms = new List<SqlParameter>();
-                string tiposMov = ListaParametros(prms, "LTIP", IdTipoMov);
-                string motivosMov = ListaParametros(prms, "LMOT", IdMotMov);
-                string sucursales = RalveTiaEsActivo ? ListaParametros(prms, "LSUC", IdSucursal) : string.Empty;
+                string tiposMov = ListaParametros(prms, "@LTIP", IdTipoMov);
+                string motivosMov = ListaParametros(prms, "@LMOT", IdMotMov);
+                string sucursales = RalveTiaEsActivo ? ListaParametros(prms, "@LSUC", IdSucursal) : string.Empty;
 
                 if (RalveTiaEsActivo)
                 {

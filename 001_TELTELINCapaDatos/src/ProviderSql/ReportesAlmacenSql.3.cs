@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class ReportesAlmacenSql
+    public partial class ReportesAlmacenSql
     {
         /// <summary>
         /// Returns the code, second code, name and summed negative stock of active products that
@@ -45,18 +45,18 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             // stock rows, so the LEFT JOIN returns what an inner join would. The
                             // '0' and '-1' literals are compared after SQL Server converts them to
                             // the column types.
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ")";
                         }
                         else
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ")";
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
                             // The branch filter goes into WHERE, so SUM only adds the negative
                             // rows of the chosen branches. For example, rows of -2 and -3 in two
                             // selected branches give -5.
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         // Only one CASE yields values for a given @OrdenarPor, and the others are
                         // NULL for every row and leave the order alone. 1 sorts by name, 2 by code
@@ -72,15 +72,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (RalveTiaEsActivo)
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE  TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE  TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         else
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         Query = Query + " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, TBAPRODUCTO.IDPRODUCTO, TBAPRODUCTO.CODIGO2 ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(TBAEXISTENCIA.EXISTENCIA) END ASC";
                         myCommand = new SqlCommand(Query, cnn);
@@ -98,7 +98,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         Query = Query + " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, TBAPRODUCTO.IDPRODUCTO, TBAPRODUCTO.CODIGO2 ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(TBAEXISTENCIA.EXISTENCIA) END ASC";
                         myCommand = new SqlCommand(Query, cnn);
@@ -110,15 +110,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             // With both filters, a product must match a listed group and a listed
                             // brand.
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ") AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ") AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         else
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ") AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ") AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         Query = Query + " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, TBAPRODUCTO.IDPRODUCTO, TBAPRODUCTO.CODIGO2 ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(TBAEXISTENCIA.EXISTENCIA) END ASC";
                         myCommand = new SqlCommand(Query, cnn);
@@ -137,15 +137,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             // The department list is read before the group list, and the parameter
                             // names depend only on the prefixes, so their order in the list does
                             // not matter to SQL Server.
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ")";
                         }
                         else
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ")";
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         Query = Query + " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, TBAPRODUCTO.IDPRODUCTO, TBAPRODUCTO.CODIGO2 ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(TBAEXISTENCIA.EXISTENCIA) END ASC";
                         myCommand = new SqlCommand(Query, cnn);
@@ -155,15 +155,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (RalveTiaEsActivo)
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         else
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         Query = Query + " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, TBAPRODUCTO.IDPRODUCTO, TBAPRODUCTO.CODIGO2 ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(TBAEXISTENCIA.EXISTENCIA) END ASC";
                         myCommand = new SqlCommand(Query, cnn);
@@ -173,15 +173,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (RalveTiaEsActivo)
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1'";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1'";
                         }
                         else
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1'";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1'";
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         Query = Query + " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, TBAPRODUCTO.IDPRODUCTO, TBAPRODUCTO.CODIGO2 ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(TBAEXISTENCIA.EXISTENCIA) END ASC";
                         myCommand = new SqlCommand(Query, cnn);
@@ -191,15 +191,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (RalveTiaEsActivo)
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ") AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ") AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         else
                         {
-                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros("@IdDepartamento", IdDepartamento, parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros("@IdGrupo", IdGrupo, parametros) + ") AND IDMARCA IN (" + ListaParametros("@IdMarca", IdMarca, parametros) + ")";
+                            Query = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + ListaParametros(IdDepartamento, "@IdDepartamento", parametros) + ") AND TBAEXISTENCIA.EXISTENCIA < '0' AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND IDGRUPO IN (" + ListaParametros(IdGrupo, "@IdGrupo", parametros) + ") AND IDMARCA IN (" + ListaParametros(IdMarca, "@IdMarca", parametros) + ")";
                         }
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros("@IdSucursal", IdSucursal, parametros) + ")";
+                            Query = Query + " AND TBAEXISTENCIA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "@IdSucursal", parametros) + ")";
                         }
                         Query = Query + " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, TBAPRODUCTO.IDPRODUCTO, TBAPRODUCTO.CODIGO2 ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(TBAEXISTENCIA.EXISTENCIA) END ASC";
                         myCommand = new SqlCommand(Query, cnn);
@@ -222,32 +222,5 @@ namespace TELTELIN.CapaDatos.ProviderSql
             return dt;
         }
 
-        /// <summary>
-        /// Appends the created parameters to the shared list and returns the placeholder text for
-        /// an IN (...) clause. An empty item, as in "1,,2", still gets its own parameter with an
-        /// empty value.
-        /// </summary>
-        private static string ListaParametros(string prefijo, string valores, List<SqlParameter> parametros)
-        {
-            // Splits a comma list into one parameter per item, for example "3, '7'" becomes
-            // @IdGrupo0 = "3" and @IdGrupo1 = "7" and returns "@IdGrupo0,@IdGrupo1". Items are
-            // trimmed of spaces and then single quotes, so quoted and unquoted lists bind the same
-            // values. A null list throws here, which is why every caller checks IsNullOrEmpty
-            // first.
-            string[] partes = valores.Split(',');
-            string[] nombres = new string[partes.Length];
-            for (int i = 0; i < partes.Length; i++)
-            {
-                // The name is the prefix plus the item index, so each prefix must be used only
-                // once per query. Two lists with the same prefix would both produce "...0" names
-                // and clash when the parameters are added to the command.
-                nombres[i] = prefijo + i;
-                // Values are bound as strings, never concatenated into the SQL, so a list item
-                // cannot change the query text. SQL Server converts them when it compares them
-                // with the id columns.
-                parametros.Add(new SqlParameter(nombres[i], partes[i].Trim().Trim('\'')));
-            }
-            return string.Join(",", nombres);
-        }
     }
 }

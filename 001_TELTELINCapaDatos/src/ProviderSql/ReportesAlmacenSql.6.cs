@@ -6,7 +6,7 @@ using TELTELIN.CapaDatos.ProviderSql;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class ReportesAlmacenSql
+    public partial class ReportesAlmacenSql
     {
         /// <summary>
         /// Builds the costed inventory of active, non-ingredient products with positive stock. Each

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using TELTELIN.CapaDatos.Model;
-using TELTELIN.CapaDatos.ViewModels.Almacen;
 using System.Data.Entity;
 
 namespace TELTELIN.CapaDatos.ProviderSql
@@ -14,7 +13,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
     /// Warehouse report queries run directly through SqlClient. The class keeps no fields, so calls
     /// share nothing but the connection string each one is given.
     /// </summary>
-    public class ReportesAlmacenSql
+    public partial class ReportesAlmacenSql
     {
 
         /// <summary>

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class ReportesAlmacenSql
+    public partial class ReportesAlmacenSql
     {
         private static string ParametrosLista(List<SqlParameter> parametros, string prefijo, string valores)
         {

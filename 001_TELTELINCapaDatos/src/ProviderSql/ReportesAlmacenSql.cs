@@ -1,12 +1,11 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using TELTELIN.CapaDatos.DAO;
 using TELTELIN.CapaDatos.Entities;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class ReportesAlmacenSql
+    public partial class ReportesAlmacenSql
     {
         /// <summary>
         /// Lists active, non-ingredient products with their stock, ordered by name. A null

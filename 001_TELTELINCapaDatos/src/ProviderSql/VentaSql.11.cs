@@ -1,4 +1,3 @@
-using TELTELIN.CapaDatos.ProviderEF;
 using System;
 using System.Data;
 using System.Data.SqlClient;

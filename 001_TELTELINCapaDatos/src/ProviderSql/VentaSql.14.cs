@@ -36,7 +36,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            sql = sql + " AND IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                            sql = sql + " AND IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                         }
 
                         if (IdSucursal != null)
@@ -52,7 +52,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            AgregarListaParametros(cmd, IdDocumento, "IDDOC");
+                            AgregarListaParametros(cmd, "@IDDOC", IdDocumento);
                         }
 
                         if (IdSucursal != null)
@@ -84,7 +84,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            sql = sql + " AND IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                            sql = sql + " AND IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                         }
 
                         if (IdSucursal != null)
@@ -97,7 +97,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            AgregarListaParametros(cmd, IdDocumento, "IDDOC");
+                            AgregarListaParametros(cmd, "@IDDOC", IdDocumento);
                         }
 
                         if (IdSucursal != null)
@@ -153,7 +153,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        sql = sql + " AND IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                        sql = sql + " AND IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                     }
 
                     if (IdSucursal != null)
@@ -169,7 +169,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        AgregarListaParametros(cmd, IdDocumento, "IDDOC");
+                        AgregarListaParametros(cmd, "@IDDOC", IdDocumento);
                     }
 
                     cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -201,7 +201,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        sql = sql + " AND IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                        sql = sql + " AND IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                     }
 
                     if (IdSucursal != null)
@@ -214,7 +214,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        AgregarListaParametros(cmd, IdDocumento, "IDDOC");
+                        AgregarListaParametros(cmd, "@IDDOC", IdDocumento);
                     }
 
                     cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -279,7 +279,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            sql2 = sql2 + " AND TBAVENTA.IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                            sql2 = sql2 + " AND TBAVENTA.IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                         }
 
                         if (IdSucursal != null)
@@ -293,7 +293,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            AgregarListaParametros(cmd2, IdDocumento, "IDDOC");
+                            AgregarListaParametros(cmd2, "@IDDOC", IdDocumento);
                         }
 
                         cmd2.Parameters.AddWithValue("@desde", FechaInicio);
@@ -324,14 +324,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            sql2 = sql2 + " AND IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                            sql2 = sql2 + " AND IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                         }
 
                         cmd2 = new SqlCommand(sql2, con2);
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            AgregarListaParametros(cmd2, IdDocumento, "IDDOC");
+                            AgregarListaParametros(cmd2, "@IDDOC", IdDocumento);
                         }
 
                         cmd2.Parameters.AddWithValue("@desde", FechaInicio);
@@ -379,7 +379,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        sql3 = sql3 + " AND IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                        sql3 = sql3 + " AND IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                     }
 
                     if (IdSucursal != null)
@@ -394,7 +394,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        AgregarListaParametros(cmd, IdDocumento, "IDDOC");
+                        AgregarListaParametros(cmd, "@IDDOC", IdDocumento);
                     }
 
                     cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -429,7 +429,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        sql3 = sql3 + " AND IDTIPODOC IN (" + ListaParametros(IdDocumento, "IDDOC") + ") ";
+                        sql3 = sql3 + " AND IDTIPODOC IN (" + ListaParametros("@IDDOC", IdDocumento) + ") ";
                     }
 
                     sql3 += " ORDER BY IDVENTA";
@@ -438,7 +438,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdDocumento))
                     {
-                        AgregarListaParametros(cmd, IdDocumento, "IDDOC");
+                        AgregarListaParametros(cmd, "@IDDOC", IdDocumento);
                     }
 
                     cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -545,7 +545,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                sql = sql + " AND TBAVENTA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "IDSUC") + ") ";
+                                sql = sql + " AND TBAVENTA.IDSUCURSAL IN (" + ListaParametros("@IDSUC", IdSucursal) + ") ";
                             }
 
                             sql += " ORDER BY CONVERT(INT, TBAVENTA.FOLIO)";
@@ -554,7 +554,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                AgregarListaParametros(cmd, IdSucursal, "IDSUC");
+                                AgregarListaParametros(cmd, "@IDSUC", IdSucursal);
                             }
 
                             cmd.Parameters.AddWithValue("@desde", fechaInicioDt);
@@ -570,7 +570,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             sql = "SELECT TBAVENTA.IDVENTA,convert(varchar, convert(datetime, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHADEVENTA,TBAVENTA.FOLIO,TBAVENTA2.FOLIO AS VENTA,TBAVENTA.SUBTOTAL,TBAVENTA.TOTALIVA,TBAVENTA.TOTALIESPS,TBAVENTA.TOTAL,TBAVENTA.CANCELADO,TBAVENTA.HORADEVENTA,TBAUSUARIO.NOMBRE AS CAJERO,TBASUCURSAL.NOMBRE AS SUCURSAL FROM TBAVENTA INNER JOIN TBAUSUARIO ON TBAUSUARIO.IDUSUARIO = TBAVENTA.IDCAJERO AND TBAVENTA.USUARIOIDAPP = TBAUSUARIO.IdAplicacion INNER JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal AND TBASUCURSAL.IDAPLICACION = TBAVENTA.IdAplicacion INNER JOIN TBAVENTA AS TBAVENTA2 ON TBAVENTA2.IDVENTA = TBAVENTA.IDVENTARELACIONADA AND TBAVENTA.IdAplicacion = TBAVENTA2.IdAplicacion WHERE (TBAVENTA.IDTIPODOC = @TIPODOC) AND (TBAVENTA.IDCAJERO=@IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP) AND (TBAVENTA.FOLIO IS NOT NULL) AND (convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta) AND (TBAVENTA.CONDPAGO = 'AC')";
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                sql = sql + " AND TBAVENTA.IDSUCURSAL IN (" + ListaParametros(IdSucursal, "IDSUC") + ")";
+                                sql = sql + " AND TBAVENTA.IDSUCURSAL IN (" + ListaParametros("@IDSUC", IdSucursal) + ")";
                             }
 
                             sql += " ORDER BY CONVERT(INT, TBAVENTA.FOLIO)";
@@ -579,7 +579,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                AgregarListaParametros(cmd, IdSucursal, "IDSUC");
+                                AgregarListaParametros(cmd, "@IDSUC", IdSucursal);
                             }
 
                             cmd.Parameters.AddWithValue("@desde", fechaInicioDt);
@@ -634,35 +634,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
             return dt2;
-        }
-
-        private static string ListaParametros(string lista, string prefijo)
-        {
-            string[] valores = lista.Split(',');
-            string[] nombres = new string[valores.Length];
-            for (int i = 0; i < valores.Length; i++)
-            {
-                nombres[i] = "@" + prefijo + i;
-            }
-            return string.Join(",", nombres);
-        }
-
-        /// <summary>
-        /// Binds the values for the placeholders made by ListaParametros, using the same split and
-        /// the same index. Each item has its spaces and single quotes trimmed, so " '5' " binds as
-        /// "5". An empty item, as in "3,,5", still binds an empty string, and the count of names
-        /// and values stays equal.
-        /// </summary>
-        private static void AgregarListaParametros(SqlCommand cmd, string lista, string prefijo)
-        {
-            string[] valores = lista.Split(',');
-            for (int i = 0; i < valores.Length; i++)
-            {
-                // The value is bound as a string, so SQL Server converts it to the column type
-                // when it compares. A non-numeric item against a numeric column fails at
-                // execution, not here.
-                cmd.Parameters.AddWithValue("@" + prefijo + i, valores[i].Trim().Trim('\'').Trim());
-            }
         }
     }
 }

@@ -1,4 +1,3 @@
-using TELTELIN.Comun.Interface;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -7,7 +6,7 @@ using System.Linq;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class VentaSql
+    public partial class VentaSql
     {
         /// <summary>
         /// IdGrupo and IdSucursal are comma-separated lists that are expanded into separate

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class VentaSql
+    public partial class VentaSql
     {
         private static string ParametrosLista(string prefijo, string valores, Dictionary<string, object> parametros)
         {

@@ -9,7 +9,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
     /// Data access for the sales income report. Each total comes from its own query on its own
     /// connection, and every query is built in a cloud and a non-cloud form.
     /// </summary>
-    public class VentaSql
+    public partial class VentaSql
     {
         /// <summary>
         /// Returns the per-category totals plus a table of overall sales and advance payments for
@@ -45,7 +45,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // The IN list holds only generated parameter names, never the ids
                         // themselves; the values are bound by AgregarParametrosSucursal.
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -111,7 +111,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             sql = "SELECT SUM(TOTAL) AS TOTALAPARTADOS FROM TBAVENTA WHERE CANCELADO <> '-1' AND IDTIPODOC = '3' AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND (FOLIO IS NOT NULL) AND (CONDPAGO = 'AP') AND (AFECTO = '0') AND TBAVENTA.IDCAJERO = @IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -162,7 +162,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             sql = "SELECT SUM(TOTAL) AS TOTAL FROM TBAVENTA WHERE (IDTIPODOC = @TIPODOC OR IDTIPODOC = @TIPODOCF ) AND CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' AND TBAVENTA.IDCAJERO = @IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -223,7 +223,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             sql = "SELECT SUM(TOTAL) AS TOTAL FROM TBAVENTA WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND IDTIPODOC = '2' AND TBAVENTA.IDCAJERO = @IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -281,7 +281,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             sql = "SELECT SUM(TOTAL) AS TOTAL FROM TBAVENTA WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND IDTIPODOC = '1' AND TBAVENTA.IDCAJERO = @IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -339,7 +339,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             sql = "SELECT SUM(TOTAL) AS TOTAL FROM TBAVENTA WHERE (IDTIPODOC = @TIPODOC OR IDTIPODOC = @TIPODOCF ) AND CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'CR' AND TBAVENTA.IDCAJERO = @IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -396,7 +396,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         sql = "SELECT SUM(TOTAL) AS TOTALVENTA,SUM(ANTICIPO) AS ANTICIPO FROM TBAVENTA WHERE (IDTIPODOC = @TIPODOC OR IDTIPODOC = @TIPODOCF ) AND CANCELADO <> '-1' AND AFECTO = '-1' AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, conexion);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -413,7 +413,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         sql = "SELECT SUM(TOTAL) AS TOTALVENTA,SUM(ANTICIPO) AS ANTICIPO FROM TBAVENTA WHERE (IDTIPODOC = @TIPODOC OR IDTIPODOC = @TIPODOCF ) AND CANCELADO <> '-1' AND AFECTO = '-1' AND TBAVENTA.IDCAJERO = @IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                         cmd = new SqlCommand(sql, conexion);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
                         cmd.Parameters.AddWithValue("@hasta", FechaFin);
@@ -488,31 +488,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
             };
 
             return reporte;
-        }
-
-        private static string ParametrosSucursal(string IdSucursal)
-        {
-            string[] ids = IdSucursal.Split(',');
-            string[] nombres = new string[ids.Length];
-            for (int i = 0; i < ids.Length; i++)
-                nombres[i] = "@IDSUCURSAL" + i;
-            return string.Join(",", nombres);
-        }
-
-        /// <summary>
-        /// Binds the values for the placeholders made by ParametrosSucursal, trimming spaces and
-        /// single quotes from each id, so "'4', '7'" binds 4 and 7. It returns early on null or
-        /// empty input, matching the callers that only append the IN clause when IdSucursal is not
-        /// empty.
-        /// </summary>
-        private static void AgregarParametrosSucursal(SqlCommand cmd, string IdSucursal)
-        {
-            if (string.IsNullOrEmpty(IdSucursal))
-                return;
-
-            string[] ids = IdSucursal.Split(',');
-            for (int i = 0; i < ids.Length; i++)
-                cmd.Parameters.AddWithValue("@IDSUCURSAL" + i, ids[i].Trim().Trim('\''));
         }
     }
 }

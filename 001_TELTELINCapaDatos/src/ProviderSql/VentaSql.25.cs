@@ -1,4 +1,3 @@
-using TELTELIN.CapaDatos.Config;
 using TELTELIN.CapaDatos.Entities;
 using System;
 using System.Data;
@@ -50,7 +49,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // because a WHERE condition placed after them is invalid SQL.
                         if(!string.IsNullOrEmpty(idSucursal))
                         {
-                            sql = sql + " AND IDSUCURSAL IN (" + NombresParametrosSucursal(idSucursal) + ")" + " GROUP BY  TBAGRUPO.DESCRIPCION,TBADEPARTAMENTO.DESCRIPCION ORDER BY GRUPO";
+                            sql = sql + " AND IDSUCURSAL IN (" + MarcadoresSucursal(idSucursal) + ")" + " GROUP BY  TBAGRUPO.DESCRIPCION,TBADEPARTAMENTO.DESCRIPCION ORDER BY GRUPO";
                         }
                         else
                         {
@@ -62,8 +61,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", fechaInicio);
                         cmd.Parameters.AddWithValue("@hasta", fechaFin);
-                        // Adds one @IDSUCn value per listed branch. These names match the ones
-                        // NombresParametrosSucursal wrote into the IN list, because both split the
+                        // Adds one @IDSUCURSALn value per listed branch. These names match the
+                        // ones MarcadoresSucursal wrote into the IN list, because both split the
                         // same string the same way. It adds nothing when idSucursal is null or
                         // empty.
                         AgregarParametrosSucursal(cmd, idSucursal);
@@ -82,7 +81,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                     AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTA.IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP";
                         if (!string.IsNullOrEmpty(idSucursal))
                         {
-                            sql = sql + " AND IDSUCURSAL IN (" + NombresParametrosSucursal(idSucursal) + ")" + " GROUP BY  TBAGRUPO.DESCRIPCION,TBADEPARTAMENTO.DESCRIPCION ORDER BY GRUPO";
+                            sql = sql + " AND IDSUCURSAL IN (" + MarcadoresSucursal(idSucursal) + ")" + " GROUP BY  TBAGRUPO.DESCRIPCION,TBADEPARTAMENTO.DESCRIPCION ORDER BY GRUPO";
                         }
                         else
                         {
@@ -330,7 +329,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                                         BETWEEN @desde AND @hasta";
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                sql = sql + " AND TBAPRODUCCIONMASA.IDSUCURSAL IN (" + NombresParametrosSucursal(IdSucursal) + ")";
+                                sql = sql + " AND TBAPRODUCCIONMASA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
                             cmd = new SqlCommand(sql, cnn);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -351,7 +350,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                                         BETWEEN @desde AND @hasta AND TBACORTE.IDUSUARIO = @IDCAJERO AND TBACORTE.USUARIOIDAPP = @USUARIOIDAPP";
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                sql = sql + " AND TBAPRODUCCIONMASA.IDSUCURSAL IN (" + NombresParametrosSucursal(IdSucursal) + ")";
+                                sql = sql + " AND TBAPRODUCCIONMASA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
                             cmd = new SqlCommand(sql, cnn);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -519,29 +518,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
             return item;
         }
 
-        /// <summary>
-        /// Splits on commas and trims each entry. Splitting "3,,5" gives three entries, and the
-        /// middle one is an empty string. A null list throws, so callers check for null or empty
-        /// before calling.
-        /// </summary>
-        private static string[] SepararSucursales(string listaSucursales)
-        {
-            return listaSucursales.Split(',').Select(s => s.Trim()).ToArray();
-        }
-
         private static string NombresParametrosSucursal(string listaSucursales)
         {
             return string.Join(",", SepararSucursales(listaSucursales).Select((s, i) => "@IDSUC" + i));
-        }
-
-        private static void AgregarParametrosSucursal(SqlCommand cmd, string listaSucursales)
-        {
-            if (string.IsNullOrEmpty(listaSucursales)) return;
-            string[] sucursales = SepararSucursales(listaSucursales);
-            for (int i = 0; i < sucursales.Length; i++)
-            {
-                cmd.Parameters.AddWithValue("@IDSUC" + i, sucursales[i]);
-            }
         }
     }
 }

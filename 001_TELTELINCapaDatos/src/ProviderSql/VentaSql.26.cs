@@ -94,7 +94,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             else
                                 sql += String.Format("AND IDCAJERO = {0} AND USUARIOIDAPP = @USUARIOIDAPP AND IDSUCURSAL IN ({1}) ",
                                     idCajero,
-                                    ParametrosLista(idSucursal, "@IDSUCURSAL", parametros));
+                                    ParametrosLista("IDSUCURSAL", idSucursal, parametros));
                         }
                         else
                             sql += "AND IDCAJERO = " + idCajero;
@@ -104,7 +104,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         if (RalveTiaEsActivo)
                         {
                             if (!string.IsNullOrEmpty(idSucursal))
-                                sql = sql + "AND IDSUCURSAL IN (" + ParametrosLista(idSucursal, "@IDSUCURSAL", parametros) + ") ";
+                                sql = sql + "AND IDSUCURSAL IN (" + ParametrosLista("IDSUCURSAL", idSucursal, parametros) + ") ";
                         }
                     }
 
@@ -240,7 +240,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
  
                                 if (!string.IsNullOrEmpty(idSucursal))
                                 {
-                                    consulta = consulta + " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosLista(idSucursal, "@IDSUCURSAL", parametrosSucursal) + ")";
+                                    consulta = consulta + " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosLista("IDSUCURSAL", idSucursal, parametrosSucursal) + ")";
                                 }
                                 consulta += " GROUP BY IDFPAGOANTICIPO,CONDPAGO ORDER BY CANTIDAD DESC";
 
@@ -316,24 +316,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
             return listaAnticipos;
-        }
-
-        private static string ParametrosLista(string lista, string prefijo, List<SqlParameter> parametros)
-        {
-            List<string> nombres = new List<string>();
-            string[] valores = lista.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < valores.Length; i++)
-            {
-                // Names are built from the prefix plus the index, so two calls with the same
-                // prefix that share one parameter list would produce duplicate names. Each query
-                // here calls it once per prefix.
-                string nombre = prefijo + i;
-                nombres.Add(nombre);
-                parametros.Add(new SqlParameter(nombre, valores[i].Trim()));
-            }
-            // If the list holds only commas or blanks, this returns an empty string and the
-            // caller's SQL ends up with "IN ()", which SQL Server rejects.
-            return string.Join(",", nombres);
         }
 
     }

@@ -1,6 +1,4 @@
 using TELTELIN.CapaDatos.Entities;
-using TELTELIN.CapaDatos.MetodosHelper;
-using TELTELIN.CapaDatos.ProviderSql.Interfaces;
 using System;
 using System.Data.SqlClient;
 

@@ -54,7 +54,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
 
                             cmd = new SqlCommand(SQL, CON);
@@ -71,7 +71,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
 
                             cmd = new SqlCommand(SQL, CON);
@@ -206,7 +206,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
 
                             cmd = new SqlCommand(SQL, CN);
@@ -223,7 +223,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
 
                             cmd = new SqlCommand(SQL, CN);
@@ -362,7 +362,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
 
                             cmd = new SqlCommand(SQL, CONN);
@@ -379,7 +379,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + ParametrosSucursal(IdSucursal) + ")";
+                                SQL += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                             }
 
                             cmd = new SqlCommand(SQL, CONN);
@@ -520,7 +520,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             // The branch filter is added before GROUP BY so that it stays part of
                             // the WHERE clause.
-                            SQLCONT += " AND IdSucursal IN (" + ParametrosSucursal(IdSucursal) + ") GROUP BY TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.SERIE,TBAVENTAART.COSTO,TBAVENTA.IDTIPODOC,TBAVENTA.FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.COSTOCALC";
+                            SQLCONT += " AND IdSucursal IN (" + MarcadoresSucursal(IdSucursal) + ") GROUP BY TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.SERIE,TBAVENTAART.COSTO,TBAVENTA.IDTIPODOC,TBAVENTA.FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.COSTOCALC";
                         }
                         else
                         {
@@ -548,7 +548,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            SQLCONT += " AND IdSucursal IN (" + ParametrosSucursal(IdSucursal) + ") GROUP BY TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.SERIE,TBAVENTAART.COSTO,TBAVENTA.IDTIPODOC,TBAVENTA.FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.COSTOCALC";
+                            SQLCONT += " AND IdSucursal IN (" + MarcadoresSucursal(IdSucursal) + ") GROUP BY TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.SERIE,TBAVENTAART.COSTO,TBAVENTA.IDTIPODOC,TBAVENTA.FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.COSTOCALC";
                         }
                         else
                         {
@@ -643,22 +643,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 nombres[i] = "@IDSUCURSAL" + i;
             }
             return string.Join(",", nombres);
-        }
-
-        /// <summary>
-        /// Binds one string value per placeholder made by ParametrosSucursal, using the same split
-        /// and the same index order. Call it on the same IdSucursal text that went into the SQL, or
-        /// the placeholder names will not line up.
-        /// </summary>
-        private static void AgregarParametrosSucursal(SqlCommand cmd, string IdSucursal)
-        {
-            string[] valores = IdSucursal.Split(',');
-            for (int i = 0; i < valores.Length; i++)
-            {
-                // Removes spaces first and then single quotes, so " '7'" is bound as 7. The quotes
-                // are stripped because the value goes in as a parameter, not as literal SQL text.
-                cmd.Parameters.AddWithValue("@IDSUCURSAL" + i, valores[i].Trim().Trim('\''));
-            }
         }
     }
 }

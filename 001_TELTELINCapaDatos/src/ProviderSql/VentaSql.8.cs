@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class VentaSql
+    public partial class VentaSql
     {
         private static string[] ValoresLista(string lista)
         {

@@ -7,7 +7,7 @@ using System.Data.SqlClient;
 
 namespace TELTELIN.CapaDatos.ProviderSql
 {
-    public class VentaSql
+    public partial class VentaSql
     {
         /// <summary>
         /// Builds a purchase report for the date range: header totals from TBACOMPRA, a count of

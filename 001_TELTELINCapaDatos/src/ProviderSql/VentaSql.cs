@@ -39,11 +39,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                         " FROM TBAVENTA" +
                                         " INNER JOIN TBAVENTAART ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION" +
                                         " INNER JOIN TBAUSUARIO ON TBAUSUARIO.IDUSUARIO = TBAVENTA.IDCAJERO AND TBAUSUARIO.IDAPLICACION = TBAVENTA.USUARIOIDAPP" +
-                                        " WHERE convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @FECHAINI AND @FECHAFIN AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO = '-1' AND TBAVENTAART.IDESTATUSART IS NULL AND CONVERT(varchar(20), TBAUSUARIO.IDUSUARIO) + '/' + CONVERT(varchar(50), TBAUSUARIO.IdAplicacion) IN(" + ParametrosLista("@IdSucursal", IdSucursal, parametros) + ")";
+                                        " WHERE convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @FECHAINI AND @FECHAFIN AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO = '-1' AND TBAVENTAART.IDESTATUSART IS NULL AND CONVERT(varchar(20), TBAUSUARIO.IDUSUARIO) + '/' + CONVERT(varchar(50), TBAUSUARIO.IdAplicacion) IN(" + ParametrosLista("IdSucursal", IdSucursal, parametros) + ")";
 
                         if (!string.IsNullOrEmpty(IdTipoVenta))
                         {
-                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("@IdTipoVenta", IdTipoVenta, parametros) + ")";
+                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("IdTipoVenta", IdTipoVenta, parametros) + ")";
                         }
 
                         if (!string.IsNullOrEmpty(IdDocumentos))
@@ -52,7 +52,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             // written in both branches. Whichever branch runs, the filters have to
                             // be appended before it, since nothing can be added after the OPTION
                             // clause.
-                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("@IdDocumento", IdDocumentos, parametros) + ") GROUP BY " +
+                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("IdDocumento", IdDocumentos, parametros) + ") GROUP BY " +
                                             " YEAR(TBAVENTA.FECHADEVENTA), " +
                                             " MONTH(TBAVENTA.FECHADEVENTA)) as tFull on tFull.YYYY = YEAR(Fechas.dates) AND tFull.MM = MONTH(Fechas.dates) GROUP BY " +
                                             " YEAR(dates), " +
@@ -90,12 +90,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdTipoVenta))
                         {
-                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("@IdTipoVenta", IdTipoVenta, parametros) + ")";
+                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("IdTipoVenta", IdTipoVenta, parametros) + ")";
                         }
 
                         if (!string.IsNullOrEmpty(IdDocumentos))
                         {
-                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("@IdDocumento", IdDocumentos, parametros) + ") GROUP BY " +
+                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("IdDocumento", IdDocumentos, parametros) + ") GROUP BY " +
                                             " YEAR(TBAVENTA.FECHADEVENTA), " +
                                             " MONTH(TBAVENTA.FECHADEVENTA)) as tFull on tFull.YYYY = YEAR(Fechas.dates) AND tFull.MM = MONTH(Fechas.dates) GROUP BY " +
                                             " YEAR(dates), " +
@@ -170,16 +170,16 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                         " FROM TBAVENTA" +
                                         " INNER JOIN TBAVENTAART ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION" +
                                         " INNER JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal" +
-                                        " WHERE convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @FECHAINI AND @FECHAFIN AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO = '-1' AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTA.IdSucursal IN (" + ParametrosLista("@IdSucursal", IdSucursal, parametros) + ")";
+                                        " WHERE convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @FECHAINI AND @FECHAFIN AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO = '-1' AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTA.IdSucursal IN (" + ParametrosLista("IdSucursal", IdSucursal, parametros) + ")";
 
                         if (!string.IsNullOrEmpty(IdTipoVenta))
                         {
-                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("@IdTipoVenta", IdTipoVenta, parametros) + ")";
+                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("IdTipoVenta", IdTipoVenta, parametros) + ")";
                         }
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("@IdDocumento", IdDocumento, parametros) + ") GROUP BY " +
+                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("IdDocumento", IdDocumento, parametros) + ") GROUP BY " +
                                             " YEAR(TBAVENTA.FECHADEVENTA), " +
                                             " MONTH(TBAVENTA.FECHADEVENTA)) as tFull on tFull.YYYY = YEAR(Fechas.dates) AND tFull.MM = MONTH(Fechas.dates) GROUP BY " +
                                             " YEAR(dates), " +
@@ -216,12 +216,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                         " WHERE convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @FECHAINI AND @FECHAFIN AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO = '-1' AND TBAVENTAART.IDESTATUSART IS NULL";
                         if (!string.IsNullOrEmpty(IdTipoVenta))
                         {
-                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("@IdTipoVenta", IdTipoVenta, parametros) + ")";
+                            sentenceSql = sentenceSql + " AND TBAVENTA.CONDPAGO IN(" + ParametrosLista("IdTipoVenta", IdTipoVenta, parametros) + ")";
                         }
 
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
-                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("@IdDocumento", IdDocumento, parametros) + ") GROUP BY " +
+                            sentenceSql = sentenceSql + " AND TBAVENTA.IDTIPODOC IN(" + ParametrosLista("IdDocumento", IdDocumento, parametros) + ") GROUP BY " +
                                             " YEAR(TBAVENTA.FECHADEVENTA), " +
                                             " MONTH(TBAVENTA.FECHADEVENTA)) as tFull on tFull.YYYY = YEAR(Fechas.dates) AND tFull.MM = MONTH(Fechas.dates) GROUP BY " +
                                             " YEAR(dates), " +
@@ -422,28 +422,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
             }
             return item;
-        }
-
-        private static string ParametrosLista(string prefijo, string valores, List<SqlParameter> parametros)
-        {
-            List<string> nombres = new List<string>();
-            foreach (string valor in valores.Split(','))
-            {
-                string limpio = valor.Trim();
-                // Single quotes around an item are stripped, so callers can pass either quoted or
-                // bare values and the parameter holds the bare text. A lone quote character is
-                // kept as is.
-                if (limpio.Length >= 2 && limpio[0] == '\'' && limpio[limpio.Length - 1] == '\'')
-                {
-                    limpio = limpio.Substring(1, limpio.Length - 2);
-                }
-                // The suffix is the running count of the shared list, not the index within this
-                // call, so several prefixes added to the same list never produce the same name.
-                string nombre = prefijo + "_" + parametros.Count;
-                parametros.Add(new SqlParameter(nombre, limpio));
-                nombres.Add(nombre);
-            }
-            return string.Join(", ", nombres);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             // Only placeholders are added here; AgregarParametrosSucursal must be
                             // called on the same command with the same string before execution.
-                            cmdText += " AND TBAVENTA.IDSUCURSAL IN (" + FiltroSucursal(IdSucursal) + ")";
+                            cmdText += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                         }
 
                         SqlCommand cmd = new SqlCommand(cmdText, conn);
@@ -135,7 +135,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (!string.IsNullOrEmpty(IdSucursal))
                     {
-                        cmdText1 += " AND TBAVENTA.IdSucursal IN (" + FiltroSucursal(IdSucursal) + ") ";
+                        cmdText1 += " AND TBAVENTA.IdSucursal IN (" + MarcadoresSucursal(IdSucursal) + ") ";
                     }
 
 
@@ -323,7 +323,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdText += " AND TBAVENTA.IDSUCURSAL IN (" + FiltroSucursal(IdSucursal) + ")";
+                            cmdText += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                         }
 
                         // ORDER BY is appended last because the branch filter is appended to the
@@ -418,21 +418,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
         private static string FiltroSucursal(string idSucursal)
         {
             // Builds one placeholder per branch, for example "3,7" becomes "@SUC0,@SUC1", so
-            // branch ids are never spliced into the SQL text. It must split the same way as
-            // AgregarParametrosSucursal or the placeholders and the parameters will not line up.
+            // branch ids are never spliced into the SQL text. The queries here use
+            // MarcadoresSucursal, whose names AgregarParametrosSucursal binds.
             return string.Join(",", SepararSucursales(idSucursal).Select((s, i) => "@SUC" + i));
-        }
-
-        private static void AgregarParametrosSucursal(SqlCommand cmd, string idSucursal)
-        {
-            string[] sucursales = SepararSucursales(idSucursal);
-            for (int i = 0; i < sucursales.Length; i++)
-            {
-                // The index i matches the placeholder index produced by FiltroSucursal for the
-                // same input string. Values are bound as strings, so SQL Server compares them
-                // against IDSUCURSAL under its own conversion rules.
-                cmd.Parameters.AddWithValue("@SUC" + i, sucursales[i]);
-            }
         }
         #endregion
     }

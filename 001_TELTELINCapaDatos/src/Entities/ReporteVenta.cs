@@ -1,0 +1,26 @@
+using System;
+
+namespace TELTELIN.CapaDatos.Entities
+{
+    /// <summary>
+    /// Renglón de los reportes de ventas agrupados por sucursal, cajero, fecha, mes o departamento.
+    /// </summary>
+    public class ReporteVenta
+    {
+        public int? IDSUCURSAL { get; set; }
+        public string NOMBRE { get; set; }
+        public DateTime? FECHADEVENTA { get; set; }
+        public int? YYYY { get; set; }
+        public int? MM { get; set; }
+        public string FECHADEVENTAMMES { get; set; }
+        public int? NUMERODEVENTAS { get; set; }
+        public decimal? PROMEDIOTICKET { get; set; }
+        public int? IDDEPARTAMENTO { get; set; }
+        public string DESCRIPCION { get; set; }
+        public decimal? SUBTOTAL { get; set; }
+        public decimal? TOTAL { get; set; }
+        public decimal? COSTO { get; set; }
+        public decimal? TOTALIVA { get; set; }
+        public decimal? TOTALIESPS { get; set; }
+    }
+}
