@@ -64,7 +64,7 @@ namespace TELTELIN.eCommerce
                             case (int)eCommerceType.linio:
                                 if(linioApi == null)
                                 {
-                                    linioApi = new LinioApi(ecommerce.USUARIO, ecommerce.ACCESS_TOKEN);
+                                    linioApi = new LinioApi(ecommerce.USUARIO, ecommerce.ACCESS_TOKEN, GetApiUrl(ecommerce, TeltelinEcommerce.teltelinConnectionString));
                                 }
                                 break;
                             case (int)eCommerceType.claroshop:
@@ -89,7 +89,7 @@ namespace TELTELIN.eCommerce
         public static async Task<string> ValidarTokenMercadoLibre(CapaDatos.Entities.EcommerceConectado mercadoLibre, string connString, bool force = false)
         {
             StringBuilder result = new StringBuilder();
-            MercadoLibreApi api = new MercadoLibreApi();
+            MercadoLibreApi api = new MercadoLibreApi(GetApiUrl(mercadoLibre, connString), mercadoLibre.CLIENT_ID, mercadoLibre.CLIENT_SECRET);
             MeliUserInfoResult userInfoResult = await api.ValidarToken(mercadoLibre.FECHAULTIMOACCESO.Value, int.Parse(mercadoLibre.EXPIRES), mercadoLibre.REFRESHTOKEN, force);
             if (userInfoResult != null && userInfoResult.UserInfo != null && userInfoResult.Error == null)
             {
@@ -116,6 +116,16 @@ namespace TELTELIN.eCommerce
                 result.AppendLine("El token de Mercado Libre esta vigente");
             }
             return result.ToString();
+        }
+
+        /// <summary>
+        /// API URL of the connected account's platform (TBAECOMMERCE.API_URL); the marketplace
+        /// clients send every request relative to it.
+        /// </summary>
+        private static string GetApiUrl(CapaDatos.Entities.EcommerceConectado ecommerce, string connString)
+        {
+            var plataforma = EcommerceSql.Get(ecommerce.IDECOMMERCE.Value, connString);
+            return plataforma != null ? plataforma.API_URL : null;
         }
 
         public static async Task<string> CrearProductoBulk(int sucursalId, bool sincronizarExistencia, int numeroCodigo = 1, int numeroPrecio = 1, int batchSize = 20, int numeroDecimales = 2)
@@ -1025,17 +1035,17 @@ namespace TELTELIN.eCommerce
                         switch (ecommerce.IDECOMMERCE.Value)
                         {
                             case (int)eCommerceType.mercadolibre:
-                                mercadoLibreApi = new MercadoLibreApi();
+                                mercadoLibreApi = new MercadoLibreApi(GetApiUrl(ecommerce, teltelinConnectionString));
                                 result.AppendLine(await ValidarTokenMercadoLibre(ecommerce, teltelinConnectionString));
                                 break;
                             case (int)eCommerceType.woocommerce:
                                 wooApi = new WooCommerceApi(ecommerce.CLIENT_ID, ecommerce.CONSUMER_SECRET, ecommerce.CONSUMER_KEY);
                                 break;
                             case (int)eCommerceType.linio:
-                                linioApi = new LinioApi(ecommerce.USUARIO, ecommerce.ACCESS_TOKEN);
+                                linioApi = new LinioApi(ecommerce.USUARIO, ecommerce.ACCESS_TOKEN, GetApiUrl(ecommerce, teltelinConnectionString));
                                 break;
                             case (int)eCommerceType.claroshop:
-                                claroTallaApi = new ClaroTallaApi(ecommerce.CONSUMER_KEY, ecommerce.CONSUMER_SECRET, "");
+                                claroTallaApi = new ClaroTallaApi(ecommerce.CONSUMER_KEY, ecommerce.CONSUMER_SECRET, GetApiUrl(ecommerce, teltelinConnectionString));
                                 break;
                         }
                     }
@@ -1226,9 +1236,8 @@ namespace TELTELIN.eCommerce
                     {
                         foreach (var item in claroProducts)
                         {
-                            // No Claro Shop request is made, so the result is always null and
-                            // every size reports "sin respuesta".
-                            ClaroTallaUpdateResult claroUpdateResult = null;
+                            // Claro Shop stock is updated one size at a time.
+                            ClaroTallaUpdateResult claroUpdateResult = await claroTallaApi.UpdateTallaStock(item.transactionid, item.cantidad);
                             if(claroUpdateResult != null && claroUpdateResult.data != null)
                             {
                                 result.AppendLine(string.Format("Claro: ID Talla:{0} Stock:{1} Estatus:{2} {3}", claroUpdateResult.data.transactionid, claroUpdateResult.data.stock, claroUpdateResult.data.estatus, claroUpdateResult.mensaje));

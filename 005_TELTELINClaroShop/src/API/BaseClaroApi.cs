@@ -107,7 +107,16 @@ namespace TELTELIN.ClaroShop.API
         {
             DateTime utcTime = DateTime.UtcNow;
             // ZONA HORARIA EN MEXICO
-            TimeZoneInfo mst = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
+            TimeZoneInfo mst;
+            try
+            {
+                mst = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
+            }
+            catch (TimeZoneNotFoundException)
+            {
+                // Sistemas con zonas IANA (Mono en Linux)
+                mst = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
+            }
             DateTime mexTime = TimeZoneInfo.ConvertTimeFromUtc(utcTime, mst);
 
             // Seconds precision with no offset; the server must read it as Mexico local time.

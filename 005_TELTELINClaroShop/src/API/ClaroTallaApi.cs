@@ -126,5 +126,36 @@ namespace TELTELIN.ClaroShop.API
             }
             return result;
         }
+
+        /// <summary>
+        /// Sets only the stock of a size, addressed by its transactionid. A failed request comes
+        /// back with the HTTP status as estatus and the error text as mensaje, and no data.
+        /// </summary>
+        public async Task<ClaroTallaUpdateResult> UpdateTallaStock(int transactionid, int stock)
+        {
+            ClaroTallaUpdateResult result = new ClaroTallaUpdateResult();
+            try
+            {
+                string actionUrl = GetBaseActionUrl() + "/" + transactionid;
+                var httpContent = new StringContent("stock=" + stock, Encoding.UTF8, "application/x-www-form-urlencoded");
+                HttpResponseMessage response = await _client.PutAsync(actionUrl, httpContent);
+                if (response.IsSuccessStatusCode)
+                {
+                    string json = await response.Content.ReadAsStringAsync();
+                    result = JsonConvert.DeserializeObject<ClaroTallaUpdateResult>(json);
+                }
+                else
+                {
+                    ClaroError error = await GetError(response);
+                    result.estatus = ((int)response.StatusCode).ToString();
+                    result.mensaje = error != null ? error.mensaje : response.ReasonPhrase;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+            return result;
+        }
     }
 }
