@@ -47,7 +47,7 @@ namespace Valvatro.San.DataAccess
 
                 // The month and year go into the table name by string formatting, since a table
                 // name cannot be a parameter; only Tienda is bound.
-                OdbcCommand command = new OdbcCommand(string.Format("SELECT VentaNo, Codigo, Cantidad, Precio, Descuento, Imp1, Imp2, Imp3, Imp4, Imp5, Costo FROM DV{0}{1} WHERE Tienda = @Tienda", _mes, anio), conn);
+                OdbcCommand command = new OdbcCommand(string.Format("SELECT VentaNo, Codigo, Cantidad, Precio, Descuento, Imp1, Imp2, Imp3, Imp4, Imp5, Costo FROM DV{0}{1} WHERE Tienda = ?", _mes, anio), conn);
 
                 command.Parameters.AddWithValue("@Tienda", sucursalId);
 
