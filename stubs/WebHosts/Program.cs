@@ -1,0 +1,109 @@
+// Stand-in (stubs/): one local server for the HTTP hosts the program talks to, each under its own
+// path prefix: the WooCommerce shop (/woo/ and /wp-json/), Mercado Libre (/meli/), Linio (/linio/),
+// Claro Shop (/claro/), the TELTELIN cloud API (/api/), GoDaddy DNS (/godaddy/), the public-address
+// lookup (/ip/), and on --proxy-port an HTTP proxy that answers the connectivity check.
+// Command line: --urls http://127.0.0.1:5080 --proxy-port 5081 [--data DIR] [--cloud-db NUBE.db]
+//   [--public-ip 203.0.113.10] [--godaddy-key K --godaddy-secret S] [--woo-keys ck:cs]
+// It keeps what it is sent (in memory, and in DIR/webhosts.json with --data) and answers from it.
+using System.Text.Json.Nodes;
+using WebHosts;
+
+var builder = WebApplication.CreateBuilder(args);
+if (string.IsNullOrEmpty(builder.Configuration["urls"]))
+    builder.WebHost.UseUrls("http://127.0.0.1:5080");
+builder.Logging.SetMinimumLevel(LogLevel.Error);
+var app = builder.Build();
+var cfg = app.Configuration;
+
+Datos.Cargar(cfg["data"]);
+WooCommerce.Mapear(app, cfg);
+MercadoLibre.Mapear(app);
+Linio.Mapear(app);
+ClaroShop.Mapear(app);
+Nube.Mapear(app, cfg["cloud-db"]);
+GoDaddy.Mapear(app, cfg);
+// Dirección pública de quien llama (como api.ipify.org); el que llama está en loopback, así que
+// responde la de --public-ip. Con ?format=json responde {"ip": ...}.
+IResult DireccionPublica(HttpRequest req) => req.Query["format"] == "json"
+    ? Http.Json(new JsonObject { ["ip"] = cfg["public-ip"] ?? "203.0.113.10" }) : Results.Text(cfg["public-ip"] ?? "203.0.113.10");
+app.MapGet("/ip", DireccionPublica);
+app.MapGet("/ip/{**resto}", DireccionPublica);
+
+// Administración de pruebas: estado completo de un host, y borrado de todo.
+app.MapGet("/_admin/state/{host}", (string host) => { lock (Datos.Candado) return Http.Json(Datos.Seccion(host).DeepClone()); });
+app.MapPost("/_admin/reset", () => { lock (Datos.Candado) { Datos.Raiz.Clear(); Datos.Guardar(); } return Results.Ok(); });
+
+Proxy.Iniciar(int.Parse(cfg["proxy-port"] ?? "5081"));
+app.Lifetime.ApplicationStarted.Register(() => Console.WriteLine("listening"));
+app.Run();
+
+namespace WebHosts
+{
+    /// <summary>Estado de todos los hosts: un objeto JSON por host, guardado en --data si se da.</summary>
+    static class Datos
+    {
+        public static readonly object Candado = new object();
+        public static JsonObject Raiz = new JsonObject();
+        static string archivo;
+
+        public static void Cargar(string dir)
+        {
+            if (string.IsNullOrEmpty(dir)) return;
+            Directory.CreateDirectory(dir);
+            archivo = Path.Combine(dir, "webhosts.json");
+            if (File.Exists(archivo)) Raiz = JsonNode.Parse(File.ReadAllText(archivo)).AsObject();
+        }
+
+        public static void Guardar()
+        {
+            if (archivo != null) File.WriteAllText(archivo, Raiz.ToJsonString());
+        }
+
+        public static JsonObject Seccion(string nombre) => Sub(Raiz, nombre);
+
+        public static JsonObject Sub(JsonObject padre, string nombre)
+        {
+            if (padre[nombre] is not JsonObject o) padre[nombre] = o = new JsonObject();
+            return o;
+        }
+
+        /// <summary>Siguiente id de la sección, empezando en inicio.</summary>
+        public static long SiguienteId(JsonObject seccion, string clave = "siguienteId", long inicio = 1)
+        {
+            long id = seccion[clave] is JsonNode n ? Http.L(n) : inicio;
+            seccion[clave] = id + 1;
+            return id;
+        }
+    }
+
+    static class Http
+    {
+        static readonly System.Text.Json.JsonSerializerOptions opciones = new() { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+        public static IResult Json(JsonNode nodo, int status = 200) =>
+            Results.Content(nodo?.ToJsonString(opciones) ?? "null", "application/json; charset=UTF-8", System.Text.Encoding.UTF8, status);
+
+        public static async Task<string> Cuerpo(HttpRequest req)
+        {
+            using var sr = new StreamReader(req.Body);
+            return await sr.ReadToEndAsync();
+        }
+
+        public static async Task<JsonNode> CuerpoJson(HttpRequest req)
+        {
+            string texto = await Cuerpo(req);
+            return string.IsNullOrWhiteSpace(texto) ? null : JsonNode.Parse(texto);
+        }
+
+        // Números, booleanos y fechas de un valor JSON, sea cual sea el tipo con que se creó.
+        public static long L(JsonNode n) => long.Parse(Texto(n), System.Globalization.CultureInfo.InvariantCulture);
+        public static long? LN(JsonNode n) => n == null ? null : L(n);
+        public static double D(JsonNode n) => double.Parse(Texto(n), System.Globalization.CultureInfo.InvariantCulture);
+        public static decimal M(JsonNode n) => decimal.Parse(Texto(n), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
+        public static bool B(JsonNode n) => Texto(n) == "true";
+        public static DateTime F(JsonNode n) => n.GetValue<DateTime>();
+
+        /// <summary>Texto de un valor JSON cualquiera (cadena, número o booleano).</summary>
+        public static string Texto(JsonNode n) => n == null ? null : n.GetValueKind() == System.Text.Json.JsonValueKind.String ? (string)n : n.ToJsonString();
+    }
+}
