@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using TELTELIN.Config;
-using TELTELIN.Sync.Model;
 using Microsoft.Synchronization;
 using Microsoft.Synchronization.Data.SqlServer;
 using log4net;
@@ -14,14 +12,10 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Reflection;
 using TELTELIN.Client.Api;
-using TELTELIN.Client.Api.Services;
 using System.Security.Principal;
 using System.ServiceProcess;
-using TELTELIN.eCommerce.kernel;
 using CsvHelper;
-using TELTELIN.eCommerce.kernel.BranetraEShopReference;
 using System.ComponentModel;
-using TELTELIN.Helpers;
 
 namespace TELTELIN.Sync.App
 {
@@ -58,26 +52,26 @@ namespace TELTELIN.Sync.App
                             // overwrite local stock.
                             if(esExistenciasHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Existencias, SyncDirectionOrder.Upload) + " de Existencias");
                             if(esProveedoresHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Proveedores, SyncDirectionOrder.DownloadAndUpload) + " de Proveedores");
-                            if(esProductoProvedoresHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductosProveedores, SyncDirectionOrder.Download) + " de Proveedores de Productos");
-                            if(esPresentacionesProdHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductosPresentaciones, SyncDirectionOrder.DownloadAndUpload) + " de Presentaciones de Producto");
+                            if(esProductoProvedoresHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductoProveedor, SyncDirectionOrder.Download) + " de Proveedores de Productos");
+                            if(esPresentacionesProdHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Presentaciones, SyncDirectionOrder.DownloadAndUpload) + " de Presentaciones de Producto");
                             if(esUsuariosHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Usuarios, SyncDirectionOrder.Download) + " de Usuarios");
-                            if(esPrecioVolumenHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PreciosVolumen, SyncDirectionOrder.DownloadAndUpload) + " de Precio por Volumen");
-                            if(esProductoKitsHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.KitsProductos, SyncDirectionOrder.DownloadAndUpload) + " de Kits de Productos");
+                            if(esPrecioVolumenHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PrecioVolumen, SyncDirectionOrder.DownloadAndUpload) + " de Precio por Volumen");
+                            if(esProductoKitsHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Kits, SyncDirectionOrder.DownloadAndUpload) + " de Kits de Productos");
                             if(esSincronizarClientesHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Clientes, SyncDirectionOrder.DownloadAndUpload) + " de Clientes");
                             // Ventas, Caja, Compras, Kardex and Cortes use UploadAndDownload, so
                             // local changes are sent before remote ones are pulled. Catalog tables
                             // use DownloadAndUpload and pull first.
                             if(esSincronizarVentasHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Ventas, SyncDirectionOrder.UploadAndDownload) + " de Ventas");
-                            if(esSincronizarCajaMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.MovimientosCaja, SyncDirectionOrder.UploadAndDownload) + " de Movimientos de Caja");
+                            if(esSincronizarCajaMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.CajaMov, SyncDirectionOrder.UploadAndDownload) + " de Movimientos de Caja");
                             if(esSincronizarComprasHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Compras, SyncDirectionOrder.UploadAndDownload) + " de Compras");
-                            if(esSincronizarProductosSRVeCommerceHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductosSRVeCommerce, SyncDirectionOrder.DownloadAndUpload) + " de Productos TELTELIN eCommerce");
+                            if(esSincronizarProductosSRVeCommerceHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductoEcommerce, SyncDirectionOrder.DownloadAndUpload) + " de Productos TELTELIN eCommerce");
                             if(esSucursalesHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Sucursales, SyncDirectionOrder.DownloadAndUpload) + " de Sucursales");
                             if(esKardexHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Kardex, SyncDirectionOrder.UploadAndDownload) + " de Mov. de Kardex");
                             if(esCortesHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Cortes, SyncDirectionOrder.UploadAndDownload) + " de Cortes");
-                            if(esProduccionMasaHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProduccionPan, SyncDirectionOrder.UploadAndDownload) + " de Producción Masa");
-                            if(esDescargarPedidosSugeridosHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PedidosSugeridos, SyncDirectionOrder.DownloadAndUpload) + " de Pedidos Sugeridos");
+                            if(esProduccionMasaHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProduccionMasa, SyncDirectionOrder.UploadAndDownload) + " de Producción Masa");
+                            if(esDescargarPedidosSugeridosHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PedidoSugerido, SyncDirectionOrder.DownloadAndUpload) + " de Pedidos Sugeridos");
                             if(esImagenesTiendaEnLineaHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ImagenesTiendaEnLinea, SyncDirectionOrder.DownloadAndUpload) + " de Imágenes");
-                            if (esSaldoMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.SaldoMovimientos, SyncDirectionOrder.UploadAndDownload) + " de Saldo Movimientos");
+                            if (esSaldoMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.SaldoMov, SyncDirectionOrder.UploadAndDownload) + " de Saldo Movimientos");
                         }));
                     } else
                     {
@@ -89,23 +83,23 @@ namespace TELTELIN.Sync.App
                             // On a server terminal Proveedores is download only, unlike a branch
                             // terminal, which also uploads.
                             if (esProveedoresHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Proveedores, SyncDirectionOrder.Download) + " de Proveedores");
-                            if (esProductoProvedoresHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductosProveedores, SyncDirectionOrder.Download) + " de Proveedores de Productos");
-                            if (esPresentacionesProdHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductosPresentaciones, SyncDirectionOrder.Download) + " de Presentaciones de Producto");
+                            if (esProductoProvedoresHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductoProveedor, SyncDirectionOrder.Download) + " de Proveedores de Productos");
+                            if (esPresentacionesProdHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Presentaciones, SyncDirectionOrder.Download) + " de Presentaciones de Producto");
                             if (esUsuariosHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Usuarios, SyncDirectionOrder.Download) + " de Usuarios");
-                            if (esPrecioVolumenHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PreciosVolumen, SyncDirectionOrder.UploadAndDownload) + " de Precio por Volumen");
-                            if (esProductoKitsHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.KitsProductos, SyncDirectionOrder.UploadAndDownload) + " de Kits de Productos");
+                            if (esPrecioVolumenHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PrecioVolumen, SyncDirectionOrder.UploadAndDownload) + " de Precio por Volumen");
+                            if (esProductoKitsHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Kits, SyncDirectionOrder.UploadAndDownload) + " de Kits de Productos");
                             if (esSincronizarClientesHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Clientes, SyncDirectionOrder.UploadAndDownload) + " de Clientes");
                             if (esSincronizarVentasHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Ventas, SyncDirectionOrder.UploadAndDownload) + " de Ventas");
-                            if (esSincronizarCajaMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.MovimientosCaja, SyncDirectionOrder.UploadAndDownload) + " de Movimientos de Caja");
+                            if (esSincronizarCajaMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.CajaMov, SyncDirectionOrder.UploadAndDownload) + " de Movimientos de Caja");
                             if (esSincronizarComprasHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Compras, SyncDirectionOrder.UploadAndDownload) + " de Compras");
-                            if (esSincronizarProductosSRVeCommerceHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductosSRVeCommerce, SyncDirectionOrder.UploadAndDownload) + " de Productos TELTELIN eCommerce");
+                            if (esSincronizarProductosSRVeCommerceHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProductoEcommerce, SyncDirectionOrder.UploadAndDownload) + " de Productos TELTELIN eCommerce");
                             if (esSucursalesHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Sucursales, SyncDirectionOrder.DownloadAndUpload) + " de Sucursales");
                             if (esKardexHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Kardex, SyncDirectionOrder.UploadAndDownload) + " de Mov. de Kardex");
                             if (esCortesHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.Cortes, SyncDirectionOrder.UploadAndDownload) + " de Cortes");
-                            if (esProduccionMasaHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProduccionPan, SyncDirectionOrder.UploadAndDownload) + " de Producción Masa");
-                            if (esDescargarPedidosSugeridosHabilitado) if(esDescargarPedidosSugeridosHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PedidosSugeridos, SyncDirectionOrder.DownloadAndUpload) + " de Pedidos Sugeridos");
+                            if (esProduccionMasaHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ProduccionMasa, SyncDirectionOrder.UploadAndDownload) + " de Producción Masa");
+                            if (esDescargarPedidosSugeridosHabilitado) if(esDescargarPedidosSugeridosHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.PedidoSugerido, SyncDirectionOrder.DownloadAndUpload) + " de Pedidos Sugeridos");
                             if (esImagenesTiendaEnLineaHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.ImagenesTiendaEnLinea, SyncDirectionOrder.UploadAndDownload) + " de Imágenes");
-                            if (esSaldoMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.SaldoMovimientos, SyncDirectionOrder.UploadAndDownload) + " de Saldo Movimientos");
+                            if (esSaldoMovHabilitado) eventosGridView.Rows.Add(DateTime.Now, sqlSync.Sincronizar(RalveTia.SaldoMov, SyncDirectionOrder.UploadAndDownload) + " de Saldo Movimientos");
                         }));
                     }
 

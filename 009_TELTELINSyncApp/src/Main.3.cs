@@ -110,7 +110,89 @@ namespace TELTELIN.Sync.App
         }
         private void SincronizarVentasSan(string VentasTableName, string DetalleVentasTableName, string connString, int sucursalSanId, string dsn, int teltelinSucursalId, Guid idAplicacion)
         {
-         
+            try
+            {
+                // Un mes ya registrado para la sucursal no se vuelve a importar.
+                if (MesSincronizadoSql.Exists(VentasTableName, teltelinSucursalId, connString))
+                    return;
+
+                int ventasRecordsAffected = 0;
+                List<VentaSan> ventasSan = VentaSan.GetAll(VentasTableName, sucursalSanId, dsn);
+                foreach (VentaSan ventaSan in ventasSan)
+                {
+                    string folio = ventaSan.Folio.ToString();
+                    if (VentaSql.ExistsByFolio(folio, connString))
+                        continue;
+
+                    // Las partidas de productos que no existen en TELTELIN se omiten.
+                    List<VentaArticulo> articulos = new List<VentaArticulo>();
+                    foreach (DVenta dVenta in DVenta.GetAllByVentaNo(ventaSan.VentaNo, DetalleVentasTableName, sucursalSanId, dsn))
+                    {
+                        Producto producto = ProductoSql.GetByCodigo(dVenta.Codigo.ToString(), connString);
+                        if (producto == null)
+                            continue;
+
+                        decimal cantidad = (decimal)dVenta.Cantidad.Value;
+                        decimal precio = (decimal)dVenta.Precio.Value;
+                        decimal descuento = (decimal)dVenta.Descuento.Value;
+                        decimal importe = cantidad * precio * (1 - descuento / 100);
+                        articulos.Add(new VentaArticulo()
+                        {
+                            IDPRODUCTO = producto.IDPRODUCTO,
+                            CANTIDAD = cantidad,
+                            PRECIOU = precio,
+                            SUBTOTALU = precio,
+                            OFERTAPORC = descuento,
+                            IMPORTE = importe,
+                            SUBTOTAL = importe,
+                            IMPORTENETO = importe,
+                            COSTOUNITARIO = (decimal)dVenta.Costo.Value,
+                            COSTO = (decimal)dVenta.Costo.Value,
+                            COSTOCALC = (decimal)dVenta.Costo.Value * cantidad,
+                            IDSUCURSAL = teltelinSucursalId,
+                            IDAPLICACION = idAplicacion
+                        });
+                    }
+                    if (articulos.Count == 0)
+                        continue;
+
+                    decimal total = articulos.Sum(a => a.IMPORTENETO.Value);
+                    Venta venta = new Venta()
+                    {
+                        FECHADEVENTA = ventaSan.Fecha?.Date,
+                        HORADEVENTA = ventaSan.Fecha?.ToString("hh:mm tt"),
+                        IDTIPODOC = 1,
+                        FOLIO = folio,
+                        SUBTOTAL = total,
+                        TOTAL = total,
+                        CANCELADO = 0,
+                        AFECTO = -1,
+                        IDSUCURSAL = teltelinSucursalId,
+                        IDAPLICACION = idAplicacion
+                    };
+                    int idVenta = VentaSql.Save(venta, connString, this.esRalveTiaHabilitado);
+                    foreach (VentaArticulo articulo in articulos)
+                    {
+                        articulo.IDVENTA = idVenta;
+                        VentaArticuloSql.Save(articulo, connString, this.esRalveTiaHabilitado);
+                    }
+                    ventasRecordsAffected++;
+                }
+
+                MesSincronizadoSql.Insert(new MesSincronizado() { Nombre = VentasTableName, SucursalId = teltelinSucursalId }, connString);
+                String message = $"{ventasRecordsAffected} ventas de {VentasTableName} fueron importadas";
+                this.Invoke((MethodInvoker)(() =>
+                {
+                    integracionesEventosGridView.Rows.Add(DateTime.Now, message);
+                }));
+            }
+            catch (Exception ex)
+            {
+                this.Invoke((MethodInvoker)(() =>
+                {
+                    integracionesEventosGridView.Rows.Add(DateTime.Now, $"{VentasTableName}: {ex.Message}");
+                }));
+            }
         }
 
         private void _bwVentasSan_DoWork(object sender, DoWorkEventArgs e)
@@ -467,6 +549,12 @@ namespace TELTELIN.Sync.App
                         eventosGridView.Rows.Add(DateTime.Now, a.Message);
                     }));
                 };
+
+                // TELTELIN eCommerce guarda la conexión y prepara los clientes de las plataformas
+                // activas antes de que corran sus timers.
+                string reporteEcommerce = TeltelinEcommerce.Initialize(this.connString, this.sistema.SRVNUBECLIENTEID ?? Guid.Empty).Result;
+                if (!string.IsNullOrWhiteSpace(reporteEcommerce))
+                    this.Invoke((MethodInvoker)(() => AgregarReporteEcommerce(reporteEcommerce)));
 
             }
             catch(Exception ex)

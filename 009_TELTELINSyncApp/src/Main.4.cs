@@ -8,14 +8,12 @@ using System.Threading.Tasks;
 using System.Net.Http;
 using System.Data.OleDb;
 
-using Valvatro.WebClient;
 
 using TELTELIN.CapaDatos;
 
 using TELTELIN.Sync.App.Helpers;
 
 
-using TELTELIN.Sync.San;
 using Valvatro.San.DataAccess;
 using System.Reflection;
 using System.Net.NetworkInformation;
@@ -26,12 +24,6 @@ namespace TELTELIN.Sync.App
 {    
     public partial class Main : Form
     {
-        private bool esCrearProductosSRVeCommerceBusy;
-        private bool esActualizarProductosSRVeCommerceBusy;
-        private bool esActualizarExistenciasSRVeCommerceBusy;
-        private bool esSincronizarPedidosSRVeCommerceBusy;
-        private bool esSincronizarExistenciasPlataformasBusy;
-
         /// <summary>
         /// This one returns Task so callers can await it, unlike the stock, order and platform
         /// variants, which are fire-and-forget async void methods and report their failures only

@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
 using TELTELIN.CapaDatos.Entities;
-using ValvatroSanDataAccess;
 using Microsoft.Synchronization.Data.SqlServer;
 using Microsoft.Synchronization.Data;
 using System.Data.SqlClient;
-using TELTELIN.Helpers;
 using TELTELIN.ConsolidacionSucursales;
 
 namespace TELTELIN.Sync.App

@@ -1,6 +1,5 @@
 using TELTELIN.ConsolidacionSucursales;
 using TELTELIN.eCommerce;
-using TELTELIN.Helpers;
 using System;
 using System.Windows.Forms;
 
@@ -151,6 +150,16 @@ namespace TELTELIN.Sync.App
                 if (esHabilitarSincronizacionPlataformas && Helpers.Helpers.CheckForInternetConnection())
                 {
                     btnrenovartokenmercadolibre.Enabled = false;
+                    try
+                    {
+                        // Renueva el token aunque siga vigente (force) y guarda el nuevo en la plataforma.
+                        var mercadoLibre = TELTELIN.CapaDatos.ProviderSql.EcommerceConectadoSql.GetByPlataformaId((int)TELTELIN.eCommerce.Models.eCommerceType.mercadolibre, connString);
+                        AgregarReporteEcommerce(await TeltelinEcommerce.ValidarTokenMercadoLibre(mercadoLibre, connString, true));
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, "Mercado Libre Token", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                     btnrenovartokenmercadolibre.Enabled = true;
                 }
                 else if (esCrearProductosSRVeCommerceBusy || esActualizarProductosSRVeCommerceBusy)

@@ -6,9 +6,6 @@ using TELTELIN.CapaDatos;
 using TELTELIN.CapaDatos.Entities;
 using TELTELIN.Client.Api;
 using TELTELIN.ConsolidacionSucursales;
-using TELTELIN.CsvReaders;
-using TELTELIN.Helpers;
-using TELTELIN.Sistema.Acciones;
 using TELTELIN.Sync.App.Properties;
 using System;
 using System.Collections.Generic;
@@ -16,7 +13,6 @@ using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Net.Http;
 using System.Windows.Forms;
-using DbSync = TELTELIN.CapaDatos.DatasetDbSyncTableAdapters;
 
 namespace TELTELIN.Sync.App
 {

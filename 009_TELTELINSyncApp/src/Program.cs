@@ -1,0 +1,21 @@
+using System;
+using System.Windows.Forms;
+
+namespace TELTELIN.Sync.App
+{
+    static class Program
+    {
+        /// <summary>
+        /// Punto de entrada de TELTELIN Sucursales: configura log4net desde el archivo de
+        /// configuración y arranca el formulario Main, que vive en la bandeja del sistema.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            log4net.Config.XmlConfigurator.Configure();
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new Main());
+        }
+    }
+}

@@ -1,0 +1,6 @@
+-- Prepara la tabla de movimientos de caja para la sincronización con TELTELIN Nube.
+-- Cada renglón lleva la aplicación (TBASISTEMA.IdAplicacion) que lo originó.
+IF COL_LENGTH('TBACAJAMOV', 'IDAPLICACION') IS NULL
+    ALTER TABLE TBACAJAMOV ADD IDAPLICACION UNIQUEIDENTIFIER NULL
+GO
+UPDATE TBACAJAMOV SET IDAPLICACION = (SELECT IdAplicacion FROM TBASISTEMA WHERE IDSISTEMA = 1) WHERE IDAPLICACION IS NULL
