@@ -1,0 +1,794 @@
+// Stand-in for SQL Server (not available here): runs T-SQL batches statement by statement.
+// Control flow (IF, WHILE, BEGIN/END, TRY/CATCH, DECLARE/SET/SELECT @x, EXEC, transactions)
+// is interpreted here; each query or DML statement is translated by Traductor and run on SQLite,
+// with the T-SQL variables bound as SQLite parameters.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
+
+namespace SqlServerStub
+{
+    public sealed class Contexto
+    {
+        public readonly Dictionary<string, Variable> Vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
+        public TdsEscritor W;
+        public bool EnProc, Retorno, Romper, Continuar;
+        public int Estado;
+        public readonly List<string> TablasVariable = new List<string>();
+    }
+
+    public sealed partial class Sesion
+    {
+        const ushort DoneMore = 0x01, DoneCount = 0x10;
+        const ushort CmdSelect = 0xC1, CmdInsert = 0xC3, CmdDelete = 0xC4, CmdUpdate = 0xC5;
+
+        /// <summary>Runs a batch; errors go up as ErrorSql.</summary>
+        public void EjecutarLote(string sql, Contexto cx)
+        {
+            var script = Analizar(sql);
+            try
+            {
+                foreach (var lote in script.Batches)
+                    foreach (var st in lote.Statements)
+                    {
+                        Ejecutar(st, cx);
+                        if (cx.Retorno) return;
+                    }
+            }
+            finally
+            {
+                foreach (var tv in cx.TablasVariable) { try { Sql("DROP TABLE IF EXISTS " + tv); } catch (ErrorSql) { } }
+                cx.TablasVariable.Clear();
+            }
+        }
+
+        /// <summary>Runs a script file (schema, seed): each statement on its own; failures are reported on stderr.</summary>
+        public void EjecutarScript(string sql, string origen)
+        {
+            TSqlScript script;
+            try { script = Analizar(sql); }
+            catch (ErrorSql e) { Console.Error.WriteLine($"{origen}: {e.Message}"); return; }
+            var cx = new Contexto { W = new TdsEscritor() };
+            foreach (var lote in script.Batches)
+            {
+                foreach (var st in lote.Statements)
+                {
+                    try { Ejecutar(st, cx); }
+                    catch (ErrorSql e) { Console.Error.WriteLine($"{origen}: {e.Message}"); }
+                }
+                cx.Vars.Clear();
+            }
+        }
+
+        void Done(Contexto cx, ushort cmd, long filas)
+        {
+            RowCount = filas;
+            cx.W.Done(cx.EnProc ? TdsEscritor.DoneInProc : TdsEscritor.DoneToken, (ushort)(DoneMore | (NoCount ? 0 : DoneCount)), cmd, filas);
+        }
+
+        public void Ejecutar(TSqlStatement st, Contexto cx)
+        {
+            switch (st)
+            {
+                case SelectStatement s: Select(s, cx); break;
+                case InsertStatement or UpdateStatement or DeleteStatement: Modificar((DataModificationStatement)st, cx); break;
+                case DeclareVariableStatement dv:
+                    {
+                        var t = new Traductor(this, dv);
+                        foreach (var d in dv.Declarations)
+                        {
+                            var tipo = Traductor.Tipo(d.DataType);
+                            cx.Vars[d.VariableName.Value] = new Variable(tipo, d.Value == null ? null : Funciones.Convertir(Evaluar(d.Value, t, cx), tipo));
+                        }
+                        break;
+                    }
+                case DeclareTableVariableStatement dt:
+                    {
+                        var nombre = Traductor.NombreVariableTabla(dt.Body.VariableName.Value);
+                        Sql("DROP TABLE IF EXISTS " + nombre);
+                        CrearTabla(nombre, dt.Body.Definition, new Traductor(this, dt));
+                        cx.TablasVariable.Add(nombre);
+                        OlvidarTipos();
+                        break;
+                    }
+                case SetVariableStatement sv:
+                    {
+                        if (sv.Expression == null) throw NoSoportado(st);
+                        var t = new Traductor(this, sv);
+                        var nombre = sv.Variable.Name;
+                        if (!cx.Vars.TryGetValue(nombre, out var v)) throw new ErrorSql(137, $"Must declare the scalar variable \"{nombre}\".", 15);
+                        var texto = t.Texto(sv.Expression);
+                        if (sv.AssignmentKind != AssignmentKind.Equals) { t.Variables.Add(nombre.ToLowerInvariant()); texto = Traductor.Compuesto(sv.AssignmentKind, nombre.ToLowerInvariant(), texto); }
+                        v.Valor = Funciones.Convertir(Escalar("SELECT " + texto, t, cx), v.Tipo);
+                        break;
+                    }
+                case IfStatement ifs:
+                    if (Condicion(ifs.Predicate, new Traductor(this, ifs.Predicate), cx)) Ejecutar(ifs.ThenStatement, cx);
+                    else if (ifs.ElseStatement != null) Ejecutar(ifs.ElseStatement, cx);
+                    break;
+                case WhileStatement w:
+                    {
+                        var t = new Traductor(this, w.Predicate);
+                        for (int vueltas = 0; Condicion(w.Predicate, t, cx); vueltas++)
+                        {
+                            if (vueltas > 1000000) throw new ErrorSql(50000, "WHILE loop ran too long in the SQL Server stand-in.");
+                            Ejecutar(w.Statement, cx);
+                            if (cx.Romper) { cx.Romper = false; break; }
+                            cx.Continuar = false;
+                            if (cx.Retorno) break;
+                        }
+                        break;
+                    }
+                case BreakStatement: cx.Romper = true; break;
+                case ContinueStatement: cx.Continuar = true; break;
+                case BeginEndBlockStatement b: Bloque(b.StatementList, cx); break;
+                case TryCatchStatement tc:
+                    try { Bloque(tc.TryStatements, cx); }
+                    catch (ErrorSql e)
+                    {
+                        UltimoError = e;
+                        if (XactAbort && NivelTran > 0) Rollback(cx.W);
+                        Bloque(tc.CatchStatements, cx);
+                    }
+                    break;
+                case ReturnStatement r:
+                    cx.Estado = r.Expression == null ? 0 : (int)Funciones.Entero(Evaluar(r.Expression, new Traductor(this, r), cx) ?? 0L);
+                    cx.Retorno = true;
+                    break;
+                case PrintStatement: break;
+                case RaiseErrorStatement re:
+                    {
+                        var t = new Traductor(this, re);
+                        var msg = Funciones.Texto(Evaluar(re.FirstParameter, t, cx));
+                        var args = re.OptionalParameters.Select(p => Evaluar(p, t, cx)).ToArray();
+                        int k = 0;
+                        msg = System.Text.RegularExpressions.Regex.Replace(msg ?? "", "%[-+ 0#]*\\d*[sdiu]", m => k < args.Length ? Funciones.Texto(args[k++]) : m.Value);
+                        var sev = (int)Funciones.Entero(Evaluar(re.SecondParameter, t, cx) ?? 16L);
+                        if (sev > 10) throw new ErrorSql(50000, msg, (byte)Math.Min(sev, 25));
+                        break;
+                    }
+                case ThrowStatement th:
+                    {
+                        if (th.Message == null) throw UltimoError ?? new ErrorSql(50000, "THROW");
+                        var t = new Traductor(this, th);
+                        throw new ErrorSql((int)Funciones.Entero(Evaluar(th.ErrorNumber, t, cx)), Funciones.Texto(Evaluar(th.Message, t, cx)));
+                    }
+                case PredicateSetStatement ps:
+                    if (ps.Options.HasFlag(SetOptions.NoCount)) NoCount = ps.IsOn;
+                    if (ps.Options.HasFlag(SetOptions.XactAbort)) XactAbort = ps.IsOn;
+                    break;
+                case BeginTransactionStatement: Begin(cx.W); break;
+                case CommitTransactionStatement: Commit(cx.W); break;
+                case RollbackTransactionStatement rb:
+                    if (rb.Name != null && rb.Name.Identifier != null && puntos.Contains(rb.Name.Identifier.Value))
+                        Sql("ROLLBACK TO " + Traductor.Cita(rb.Name.Identifier.Value));
+                    else Rollback(cx.W);
+                    break;
+                case SaveTransactionStatement sp:
+                    if (sp.Name?.Identifier != null) { Sql("SAVEPOINT " + Traductor.Cita(sp.Name.Identifier.Value)); puntos.Add(sp.Name.Identifier.Value); }
+                    break;
+                case UseStatement u:
+                    {
+                        var anterior = Catalogo;
+                        Usar(u.DatabaseName.Value);
+                        cx.W.CambioBase(Catalogo, anterior);
+                        break;
+                    }
+                case CreateTableStatement ct:
+                    CrearTabla(new Traductor(this, ct).NombreTabla(ct.SchemaObjectName), ct.Definition, new Traductor(this, ct));
+                    OlvidarTipos();
+                    break;
+                case AlterTableStatement at: AlterarTabla(at); OlvidarTipos(); break;
+                case DropTableStatement dt:
+                    {
+                        var t = new Traductor(this, dt);
+                        foreach (var o in dt.Objects)
+                        {
+                            var n = t.NombreTabla(o);
+                            if (dt.IsIfExists) Sql("DROP TABLE IF EXISTS " + n);
+                            else
+                                try { Sql("DROP TABLE " + n); }
+                                catch (ErrorSql e) when (e.Numero == 208) { throw new ErrorSql(3701, $"Cannot drop the table '{o.BaseIdentifier.Value}', because it does not exist or you do not have permission.", 11); }
+                            if (!n.StartsWith("temp.")) Sql("DELETE FROM __tsql_tipos WHERE tabla = @t", null, null, new Dictionary<string, object> { ["@t"] = o.BaseIdentifier.Value });
+                        }
+                        OlvidarTipos();
+                        break;
+                    }
+                case CreateIndexStatement ci:
+                    {
+                        var t = new Traductor(this, ci);
+                        CrearIndice(t.NombreTabla(ci.OnName), ci.OnName.BaseIdentifier.Value, ci.Name.Value, ci.Unique, ci.Columns,
+                            ci.FilterPredicate == null ? null : t.Texto(ci.FilterPredicate));
+                        break;
+                    }
+                case DropIndexStatement di:
+                    foreach (var c in di.DropIndexClauses.OfType<DropIndexClause>())
+                        Sql((di.IsIfExists ? "DROP INDEX IF EXISTS " : "DROP INDEX ") + Traductor.Cita((c.Object?.BaseIdentifier.Value ?? "") + "_" + c.Index.Value));
+                    break;
+                case ViewStatementBody vs:
+                    {
+                        var t = new Traductor(this, vs);
+                        var n = t.NombreTabla(vs.SchemaObjectName);
+                        if (vs is AlterViewStatement or CreateOrAlterViewStatement) Sql("DROP VIEW IF EXISTS " + n);
+                        var cols = vs.Columns.Count > 0 ? "(" + string.Join(", ", vs.Columns.Select(Traductor.Cita)) + ")" : "";
+                        Sql($"CREATE VIEW {n}{cols} AS {t.Texto(vs.SelectStatement)}");
+                        OlvidarTipos();
+                        break;
+                    }
+                case DropViewStatement dv2:
+                    {
+                        var t = new Traductor(this, dv2);
+                        foreach (var o in dv2.Objects) Sql((dv2.IsIfExists ? "DROP VIEW IF EXISTS " : "DROP VIEW ") + t.NombreTabla(o));
+                        break;
+                    }
+                case TruncateTableStatement tt:
+                    {
+                        var n = new Traductor(this, tt).NombreTabla(tt.TableName);
+                        Sql("DELETE FROM " + n);
+                        try { Sql("DELETE FROM sqlite_sequence WHERE name = @t", null, null, new Dictionary<string, object> { ["@t"] = tt.TableName.BaseIdentifier.Value }); } catch (ErrorSql) { }
+                        break;
+                    }
+                case ProcedureStatementBody pb:
+                    {
+                        var texto = string.Concat(Enumerable.Range(pb.FirstTokenIndex, pb.LastTokenIndex - pb.FirstTokenIndex + 1).Select(i => pb.ScriptTokenStream[i].Text));
+                        Sql("INSERT OR REPLACE INTO __tsql_procs (nombre, texto) VALUES (@n, @t)", null, null,
+                            new Dictionary<string, object> { ["@n"] = pb.ProcedureReference.Name.BaseIdentifier.Value, ["@t"] = texto });
+                        break;
+                    }
+                case DropProcedureStatement dp:
+                    foreach (var o in dp.Objects)
+                        Sql("DELETE FROM __tsql_procs WHERE nombre = @n", null, null, new Dictionary<string, object> { ["@n"] = o.BaseIdentifier.Value });
+                    break;
+                case ExecuteStatement ex: Exec(ex, cx); break;
+                case SetOnOffStatement or SetTransactionIsolationLevelStatement or SetRowCountStatement or SetCommandStatement
+                    or SetIdentityInsertStatement or SetTextSizeStatement or SetErrorLevelStatement:
+                    break;
+                case CreateDatabaseStatement cd: Catalogos.Asegurar(cd.DatabaseName.Value); break;
+                default: throw NoSoportado(st);
+            }
+        }
+
+        readonly HashSet<string> puntos = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        static ErrorSql NoSoportado(TSqlFragment f) =>
+            new ErrorSql(50000, $"The SQL Server stand-in does not handle this statement ({f.GetType().Name}).");
+
+        void Bloque(StatementList l, Contexto cx)
+        {
+            foreach (var s in l.Statements)
+            {
+                Ejecutar(s, cx);
+                if (cx.Retorno || cx.Romper || cx.Continuar) return;
+            }
+        }
+
+        object Evaluar(ScalarExpression e, Traductor t, Contexto cx) => e == null ? null : Escalar("SELECT " + t.Texto(e), t, cx);
+
+        bool Condicion(BooleanExpression p, Traductor t, Contexto cx) =>
+            Funciones.Entero(Escalar($"SELECT CASE WHEN {t.Texto(p)} THEN 1 ELSE 0 END", t, cx) ?? 0L) == 1;
+
+        #region SELECT
+        void Select(SelectStatement s, Contexto cx)
+        {
+            var t = new Traductor(this, s);
+            var spec = s.QueryExpression as QuerySpecification;
+            int fin = s.QueryExpression.LastTokenIndex;
+            if (spec != null && spec.SelectElements.Any(e => e is SelectSetVariable))
+            {
+                // SELECT @x = ..., @y = ... FROM ...: the variables take the last row's values
+                var rs = Consultar(t.Rango(s.FirstTokenIndex, fin), t, cx);
+                var asign = spec.SelectElements.Cast<SelectSetVariable>().ToList();
+                foreach (var fila in rs.Filas)
+                    for (int i = 0; i < asign.Count; i++)
+                    {
+                        if (!cx.Vars.TryGetValue(asign[i].Variable.Name, out var v)) throw new ErrorSql(137, $"Must declare the scalar variable \"{asign[i].Variable.Name}\".", 15);
+                        v.Valor = Funciones.Convertir(fila[i], v.Tipo);
+                    }
+                RowCount = rs.Filas.Count;
+                return;
+            }
+            if (s.Into != null)
+            {
+                t.OmitirConClave(s.Into);
+                var destino = t.NombreTabla(s.Into);
+                Sql($"CREATE TABLE {destino} AS {t.Rango(s.FirstTokenIndex, fin)}", t, cx);
+                OlvidarTipos();
+                Done(cx, CmdSelect, Escalar($"SELECT count(*) FROM {destino}", null, null) is long n ? n : 0);
+                return;
+            }
+            var res = Consultar(t.Rango(s.FirstTokenIndex, fin), t, cx);
+            Tipar(res, s.QueryExpression, t, cx, null);
+            cx.W.Resultado(res);
+            Done(cx, CmdSelect, res.Filas.Count);
+        }
+
+        /// <summary>Column types (and the empty names of unnamed expressions) from the select list, else from SQLite.</summary>
+        void Tipar(ResultSet rs, QueryExpression q, Traductor t, Contexto cx, Dictionary<string, string> ambitoExtra)
+        {
+            var spec = Traductor.PrimeraEspecificacion(q);
+            var elementos = spec?.SelectElements;
+            bool mapea = elementos != null && elementos.Count == rs.Nombres.Count && elementos.All(e => e is SelectScalarExpression);
+            var ambito = spec != null ? t.Ambito(spec.FromClause, ambitoExtra) : null;
+            Tipar(rs, mapea ? elementos.Cast<SelectScalarExpression>().ToList() : null, t, cx, ambito);
+        }
+
+        void Tipar(ResultSet rs, List<SelectScalarExpression> elementos, Traductor t, Contexto cx, Dictionary<string, string> ambito)
+        {
+            for (int i = 0; i < rs.Nombres.Count; i++)
+            {
+                TipoSql tipo = null;
+                if (elementos != null)
+                {
+                    var e = elementos[i];
+                    try { tipo = t.Inferir(e.Expression, ambito, cx.Vars); } catch (ErrorSql) { }
+                    if (e.ColumnName == null && !(e.Expression is ColumnReferenceExpression)) rs.Nombres[i] = "";
+                }
+                // declared type of a column; CREATE TABLE AS gives affinities only (NUM: decimals as REAL)
+                if (tipo == null && !string.IsNullOrEmpty(rs.Declarados[i]) && rs.Declarados[i] != "NUM")
+                    tipo = TipoSql.Parse(rs.Declarados[i] == "TEXT" ? "nvarchar" : rs.Declarados[i] == "REAL" ? "float" : rs.Declarados[i]);
+                rs.Tipos.Add(tipo ?? TipoDeValores(rs, i));
+            }
+        }
+
+        /// <summary>Type of a column known only from its values.</summary>
+        static TipoSql TipoDeValores(ResultSet rs, int i)
+        {
+            bool texto = false, real = false, bin = false, grande = false, alguno = false; int escala = 0;
+            foreach (var f in rs.Filas)
+            {
+                var v = f[i];
+                switch (v)
+                {
+                    case null: continue;
+                    case string: texto = true; break;
+                    case byte[]: bin = true; break;
+                    case double d:
+                        real = true;
+                        var s = ((decimal)d).ToString(Funciones.Inv);
+                        int p = s.IndexOf('.');
+                        if (p >= 0) escala = Math.Max(escala, Math.Min(10, s.Length - p - 1));
+                        break;
+                    case long l: if (l > int.MaxValue || l < int.MinValue) grande = true; break;
+                }
+                alguno = true;
+            }
+            if (texto) return new TipoSql("nvarchar", 4000);
+            if (bin) return new TipoSql("varbinary", 8000);
+            if (real) return new TipoSql("decimal", 0, 38, (byte)escala);
+            return new TipoSql(grande ? "bigint" : "int");
+        }
+        #endregion
+
+        #region INSERT / UPDATE / DELETE
+        static NamedTableReference BuscarTabla(TableReference r, string nombre)
+        {
+            switch (r)
+            {
+                case NamedTableReference n when (n.Alias?.Value ?? n.SchemaObject.BaseIdentifier.Value).Equals(nombre, StringComparison.OrdinalIgnoreCase): return n;
+                case JoinTableReference j: return BuscarTabla(j.FirstTableReference, nombre) ?? BuscarTabla(j.SecondTableReference, nombre);
+                case JoinParenthesisTableReference p: return BuscarTabla(p.Join, nombre);
+            }
+            return null;
+        }
+
+        /// <summary>The real table of an UPDATE/DELETE, the name its rows go by, and the FROM text that holds it.</summary>
+        static (string tabla, string refe, string from) Destino(TableReference target, FromClause from, Traductor t)
+        {
+            string tabla;
+            string nombre;
+            switch (target)
+            {
+                case NamedTableReference n: tabla = t.NombreTabla(n.SchemaObject); nombre = n.SchemaObject.BaseIdentifier.Value; break;
+                case VariableTableReference v: tabla = Traductor.NombreVariableTabla(v.Variable.Name); nombre = v.Variable.Name; break;
+                default: throw NoSoportado(target);
+            }
+            if (from == null) return (tabla, tabla, tabla);
+            var refs = string.Join(", ", from.TableReferences.Select(t.Texto));
+            foreach (var r in from.TableReferences)
+            {
+                var hallada = BuscarTabla(r, nombre);
+                if (hallada != null)
+                    return (t.NombreTabla(hallada.SchemaObject), hallada.Alias != null ? Traductor.Cita(hallada.Alias) : t.NombreTabla(hallada.SchemaObject), refs);
+            }
+            return (tabla, tabla, tabla + ", " + refs);
+        }
+
+        static bool UsaDeleted(TSqlFragment f)
+        {
+            var v = new BuscaPrefijo(); f.Accept(v); return v.Hallado;
+        }
+
+        sealed class BuscaPrefijo : TSqlFragmentVisitor
+        {
+            public bool Hallado;
+            public override void Visit(ColumnReferenceExpression n)
+            {
+                var ids = n.MultiPartIdentifier?.Identifiers;
+                if (ids != null && ids.Count >= 2 && ids[ids.Count - 2].Value.Equals("deleted", StringComparison.OrdinalIgnoreCase)) Hallado = true;
+            }
+            public override void Visit(SelectStarExpression n)
+            {
+                if (n.Qualifier?.Identifiers.Last().Value.Equals("deleted", StringComparison.OrdinalIgnoreCase) == true) Hallado = true;
+            }
+        }
+
+        void Modificar(DataModificationStatement st, Contexto cx)
+        {
+            var t = new Traductor(this, st);
+            var prefijo = st.WithCtesAndXmlNamespaces != null ? t.Texto(st.WithCtesAndXmlNamespaces) + " " : "";
+            string sql, tabla, refe = null, from = null, where = "";
+            OutputClause oc; OutputIntoClause oic; ushort cmd;
+            switch (st)
+            {
+                case InsertStatement ins:
+                    {
+                        var sp = ins.InsertSpecification;
+                        tabla = Destino(sp.Target, null, t).tabla;
+                        var cols = sp.Columns.Count > 0 ? " (" + string.Join(", ", sp.Columns.Select(c => Traductor.Cita(c.MultiPartIdentifier.Identifiers.Last()))) + ")" : "";
+                        string fuente = sp.InsertSource switch
+                        {
+                            ValuesInsertSource v when v.IsDefaultValues => "DEFAULT VALUES",
+                            ValuesInsertSource v => t.Texto(v),
+                            SelectInsertSource s => t.Texto(s.Select),
+                            _ => throw NoSoportado(sp.InsertSource)
+                        };
+                        sql = $"{prefijo}INSERT INTO {tabla}{cols} {fuente}";
+                        oc = sp.OutputClause; oic = sp.OutputIntoClause; cmd = CmdInsert;
+                        break;
+                    }
+                case UpdateStatement upd:
+                    {
+                        var sp = upd.UpdateSpecification;
+                        (tabla, refe, from) = Destino(sp.Target, sp.FromClause, t);
+                        if (sp.WhereClause?.SearchCondition != null) where = " WHERE " + t.Texto(sp.WhereClause.SearchCondition);
+                        if (sp.FromClause == null)
+                            sql = $"{prefijo}UPDATE {tabla} SET {string.Join(", ", sp.SetClauses.Select(t.Texto))}{where}";
+                        else
+                        {
+                            // UPDATE x SET ... FROM x JOIN y ...: the new values come from a subquery over the same FROM, by rowid
+                            var sets = sp.SetClauses.Cast<AssignmentSetClause>().ToList();
+                            var cols = sets.Select(a => Traductor.Cita(a.Column.MultiPartIdentifier.Identifiers.Last())).ToList();
+                            var vals = sets.Select((a, i) => Traductor.Compuesto(a.AssignmentKind, refe + "." + cols[i], t.Texto(a.NewValue)) + " AS __v" + i);
+                            sql = $"{prefijo}UPDATE {tabla} SET {string.Join(", ", cols.Select((c, i) => $"{c} = __j.__v{i}"))} " +
+                                  $"FROM (SELECT {refe}.rowid AS __rid, {string.Join(", ", vals)} FROM {from}{where}) AS __j WHERE {tabla}.rowid = __j.__rid";
+                        }
+                        oc = sp.OutputClause; oic = sp.OutputIntoClause; cmd = CmdUpdate;
+                        break;
+                    }
+                case DeleteStatement del:
+                    {
+                        var sp = del.DeleteSpecification;
+                        (tabla, refe, from) = Destino(sp.Target, sp.FromClause, t);
+                        if (sp.WhereClause?.SearchCondition != null) where = " WHERE " + t.Texto(sp.WhereClause.SearchCondition);
+                        sql = sp.FromClause == null ? $"{prefijo}DELETE FROM {tabla}{where}"
+                            : $"{prefijo}DELETE FROM {tabla} WHERE rowid IN (SELECT {refe}.rowid FROM {from}{where})";
+                        oc = sp.OutputClause; oic = sp.OutputIntoClause; cmd = CmdDelete;
+                        break;
+                    }
+                default: throw NoSoportado(st);
+            }
+
+            var salida = oc?.SelectColumns ?? oic?.SelectColumns;
+            if (salida == null)
+            {
+                var n = Sql(sql, t, cx);
+                Done(cx, cmd, n);
+                return;
+            }
+
+            // OUTPUT: inserted.* from RETURNING; deleted.* of an UPDATE read before it, matched by rowid
+            bool previo = st is UpdateStatement && salida.Any(UsaDeleted);
+            var porDeleted = salida.Select(e => previo && UsaDeleted(e)).ToList();
+            bool abrir = previo && NivelTran == 0;
+            if (abrir) Sql("BEGIN IMMEDIATE");
+            try
+            {
+                Dictionary<long, object[]> antes = null;
+                ResultSet pre = null;
+                if (previo)
+                {
+                    t.PrefijoDeleted = refe; t.PrefijoInserted = null;
+                    pre = Consultar($"SELECT {refe}.rowid, {string.Join(", ", salida.Where((e, i) => porDeleted[i]).Select(t.Texto))} FROM {from}{where}", t, cx);
+                    antes = new Dictionary<long, object[]>();
+                    foreach (var f in pre.Filas) antes[(long)f[0]] = f;
+                }
+                t.PrefijoInserted = ""; t.PrefijoDeleted = st is DeleteStatement ? "" : null;
+                var ret = salida.Where((e, i) => !porDeleted[i]).Select(t.Texto).ToList();
+                var rs = Consultar($"{sql} RETURNING {tabla}.rowid{string.Concat(ret.Select(r => ", " + r))}", t, cx);
+                if (abrir) Sql("COMMIT");
+                abrir = false;
+
+                // each OUTPUT element gives one column, inserted.* / deleted.* all the table's columns
+                var res = new ResultSet();
+                int iRet = 1, iPre = 1, todas = Consultar($"SELECT * FROM {tabla} LIMIT 0", null, null).Nombres.Count;
+                var fuentes = new List<(ResultSet rs, int col)>();
+                for (int i = 0; i < salida.Count; i++)
+                    for (int k = salida[i] is SelectStarExpression ? todas : 1; k > 0; k--)
+                        fuentes.Add(porDeleted[i] ? (pre, iPre++) : (rs, iRet++));
+                foreach (var (r, col) in fuentes) { res.Nombres.Add(r.Nombres[col]); res.Declarados.Add(r.Declarados[col]); }
+                foreach (var f in rs.Filas)
+                {
+                    object[] fa = null;
+                    antes?.TryGetValue((long)f[0], out fa);
+                    res.Filas.Add(fuentes.Select(x => x.rs == rs ? f[x.col] : fa?[x.col]).ToArray());
+                }
+                // names and types from the OUTPUT list
+                var escalares = salida.All(e => e is SelectScalarExpression) ? salida.Cast<SelectScalarExpression>().ToList() : null;
+                var ambito = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { ["inserted"] = tabla, ["deleted"] = tabla };
+                if (escalares != null)
+                    for (int i = 0; i < escalares.Count; i++)
+                        if (escalares[i].Expression is ColumnReferenceExpression c && escalares[i].ColumnName == null)
+                            res.Nombres[i] = c.MultiPartIdentifier.Identifiers.Last().Value;
+                        else if (escalares[i].ColumnName != null) res.Nombres[i] = escalares[i].ColumnName.Value;
+                Tipar(res, escalares, t, cx, ambito);
+
+                if (oic != null)
+                {
+                    var destino = oic.IntoTable is VariableTableReference vt ? Traductor.NombreVariableTabla(vt.Variable.Name) : t.NombreTabla(((NamedTableReference)oic.IntoTable).SchemaObject);
+                    var cols = oic.IntoTableColumns.Count > 0 ? " (" + string.Join(", ", oic.IntoTableColumns.Select(c => Traductor.Cita(c.MultiPartIdentifier.Identifiers.Last()))) + ")" : "";
+                    foreach (var f in res.Filas)
+                    {
+                        var ps = new Dictionary<string, object>();
+                        for (int i = 0; i < f.Length; i++) ps["@__o" + i] = f[i];
+                        Sql($"INSERT INTO {destino}{cols} VALUES ({string.Join(", ", ps.Keys)})", null, null, ps);
+                    }
+                }
+                else cx.W.Resultado(res);
+                Done(cx, cmd, res.Filas.Count);
+            }
+            finally { if (abrir) try { Sql("ROLLBACK"); } catch (ErrorSql) { } }
+        }
+        #endregion
+
+        #region DDL
+        static bool EsTextoOGuid(string tipo)
+        {
+            var t = TipoSql.Parse(tipo);
+            return t != null && (t.EsTexto || t.Nombre == "uniqueidentifier");
+        }
+
+        string DefinicionColumna(ColumnDefinition c, Traductor t, bool comoIdentidad, out string defectoNoConstante, bool alterar)
+        {
+            defectoNoConstante = null;
+            var nombre = Traductor.Cita(c.ColumnIdentifier);
+            // SQLite keeps the declared type as written, but takes only numbers inside its parentheses
+            var tipo = c.DataType != null ? Traductor.TipoDe(c.DataType).Replace("(max)", "(-1)") : "";
+            var sb = new System.Text.StringBuilder(nombre + " " + tipo);
+            if (c.ComputedColumnExpression != null) sb.Append(" GENERATED ALWAYS AS (" + t.Texto(c.ComputedColumnExpression) + ")");
+            bool noNulo = false;
+            foreach (var k in c.Constraints)
+                switch (k)
+                {
+                    case NullableConstraintDefinition n: noNulo = !n.Nullable; break;
+                    case UniqueConstraintDefinition u when !alterar: sb.Append(u.IsPrimaryKey ? " PRIMARY KEY" : " UNIQUE"); break;
+                    case CheckConstraintDefinition ck when !alterar: sb.Append(" CHECK (" + t.Texto(ck.CheckCondition) + ")"); break;
+                }
+            if (tipo is "timestamp" or "rowversion")
+                sb.Append(" DEFAULT (tsql_rowversion())");   // 8 bytes, big-endian, growing: compared as SQL Server compares them
+            else if (c.DefaultConstraint != null)
+            {
+                var e = c.DefaultConstraint.Expression;
+                while (e is ParenthesisExpression pe) e = pe.Expression;
+                bool constante = e is Literal || (e is UnaryExpression ue && ue.Expression is Literal);
+                if (alterar && !constante) defectoNoConstante = t.Texto(e);
+                else sb.Append(" DEFAULT (" + t.Texto(e) + ")");
+            }
+            if (noNulo && !comoIdentidad && !(alterar && (defectoNoConstante != null || c.DefaultConstraint == null))) sb.Append(" NOT NULL");
+            if (c.Collation != null) sb.Append(c.Collation.Value.IndexOf("_CS", StringComparison.OrdinalIgnoreCase) >= 0 ? " COLLATE BINARY" : " COLLATE NOCASE");
+            else if (EsTextoOGuid(tipo)) sb.Append(" COLLATE NOCASE");
+            return sb.ToString();
+        }
+
+        void CrearTabla(string nombre, TableDefinition def, Traductor t)
+        {
+            var (esquema, plano) = Partir(nombre);
+            bool temporal = esquema == "temp";
+            var pkTabla = def.TableConstraints.OfType<UniqueConstraintDefinition>().FirstOrDefault(u => u.IsPrimaryKey);
+            var ident = def.ColumnDefinitions.FirstOrDefault(c => c.IdentityOptions != null);
+            bool pkEnLinea(ColumnDefinition c) => c.Constraints.OfType<UniqueConstraintDefinition>().Any(u => u.IsPrimaryKey);
+            bool identEsPk = ident != null && (pkEnLinea(ident)
+                || (pkTabla != null && pkTabla.Columns.Count == 1 && pkTabla.Columns[0].Column.MultiPartIdentifier.Identifiers.Last().Value.Equals(ident.ColumnIdentifier.Value, StringComparison.OrdinalIgnoreCase))
+                || (pkTabla == null && !def.ColumnDefinitions.Any(pkEnLinea)));
+            var partes = new List<string>(); var despues = new List<string>();
+            foreach (var c in def.ColumnDefinitions)
+            {
+                if (c == ident && identEsPk)
+                {
+                    partes.Add(Traductor.Cita(c.ColumnIdentifier) + " INTEGER PRIMARY KEY AUTOINCREMENT");
+                    var tipo = Traductor.TipoDe(c.DataType);
+                    if (tipo != "int" && !temporal)
+                        despues.Add($"INSERT OR REPLACE INTO {(esquema != null ? Traductor.Cita(esquema) + "." : "")}__tsql_tipos VALUES ('{plano.Replace("'", "''")}', '{c.ColumnIdentifier.Value.Replace("'", "''")}', '{tipo}')");
+                    var semilla = ident.IdentityOptions.IdentitySeed is IntegerLiteral il ? long.Parse(il.Value) : 1;
+                    if (semilla != 1)
+                        despues.Add($"INSERT INTO {(esquema != null ? Traductor.Cita(esquema) + "." : "")}sqlite_sequence (name, seq) VALUES ('{plano.Replace("'", "''")}', {semilla - 1})");
+                    continue;
+                }
+                partes.Add(DefinicionColumna(c, t, c == ident, out _, false));
+                if (c.DataType != null && Traductor.TipoDe(c.DataType) is "timestamp" or "rowversion")
+                    despues.Add($"CREATE {(temporal ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_rv_" + plano)} AFTER UPDATE ON {Traductor.Cita(plano)} FOR EACH ROW " +
+                        $"BEGIN UPDATE {Traductor.Cita(plano)} SET {Traductor.Cita(c.ColumnIdentifier)} = tsql_rowversion() WHERE rowid = NEW.rowid; END");
+                if (c == ident) despues.Add(TriggerIdentidad(plano, c.ColumnIdentifier.Value, temporal));
+            }
+            foreach (var k in def.TableConstraints)
+                switch (k)
+                {
+                    case UniqueConstraintDefinition u when !(u.IsPrimaryKey && identEsPk):
+                        partes.Add((u.IsPrimaryKey ? "PRIMARY KEY (" : "UNIQUE (") + string.Join(", ", u.Columns.Select(x => Traductor.Cita(x.Column.MultiPartIdentifier.Identifiers.Last()))) + ")");
+                        break;
+                    case CheckConstraintDefinition ck: partes.Add("CHECK (" + t.Texto(ck.CheckCondition) + ")"); break;
+                }
+            Sql($"CREATE TABLE {nombre} (\n  {string.Join(",\n  ", partes)}\n)");
+            foreach (var d in despues) Sql(d);
+            foreach (var ix in def.Indexes)
+                CrearIndice(nombre, plano, ix.Name.Value, ix.Unique, ix.Columns, ix.FilterPredicate == null ? null : t.Texto(ix.FilterPredicate));
+        }
+
+        static string TriggerIdentidad(string tabla, string col, bool temporal) =>
+            $"CREATE {(temporal ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_ident_" + tabla)} AFTER INSERT ON {Traductor.Cita(tabla)} FOR EACH ROW WHEN NEW.{Traductor.Cita(col)} IS NULL " +
+            $"BEGIN UPDATE {Traductor.Cita(tabla)} SET {Traductor.Cita(col)} = NEW.rowid WHERE rowid = NEW.rowid; END";
+
+        void CrearIndice(string tabla, string plano, string indice, bool unico, IList<ColumnWithSortOrder> cols, string filtro)
+        {
+            var (esquema, _) = Partir(tabla);
+            var nombre = (esquema != null ? Traductor.Cita(esquema) + "." : "") + Traductor.Cita(plano + "_" + indice);
+            var lista = string.Join(", ", cols.Select(c => Traductor.Cita(c.Column.MultiPartIdentifier.Identifiers.Last()) + (c.SortOrder == SortOrder.Descending ? " DESC" : "")));
+            Sql($"CREATE {(unico ? "UNIQUE " : "")}INDEX IF NOT EXISTS {nombre} ON {Traductor.Cita(plano)} ({lista}){(filtro != null ? " WHERE " + filtro : "")}");
+        }
+
+        void AlterarTabla(AlterTableStatement at)
+        {
+            var t = new Traductor(this, at);
+            var tabla = t.NombreTabla(at.SchemaObjectName);
+            var plano = at.SchemaObjectName.BaseIdentifier.Value;
+            switch (at)
+            {
+                case AlterTableAddTableElementStatement add:
+                    foreach (var c in add.Definition.ColumnDefinitions)
+                    {
+                        bool ident = c.IdentityOptions != null;
+                        Sql($"ALTER TABLE {tabla} ADD COLUMN {DefinicionColumna(c, t, ident, out var defecto, true)}");
+                        var col = Traductor.Cita(c.ColumnIdentifier);
+                        if (defecto != null)
+                        {
+                            // SQLite adds columns with constant defaults only: existing rows of a NOT NULL column get the value, new rows a trigger
+                            if (c.Constraints.OfType<NullableConstraintDefinition>().Any(n => !n.Nullable)) Sql($"UPDATE {tabla} SET {col} = ({defecto})");
+                            Sql($"CREATE {(tabla.StartsWith("temp.") ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_def_" + plano + "_" + c.ColumnIdentifier.Value)} AFTER INSERT ON {Traductor.Cita(plano)} FOR EACH ROW WHEN NEW.{col} IS NULL " +
+                                $"BEGIN UPDATE {Traductor.Cita(plano)} SET {col} = ({defecto}) WHERE rowid = NEW.rowid; END");
+                        }
+                        if (ident) { Sql($"UPDATE {tabla} SET {col} = rowid"); Sql(TriggerIdentidad(plano, c.ColumnIdentifier.Value, tabla.StartsWith("temp."))); }
+                    }
+                    foreach (var ix in add.Definition.TableConstraints.OfType<UniqueConstraintDefinition>().Where(u => !u.IsPrimaryKey))
+                        CrearIndice(tabla, plano, ix.ConstraintIdentifier?.Value ?? "UQ_" + Guid.NewGuid().ToString("N"), true, ix.Columns, null);
+                    break;
+                case AlterTableAlterColumnStatement alt when alt.DataType != null && !tabla.StartsWith("temp."):
+                    Sql("INSERT OR REPLACE INTO __tsql_tipos VALUES (@t, @c, @y)", null, null,
+                        new Dictionary<string, object> { ["@t"] = plano, ["@c"] = alt.ColumnIdentifier.Value, ["@y"] = Traductor.TipoDe(alt.DataType) });
+                    break;
+                case AlterTableDropTableElementStatement drop:
+                    foreach (var e in drop.AlterTableDropTableElements.Where(e => e.TableElementType == TableElementType.Column))
+                        Sql($"ALTER TABLE {tabla} DROP COLUMN {Traductor.Cita(e.Name)}");
+                    break;
+                // constraints, CHECK/NOCHECK and table options change nothing that SQLite keeps
+            }
+        }
+        #endregion
+
+        #region EXEC and procedures
+        void Exec(ExecuteStatement ex, Contexto cx)
+        {
+            var t = new Traductor(this, ex);
+            var spec = ex.ExecuteSpecification;
+            switch (spec.ExecutableEntity)
+            {
+                case ExecutableStringList sl:
+                    {
+                        var texto = string.Concat(sl.Strings.Select(s => Funciones.Texto(Evaluar(s, t, cx))));
+                        var dentro = new Contexto { W = cx.W, EnProc = cx.EnProc };
+                        EjecutarLote(texto, dentro);
+                        break;
+                    }
+                case ExecutableProcedureReference pr:
+                    {
+                        var nombre = pr.ProcedureReference.ProcedureReference.Name.BaseIdentifier.Value;
+                        var args = pr.Parameters.Select(p => new Argumento
+                        {
+                            Nombre = p.Variable?.Name,
+                            Valor = Evaluar(p.ParameterValue, t, cx),
+                            Salida = p.IsOutput,
+                            Destino = p.IsOutput && p.ParameterValue is VariableReference vr ? vr.Name : null
+                        }).ToList();
+                        int estado;
+                        if (nombre.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+                            estado = EjecutarSql(args, cx.W);
+                        else estado = LlamarProcedimiento(nombre, args, cx.W);
+                        foreach (var a in args.Where(a => a.Destino != null))
+                            if (cx.Vars.TryGetValue(a.Destino, out var v)) v.Valor = Funciones.Convertir(a.Valor, v.Tipo);
+                        if (spec.Variable != null && cx.Vars.TryGetValue(spec.Variable.Name, out var rv)) rv.Valor = (long)estado;
+                        break;
+                    }
+                default: throw NoSoportado(spec.ExecutableEntity);
+            }
+        }
+
+        public sealed class Argumento
+        {
+            public string Nombre; public object Valor; public TipoSql Tipo; public bool Salida; public string Destino;
+        }
+
+        /// <summary>sp_executesql: args[0] the statement, args[1] the parameter declarations, then the values by name.</summary>
+        public int EjecutarSql(List<Argumento> args, TdsEscritor w)
+        {
+            var cx = new Contexto { W = w, EnProc = true };
+            var texto = Funciones.Texto(args[0].Valor) ?? "";
+            var declarados = new Dictionary<string, TipoSql>(StringComparer.OrdinalIgnoreCase);
+            if (args.Count > 1 && Funciones.Texto(args[1].Valor) is string decl && decl.Trim().Length > 0)
+                foreach (var d in DividirDeclaraciones(decl))
+                {
+                    var m = System.Text.RegularExpressions.Regex.Match(d.Trim(), @"^(@[\w@#$]+)\s+(?:AS\s+)?(.+?)(\s*=\s*.+?)?(\s+(out|output|readonly))?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    if (m.Success) declarados[m.Groups[1].Value] = TipoSql.Parse(m.Groups[2].Value);
+                }
+            var valores = args.Skip(2).ToList();
+            int pos = 0;
+            foreach (var d in declarados)
+            {
+                var a = valores.FirstOrDefault(x => x.Nombre != null && x.Nombre.Equals(d.Key, StringComparison.OrdinalIgnoreCase)) ?? (pos < valores.Count && valores[pos].Nombre == null ? valores[pos] : null);
+                pos++;
+                cx.Vars[d.Key] = new Variable(d.Value ?? a?.Tipo, a == null ? null : Funciones.Convertir(a.Valor, d.Value));
+            }
+            foreach (var a in valores.Where(a => a.Nombre != null && !cx.Vars.ContainsKey(a.Nombre))) cx.Vars[a.Nombre] = new Variable(a.Tipo, a.Valor);
+            EjecutarLote(texto, cx);
+            foreach (var a in valores.Where(a => a.Salida && a.Nombre != null)) a.Valor = cx.Vars[a.Nombre].Valor;
+            return cx.Estado;
+        }
+
+        static IEnumerable<string> DividirDeclaraciones(string decl)
+        {
+            int nivel = 0, ini = 0;
+            for (int i = 0; i < decl.Length; i++)
+            {
+                if (decl[i] == '(') nivel++;
+                else if (decl[i] == ')') nivel--;
+                else if (decl[i] == ',' && nivel == 0) { yield return decl.Substring(ini, i - ini); ini = i + 1; }
+            }
+            yield return decl.Substring(ini);
+        }
+
+        /// <summary>Runs a procedure created with CREATE PROCEDURE; output values go back in args.</summary>
+        public int LlamarProcedimiento(string nombre, List<Argumento> args, TdsEscritor w)
+        {
+            var texto = Escalar("SELECT texto FROM __tsql_procs WHERE nombre = @n", null, null, nombre) as string
+                ?? throw new ErrorSql(2812, $"Could not find stored procedure '{nombre}'.");
+            var cuerpo = Analizar(texto).Batches[0].Statements[0] as ProcedureStatementBody;
+            var cx = new Contexto { W = w, EnProc = true };
+            var t = new Traductor(this, cuerpo);
+            for (int i = 0; i < cuerpo.Parameters.Count; i++)
+            {
+                var p = cuerpo.Parameters[i];
+                var tipo = Traductor.Tipo(p.DataType);
+                var a = args.FirstOrDefault(x => x.Nombre != null && x.Nombre.Equals(p.VariableName.Value, StringComparison.OrdinalIgnoreCase))
+                        ?? (i < args.Count && args[i].Nombre == null ? args[i] : null);
+                object valor;
+                if (a != null) valor = a.Valor;
+                else if (p.Value != null) valor = Evaluar(p.Value, t, cx);
+                else throw new ErrorSql(201, $"Procedure or function '{nombre}' expects parameter '{p.VariableName.Value}', which was not supplied.");
+                cx.Vars[p.VariableName.Value] = new Variable(tipo, Funciones.Convertir(valor, tipo));
+            }
+            Bloque(cuerpo.StatementList, cx);
+            foreach (var tv in cx.TablasVariable) Sql("DROP TABLE IF EXISTS " + tv);
+            foreach (var a in args.Where(a => a.Salida))
+            {
+                var p = a.Nombre != null ? cuerpo.Parameters.FirstOrDefault(x => x.VariableName.Value.Equals(a.Nombre, StringComparison.OrdinalIgnoreCase)) : cuerpo.Parameters.ElementAtOrDefault(args.IndexOf(a));
+                if (p != null) a.Valor = cx.Vars[p.VariableName.Value].Valor;
+            }
+            return cx.Estado;
+        }
+
+        object Escalar(string sql, Traductor t, Contexto cx, string n)
+        {
+            var rs = Consultar(sql, t, cx, new Dictionary<string, object> { ["@n"] = n });
+            return rs.Filas.Count > 0 ? rs.Filas[0][0] : null;
+        }
+        #endregion
+    }
+}
