@@ -127,8 +127,14 @@ CREATE TEMP VIEW information_schema_tables AS SELECT db_name() AS TABLE_CATALOG,
   CASE type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE FROM main.sqlite_master WHERE type IN ('table', 'view') AND {visibles};
 CREATE TEMP VIEW information_schema_columns AS SELECT db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, p.name AS COLUMN_NAME,
   p.cid + 1 AS ORDINAL_POSITION, p.dflt_value AS COLUMN_DEFAULT, CASE WHEN p.""notnull"" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE,
-  tsql_tipobase(p.type) AS DATA_TYPE, tsql_tipolargo(p.type) AS CHARACTER_MAXIMUM_LENGTH
-  FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type IN ('table', 'view') AND {Visibles("m.name")};");
+  CASE WHEN lower(p.type) IN ('rowversion', 'timestamp') THEN 'timestamp' ELSE tsql_tipobase(p.type) END AS DATA_TYPE, tsql_tipolargo(p.type) AS CHARACTER_MAXIMUM_LENGTH
+  FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type IN ('table', 'view') AND {Visibles("m.name")};
+CREATE TEMP VIEW information_schema_table_constraints AS SELECT db_name() AS CONSTRAINT_CATALOG, 'dbo' AS CONSTRAINT_SCHEMA, 'PK_' || m.name AS CONSTRAINT_NAME,
+  db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, 'PRIMARY KEY' AS CONSTRAINT_TYPE
+  FROM main.sqlite_master m WHERE m.type = 'table' AND {Visibles("m.name")} AND EXISTS (SELECT 1 FROM pragma_table_info(m.name) p WHERE p.pk > 0);
+CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONSTRAINT_CATALOG, 'dbo' AS CONSTRAINT_SCHEMA, 'PK_' || m.name AS CONSTRAINT_NAME,
+  db_name() AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, p.name AS COLUMN_NAME, p.pk AS ORDINAL_POSITION
+  FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND p.pk > 0 AND {Visibles("m.name")};");
         }
 
         /// <summary>Another catalog named in a three-part name: attached to this connection under its name.</summary>
