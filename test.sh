@@ -2,11 +2,12 @@
 # Builds every part and the stand-ins, then runs the xunit tests under Mono.
 set -e
 cd "$(dirname "$0")"
-export MONO_IOMAP=all
+export MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled LANG=C.UTF-8
 dotnet build TELTELIN.slnx -nologo -v q
 RUNNER=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)
 set +e
-mono "$RUNNER/xunit.console.exe" tests/TELTELIN.Tests/bin/Debug/net48/TELTELIN.Tests.dll -xml tests/results.xml -noshadow
+trap 'pkill -f teltelin-tests- 2>/dev/null' EXIT
+xvfb-run -a mono "$RUNNER/xunit.console.exe" tests/TELTELIN.Tests/bin/Debug/net48/TELTELIN.Tests.dll -xml tests/results.xml -noshadow
 rc=$?
 python3 - <<'PY'
 import xml.etree.ElementTree as E
