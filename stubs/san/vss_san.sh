@@ -9,7 +9,11 @@ if [ -z "$origen" ] || [ -z "$destino" ] || [ ! -e "$origen" ]; then
   exit 1
 fi
 mkdir -p "$(dirname "$destino")"
-if cp -R -f -T "$origen" "$destino"; then
+# A database file is copied beside the destination and renamed over it, so a reader that still
+# has the previous copy open (the stock and sales imports may run at once) keeps a whole file.
+if [ -f "$origen" ]; then copiar() { cp -f "$origen" "$destino.$$" && mv -f "$destino.$$" "$destino"; }
+else copiar() { cp -R -f -T "$origen" "$destino"; }; fi
+if copiar; then
   echo "Copia de la base de datos San (sucursal $sucursal, almacén $almacen) creada con éxito..."
 else
   echo "Error: no fue posible copiar '$origen' a '$destino'"
