@@ -39,6 +39,12 @@ export ODBCSYSINI=$ROOT/stubs/san ODBCINI=$DATA/san/odbc.ini
 
 export MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled LANG=C.UTF-8 XDG_DATA_HOME=$DATA/home
 export http_proxy=http://127.0.0.1:$PROXY_PORT no_proxy=127.0.0.1,localhost
+# The window shows no GoDaddy API nor address lookup URL (the Dominios tab is detached): the saved
+# settings point them at the stand-ins.
+for f in "$DATA"/home/TELTELIN/*/user.config; do
+  [ -f "$f" ] && sed -i "/name=\"GoDaddyApiUrl\"/{n;s|<value>.*</value>|<value>http://127.0.0.1:$WEB_PORT/godaddy</value>|}
+    /name=\"IpPublicaUrl\"/{n;s|<value>.*</value>|<value>http://127.0.0.1:$WEB_PORT/ip</value>|}" "$f"
+done
 if [ -z "$DISPLAY" ]; then
   export DISPLAY=:99
   Xvfb :99 -screen 0 1280x900x24 > /dev/null 2>&1 &
