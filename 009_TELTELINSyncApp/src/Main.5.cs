@@ -50,9 +50,11 @@ namespace TELTELIN.Sync.App
                 if (Properties.Settings.Default.ConnString != connBuilder.ToString()) esPrimeraConexion = true;
 
                 // The new connection string is saved before the system parameters are checked. A
-                // failed load therefore still replaces the stored connection.
+                // failed load therefore still replaces the stored connection. The area scripts
+                // and their flags below run on it too.
                 Properties.Settings.Default.ConnString = connBuilder.ToString();
                 Properties.Settings.Default.Save();
+                connString = connBuilder.ToString();
 
                 if (sistema == null)
                 {

@@ -222,6 +222,20 @@ namespace SqlServerStub
                         foreach (var o in dv2.Objects) Sql((dv2.IsIfExists ? "DROP VIEW IF EXISTS " : "DROP VIEW ") + t.NombreTabla(o));
                         break;
                     }
+                case TriggerStatementBody tr when tr.TriggerType != TriggerType.InsteadOf && tr.StatementList.Statements.All(s => s is DataModificationStatement):
+                    {
+                        // AFTER trigger whose body is plain DML (no inserted/deleted): a SQLite trigger per action, FOR EACH ROW
+                        var t = new Traductor(this, tr);
+                        var tabla = t.NombreTabla(tr.TriggerObject.Name);
+                        var cuerpo = string.Concat(tr.StatementList.Statements.Select(s => t.Texto(s) + "; "));
+                        foreach (var a in tr.TriggerActions)
+                        {
+                            var n = Traductor.Cita(tr.Name.BaseIdentifier.Value + (tr.TriggerActions.Count > 1 ? "_" + a.TriggerActionType : ""));
+                            if (tr is AlterTriggerStatement or CreateOrAlterTriggerStatement) Sql("DROP TRIGGER IF EXISTS " + n);
+                            Sql($"CREATE TRIGGER {n} AFTER {a.TriggerActionType.ToString().ToUpperInvariant()} ON {tabla} FOR EACH ROW BEGIN {cuerpo}END");
+                        }
+                        break;
+                    }
                 case TruncateTableStatement tt:
                     {
                         var n = new Traductor(this, tt).NombreTabla(tt.TableName);

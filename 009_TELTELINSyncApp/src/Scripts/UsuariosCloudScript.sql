@@ -1,6 +1,7 @@
--- Prepara la tabla de usuarios para la sincronización con TELTELIN Nube.
--- Cada renglón lleva la aplicación (TBASISTEMA.IdAplicacion) que lo originó.
-IF COL_LENGTH('TBAUSUARIO', 'IDAPLICACION') IS NULL
-    ALTER TABLE TBAUSUARIO ADD IDAPLICACION UNIQUEIDENTIFIER NULL
+-- Prepara la tabla de usuarios para la sincronización con TELTELIN Nube: el scope del área se filtra por
+-- IDSUCURSAL, así que cada renglón lleva la sucursal (y la aplicación) de TBASISTEMA. El trigger
+-- las pone en los renglones nuevos que llegan sin ellas; el UPDATE, en los que ya están.
+CREATE OR ALTER TRIGGER TRG_TBAUSUARIO_NUBE ON TBAUSUARIO AFTER INSERT AS
+UPDATE TBAUSUARIO SET IDSUCURSAL = (SELECT IdSucursal FROM TBASISTEMA WHERE IDSISTEMA = 1) WHERE IDSUCURSAL IS NULL
 GO
-UPDATE TBAUSUARIO SET IDAPLICACION = (SELECT IdAplicacion FROM TBASISTEMA WHERE IDSISTEMA = 1) WHERE IDAPLICACION IS NULL
+UPDATE TBAUSUARIO SET IDSUCURSAL = (SELECT IdSucursal FROM TBASISTEMA WHERE IDSISTEMA = 1) WHERE IDSUCURSAL IS NULL
