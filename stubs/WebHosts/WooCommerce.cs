@@ -275,7 +275,8 @@ namespace WebHosts
                 if (enteros.Contains(campo)) p[campo] = Entero(valor, campo);
                 else if (booleanos.Contains(campo)) p[campo] = Booleano(valor, campo);
                 else if (valores.TryGetValue(campo, out string[] permitidos))
-                    p[campo] = permitidos.Contains(Http.Texto(valor)) ? Http.Texto(valor) : throw new WooExcepcion("rest_invalid_param", "Invalid parameter(s): " + campo, 400);
+                    // Un stock_status desconocido (p. ej. "") queda en instock, como lo deja el producto de WooCommerce.
+                    p[campo] = permitidos.Contains(Http.Texto(valor)) ? Http.Texto(valor) : campo == "stock_status" ? "instock" : throw new WooExcepcion("rest_invalid_param", "Invalid parameter(s): " + campo, 400);
                 else if (campo == "categories") p[campo] = new JsonArray((valor as JsonArray ?? new JsonArray())
                     .Select(c => Categorias[Entero(c?["id"], "categories")?.ToString() ?? ""]).OfType<JsonObject>()
                     .Select(c => (JsonNode)new JsonObject { ["id"] = c["id"].DeepClone(), ["name"] = c["name"].DeepClone(), ["slug"] = c["slug"].DeepClone() }).ToArray());
