@@ -6,7 +6,7 @@ export MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled LANG=C.UTF-8
 dotnet build TELTELIN.slnx -nologo -v q
 RUNNER=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)
 set +e
-trap 'pkill -f teltelin-tests- 2>/dev/null' EXIT
+trap 'pkill -f teltelin-tests- 2>/dev/null; rm -rf "${TMPDIR:-/tmp}"/teltelin-tests-*' EXIT
 xvfb-run -a mono "$RUNNER/xunit.console.exe" tests/TELTELIN.Tests/bin/Debug/net48/TELTELIN.Tests.dll -xml tests/results.xml -noshadow
 rc=$?
 python3 - <<'PY'
