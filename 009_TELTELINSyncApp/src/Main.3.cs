@@ -179,7 +179,10 @@ namespace TELTELIN.Sync.App
                     ventasRecordsAffected++;
                 }
 
-                MesSincronizadoSql.Insert(new MesSincronizado() { Nombre = VentasTableName, SucursalId = teltelinSucursalId }, connString);
+                // Los lectores San devuelven una lista vacía también cuando la lectura falla, así que
+                // un mes sin ventas leídas no se registra y se vuelve a intentar.
+                if (ventasSan.Count > 0)
+                    MesSincronizadoSql.Insert(new MesSincronizado() { Nombre = VentasTableName, SucursalId = teltelinSucursalId }, connString);
                 String message = $"{ventasRecordsAffected} ventas de {VentasTableName} fueron importadas";
                 this.Invoke((MethodInvoker)(() =>
                 {

@@ -81,8 +81,11 @@ namespace TELTELIN.Tests
                 $"INSERT INTO V{Mes} VALUES (1, 7, '{fecha} 16:05:00', 95001, 1);" +
                 $"INSERT INTO DV{Mes} (Tienda, VentaNo, Codigo, Cantidad, Precio, Descuento, Costo) VALUES (1, 7, 1001, 2, 15, 0, 10), (1, 7, 1002, 1, 25, 10, 20), (1, 7, 9999, 1, 5, 0, 1);");
 
+            // El mes anterior no tiene tablas en San: su lectura falla y el mes no se registra.
+            programa.Asignar("fechaInicioVentasSan", mes.AddMonths(-1));
             programa.Llamar("_bwVentasSan_DoWork", null, null);
 
+            Assert.False(MesSincronizadoSql.Exists("V" + mes.AddMonths(-1).ToString("MMyyyy"), 1, programa.Sql.ConnString()));
             Assert.Contains($"1 ventas de V{Mes} fueron importadas", programa.Eventos("integracionesEventosGridView"));
             int idVenta = Convert.ToInt32(Pos("SELECT IDVENTA FROM TBAVENTA WHERE FOLIO = '95001'"));
             Assert.Equal(52.5m, Convert.ToDecimal(Pos($"SELECT TOTAL FROM TBAVENTA WHERE IDVENTA = {idVenta}")));
