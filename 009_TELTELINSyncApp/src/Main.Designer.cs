@@ -181,6 +181,8 @@ namespace TELTELIN.Sync.App
             this.FechaEvento = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.EventoDesc = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.trayIcon = new System.Windows.Forms.NotifyIcon(this.components);
+            // Mono's NotifyIcon doesn't add itself to the container, so Dispose would miss it.
+            this.components.Add(this.trayIcon);
             this.SuspendLayout();
             this.tabControl1.Location = new System.Drawing.Point(12, 12);
             this.tabControl1.Name = "tabControl1";

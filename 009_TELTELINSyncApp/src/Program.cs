@@ -15,7 +15,8 @@ namespace TELTELIN.Sync.App
             log4net.Config.XmlConfigurator.Configure();
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new Main());
+            // Main is disposed when its loop ends, so the tray icon goes while the display is still open.
+            using (Main main = new Main()) Application.Run(main);
         }
     }
 }
