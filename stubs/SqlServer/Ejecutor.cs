@@ -1,5 +1,5 @@
 // Stand-in for SQL Server (not available here): runs T-SQL batches statement by statement.
-// Control flow (IF, WHILE, BEGIN/END, TRY/CATCH, DECLARE/SET/SELECT @x, EXEC, transactions)
+// Control flow (IF, BEGIN/END, DECLARE/SET/SELECT @x, EXEC, transactions)
 // is interpreted here; each query or DML statement is translated by Traductor and run on SQLite,
 // with the T-SQL variables bound as SQLite parameters.
 using System;
@@ -13,8 +13,7 @@ namespace SqlServerStub
     {
         public readonly Dictionary<string, Variable> Vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
         public TdsEscritor W;
-        public bool EnProc, Retorno, Romper, Continuar;
-        public int Estado;
+        public bool EnProc;
         public readonly List<string> TablasVariable = new List<string>();
     }
 
@@ -31,10 +30,7 @@ namespace SqlServerStub
             {
                 foreach (var lote in script.Batches)
                     foreach (var st in lote.Statements)
-                    {
                         Ejecutar(st, cx);
-                        if (cx.Retorno) return;
-                    }
             }
             finally
             {
@@ -107,53 +103,8 @@ namespace SqlServerStub
                     if (Condicion(ifs.Predicate, new Traductor(this, ifs.Predicate), cx)) Ejecutar(ifs.ThenStatement, cx);
                     else if (ifs.ElseStatement != null) Ejecutar(ifs.ElseStatement, cx);
                     break;
-                case WhileStatement w:
-                    {
-                        var t = new Traductor(this, w.Predicate);
-                        for (int vueltas = 0; Condicion(w.Predicate, t, cx); vueltas++)
-                        {
-                            if (vueltas > 1000000) throw new ErrorSql(50000, "WHILE loop ran too long in the SQL Server stand-in.");
-                            Ejecutar(w.Statement, cx);
-                            if (cx.Romper) { cx.Romper = false; break; }
-                            cx.Continuar = false;
-                            if (cx.Retorno) break;
-                        }
-                        break;
-                    }
-                case BreakStatement: cx.Romper = true; break;
-                case ContinueStatement: cx.Continuar = true; break;
                 case BeginEndBlockStatement b: Bloque(b.StatementList, cx); break;
-                case TryCatchStatement tc:
-                    try { Bloque(tc.TryStatements, cx); }
-                    catch (ErrorSql e)
-                    {
-                        UltimoError = e;
-                        if (XactAbort && NivelTran > 0) Rollback(cx.W);
-                        Bloque(tc.CatchStatements, cx);
-                    }
-                    break;
-                case ReturnStatement r:
-                    cx.Estado = r.Expression == null ? 0 : (int)Funciones.Entero(Evaluar(r.Expression, new Traductor(this, r), cx) ?? 0L);
-                    cx.Retorno = true;
-                    break;
                 case PrintStatement: break;
-                case RaiseErrorStatement re:
-                    {
-                        var t = new Traductor(this, re);
-                        var msg = Funciones.Texto(Evaluar(re.FirstParameter, t, cx));
-                        var args = re.OptionalParameters.Select(p => Evaluar(p, t, cx)).ToArray();
-                        int k = 0;
-                        msg = System.Text.RegularExpressions.Regex.Replace(msg ?? "", "%[-+ 0#]*\\d*[sdiu]", m => k < args.Length ? Funciones.Texto(args[k++]) : m.Value);
-                        var sev = (int)Funciones.Entero(Evaluar(re.SecondParameter, t, cx) ?? 16L);
-                        if (sev > 10) throw new ErrorSql(50000, msg, (byte)Math.Min(sev, 25));
-                        break;
-                    }
-                case ThrowStatement th:
-                    {
-                        if (th.Message == null) throw UltimoError ?? new ErrorSql(50000, "THROW");
-                        var t = new Traductor(this, th);
-                        throw new ErrorSql((int)Funciones.Entero(Evaluar(th.ErrorNumber, t, cx)), Funciones.Texto(Evaluar(th.Message, t, cx)));
-                    }
                 case PredicateSetStatement ps:
                     if (ps.Options.HasFlag(SetOptions.NoCount)) NoCount = ps.IsOn;
                     if (ps.Options.HasFlag(SetOptions.XactAbort)) XactAbort = ps.IsOn;
@@ -271,10 +222,7 @@ namespace SqlServerStub
         void Bloque(StatementList l, Contexto cx)
         {
             foreach (var s in l.Statements)
-            {
                 Ejecutar(s, cx);
-                if (cx.Retorno || cx.Romper || cx.Continuar) return;
-            }
         }
 
         object Evaluar(ScalarExpression e, Traductor t, Contexto cx) => e == null ? null : Escalar("SELECT " + t.Texto(e), t, cx);
@@ -753,7 +701,7 @@ namespace SqlServerStub
             foreach (var a in valores.Where(a => a.Nombre != null && !cx.Vars.ContainsKey(a.Nombre))) cx.Vars[a.Nombre] = new Variable(a.Tipo, a.Valor);
             EjecutarLote(texto, cx);
             foreach (var a in valores.Where(a => a.Salida && a.Nombre != null)) a.Valor = cx.Vars[a.Nombre].Valor;
-            return cx.Estado;
+            return 0;
         }
 
         static IEnumerable<string> DividirDeclaraciones(string decl)
@@ -795,7 +743,7 @@ namespace SqlServerStub
                 var p = a.Nombre != null ? cuerpo.Parameters.FirstOrDefault(x => x.VariableName.Value.Equals(a.Nombre, StringComparison.OrdinalIgnoreCase)) : cuerpo.Parameters.ElementAtOrDefault(args.IndexOf(a));
                 if (p != null) a.Valor = cx.Vars[p.VariableName.Value].Valor;
             }
-            return cx.Estado;
+            return 0;
         }
 
         object Escalar(string sql, Traductor t, Contexto cx, string n)
