@@ -72,11 +72,8 @@ namespace SqlServerStub
         public string Catalogo, CatalogoLogin, Usuario = "sa", Aplicacion;
         public readonly int Spid;
         public long RowCount;
-        public int NivelTran;
-        public long Descriptor;
-        static long contadorTran;
         public ErrorSql UltimoError;
-        public bool NoCount, XactAbort;
+        public bool NoCount;
         readonly Dictionary<string, Dictionary<string, TipoSql>> tipos = new Dictionary<string, Dictionary<string, TipoSql>>(StringComparer.OrdinalIgnoreCase);
         readonly HashSet<string> adjuntos = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
@@ -89,7 +86,6 @@ namespace SqlServerStub
         public void Usar(string nombre)
         {
             var ruta = Catalogos.Asegurar(nombre);
-            if (NivelTran > 0) throw new ErrorSql(3902, "Cannot change the database inside a transaction in the SQL Server stand-in.");
             Abrir(Path.GetFileNameWithoutExtension(ruta), ruta, false);
         }
 
@@ -149,7 +145,6 @@ CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONS
 
         public void Dispose()
         {
-            if (NivelTran > 0) { try { Sql("ROLLBACK"); } catch (Exception) { } NivelTran = 0; }
             Cn?.Dispose(); Cn = null;
         }
 
@@ -288,37 +283,6 @@ CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONS
             partes.Add(actual);
             string Limpio(string s) => s.StartsWith("\"") ? s.Substring(1, s.Length - 2).Replace("\"\"", "\"") : s;
             return partes.Count > 1 ? (Limpio(partes[0]), Limpio(partes[1])) : (null, Limpio(partes[0]));
-        }
-        #endregion
-
-        #region Transactions
-        public void Begin(TdsEscritor w)
-        {
-            if (NivelTran == 0)
-            {
-                Sql("BEGIN IMMEDIATE");
-                Descriptor = System.Threading.Interlocked.Increment(ref contadorTran);
-                w?.CambioTran(8, Descriptor);
-            }
-            NivelTran++;
-        }
-
-        public void Commit(TdsEscritor w)
-        {
-            if (NivelTran == 0) throw new ErrorSql(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-            if (--NivelTran == 0) { Sql("COMMIT"); w?.CambioTran(9, Descriptor); }
-        }
-
-        public void Rollback(TdsEscritor w, bool exigir = true)
-        {
-            if (NivelTran == 0)
-            {
-                if (exigir) throw new ErrorSql(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-                return;
-            }
-            NivelTran = 0;
-            try { Sql("ROLLBACK"); } catch (ErrorSql) { }
-            w?.CambioTran(10, Descriptor);
         }
         #endregion
 

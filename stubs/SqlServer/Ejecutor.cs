@@ -1,6 +1,5 @@
 // Stand-in for SQL Server (not available here): runs T-SQL batches statement by statement.
-// Control flow (IF, BEGIN/END, DECLARE/SET/SELECT @x, EXEC, transactions)
-// is interpreted here; each query or DML statement is translated by Traductor and run on SQLite,
+// Control flow (IF, BEGIN/END, DECLARE/SET/SELECT @x, EXEC) is interpreted here; each query or DML statement is translated by Traductor and run on SQLite,
 // with the T-SQL variables bound as SQLite parameters.
 using System;
 using System.Collections.Generic;
@@ -107,17 +106,6 @@ namespace SqlServerStub
                 case PrintStatement: break;
                 case PredicateSetStatement ps:
                     if (ps.Options.HasFlag(SetOptions.NoCount)) NoCount = ps.IsOn;
-                    if (ps.Options.HasFlag(SetOptions.XactAbort)) XactAbort = ps.IsOn;
-                    break;
-                case BeginTransactionStatement: Begin(cx.W); break;
-                case CommitTransactionStatement: Commit(cx.W); break;
-                case RollbackTransactionStatement rb:
-                    if (rb.Name != null && rb.Name.Identifier != null && puntos.Contains(rb.Name.Identifier.Value))
-                        Sql("ROLLBACK TO " + Traductor.Cita(rb.Name.Identifier.Value));
-                    else Rollback(cx.W);
-                    break;
-                case SaveTransactionStatement sp:
-                    if (sp.Name?.Identifier != null) { Sql("SAVEPOINT " + Traductor.Cita(sp.Name.Identifier.Value)); puntos.Add(sp.Name.Identifier.Value); }
                     break;
                 case UseStatement u:
                     {
@@ -213,8 +201,6 @@ namespace SqlServerStub
                 default: throw NoSoportado(st);
             }
         }
-
-        readonly HashSet<string> puntos = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         static ErrorSql NoSoportado(TSqlFragment f) =>
             new ErrorSql(50000, $"The SQL Server stand-in does not handle this statement ({f.GetType().Name}).");
@@ -442,7 +428,7 @@ namespace SqlServerStub
             // OUTPUT: inserted.* from RETURNING; deleted.* of an UPDATE read before it, matched by rowid
             bool previo = st is UpdateStatement && salida.Any(UsaDeleted);
             var porDeleted = salida.Select(e => previo && UsaDeleted(e)).ToList();
-            bool abrir = previo && NivelTran == 0;
+            bool abrir = previo;
             if (abrir) Sql("BEGIN IMMEDIATE");
             try
             {

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server (not available here): a TDS 7.4 endpoint on 127.0.0.1 that a SqlClient
 // (Mono's System.Data.SqlClient) talks to unchanged. PRELOGIN is answered without encryption; then
-// LOGIN7, SQL batches, RPC (sp_executesql, procedures), transaction manager requests and ATTENTION.
+// LOGIN7, SQL batches, RPC (sp_executesql, procedures) and ATTENTION.
 //   SqlServerStub --port 1433 --data DIR --schema schema.sql [--seed CATALOG=seed.sql ...]
 using System;
 using System.Collections.Generic;
@@ -101,13 +101,6 @@ namespace SqlServerStub
         public void CambioBase(string nueva, string vieja) => Env(1, nueva, vieja);
         public void Colaciones() => EnvBytes(7, Colacion, new byte[0]);
         public void ResetAck() => EnvBytes(18, new byte[0], new byte[0]);
-
-        /// <summary>ENVCHANGE of a transaction: 8 begin, 9 commit, 10 rollback.</summary>
-        public void CambioTran(byte tipo, long descriptor)
-        {
-            var d = BitConverter.GetBytes(descriptor);
-            if (tipo == 8) EnvBytes(tipo, d, new byte[0]); else EnvBytes(tipo, new byte[0], d);
-        }
 
         public void LoginAck() => ConLargo(0xAD, b =>
         {
@@ -381,14 +374,13 @@ namespace SqlServerStub
                 {
                     var w = new TdsEscritor();
                     lock (cerrojo) procesando = true;
-                    if (S != null && (estado & 0x18) != 0 && tipo != 0x06) Restablecer(w, (estado & 0x08) != 0);
+                    if (S != null && (estado & 0x18) != 0 && tipo != 0x06) Restablecer(w);
                     switch (tipo)
                     {
                         case 0x12: w = new TdsEscritor(Prelogin()); break;
                         case 0x10: if (!Login(new LectorTds(datos), w)) { Enviar(0x04, w.Bytes()); return; } break;
                         case 0x01: Lote(new LectorTds(datos), w); break;
                         case 0x03: Rpc(new LectorTds(datos), w); break;
-                        case 0x0E: Transaccion(new LectorTds(datos), w); break;
                         case 0x06: w.Done(TdsEscritor.DoneToken, TdsEscritor.DoneAttn, 0, 0); break;
                         default: w.Error(new ErrorSql(50000, $"TDS message type {tipo} is not handled by the SQL Server stand-in.")); w.Done(TdsEscritor.DoneToken, TdsEscritor.DoneError, 0, 0); break;
                     }
@@ -497,12 +489,11 @@ namespace SqlServerStub
         }
 
         /// <summary>A pooled connection handed out again: the session starts over.</summary>
-        void Restablecer(TdsEscritor w, bool conTran)
+        void Restablecer(TdsEscritor w)
         {
             w.ResetAck();
-            if (conTran) S.Rollback(null, false);
-            S.NoCount = false; S.XactAbort = false; S.UltimoError = null;
-            if (!S.Catalogo.Equals(S.CatalogoLogin, StringComparison.OrdinalIgnoreCase) && S.NivelTran == 0)
+            S.NoCount = false; S.UltimoError = null;
+            if (!S.Catalogo.Equals(S.CatalogoLogin, StringComparison.OrdinalIgnoreCase))
             {
                 var anterior = S.Catalogo; S.Usar(S.CatalogoLogin); w.CambioBase(S.Catalogo, anterior);
             }
@@ -518,7 +509,6 @@ namespace SqlServerStub
             if (!(e is ErrorSql)) Console.Error.WriteLine("connection " + spid + ": " + e);
             S.UltimoError = err;
             w.Error(err);
-            if (S.XactAbort && S.NivelTran > 0) S.Rollback(w, false);
             w.Done(token, (ushort)(TdsEscritor.DoneError | mas), 0, 0);
         }
 
@@ -566,32 +556,6 @@ namespace SqlServerStub
                 }
                 catch (Exception e) { Fallo(w, e, TdsEscritor.DoneProc, mas); }
             }
-        }
-
-        void Transaccion(LectorTds r, TdsEscritor w)
-        {
-            r.SaltarEncabezados();
-            try
-            {
-                switch (r.U16())
-                {
-                    case 5: S.Begin(w); break;
-                    case 7:
-                        r.BVarchar(); byte flags = r.Fin ? (byte)0 : r.Byte();
-                        S.Commit(w);
-                        if ((flags & 1) != 0) S.Begin(w);
-                        break;
-                    case 8:
-                        r.BVarchar(); byte f2 = r.Fin ? (byte)0 : r.Byte();
-                        S.Rollback(w, false);
-                        if ((f2 & 1) != 0) S.Begin(w);
-                        break;
-                    case 9: S.Sql("SAVEPOINT " + Traductor.Cita(r.BVarchar())); break;
-                    default: throw new ErrorSql(50000, "Distributed transactions are not handled by the SQL Server stand-in.");
-                }
-                w.Done(TdsEscritor.DoneToken, 0, 0, 0);
-            }
-            catch (Exception e) { Fallo(w, e, TdsEscritor.DoneToken); }
         }
         #endregion
 

@@ -147,7 +147,6 @@ namespace SqlServerStub
             {
                 case "@@ROWCOUNT": return S.RowCount.ToString(CultureInfo.InvariantCulture);
                 case "@@IDENTITY": return "last_insert_rowid()";
-                case "@@TRANCOUNT": return S.NivelTran.ToString(CultureInfo.InvariantCulture);
                 case "@@ERROR": return (S.UltimoError?.Numero ?? 0).ToString(CultureInfo.InvariantCulture);
                 case "@@SPID": return S.Spid.ToString(CultureInfo.InvariantCulture);
                 case "@@VERSION": return "'Microsoft SQL Server 2019 (stand-in over SQLite)'";
