@@ -105,15 +105,13 @@ namespace SqlServerStub
             {
                 Sql("PRAGMA journal_mode = WAL");
                 Sql("CREATE TABLE IF NOT EXISTS __tsql_tipos (tabla TEXT COLLATE NOCASE, columna TEXT COLLATE NOCASE, tipo TEXT, PRIMARY KEY (tabla, columna))");
-                Sql("CREATE TABLE IF NOT EXISTS __tsql_procs (nombre TEXT PRIMARY KEY COLLATE NOCASE, texto TEXT)");
             }
             static string Visibles(string n) => $"{n} NOT LIKE 'sqlite!_%' ESCAPE '!' AND {n} NOT LIKE '!_!_tsql!_%' ESCAPE '!'";
             var visibles = Visibles("name");
             const string fechas = "'2000-01-01 00:00:00.000' AS create_date, '2000-01-01 00:00:00.000' AS modify_date";
             Sql($@"CREATE TEMP VIEW sys_tables AS SELECT name, rowid AS object_id, 1 AS schema_id, 'U' AS type, 'USER_TABLE' AS type_desc, {fechas} FROM main.sqlite_master WHERE type = 'table' AND {visibles};
 CREATE TEMP VIEW sys_views AS SELECT name, rowid AS object_id, 1 AS schema_id, 'V' AS type, 'VIEW' AS type_desc, {fechas} FROM main.sqlite_master WHERE type = 'view';
-CREATE TEMP VIEW sys_procedures AS SELECT nombre AS name, rowid + 2000000 AS object_id, 1 AS schema_id, 'P' AS type, 'SQL_STORED_PROCEDURE' AS type_desc, {fechas} FROM main.__tsql_procs;
-CREATE TEMP VIEW sys_objects AS SELECT * FROM sys_tables UNION ALL SELECT * FROM sys_views UNION ALL SELECT * FROM sys_procedures;
+CREATE TEMP VIEW sys_objects AS SELECT * FROM sys_tables UNION ALL SELECT * FROM sys_views;
 CREATE TEMP VIEW sys_databases AS {string.Join(" UNION ALL ", Catalogos.Nombres().Select((n, i) => $"SELECT '{n.Replace("'", "''")}' AS name, {i + 1} AS database_id, 150 AS compatibility_level, 'ONLINE' AS state_desc"))};
 CREATE TEMP VIEW sys_schemas AS SELECT 1 AS schema_id, 'dbo' AS name;
 CREATE TEMP VIEW sys_columns AS SELECT m.rowid AS object_id, p.name AS name, p.cid + 1 AS column_id, CASE WHEN p.""notnull"" THEN 0 ELSE 1 END AS is_nullable,

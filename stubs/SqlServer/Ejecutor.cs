@@ -1,5 +1,6 @@
 // Stand-in for SQL Server (not available here): runs T-SQL batches statement by statement.
-// Control flow (IF, BEGIN/END, DECLARE/SET/SELECT @x, EXEC) is interpreted here; each query or DML statement is translated by Traductor and run on SQLite,
+// Control flow (IF, BEGIN/END, DECLARE/SET/SELECT @x)
+// is interpreted here; each query or DML statement is translated by Traductor and run on SQLite,
 // with the T-SQL variables bound as SQLite parameters.
 using System;
 using System.Collections.Generic;
@@ -182,18 +183,6 @@ namespace SqlServerStub
                         try { Sql("DELETE FROM sqlite_sequence WHERE name = @t", null, null, new Dictionary<string, object> { ["@t"] = tt.TableName.BaseIdentifier.Value }); } catch (ErrorSql) { }
                         break;
                     }
-                case ProcedureStatementBody pb:
-                    {
-                        var texto = string.Concat(Enumerable.Range(pb.FirstTokenIndex, pb.LastTokenIndex - pb.FirstTokenIndex + 1).Select(i => pb.ScriptTokenStream[i].Text));
-                        Sql("INSERT OR REPLACE INTO __tsql_procs (nombre, texto) VALUES (@n, @t)", null, null,
-                            new Dictionary<string, object> { ["@n"] = pb.ProcedureReference.Name.BaseIdentifier.Value, ["@t"] = texto });
-                        break;
-                    }
-                case DropProcedureStatement dp:
-                    foreach (var o in dp.Objects)
-                        Sql("DELETE FROM __tsql_procs WHERE nombre = @n", null, null, new Dictionary<string, object> { ["@n"] = o.BaseIdentifier.Value });
-                    break;
-                case ExecuteStatement ex: Exec(ex, cx); break;
                 case SetOnOffStatement or SetTransactionIsolationLevelStatement or SetRowCountStatement or SetCommandStatement
                     or SetIdentityInsertStatement or SetTextSizeStatement or SetErrorLevelStatement:
                     break;
@@ -622,50 +611,14 @@ namespace SqlServerStub
         }
         #endregion
 
-        #region EXEC and procedures
-        void Exec(ExecuteStatement ex, Contexto cx)
-        {
-            var t = new Traductor(this, ex);
-            var spec = ex.ExecuteSpecification;
-            switch (spec.ExecutableEntity)
-            {
-                case ExecutableStringList sl:
-                    {
-                        var texto = string.Concat(sl.Strings.Select(s => Funciones.Texto(Evaluar(s, t, cx))));
-                        var dentro = new Contexto { W = cx.W, EnProc = cx.EnProc };
-                        EjecutarLote(texto, dentro);
-                        break;
-                    }
-                case ExecutableProcedureReference pr:
-                    {
-                        var nombre = pr.ProcedureReference.ProcedureReference.Name.BaseIdentifier.Value;
-                        var args = pr.Parameters.Select(p => new Argumento
-                        {
-                            Nombre = p.Variable?.Name,
-                            Valor = Evaluar(p.ParameterValue, t, cx),
-                            Salida = p.IsOutput,
-                            Destino = p.IsOutput && p.ParameterValue is VariableReference vr ? vr.Name : null
-                        }).ToList();
-                        int estado;
-                        if (nombre.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
-                            estado = EjecutarSql(args, cx.W);
-                        else estado = LlamarProcedimiento(nombre, args, cx.W);
-                        foreach (var a in args.Where(a => a.Destino != null))
-                            if (cx.Vars.TryGetValue(a.Destino, out var v)) v.Valor = Funciones.Convertir(a.Valor, v.Tipo);
-                        if (spec.Variable != null && cx.Vars.TryGetValue(spec.Variable.Name, out var rv)) rv.Valor = (long)estado;
-                        break;
-                    }
-                default: throw NoSoportado(spec.ExecutableEntity);
-            }
-        }
-
+        #region sp_executesql
         public sealed class Argumento
         {
-            public string Nombre; public object Valor; public TipoSql Tipo; public bool Salida; public string Destino;
+            public string Nombre; public object Valor; public TipoSql Tipo; public bool Salida;
         }
 
         /// <summary>sp_executesql: args[0] the statement, args[1] the parameter declarations, then the values by name.</summary>
-        public int EjecutarSql(List<Argumento> args, TdsEscritor w)
+        public void EjecutarSql(List<Argumento> args, TdsEscritor w)
         {
             var cx = new Contexto { W = w, EnProc = true };
             var texto = Funciones.Texto(args[0].Valor) ?? "";
@@ -687,7 +640,6 @@ namespace SqlServerStub
             foreach (var a in valores.Where(a => a.Nombre != null && !cx.Vars.ContainsKey(a.Nombre))) cx.Vars[a.Nombre] = new Variable(a.Tipo, a.Valor);
             EjecutarLote(texto, cx);
             foreach (var a in valores.Where(a => a.Salida && a.Nombre != null)) a.Valor = cx.Vars[a.Nombre].Valor;
-            return 0;
         }
 
         static IEnumerable<string> DividirDeclaraciones(string decl)
@@ -700,42 +652,6 @@ namespace SqlServerStub
                 else if (decl[i] == ',' && nivel == 0) { yield return decl.Substring(ini, i - ini); ini = i + 1; }
             }
             yield return decl.Substring(ini);
-        }
-
-        /// <summary>Runs a procedure created with CREATE PROCEDURE; output values go back in args.</summary>
-        public int LlamarProcedimiento(string nombre, List<Argumento> args, TdsEscritor w)
-        {
-            var texto = Escalar("SELECT texto FROM __tsql_procs WHERE nombre = @n", null, null, nombre) as string
-                ?? throw new ErrorSql(2812, $"Could not find stored procedure '{nombre}'.");
-            var cuerpo = Analizar(texto).Batches[0].Statements[0] as ProcedureStatementBody;
-            var cx = new Contexto { W = w, EnProc = true };
-            var t = new Traductor(this, cuerpo);
-            for (int i = 0; i < cuerpo.Parameters.Count; i++)
-            {
-                var p = cuerpo.Parameters[i];
-                var tipo = Traductor.Tipo(p.DataType);
-                var a = args.FirstOrDefault(x => x.Nombre != null && x.Nombre.Equals(p.VariableName.Value, StringComparison.OrdinalIgnoreCase))
-                        ?? (i < args.Count && args[i].Nombre == null ? args[i] : null);
-                object valor;
-                if (a != null) valor = a.Valor;
-                else if (p.Value != null) valor = Evaluar(p.Value, t, cx);
-                else throw new ErrorSql(201, $"Procedure or function '{nombre}' expects parameter '{p.VariableName.Value}', which was not supplied.");
-                cx.Vars[p.VariableName.Value] = new Variable(tipo, Funciones.Convertir(valor, tipo));
-            }
-            Bloque(cuerpo.StatementList, cx);
-            foreach (var tv in cx.TablasVariable) Sql("DROP TABLE IF EXISTS " + tv);
-            foreach (var a in args.Where(a => a.Salida))
-            {
-                var p = a.Nombre != null ? cuerpo.Parameters.FirstOrDefault(x => x.VariableName.Value.Equals(a.Nombre, StringComparison.OrdinalIgnoreCase)) : cuerpo.Parameters.ElementAtOrDefault(args.IndexOf(a));
-                if (p != null) a.Valor = cx.Vars[p.VariableName.Value].Valor;
-            }
-            return 0;
-        }
-
-        object Escalar(string sql, Traductor t, Contexto cx, string n)
-        {
-            var rs = Consultar(sql, t, cx, new Dictionary<string, object> { ["@n"] = n });
-            return rs.Filas.Count > 0 ? rs.Filas[0][0] : null;
         }
         #endregion
     }

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server (not available here): a TDS 7.4 endpoint on 127.0.0.1 that a SqlClient
 // (Mono's System.Data.SqlClient) talks to unchanged. PRELOGIN is answered without encryption; then
-// LOGIN7, SQL batches, RPC (sp_executesql, procedures) and ATTENTION.
+// LOGIN7, SQL batches, RPC (sp_executesql) and ATTENTION.
 //   SqlServerStub --port 1433 --data DIR --schema schema.sql [--seed CATALOG=seed.sql ...]
 using System;
 using System.Collections.Generic;
@@ -545,11 +545,9 @@ namespace SqlServerStub
                 ushort mas = r.Fin ? (ushort)0 : (ushort)0x01;
                 try
                 {
-                    int estado;
-                    if (id == 10 || (nombre != null && nombre.EndsWith("sp_executesql", StringComparison.OrdinalIgnoreCase))) estado = S.EjecutarSql(args, w);
-                    else if (nombre != null) estado = S.LlamarProcedimiento(nombre.Split('.').Last().Trim('[', ']'), args, w);
-                    else throw new ErrorSql(50000, $"RPC procedure id {id} is not handled by the SQL Server stand-in.");
-                    w.EstadoRetorno(estado);
+                    if (id == 10 || (nombre != null && nombre.EndsWith("sp_executesql", StringComparison.OrdinalIgnoreCase))) S.EjecutarSql(args, w);
+                    else throw new ErrorSql(50000, $"RPC procedure {nombre ?? id.ToString()} is not handled by the SQL Server stand-in.");
+                    w.EstadoRetorno(0);
                     for (int i = 0; i < args.Count; i++)
                         if (args[i].Salida) w.ValorRetorno(i, args[i].Nombre, args[i].Tipo, Funciones.Convertir(args[i].Valor, args[i].Tipo));
                     w.Done(TdsEscritor.DoneProc, mas, 0, 0);

@@ -290,8 +290,8 @@ namespace SqlServerStub
                 case "IDENT_CURRENT": return $"(SELECT seq FROM main.sqlite_sequence WHERE name = tsql_objname({Texto(p[0])}) COLLATE NOCASE)";
                 case "OBJECT_ID":
                     return "(SELECT id FROM (SELECT rowid AS id, name FROM main.sqlite_master WHERE type IN ('table','view') " +
-                           "UNION ALL SELECT rowid + 1000000, name FROM temp.sqlite_master WHERE type = 'table' " +
-                           $"UNION ALL SELECT rowid + 2000000, nombre FROM main.__tsql_procs) WHERE name = tsql_objname({Texto(p[0])}) COLLATE NOCASE LIMIT 1)";
+                           "UNION ALL SELECT rowid + 1000000, name FROM temp.sqlite_master WHERE type = 'table') " +
+                           $"WHERE name = tsql_objname({Texto(p[0])}) COLLATE NOCASE LIMIT 1)";
                 case "COUNT_BIG": return "count(" + (f.UniqueRowFilter == UniqueRowFilter.Distinct ? "DISTINCT " : "") + Lista(p) + ")";
                 case "SUBSTRING": return "substr(" + Lista(p) + ")";
                 case "STRING_AGG": return "group_concat(" + Lista(p) + ")";
