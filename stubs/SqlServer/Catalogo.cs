@@ -69,7 +69,7 @@ namespace SqlServerStub
     {
         public readonly Catalogos Catalogos;
         public SqliteConnection Cn;
-        public string Catalogo, CatalogoLogin, Usuario = "sa", Aplicacion;
+        public string Catalogo, Usuario = "sa", Aplicacion;
         public readonly int Spid;
         public long RowCount;
         public ErrorSql UltimoError;
@@ -82,7 +82,7 @@ namespace SqlServerStub
 
         public Sesion(Catalogos catalogos, int spid) { Catalogos = catalogos; Spid = spid; }
 
-        /// <summary>USE / login: the session's connection moves to that catalog.</summary>
+        /// <summary>Login: the session's connection moves to that catalog.</summary>
         public void Usar(string nombre)
         {
             var ruta = Catalogos.Asegurar(nombre);
@@ -223,7 +223,6 @@ CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONS
             m = m.Trim().TrimEnd('.').Trim('\'');
             string Resto(string prefijo) => m.Substring(prefijo.Length).Trim().Trim('\'');
             if (m.StartsWith("no such table:")) return new ErrorSql(208, $"Invalid object name '{Quitar(Resto("no such table:"))}'.");
-            if (m.StartsWith("no such view:")) return new ErrorSql(3701, $"Cannot drop the view '{Quitar(Resto("no such view:"))}', because it does not exist or you do not have permission.", 11);
             if (m.StartsWith("no such column:")) return new ErrorSql(207, $"Invalid column name '{Resto("no such column:").Split('.').Last()}'.");
             if (m.StartsWith("UNIQUE constraint failed:"))
             {

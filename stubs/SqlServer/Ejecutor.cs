@@ -108,60 +108,10 @@ namespace SqlServerStub
                 case PredicateSetStatement ps:
                     if (ps.Options.HasFlag(SetOptions.NoCount)) NoCount = ps.IsOn;
                     break;
-                case UseStatement u:
-                    {
-                        var anterior = Catalogo;
-                        Usar(u.DatabaseName.Value);
-                        cx.W.CambioBase(Catalogo, anterior);
-                        break;
-                    }
                 case CreateTableStatement ct:
                     CrearTabla(new Traductor(this, ct).NombreTabla(ct.SchemaObjectName), ct.Definition, new Traductor(this, ct));
                     OlvidarTipos();
                     break;
-                case AlterTableStatement at: AlterarTabla(at); OlvidarTipos(); break;
-                case DropTableStatement dt:
-                    {
-                        var t = new Traductor(this, dt);
-                        foreach (var o in dt.Objects)
-                        {
-                            var n = t.NombreTabla(o);
-                            if (dt.IsIfExists) Sql("DROP TABLE IF EXISTS " + n);
-                            else
-                                try { Sql("DROP TABLE " + n); }
-                                catch (ErrorSql e) when (e.Numero == 208) { throw new ErrorSql(3701, $"Cannot drop the table '{o.BaseIdentifier.Value}', because it does not exist or you do not have permission.", 11); }
-                            if (!n.StartsWith("temp.")) Sql("DELETE FROM __tsql_tipos WHERE tabla = @t", null, null, new Dictionary<string, object> { ["@t"] = o.BaseIdentifier.Value });
-                        }
-                        OlvidarTipos();
-                        break;
-                    }
-                case CreateIndexStatement ci:
-                    {
-                        var t = new Traductor(this, ci);
-                        CrearIndice(t.NombreTabla(ci.OnName), ci.OnName.BaseIdentifier.Value, ci.Name.Value, ci.Unique, ci.Columns,
-                            ci.FilterPredicate == null ? null : t.Texto(ci.FilterPredicate));
-                        break;
-                    }
-                case DropIndexStatement di:
-                    foreach (var c in di.DropIndexClauses.OfType<DropIndexClause>())
-                        Sql((di.IsIfExists ? "DROP INDEX IF EXISTS " : "DROP INDEX ") + Traductor.Cita((c.Object?.BaseIdentifier.Value ?? "") + "_" + c.Index.Value));
-                    break;
-                case ViewStatementBody vs:
-                    {
-                        var t = new Traductor(this, vs);
-                        var n = t.NombreTabla(vs.SchemaObjectName);
-                        if (vs is AlterViewStatement or CreateOrAlterViewStatement) Sql("DROP VIEW IF EXISTS " + n);
-                        var cols = vs.Columns.Count > 0 ? "(" + string.Join(", ", vs.Columns.Select(Traductor.Cita)) + ")" : "";
-                        Sql($"CREATE VIEW {n}{cols} AS {t.Texto(vs.SelectStatement)}");
-                        OlvidarTipos();
-                        break;
-                    }
-                case DropViewStatement dv2:
-                    {
-                        var t = new Traductor(this, dv2);
-                        foreach (var o in dv2.Objects) Sql((dv2.IsIfExists ? "DROP VIEW IF EXISTS " : "DROP VIEW ") + t.NombreTabla(o));
-                        break;
-                    }
                 case TriggerStatementBody tr when tr.TriggerType != TriggerType.InsteadOf && tr.StatementList.Statements.All(s => s is DataModificationStatement):
                     {
                         // AFTER trigger whose body is plain DML (no inserted/deleted): a SQLite trigger per action, FOR EACH ROW
@@ -176,17 +126,9 @@ namespace SqlServerStub
                         }
                         break;
                     }
-                case TruncateTableStatement tt:
-                    {
-                        var n = new Traductor(this, tt).NombreTabla(tt.TableName);
-                        Sql("DELETE FROM " + n);
-                        try { Sql("DELETE FROM sqlite_sequence WHERE name = @t", null, null, new Dictionary<string, object> { ["@t"] = tt.TableName.BaseIdentifier.Value }); } catch (ErrorSql) { }
-                        break;
-                    }
                 case SetOnOffStatement or SetTransactionIsolationLevelStatement or SetRowCountStatement or SetCommandStatement
                     or SetIdentityInsertStatement or SetTextSizeStatement or SetErrorLevelStatement:
                     break;
-                case CreateDatabaseStatement cd: Catalogos.Asegurar(cd.DatabaseName.Value); break;
                 default: throw NoSoportado(st);
             }
         }
@@ -485,9 +427,8 @@ namespace SqlServerStub
             return t != null && (t.EsTexto || t.Nombre == "uniqueidentifier");
         }
 
-        string DefinicionColumna(ColumnDefinition c, Traductor t, bool comoIdentidad, out string defectoNoConstante, bool alterar)
+        string DefinicionColumna(ColumnDefinition c, Traductor t, bool comoIdentidad)
         {
-            defectoNoConstante = null;
             var nombre = Traductor.Cita(c.ColumnIdentifier);
             // SQLite keeps the declared type as written, but takes only numbers inside its parentheses
             var tipo = c.DataType != null ? Traductor.TipoDe(c.DataType).Replace("(max)", "(-1)") : "";
@@ -498,8 +439,8 @@ namespace SqlServerStub
                 switch (k)
                 {
                     case NullableConstraintDefinition n: noNulo = !n.Nullable; break;
-                    case UniqueConstraintDefinition u when !alterar: sb.Append(u.IsPrimaryKey ? " PRIMARY KEY" : " UNIQUE"); break;
-                    case CheckConstraintDefinition ck when !alterar: sb.Append(" CHECK (" + t.Texto(ck.CheckCondition) + ")"); break;
+                    case UniqueConstraintDefinition u: sb.Append(u.IsPrimaryKey ? " PRIMARY KEY" : " UNIQUE"); break;
+                    case CheckConstraintDefinition ck: sb.Append(" CHECK (" + t.Texto(ck.CheckCondition) + ")"); break;
                 }
             if (tipo is "timestamp" or "rowversion")
                 sb.Append(" DEFAULT (tsql_rowversion())");   // 8 bytes, big-endian, growing: compared as SQL Server compares them
@@ -507,11 +448,9 @@ namespace SqlServerStub
             {
                 var e = c.DefaultConstraint.Expression;
                 while (e is ParenthesisExpression pe) e = pe.Expression;
-                bool constante = e is Literal || (e is UnaryExpression ue && ue.Expression is Literal);
-                if (alterar && !constante) defectoNoConstante = t.Texto(e);
-                else sb.Append(" DEFAULT (" + t.Texto(e) + ")");
+                sb.Append(" DEFAULT (" + t.Texto(e) + ")");
             }
-            if (noNulo && !comoIdentidad && !(alterar && (defectoNoConstante != null || c.DefaultConstraint == null))) sb.Append(" NOT NULL");
+            if (noNulo && !comoIdentidad) sb.Append(" NOT NULL");
             if (c.Collation != null) sb.Append(c.Collation.Value.IndexOf("_CS", StringComparison.OrdinalIgnoreCase) >= 0 ? " COLLATE BINARY" : " COLLATE NOCASE");
             else if (EsTextoOGuid(tipo)) sb.Append(" COLLATE NOCASE");
             return sb.ToString();
@@ -541,7 +480,7 @@ namespace SqlServerStub
                         despues.Add($"INSERT INTO {(esquema != null ? Traductor.Cita(esquema) + "." : "")}sqlite_sequence (name, seq) VALUES ('{plano.Replace("'", "''")}', {semilla - 1})");
                     continue;
                 }
-                partes.Add(DefinicionColumna(c, t, c == ident, out _, false));
+                partes.Add(DefinicionColumna(c, t, c == ident));
                 if (c.DataType != null && Traductor.TipoDe(c.DataType) is "timestamp" or "rowversion")
                     despues.Add($"CREATE {(temporal ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_rv_" + plano)} AFTER UPDATE ON {Traductor.Cita(plano)} FOR EACH ROW " +
                         $"BEGIN UPDATE {Traductor.Cita(plano)} SET {Traductor.Cita(c.ColumnIdentifier)} = tsql_rowversion() WHERE rowid = NEW.rowid; END");
@@ -557,58 +496,11 @@ namespace SqlServerStub
                 }
             Sql($"CREATE TABLE {nombre} (\n  {string.Join(",\n  ", partes)}\n)");
             foreach (var d in despues) Sql(d);
-            foreach (var ix in def.Indexes)
-                CrearIndice(nombre, plano, ix.Name.Value, ix.Unique, ix.Columns, ix.FilterPredicate == null ? null : t.Texto(ix.FilterPredicate));
         }
 
         static string TriggerIdentidad(string tabla, string col, bool temporal) =>
             $"CREATE {(temporal ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_ident_" + tabla)} AFTER INSERT ON {Traductor.Cita(tabla)} FOR EACH ROW WHEN NEW.{Traductor.Cita(col)} IS NULL " +
             $"BEGIN UPDATE {Traductor.Cita(tabla)} SET {Traductor.Cita(col)} = NEW.rowid WHERE rowid = NEW.rowid; END";
-
-        void CrearIndice(string tabla, string plano, string indice, bool unico, IList<ColumnWithSortOrder> cols, string filtro)
-        {
-            var (esquema, _) = Partir(tabla);
-            var nombre = (esquema != null ? Traductor.Cita(esquema) + "." : "") + Traductor.Cita(plano + "_" + indice);
-            var lista = string.Join(", ", cols.Select(c => Traductor.Cita(c.Column.MultiPartIdentifier.Identifiers.Last()) + (c.SortOrder == SortOrder.Descending ? " DESC" : "")));
-            Sql($"CREATE {(unico ? "UNIQUE " : "")}INDEX IF NOT EXISTS {nombre} ON {Traductor.Cita(plano)} ({lista}){(filtro != null ? " WHERE " + filtro : "")}");
-        }
-
-        void AlterarTabla(AlterTableStatement at)
-        {
-            var t = new Traductor(this, at);
-            var tabla = t.NombreTabla(at.SchemaObjectName);
-            var plano = at.SchemaObjectName.BaseIdentifier.Value;
-            switch (at)
-            {
-                case AlterTableAddTableElementStatement add:
-                    foreach (var c in add.Definition.ColumnDefinitions)
-                    {
-                        bool ident = c.IdentityOptions != null;
-                        Sql($"ALTER TABLE {tabla} ADD COLUMN {DefinicionColumna(c, t, ident, out var defecto, true)}");
-                        var col = Traductor.Cita(c.ColumnIdentifier);
-                        if (defecto != null)
-                        {
-                            // SQLite adds columns with constant defaults only: existing rows of a NOT NULL column get the value, new rows a trigger
-                            if (c.Constraints.OfType<NullableConstraintDefinition>().Any(n => !n.Nullable)) Sql($"UPDATE {tabla} SET {col} = ({defecto})");
-                            Sql($"CREATE {(tabla.StartsWith("temp.") ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_def_" + plano + "_" + c.ColumnIdentifier.Value)} AFTER INSERT ON {Traductor.Cita(plano)} FOR EACH ROW WHEN NEW.{col} IS NULL " +
-                                $"BEGIN UPDATE {Traductor.Cita(plano)} SET {col} = ({defecto}) WHERE rowid = NEW.rowid; END");
-                        }
-                        if (ident) { Sql($"UPDATE {tabla} SET {col} = rowid"); Sql(TriggerIdentidad(plano, c.ColumnIdentifier.Value, tabla.StartsWith("temp."))); }
-                    }
-                    foreach (var ix in add.Definition.TableConstraints.OfType<UniqueConstraintDefinition>().Where(u => !u.IsPrimaryKey))
-                        CrearIndice(tabla, plano, ix.ConstraintIdentifier?.Value ?? "UQ_" + Guid.NewGuid().ToString("N"), true, ix.Columns, null);
-                    break;
-                case AlterTableAlterColumnStatement alt when alt.DataType != null && !tabla.StartsWith("temp."):
-                    Sql("INSERT OR REPLACE INTO __tsql_tipos VALUES (@t, @c, @y)", null, null,
-                        new Dictionary<string, object> { ["@t"] = plano, ["@c"] = alt.ColumnIdentifier.Value, ["@y"] = Traductor.TipoDe(alt.DataType) });
-                    break;
-                case AlterTableDropTableElementStatement drop:
-                    foreach (var e in drop.AlterTableDropTableElements.Where(e => e.TableElementType == TableElementType.Column))
-                        Sql($"ALTER TABLE {tabla} DROP COLUMN {Traductor.Cita(e.Name)}");
-                    break;
-                // constraints, CHECK/NOCHECK and table options change nothing that SQLite keeps
-            }
-        }
         #endregion
 
         #region sp_executesql

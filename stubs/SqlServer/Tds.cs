@@ -471,8 +471,8 @@ namespace SqlServerStub
             string Campo(int pos) { int ib = BitConverter.ToUInt16(d, pos), cch = BitConverter.ToUInt16(d, pos + 2); return Encoding.Unicode.GetString(d, ib, cch * 2); }
             var usuario = Campo(40); var app = Campo(48); var db = Campo(68);
             if (string.IsNullOrEmpty(db)) db = "master";
-            S = new Sesion(catalogos, spid) { Usuario = string.IsNullOrEmpty(usuario) ? "sa" : usuario, Aplicacion = app, CatalogoLogin = db };
-            try { S.Usar(db); S.CatalogoLogin = S.Catalogo; }
+            S = new Sesion(catalogos, spid) { Usuario = string.IsNullOrEmpty(usuario) ? "sa" : usuario, Aplicacion = app };
+            try { S.Usar(db); }
             catch (ErrorSql e)
             {
                 w.Error(new ErrorSql(4060, e.Message, 11)); w.Done(TdsEscritor.DoneToken, TdsEscritor.DoneError, 0, 0);
@@ -493,10 +493,6 @@ namespace SqlServerStub
         {
             w.ResetAck();
             S.NoCount = false; S.UltimoError = null;
-            if (!S.Catalogo.Equals(S.CatalogoLogin, StringComparison.OrdinalIgnoreCase))
-            {
-                var anterior = S.Catalogo; S.Usar(S.CatalogoLogin); w.CambioBase(S.Catalogo, anterior);
-            }
         }
         #endregion
 
