@@ -69,14 +69,11 @@ namespace SqlServerStub
     {
         public readonly Catalogos Catalogos;
         public SqliteConnection Cn;
-        public string Catalogo, CatalogoLogin, Usuario = "sa", Aplicacion;
+        public string Catalogo, Usuario = "sa", Aplicacion;
         public readonly int Spid;
         public long RowCount;
-        public int NivelTran;
-        public long Descriptor;
-        static long contadorTran;
         public ErrorSql UltimoError;
-        public bool NoCount, XactAbort;
+        public bool NoCount;
         readonly Dictionary<string, Dictionary<string, TipoSql>> tipos = new Dictionary<string, Dictionary<string, TipoSql>>(StringComparer.OrdinalIgnoreCase);
         readonly HashSet<string> adjuntos = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
@@ -85,11 +82,10 @@ namespace SqlServerStub
 
         public Sesion(Catalogos catalogos, int spid) { Catalogos = catalogos; Spid = spid; }
 
-        /// <summary>USE / login: the session's connection moves to that catalog.</summary>
+        /// <summary>Login: the session's connection moves to that catalog.</summary>
         public void Usar(string nombre)
         {
             var ruta = Catalogos.Asegurar(nombre);
-            if (NivelTran > 0) throw new ErrorSql(3902, "Cannot change the database inside a transaction in the SQL Server stand-in.");
             Abrir(Path.GetFileNameWithoutExtension(ruta), ruta, false);
         }
 
@@ -109,15 +105,13 @@ namespace SqlServerStub
             {
                 Sql("PRAGMA journal_mode = WAL");
                 Sql("CREATE TABLE IF NOT EXISTS __tsql_tipos (tabla TEXT COLLATE NOCASE, columna TEXT COLLATE NOCASE, tipo TEXT, PRIMARY KEY (tabla, columna))");
-                Sql("CREATE TABLE IF NOT EXISTS __tsql_procs (nombre TEXT PRIMARY KEY COLLATE NOCASE, texto TEXT)");
             }
             static string Visibles(string n) => $"{n} NOT LIKE 'sqlite!_%' ESCAPE '!' AND {n} NOT LIKE '!_!_tsql!_%' ESCAPE '!'";
             var visibles = Visibles("name");
             const string fechas = "'2000-01-01 00:00:00.000' AS create_date, '2000-01-01 00:00:00.000' AS modify_date";
             Sql($@"CREATE TEMP VIEW sys_tables AS SELECT name, rowid AS object_id, 1 AS schema_id, 'U' AS type, 'USER_TABLE' AS type_desc, {fechas} FROM main.sqlite_master WHERE type = 'table' AND {visibles};
 CREATE TEMP VIEW sys_views AS SELECT name, rowid AS object_id, 1 AS schema_id, 'V' AS type, 'VIEW' AS type_desc, {fechas} FROM main.sqlite_master WHERE type = 'view';
-CREATE TEMP VIEW sys_procedures AS SELECT nombre AS name, rowid + 2000000 AS object_id, 1 AS schema_id, 'P' AS type, 'SQL_STORED_PROCEDURE' AS type_desc, {fechas} FROM main.__tsql_procs;
-CREATE TEMP VIEW sys_objects AS SELECT * FROM sys_tables UNION ALL SELECT * FROM sys_views UNION ALL SELECT * FROM sys_procedures;
+CREATE TEMP VIEW sys_objects AS SELECT * FROM sys_tables UNION ALL SELECT * FROM sys_views;
 CREATE TEMP VIEW sys_databases AS {string.Join(" UNION ALL ", Catalogos.Nombres().Select((n, i) => $"SELECT '{n.Replace("'", "''")}' AS name, {i + 1} AS database_id, 150 AS compatibility_level, 'ONLINE' AS state_desc"))};
 CREATE TEMP VIEW sys_schemas AS SELECT 1 AS schema_id, 'dbo' AS name;
 CREATE TEMP VIEW sys_columns AS SELECT m.rowid AS object_id, p.name AS name, p.cid + 1 AS column_id, CASE WHEN p.""notnull"" THEN 0 ELSE 1 END AS is_nullable,
@@ -149,7 +143,6 @@ CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONS
 
         public void Dispose()
         {
-            if (NivelTran > 0) { try { Sql("ROLLBACK"); } catch (Exception) { } NivelTran = 0; }
             Cn?.Dispose(); Cn = null;
         }
 
@@ -230,7 +223,6 @@ CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONS
             m = m.Trim().TrimEnd('.').Trim('\'');
             string Resto(string prefijo) => m.Substring(prefijo.Length).Trim().Trim('\'');
             if (m.StartsWith("no such table:")) return new ErrorSql(208, $"Invalid object name '{Quitar(Resto("no such table:"))}'.");
-            if (m.StartsWith("no such view:")) return new ErrorSql(3701, $"Cannot drop the view '{Quitar(Resto("no such view:"))}', because it does not exist or you do not have permission.", 11);
             if (m.StartsWith("no such column:")) return new ErrorSql(207, $"Invalid column name '{Resto("no such column:").Split('.').Last()}'.");
             if (m.StartsWith("UNIQUE constraint failed:"))
             {
@@ -288,37 +280,6 @@ CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONS
             partes.Add(actual);
             string Limpio(string s) => s.StartsWith("\"") ? s.Substring(1, s.Length - 2).Replace("\"\"", "\"") : s;
             return partes.Count > 1 ? (Limpio(partes[0]), Limpio(partes[1])) : (null, Limpio(partes[0]));
-        }
-        #endregion
-
-        #region Transactions
-        public void Begin(TdsEscritor w)
-        {
-            if (NivelTran == 0)
-            {
-                Sql("BEGIN IMMEDIATE");
-                Descriptor = System.Threading.Interlocked.Increment(ref contadorTran);
-                w?.CambioTran(8, Descriptor);
-            }
-            NivelTran++;
-        }
-
-        public void Commit(TdsEscritor w)
-        {
-            if (NivelTran == 0) throw new ErrorSql(3902, "The COMMIT TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-            if (--NivelTran == 0) { Sql("COMMIT"); w?.CambioTran(9, Descriptor); }
-        }
-
-        public void Rollback(TdsEscritor w, bool exigir = true)
-        {
-            if (NivelTran == 0)
-            {
-                if (exigir) throw new ErrorSql(3903, "The ROLLBACK TRANSACTION request has no corresponding BEGIN TRANSACTION.");
-                return;
-            }
-            NivelTran = 0;
-            try { Sql("ROLLBACK"); } catch (ErrorSql) { }
-            w?.CambioTran(10, Descriptor);
         }
         #endregion
 

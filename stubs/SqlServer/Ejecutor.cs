@@ -1,5 +1,5 @@
 // Stand-in for SQL Server (not available here): runs T-SQL batches statement by statement.
-// Control flow (IF, WHILE, BEGIN/END, TRY/CATCH, DECLARE/SET/SELECT @x, EXEC, transactions)
+// Control flow (IF, BEGIN/END, DECLARE/SET/SELECT @x)
 // is interpreted here; each query or DML statement is translated by Traductor and run on SQLite,
 // with the T-SQL variables bound as SQLite parameters.
 using System;
@@ -13,8 +13,7 @@ namespace SqlServerStub
     {
         public readonly Dictionary<string, Variable> Vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
         public TdsEscritor W;
-        public bool EnProc, Retorno, Romper, Continuar;
-        public int Estado;
+        public bool EnProc;
         public readonly List<string> TablasVariable = new List<string>();
     }
 
@@ -31,10 +30,7 @@ namespace SqlServerStub
             {
                 foreach (var lote in script.Batches)
                     foreach (var st in lote.Statements)
-                    {
                         Ejecutar(st, cx);
-                        if (cx.Retorno) return;
-                    }
             }
             finally
             {
@@ -107,121 +103,15 @@ namespace SqlServerStub
                     if (Condicion(ifs.Predicate, new Traductor(this, ifs.Predicate), cx)) Ejecutar(ifs.ThenStatement, cx);
                     else if (ifs.ElseStatement != null) Ejecutar(ifs.ElseStatement, cx);
                     break;
-                case WhileStatement w:
-                    {
-                        var t = new Traductor(this, w.Predicate);
-                        for (int vueltas = 0; Condicion(w.Predicate, t, cx); vueltas++)
-                        {
-                            if (vueltas > 1000000) throw new ErrorSql(50000, "WHILE loop ran too long in the SQL Server stand-in.");
-                            Ejecutar(w.Statement, cx);
-                            if (cx.Romper) { cx.Romper = false; break; }
-                            cx.Continuar = false;
-                            if (cx.Retorno) break;
-                        }
-                        break;
-                    }
-                case BreakStatement: cx.Romper = true; break;
-                case ContinueStatement: cx.Continuar = true; break;
                 case BeginEndBlockStatement b: Bloque(b.StatementList, cx); break;
-                case TryCatchStatement tc:
-                    try { Bloque(tc.TryStatements, cx); }
-                    catch (ErrorSql e)
-                    {
-                        UltimoError = e;
-                        if (XactAbort && NivelTran > 0) Rollback(cx.W);
-                        Bloque(tc.CatchStatements, cx);
-                    }
-                    break;
-                case ReturnStatement r:
-                    cx.Estado = r.Expression == null ? 0 : (int)Funciones.Entero(Evaluar(r.Expression, new Traductor(this, r), cx) ?? 0L);
-                    cx.Retorno = true;
-                    break;
                 case PrintStatement: break;
-                case RaiseErrorStatement re:
-                    {
-                        var t = new Traductor(this, re);
-                        var msg = Funciones.Texto(Evaluar(re.FirstParameter, t, cx));
-                        var args = re.OptionalParameters.Select(p => Evaluar(p, t, cx)).ToArray();
-                        int k = 0;
-                        msg = System.Text.RegularExpressions.Regex.Replace(msg ?? "", "%[-+ 0#]*\\d*[sdiu]", m => k < args.Length ? Funciones.Texto(args[k++]) : m.Value);
-                        var sev = (int)Funciones.Entero(Evaluar(re.SecondParameter, t, cx) ?? 16L);
-                        if (sev > 10) throw new ErrorSql(50000, msg, (byte)Math.Min(sev, 25));
-                        break;
-                    }
-                case ThrowStatement th:
-                    {
-                        if (th.Message == null) throw UltimoError ?? new ErrorSql(50000, "THROW");
-                        var t = new Traductor(this, th);
-                        throw new ErrorSql((int)Funciones.Entero(Evaluar(th.ErrorNumber, t, cx)), Funciones.Texto(Evaluar(th.Message, t, cx)));
-                    }
                 case PredicateSetStatement ps:
                     if (ps.Options.HasFlag(SetOptions.NoCount)) NoCount = ps.IsOn;
-                    if (ps.Options.HasFlag(SetOptions.XactAbort)) XactAbort = ps.IsOn;
                     break;
-                case BeginTransactionStatement: Begin(cx.W); break;
-                case CommitTransactionStatement: Commit(cx.W); break;
-                case RollbackTransactionStatement rb:
-                    if (rb.Name != null && rb.Name.Identifier != null && puntos.Contains(rb.Name.Identifier.Value))
-                        Sql("ROLLBACK TO " + Traductor.Cita(rb.Name.Identifier.Value));
-                    else Rollback(cx.W);
-                    break;
-                case SaveTransactionStatement sp:
-                    if (sp.Name?.Identifier != null) { Sql("SAVEPOINT " + Traductor.Cita(sp.Name.Identifier.Value)); puntos.Add(sp.Name.Identifier.Value); }
-                    break;
-                case UseStatement u:
-                    {
-                        var anterior = Catalogo;
-                        Usar(u.DatabaseName.Value);
-                        cx.W.CambioBase(Catalogo, anterior);
-                        break;
-                    }
                 case CreateTableStatement ct:
                     CrearTabla(new Traductor(this, ct).NombreTabla(ct.SchemaObjectName), ct.Definition, new Traductor(this, ct));
                     OlvidarTipos();
                     break;
-                case AlterTableStatement at: AlterarTabla(at); OlvidarTipos(); break;
-                case DropTableStatement dt:
-                    {
-                        var t = new Traductor(this, dt);
-                        foreach (var o in dt.Objects)
-                        {
-                            var n = t.NombreTabla(o);
-                            if (dt.IsIfExists) Sql("DROP TABLE IF EXISTS " + n);
-                            else
-                                try { Sql("DROP TABLE " + n); }
-                                catch (ErrorSql e) when (e.Numero == 208) { throw new ErrorSql(3701, $"Cannot drop the table '{o.BaseIdentifier.Value}', because it does not exist or you do not have permission.", 11); }
-                            if (!n.StartsWith("temp.")) Sql("DELETE FROM __tsql_tipos WHERE tabla = @t", null, null, new Dictionary<string, object> { ["@t"] = o.BaseIdentifier.Value });
-                        }
-                        OlvidarTipos();
-                        break;
-                    }
-                case CreateIndexStatement ci:
-                    {
-                        var t = new Traductor(this, ci);
-                        CrearIndice(t.NombreTabla(ci.OnName), ci.OnName.BaseIdentifier.Value, ci.Name.Value, ci.Unique, ci.Columns,
-                            ci.FilterPredicate == null ? null : t.Texto(ci.FilterPredicate));
-                        break;
-                    }
-                case DropIndexStatement di:
-                    foreach (var c in di.DropIndexClauses.OfType<DropIndexClause>())
-                        Sql((di.IsIfExists ? "DROP INDEX IF EXISTS " : "DROP INDEX ") + Traductor.Cita((c.Object?.BaseIdentifier.Value ?? "") + "_" + c.Index.Value));
-                    break;
-                case ViewStatementBody vs:
-                    {
-                        var t = new Traductor(this, vs);
-                        var n = t.NombreTabla(vs.SchemaObjectName);
-                        if (vs is AlterViewStatement or CreateOrAlterViewStatement) Sql("DROP VIEW IF EXISTS " + n);
-                        var cols = vs.Columns.Count > 0 ? "(" + string.Join(", ", vs.Columns.Select(Traductor.Cita)) + ")" : "";
-                        Sql($"CREATE VIEW {n}{cols} AS {t.Texto(vs.SelectStatement)}");
-                        OlvidarTipos();
-                        break;
-                    }
-                case DropViewStatement dv2:
-                    {
-                        var t = new Traductor(this, dv2);
-                        foreach (var o in dv2.Objects) Sql((dv2.IsIfExists ? "DROP VIEW IF EXISTS " : "DROP VIEW ") + t.NombreTabla(o));
-                        break;
-                    }
                 case TriggerStatementBody tr when tr.TriggerType != TriggerType.InsteadOf && tr.StatementList.Statements.All(s => s is DataModificationStatement):
                     {
                         // AFTER trigger whose body is plain DML (no inserted/deleted): a SQLite trigger per action, FOR EACH ROW
@@ -236,34 +126,12 @@ namespace SqlServerStub
                         }
                         break;
                     }
-                case TruncateTableStatement tt:
-                    {
-                        var n = new Traductor(this, tt).NombreTabla(tt.TableName);
-                        Sql("DELETE FROM " + n);
-                        try { Sql("DELETE FROM sqlite_sequence WHERE name = @t", null, null, new Dictionary<string, object> { ["@t"] = tt.TableName.BaseIdentifier.Value }); } catch (ErrorSql) { }
-                        break;
-                    }
-                case ProcedureStatementBody pb:
-                    {
-                        var texto = string.Concat(Enumerable.Range(pb.FirstTokenIndex, pb.LastTokenIndex - pb.FirstTokenIndex + 1).Select(i => pb.ScriptTokenStream[i].Text));
-                        Sql("INSERT OR REPLACE INTO __tsql_procs (nombre, texto) VALUES (@n, @t)", null, null,
-                            new Dictionary<string, object> { ["@n"] = pb.ProcedureReference.Name.BaseIdentifier.Value, ["@t"] = texto });
-                        break;
-                    }
-                case DropProcedureStatement dp:
-                    foreach (var o in dp.Objects)
-                        Sql("DELETE FROM __tsql_procs WHERE nombre = @n", null, null, new Dictionary<string, object> { ["@n"] = o.BaseIdentifier.Value });
-                    break;
-                case ExecuteStatement ex: Exec(ex, cx); break;
                 case SetOnOffStatement or SetTransactionIsolationLevelStatement or SetRowCountStatement or SetCommandStatement
                     or SetIdentityInsertStatement or SetTextSizeStatement or SetErrorLevelStatement:
                     break;
-                case CreateDatabaseStatement cd: Catalogos.Asegurar(cd.DatabaseName.Value); break;
                 default: throw NoSoportado(st);
             }
         }
-
-        readonly HashSet<string> puntos = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         static ErrorSql NoSoportado(TSqlFragment f) =>
             new ErrorSql(50000, $"The SQL Server stand-in does not handle this statement ({f.GetType().Name}).");
@@ -271,10 +139,7 @@ namespace SqlServerStub
         void Bloque(StatementList l, Contexto cx)
         {
             foreach (var s in l.Statements)
-            {
                 Ejecutar(s, cx);
-                if (cx.Retorno || cx.Romper || cx.Continuar) return;
-            }
         }
 
         object Evaluar(ScalarExpression e, Traductor t, Contexto cx) => e == null ? null : Escalar("SELECT " + t.Texto(e), t, cx);
@@ -494,7 +359,7 @@ namespace SqlServerStub
             // OUTPUT: inserted.* from RETURNING; deleted.* of an UPDATE read before it, matched by rowid
             bool previo = st is UpdateStatement && salida.Any(UsaDeleted);
             var porDeleted = salida.Select(e => previo && UsaDeleted(e)).ToList();
-            bool abrir = previo && NivelTran == 0;
+            bool abrir = previo;
             if (abrir) Sql("BEGIN IMMEDIATE");
             try
             {
@@ -562,9 +427,8 @@ namespace SqlServerStub
             return t != null && (t.EsTexto || t.Nombre == "uniqueidentifier");
         }
 
-        string DefinicionColumna(ColumnDefinition c, Traductor t, bool comoIdentidad, out string defectoNoConstante, bool alterar)
+        string DefinicionColumna(ColumnDefinition c, Traductor t, bool comoIdentidad)
         {
-            defectoNoConstante = null;
             var nombre = Traductor.Cita(c.ColumnIdentifier);
             // SQLite keeps the declared type as written, but takes only numbers inside its parentheses
             var tipo = c.DataType != null ? Traductor.TipoDe(c.DataType).Replace("(max)", "(-1)") : "";
@@ -575,8 +439,8 @@ namespace SqlServerStub
                 switch (k)
                 {
                     case NullableConstraintDefinition n: noNulo = !n.Nullable; break;
-                    case UniqueConstraintDefinition u when !alterar: sb.Append(u.IsPrimaryKey ? " PRIMARY KEY" : " UNIQUE"); break;
-                    case CheckConstraintDefinition ck when !alterar: sb.Append(" CHECK (" + t.Texto(ck.CheckCondition) + ")"); break;
+                    case UniqueConstraintDefinition u: sb.Append(u.IsPrimaryKey ? " PRIMARY KEY" : " UNIQUE"); break;
+                    case CheckConstraintDefinition ck: sb.Append(" CHECK (" + t.Texto(ck.CheckCondition) + ")"); break;
                 }
             if (tipo is "timestamp" or "rowversion")
                 sb.Append(" DEFAULT (tsql_rowversion())");   // 8 bytes, big-endian, growing: compared as SQL Server compares them
@@ -584,11 +448,9 @@ namespace SqlServerStub
             {
                 var e = c.DefaultConstraint.Expression;
                 while (e is ParenthesisExpression pe) e = pe.Expression;
-                bool constante = e is Literal || (e is UnaryExpression ue && ue.Expression is Literal);
-                if (alterar && !constante) defectoNoConstante = t.Texto(e);
-                else sb.Append(" DEFAULT (" + t.Texto(e) + ")");
+                sb.Append(" DEFAULT (" + t.Texto(e) + ")");
             }
-            if (noNulo && !comoIdentidad && !(alterar && (defectoNoConstante != null || c.DefaultConstraint == null))) sb.Append(" NOT NULL");
+            if (noNulo && !comoIdentidad) sb.Append(" NOT NULL");
             if (c.Collation != null) sb.Append(c.Collation.Value.IndexOf("_CS", StringComparison.OrdinalIgnoreCase) >= 0 ? " COLLATE BINARY" : " COLLATE NOCASE");
             else if (EsTextoOGuid(tipo)) sb.Append(" COLLATE NOCASE");
             return sb.ToString();
@@ -618,7 +480,7 @@ namespace SqlServerStub
                         despues.Add($"INSERT INTO {(esquema != null ? Traductor.Cita(esquema) + "." : "")}sqlite_sequence (name, seq) VALUES ('{plano.Replace("'", "''")}', {semilla - 1})");
                     continue;
                 }
-                partes.Add(DefinicionColumna(c, t, c == ident, out _, false));
+                partes.Add(DefinicionColumna(c, t, c == ident));
                 if (c.DataType != null && Traductor.TipoDe(c.DataType) is "timestamp" or "rowversion")
                     despues.Add($"CREATE {(temporal ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_rv_" + plano)} AFTER UPDATE ON {Traductor.Cita(plano)} FOR EACH ROW " +
                         $"BEGIN UPDATE {Traductor.Cita(plano)} SET {Traductor.Cita(c.ColumnIdentifier)} = tsql_rowversion() WHERE rowid = NEW.rowid; END");
@@ -634,104 +496,21 @@ namespace SqlServerStub
                 }
             Sql($"CREATE TABLE {nombre} (\n  {string.Join(",\n  ", partes)}\n)");
             foreach (var d in despues) Sql(d);
-            foreach (var ix in def.Indexes)
-                CrearIndice(nombre, plano, ix.Name.Value, ix.Unique, ix.Columns, ix.FilterPredicate == null ? null : t.Texto(ix.FilterPredicate));
         }
 
         static string TriggerIdentidad(string tabla, string col, bool temporal) =>
             $"CREATE {(temporal ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_ident_" + tabla)} AFTER INSERT ON {Traductor.Cita(tabla)} FOR EACH ROW WHEN NEW.{Traductor.Cita(col)} IS NULL " +
             $"BEGIN UPDATE {Traductor.Cita(tabla)} SET {Traductor.Cita(col)} = NEW.rowid WHERE rowid = NEW.rowid; END";
-
-        void CrearIndice(string tabla, string plano, string indice, bool unico, IList<ColumnWithSortOrder> cols, string filtro)
-        {
-            var (esquema, _) = Partir(tabla);
-            var nombre = (esquema != null ? Traductor.Cita(esquema) + "." : "") + Traductor.Cita(plano + "_" + indice);
-            var lista = string.Join(", ", cols.Select(c => Traductor.Cita(c.Column.MultiPartIdentifier.Identifiers.Last()) + (c.SortOrder == SortOrder.Descending ? " DESC" : "")));
-            Sql($"CREATE {(unico ? "UNIQUE " : "")}INDEX IF NOT EXISTS {nombre} ON {Traductor.Cita(plano)} ({lista}){(filtro != null ? " WHERE " + filtro : "")}");
-        }
-
-        void AlterarTabla(AlterTableStatement at)
-        {
-            var t = new Traductor(this, at);
-            var tabla = t.NombreTabla(at.SchemaObjectName);
-            var plano = at.SchemaObjectName.BaseIdentifier.Value;
-            switch (at)
-            {
-                case AlterTableAddTableElementStatement add:
-                    foreach (var c in add.Definition.ColumnDefinitions)
-                    {
-                        bool ident = c.IdentityOptions != null;
-                        Sql($"ALTER TABLE {tabla} ADD COLUMN {DefinicionColumna(c, t, ident, out var defecto, true)}");
-                        var col = Traductor.Cita(c.ColumnIdentifier);
-                        if (defecto != null)
-                        {
-                            // SQLite adds columns with constant defaults only: existing rows of a NOT NULL column get the value, new rows a trigger
-                            if (c.Constraints.OfType<NullableConstraintDefinition>().Any(n => !n.Nullable)) Sql($"UPDATE {tabla} SET {col} = ({defecto})");
-                            Sql($"CREATE {(tabla.StartsWith("temp.") ? "TEMP " : "")}TRIGGER {Traductor.Cita("__tsql_def_" + plano + "_" + c.ColumnIdentifier.Value)} AFTER INSERT ON {Traductor.Cita(plano)} FOR EACH ROW WHEN NEW.{col} IS NULL " +
-                                $"BEGIN UPDATE {Traductor.Cita(plano)} SET {col} = ({defecto}) WHERE rowid = NEW.rowid; END");
-                        }
-                        if (ident) { Sql($"UPDATE {tabla} SET {col} = rowid"); Sql(TriggerIdentidad(plano, c.ColumnIdentifier.Value, tabla.StartsWith("temp."))); }
-                    }
-                    foreach (var ix in add.Definition.TableConstraints.OfType<UniqueConstraintDefinition>().Where(u => !u.IsPrimaryKey))
-                        CrearIndice(tabla, plano, ix.ConstraintIdentifier?.Value ?? "UQ_" + Guid.NewGuid().ToString("N"), true, ix.Columns, null);
-                    break;
-                case AlterTableAlterColumnStatement alt when alt.DataType != null && !tabla.StartsWith("temp."):
-                    Sql("INSERT OR REPLACE INTO __tsql_tipos VALUES (@t, @c, @y)", null, null,
-                        new Dictionary<string, object> { ["@t"] = plano, ["@c"] = alt.ColumnIdentifier.Value, ["@y"] = Traductor.TipoDe(alt.DataType) });
-                    break;
-                case AlterTableDropTableElementStatement drop:
-                    foreach (var e in drop.AlterTableDropTableElements.Where(e => e.TableElementType == TableElementType.Column))
-                        Sql($"ALTER TABLE {tabla} DROP COLUMN {Traductor.Cita(e.Name)}");
-                    break;
-                // constraints, CHECK/NOCHECK and table options change nothing that SQLite keeps
-            }
-        }
         #endregion
 
-        #region EXEC and procedures
-        void Exec(ExecuteStatement ex, Contexto cx)
-        {
-            var t = new Traductor(this, ex);
-            var spec = ex.ExecuteSpecification;
-            switch (spec.ExecutableEntity)
-            {
-                case ExecutableStringList sl:
-                    {
-                        var texto = string.Concat(sl.Strings.Select(s => Funciones.Texto(Evaluar(s, t, cx))));
-                        var dentro = new Contexto { W = cx.W, EnProc = cx.EnProc };
-                        EjecutarLote(texto, dentro);
-                        break;
-                    }
-                case ExecutableProcedureReference pr:
-                    {
-                        var nombre = pr.ProcedureReference.ProcedureReference.Name.BaseIdentifier.Value;
-                        var args = pr.Parameters.Select(p => new Argumento
-                        {
-                            Nombre = p.Variable?.Name,
-                            Valor = Evaluar(p.ParameterValue, t, cx),
-                            Salida = p.IsOutput,
-                            Destino = p.IsOutput && p.ParameterValue is VariableReference vr ? vr.Name : null
-                        }).ToList();
-                        int estado;
-                        if (nombre.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
-                            estado = EjecutarSql(args, cx.W);
-                        else estado = LlamarProcedimiento(nombre, args, cx.W);
-                        foreach (var a in args.Where(a => a.Destino != null))
-                            if (cx.Vars.TryGetValue(a.Destino, out var v)) v.Valor = Funciones.Convertir(a.Valor, v.Tipo);
-                        if (spec.Variable != null && cx.Vars.TryGetValue(spec.Variable.Name, out var rv)) rv.Valor = (long)estado;
-                        break;
-                    }
-                default: throw NoSoportado(spec.ExecutableEntity);
-            }
-        }
-
+        #region sp_executesql
         public sealed class Argumento
         {
-            public string Nombre; public object Valor; public TipoSql Tipo; public bool Salida; public string Destino;
+            public string Nombre; public object Valor; public TipoSql Tipo; public bool Salida;
         }
 
         /// <summary>sp_executesql: args[0] the statement, args[1] the parameter declarations, then the values by name.</summary>
-        public int EjecutarSql(List<Argumento> args, TdsEscritor w)
+        public void EjecutarSql(List<Argumento> args, TdsEscritor w)
         {
             var cx = new Contexto { W = w, EnProc = true };
             var texto = Funciones.Texto(args[0].Valor) ?? "";
@@ -753,7 +532,6 @@ namespace SqlServerStub
             foreach (var a in valores.Where(a => a.Nombre != null && !cx.Vars.ContainsKey(a.Nombre))) cx.Vars[a.Nombre] = new Variable(a.Tipo, a.Valor);
             EjecutarLote(texto, cx);
             foreach (var a in valores.Where(a => a.Salida && a.Nombre != null)) a.Valor = cx.Vars[a.Nombre].Valor;
-            return cx.Estado;
         }
 
         static IEnumerable<string> DividirDeclaraciones(string decl)
@@ -766,42 +544,6 @@ namespace SqlServerStub
                 else if (decl[i] == ',' && nivel == 0) { yield return decl.Substring(ini, i - ini); ini = i + 1; }
             }
             yield return decl.Substring(ini);
-        }
-
-        /// <summary>Runs a procedure created with CREATE PROCEDURE; output values go back in args.</summary>
-        public int LlamarProcedimiento(string nombre, List<Argumento> args, TdsEscritor w)
-        {
-            var texto = Escalar("SELECT texto FROM __tsql_procs WHERE nombre = @n", null, null, nombre) as string
-                ?? throw new ErrorSql(2812, $"Could not find stored procedure '{nombre}'.");
-            var cuerpo = Analizar(texto).Batches[0].Statements[0] as ProcedureStatementBody;
-            var cx = new Contexto { W = w, EnProc = true };
-            var t = new Traductor(this, cuerpo);
-            for (int i = 0; i < cuerpo.Parameters.Count; i++)
-            {
-                var p = cuerpo.Parameters[i];
-                var tipo = Traductor.Tipo(p.DataType);
-                var a = args.FirstOrDefault(x => x.Nombre != null && x.Nombre.Equals(p.VariableName.Value, StringComparison.OrdinalIgnoreCase))
-                        ?? (i < args.Count && args[i].Nombre == null ? args[i] : null);
-                object valor;
-                if (a != null) valor = a.Valor;
-                else if (p.Value != null) valor = Evaluar(p.Value, t, cx);
-                else throw new ErrorSql(201, $"Procedure or function '{nombre}' expects parameter '{p.VariableName.Value}', which was not supplied.");
-                cx.Vars[p.VariableName.Value] = new Variable(tipo, Funciones.Convertir(valor, tipo));
-            }
-            Bloque(cuerpo.StatementList, cx);
-            foreach (var tv in cx.TablasVariable) Sql("DROP TABLE IF EXISTS " + tv);
-            foreach (var a in args.Where(a => a.Salida))
-            {
-                var p = a.Nombre != null ? cuerpo.Parameters.FirstOrDefault(x => x.VariableName.Value.Equals(a.Nombre, StringComparison.OrdinalIgnoreCase)) : cuerpo.Parameters.ElementAtOrDefault(args.IndexOf(a));
-                if (p != null) a.Valor = cx.Vars[p.VariableName.Value].Valor;
-            }
-            return cx.Estado;
-        }
-
-        object Escalar(string sql, Traductor t, Contexto cx, string n)
-        {
-            var rs = Consultar(sql, t, cx, new Dictionary<string, object> { ["@n"] = n });
-            return rs.Filas.Count > 0 ? rs.Filas[0][0] : null;
         }
         #endregion
     }

@@ -147,7 +147,6 @@ namespace SqlServerStub
             {
                 case "@@ROWCOUNT": return S.RowCount.ToString(CultureInfo.InvariantCulture);
                 case "@@IDENTITY": return "last_insert_rowid()";
-                case "@@TRANCOUNT": return S.NivelTran.ToString(CultureInfo.InvariantCulture);
                 case "@@ERROR": return (S.UltimoError?.Numero ?? 0).ToString(CultureInfo.InvariantCulture);
                 case "@@SPID": return S.Spid.ToString(CultureInfo.InvariantCulture);
                 case "@@VERSION": return "'Microsoft SQL Server 2019 (stand-in over SQLite)'";
@@ -291,8 +290,8 @@ namespace SqlServerStub
                 case "IDENT_CURRENT": return $"(SELECT seq FROM main.sqlite_sequence WHERE name = tsql_objname({Texto(p[0])}) COLLATE NOCASE)";
                 case "OBJECT_ID":
                     return "(SELECT id FROM (SELECT rowid AS id, name FROM main.sqlite_master WHERE type IN ('table','view') " +
-                           "UNION ALL SELECT rowid + 1000000, name FROM temp.sqlite_master WHERE type = 'table' " +
-                           $"UNION ALL SELECT rowid + 2000000, nombre FROM main.__tsql_procs) WHERE name = tsql_objname({Texto(p[0])}) COLLATE NOCASE LIMIT 1)";
+                           "UNION ALL SELECT rowid + 1000000, name FROM temp.sqlite_master WHERE type = 'table') " +
+                           $"WHERE name = tsql_objname({Texto(p[0])}) COLLATE NOCASE LIMIT 1)";
                 case "COUNT_BIG": return "count(" + (f.UniqueRowFilter == UniqueRowFilter.Distinct ? "DISTINCT " : "") + Lista(p) + ")";
                 case "SUBSTRING": return "substr(" + Lista(p) + ")";
                 case "STRING_AGG": return "group_concat(" + Lista(p) + ")";
