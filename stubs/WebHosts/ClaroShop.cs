@@ -1,7 +1,6 @@
 // Stand-in (stubs/): the Claro Shop seller API, under /claro/, for the size (stock) calls of
 // 005 ClaroTallaApi: {publicKey}/{signature}/{timestamp}/tallas[/{id}], where signature is the
 // lowercase hex SHA-256 of publicKey + timestamp + privateKey (BaseClaroApi.GetBaseActionUrl).
-//   GET tallas/{idColor}         -> {"estatus","mensaje","color":{"idColor",...,"tallas":[...]}}
 //   POST tallas (form)           -> creates a size of a colour: idcolor, sku, talla, ean, estatus, stock
 //   PUT tallas/{transactionid}   -> updates talla, ean, estatus, stock
 // Test hook: POST /_admin/claro/keys {"publicKey","privateKey"} registers a seller's keys.
@@ -37,19 +36,6 @@ namespace WebHosts
                         return Error(401, "Firma invalida");
                 }
                 return await next(ctx);
-            });
-            g.MapGet("/{idColor:int}", (int idColor) =>
-            {
-                lock (Datos.Candado)
-                {
-                    var lista = Tallas.Select(t => t.Value).Where(t => (int)Http.L(t["idColor"]) == idColor).Select(t => t.DeepClone()).ToArray();
-                    if (lista.Length == 0) return Error(404, "No se encontraron tallas para el color " + idColor);
-                    return Http.Json(new JsonObject
-                    {
-                        ["estatus"] = "success", ["mensaje"] = "Tallas del color",
-                        ["color"] = new JsonObject { ["transactionid"] = idColor, ["idColor"] = idColor, ["estatus"] = "activo", ["tallas"] = new JsonArray(lista) },
-                    });
-                }
             });
             g.MapPost("", async (HttpRequest req) =>
             {

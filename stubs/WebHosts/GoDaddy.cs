@@ -1,8 +1,7 @@
 // Stand-in (stubs/): the GoDaddy domains API v1 (DNS records), under /godaddy/. Requests carry
 // "Authorization: sso-key KEY:SECRET"; the valid pair is --godaddy-key / --godaddy-secret
 // (defaults testkey / testsecret). Records are kept per domain, type and name.
-//   GET /godaddy/v1/domains/{domain}/records[/{type}[/{name}]]  -> [{"data","name","ttl","type"}]
-//   PUT /godaddy/v1/domains/{domain}/records/{type}/{name}       body [{"data","ttl"}] replaces them
+//   PUT /godaddy/v1/domains/{domain}/records/{type}/{name}  body [{"data","ttl"}] replaces them
 using System.Text.Json.Nodes;
 
 namespace WebHosts
@@ -17,9 +16,6 @@ namespace WebHosts
                 ctx.HttpContext.Request.Headers.Authorization.ToString() == clave ? await next(ctx)
                 : Http.Json(Error("UNABLE_TO_AUTHENTICATE", "Unauthorized : Could not authenticate API key/secret"), 401));
 
-            g.MapGet("", (string dominio) => Consultar(dominio, null, null));
-            g.MapGet("/{tipo}", (string dominio, string tipo) => Consultar(dominio, tipo, null));
-            g.MapGet("/{tipo}/{nombre}", (string dominio, string tipo, string nombre) => Consultar(dominio, tipo, nombre));
             g.MapPut("/{tipo}/{nombre}", async (string dominio, string tipo, string nombre, HttpRequest req) =>
             {
                 JsonNode cuerpo;
@@ -43,19 +39,6 @@ namespace WebHosts
                 }
                 return Results.Ok();
             });
-        }
-
-        static IResult Consultar(string dominio, string tipo, string nombre)
-        {
-            var r = new JsonArray();
-            lock (Datos.Candado)
-            {
-                foreach (var par in Datos.Sub(Datos.Seccion("godaddy"), dominio.ToLowerInvariant()))
-                    foreach (JsonNode reg in par.Value.AsArray())
-                        if ((tipo == null || (string)reg["type"] == tipo.ToUpperInvariant()) && (nombre == null || (string)reg["name"] == nombre))
-                            r.Add(reg.DeepClone());
-            }
-            return Http.Json(r);
         }
 
         static JsonObject Error(string codigo, string mensaje) => new JsonObject { ["code"] = codigo, ["message"] = mensaje };

@@ -1,7 +1,7 @@
 // Stand-in (stubs/): the Mercado Libre API, under /meli/, for the calls of 008 MercadoLibreApi
 // (jobs 13 and 14): OAuth token renewal (POST oauth/token, grant_type=refresh_token, refresh
-// tokens are single use) and listings (GET items?ids=, GET/POST/PUT items), answering with the
-// Bearer token's seller. Test hook: POST /_admin/meli/grants {"user_id", "refresh_token",
+// tokens are single use) and listings (GET items?ids=), answering with the Bearer token's
+// seller. Test hook: POST /_admin/meli/grants {"user_id", "refresh_token",
 // "access_token"?, "client_id"?, "client_secret"?} registers an account's authorisation, as the
 // user's consent in the browser would; then listings are created with POST items.
 using System.Text.Json.Nodes;
@@ -68,11 +68,6 @@ namespace WebHosts
                         : new JsonObject { ["code"] = 404, ["body"] = ErrorJson(404, "Item with id " + id + " not found", "resource not found") })).ToArray()));
                 }
             });
-            app.MapGet("/meli/items/{id}", (string id) =>
-            {
-                lock (Datos.Candado)
-                    return Items[id] is JsonObject item ? Http.Json(item.DeepClone()) : Error(404, "Item with id " + id + " not found", "resource not found");
-            });
             app.MapPost("/meli/items", async (HttpRequest req) =>
             {
                 JsonObject d = (await Http.CuerpoJson(req))?.AsObject() ?? new JsonObject();
@@ -110,31 +105,6 @@ namespace WebHosts
                     Items[id] = item;
                     Datos.Guardar();
                     return Http.Json(item.DeepClone(), 201);
-                }
-            });
-            app.MapPut("/meli/items/{id}", async (string id, HttpRequest req) =>
-            {
-                JsonObject d = (await Http.CuerpoJson(req))?.AsObject() ?? new JsonObject();
-                lock (Datos.Candado)
-                {
-                    if (Token(req, true) is IResult error) return error;
-                    if (Items[id] is not JsonObject item) return Error(404, "Item with id " + id + " not found", "resource not found");
-                    if (Http.L(item["seller_id"]) != Http.L(Tokens[Portador(req)]["user_id"])) return Error(403, "caller.id does not match item owner", "forbidden");
-                    foreach (string campo in new[] { "title", "status", "seller_custom_field" })
-                        if (d[campo] != null) item[campo] = Http.Texto(d[campo]);
-                    foreach (string campo in new[] { "price", "available_quantity" })
-                        if (d[campo] != null) item[campo] = Http.D(d[campo]);
-                    foreach (JsonNode v in d["variations"] as JsonArray ?? new JsonArray())
-                    {
-                        JsonNode actual = item["variations"].AsArray().FirstOrDefault(x => x["id"].ToJsonString() == Http.Texto(v["id"]));
-                        if (actual == null) return Error(400, "Variation " + Http.Texto(v["id"]) + " does not exist", "item.variations.invalid");
-                        foreach (string campo in new[] { "price", "available_quantity" })
-                            if (v[campo] != null) actual[campo] = Http.D(v[campo]);
-                    }
-                    Totalizar(item);
-                    item["last_updated"] = DateTime.UtcNow.ToString("o");
-                    Datos.Guardar();
-                    return Http.Json(item.DeepClone());
                 }
             });
         }

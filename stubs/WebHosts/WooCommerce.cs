@@ -1,7 +1,7 @@
 // Stand-in (stubs/): the WooCommerce REST API v3 of the TELTELIN eCommerce shop, for the calls of
 // 008 WooCommerceApi. Served under /woo/wp-json/wc/v3/ and, because the client's request paths
 // start with "/", also under /wp-json/wc/v3/. Keys: consumer_key/consumer_secret in the query
-// string or HTTP Basic; with --woo-keys ck:cs only that pair is valid, else any non-empty pair.
+// string; with --woo-keys ck:cs only that pair is valid, else any non-empty pair.
 // Keeps products, variations, categories and orders, assigns ids, checks sku uniqueness,
 // answers batches item by item, and reduces stock when an order is paid. Tests add orders with
 // POST orders, as on a real shop.
@@ -89,14 +89,6 @@ namespace WebHosts
         static WooExcepcion Autenticar(HttpRequest req, string llaves)
         {
             string ck = req.Query["consumer_key"], cs = req.Query["consumer_secret"];
-            string auth = req.Headers.Authorization.ToString();
-            if (string.IsNullOrEmpty(ck) && auth.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
-            {
-                string[] par;
-                try { par = Encoding.ASCII.GetString(Convert.FromBase64String(auth.Substring(6).Trim())).Split(':', 2); }
-                catch (FormatException) { par = new[] { "" }; }
-                ck = par[0]; cs = par.Length > 1 ? par[1] : "";
-            }
             if (string.IsNullOrEmpty(ck) || string.IsNullOrEmpty(cs))
                 return new WooExcepcion("woocommerce_rest_cannot_view", "Sorry, you cannot list resources.", 401);
             if (llaves != null && llaves.Split(':', 2)[0] != ck)
