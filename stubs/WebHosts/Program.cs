@@ -1,9 +1,9 @@
 // Stand-in (stubs/): one local server for the HTTP hosts the program talks to, each under its own
 // path prefix: the WooCommerce shop (/woo/ and /wp-json/), Mercado Libre (/meli/), Linio (/linio/),
 // Claro Shop (/claro/), the TELTELIN cloud API (/api/), GoDaddy DNS (/godaddy/), the public-address
-// lookup (/ip/), and on --proxy-port an HTTP proxy that answers the connectivity check.
+// lookup (/ip), and on --proxy-port an HTTP proxy that answers the connectivity check.
 // Command line: --urls http://127.0.0.1:5080 --proxy-port 5081 [--data DIR] [--cloud-db NUBE.db]
-//   [--public-ip 203.0.113.10] [--godaddy-key K --godaddy-secret S] [--woo-keys ck:cs]
+//   [--godaddy-key K --godaddy-secret S] [--woo-keys ck:cs]
 // It keeps what it is sent (in memory, and in DIR/webhosts.json with --data) and answers from it.
 using System.Text.Json.Nodes;
 using WebHosts;
@@ -22,16 +22,15 @@ Linio.Mapear(app);
 ClaroShop.Mapear(app);
 Nube.Mapear(app, cfg["cloud-db"]);
 GoDaddy.Mapear(app, cfg);
-// Dirección pública de quien llama (como api.ipify.org); el que llama está en loopback, así que
-// responde la de --public-ip. Con ?format=json responde {"ip": ...}.
-IResult DireccionPublica(HttpRequest req) => req.Query["format"] == "json"
-    ? Http.Json(new JsonObject { ["ip"] = cfg["public-ip"] ?? "203.0.113.10" }) : Results.Text(cfg["public-ip"] ?? "203.0.113.10");
-app.MapGet("/ip", DireccionPublica);
-app.MapGet("/ip/{**resto}", DireccionPublica);
+// The caller's address as seen by this server (as api.ipify.org answers it), in plain text.
+app.MapGet("/ip", (HttpContext c) =>
+{
+    var ip = c.Connection.RemoteIpAddress;
+    return Results.Text((ip.IsIPv4MappedToIPv6 ? ip.MapToIPv4() : ip).ToString());
+});
 
-// Administración de pruebas: estado completo de un host, y borrado de todo.
+// Test hook: the whole state of a host.
 app.MapGet("/_admin/state/{host}", (string host) => { lock (Datos.Candado) return Http.Json(Datos.Seccion(host).DeepClone()); });
-app.MapPost("/_admin/reset", () => { lock (Datos.Candado) { Datos.Raiz.Clear(); Datos.Guardar(); } return Results.Ok(); });
 
 Proxy.Iniciar(int.Parse(cfg["proxy-port"] ?? "5081"));
 app.Lifetime.ApplicationStarted.Register(() => Console.WriteLine("listening"));
@@ -99,7 +98,6 @@ namespace WebHosts
         public static long L(JsonNode n) => long.Parse(Texto(n), System.Globalization.CultureInfo.InvariantCulture);
         public static long? LN(JsonNode n) => n == null ? null : L(n);
         public static double D(JsonNode n) => double.Parse(Texto(n), System.Globalization.CultureInfo.InvariantCulture);
-        public static decimal M(JsonNode n) => decimal.Parse(Texto(n), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
         public static bool B(JsonNode n) => Texto(n) == "true";
         public static DateTime F(JsonNode n) => n.GetValue<DateTime>();
 

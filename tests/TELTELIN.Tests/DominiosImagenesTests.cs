@@ -26,7 +26,8 @@ namespace TELTELIN.Tests
             programa.Asignar("goDaddyKey", "testkey");
             programa.Asignar("goDaddySecret", "testsecret");
             programa.Asignar("esActualizarDominiosHabilitado", true);
-            string ip = programa.Web.Get("ip").Trim();
+            // The lookup answers the caller's address: the program calls it over loopback.
+            string ip = "127.0.0.1";
 
             programa.Llamar("btnactualizardominios_Click", null, EventArgs.Empty);
             Programa.Esperar(() => programa.Web.Get("_admin/state/godaddy").Contains("\"A www\":[{\"data\":\"" + ip + "\""),
