@@ -30,10 +30,8 @@ namespace Microsoft.Synchronization
     {
         public DateTime SyncStartTime { get; internal set; }
         public DateTime SyncEndTime { get; internal set; }
-        public int UploadChangesTotal { get; internal set; }
         public int UploadChangesApplied { get; internal set; }
         public int UploadChangesFailed { get; internal set; }
-        public int DownloadChangesTotal { get; internal set; }
         public int DownloadChangesApplied { get; internal set; }
         public int DownloadChangesFailed { get; internal set; }
     }
@@ -79,16 +77,14 @@ namespace Microsoft.Synchronization
 
         private void Subir(SyncOperationStatistics stats)
         {
-            Enviar(LocalProvider, RemoteProvider, out int total, out int aplicados, out int fallidos);
-            stats.UploadChangesTotal += total;
+            Enviar(LocalProvider, RemoteProvider, out int aplicados, out int fallidos);
             stats.UploadChangesApplied += aplicados;
             stats.UploadChangesFailed += fallidos;
         }
 
         private void Bajar(SyncOperationStatistics stats)
         {
-            Enviar(RemoteProvider, LocalProvider, out int total, out int aplicados, out int fallidos);
-            stats.DownloadChangesTotal += total;
+            Enviar(RemoteProvider, LocalProvider, out int aplicados, out int fallidos);
             stats.DownloadChangesApplied += aplicados;
             stats.DownloadChangesFailed += fallidos;
         }
@@ -98,9 +94,9 @@ namespace Microsoft.Synchronization
         /// lacks or holds with other values, cut into batches of at most the source's
         /// MemoryDataCacheSize (KB; 0 is one batch per table) and applied on the destination.
         /// </summary>
-        private static void Enviar(SqlSyncProvider origen, SqlSyncProvider destino, out int total, out int aplicados, out int fallidos)
+        private static void Enviar(SqlSyncProvider origen, SqlSyncProvider destino, out int aplicados, out int fallidos)
         {
-            total = aplicados = fallidos = 0;
+            aplicados = fallidos = 0;
             var lotes = new List<Tuple<DbSyncTableDescription, List<object[]>, HashSet<string>>>();
             foreach (var tabla in origen.Tablas)
             {
@@ -119,7 +115,6 @@ namespace Microsoft.Synchronization
                     }
                 }
                 origen.OnSyncProgress(new DbSyncProgressEventArgs(tabla.TableName, DbSyncStage.SelectingChanges, cambios.Count, 0, 0, 0));
-                total += cambios.Count;
 
                 long limite = origen.MemoryDataCacheSize * 1024L, tamanio = 0;
                 var lote = new List<object[]>();
