@@ -14,8 +14,7 @@ namespace TELTELIN.ConsolidacionSucursales
     /// </summary>
     public enum TerminalType
     {
-        Sucursal = 1,
-        Servidor = 2
+        Sucursal = 1
     }
 
     /// <summary>
@@ -143,10 +142,6 @@ namespace TELTELIN.ConsolidacionSucursales
         private readonly string batchingDirectory;
         private readonly HashSet<RalveTia> areasHabilitadas = new HashSet<RalveTia>();
 
-        public Guid IdAplicacion { get; private set; }
-        public ApplicationType TipoAplicacion { get; private set; }
-        public ApplicationFunctionalAreaFlag AreaFuncional { get; private set; }
-
         // Eventos que se pasan a la aplicación; los Info* deciden si se informan el progreso, los
         // lotes aplicados y los cambios que no se pudieron aplicar.
         public event SyncEventHandler SyncCompleted;
@@ -163,7 +158,8 @@ namespace TELTELIN.ConsolidacionSucursales
         /// <summary>
         /// One flag per data area says which areas CreateScopeTemplates and CreateScopesForClient
         /// provision; Sincronizar syncs any area asked. memoryDataCacheSize is the batch size in KB
-        /// (0, no batches).
+        /// (0, no batches). idAplicacion, tipoAplicacion and areaFuncional are accepted as the
+        /// callers pass them; the sync does not use them.
         /// </summary>
         public SqlSync(string connStringLocal, string connStringNube, int idSucursal, Guid idAplicacion,
             ApplicationType tipoAplicacion, ApplicationFunctionalAreaFlag areaFuncional,
@@ -176,9 +172,6 @@ namespace TELTELIN.ConsolidacionSucursales
             this.connStringLocal = connStringLocal;
             this.connStringNube = connStringNube;
             this.idSucursal = idSucursal;
-            this.IdAplicacion = idAplicacion;
-            this.TipoAplicacion = tipoAplicacion;
-            this.AreaFuncional = areaFuncional;
             this.memoryDataCacheSize = memoryDataCacheSize;
             this.batchingDirectory = batchingDirectory;
 
