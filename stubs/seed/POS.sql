@@ -89,17 +89,11 @@ INSERT INTO dbo.TBAESTATUS (DESCRIPCION, COLOR) VALUES ('Activo', 'Green');
 GO
 
 -- Platforms 1 Mercado Libre, 2 WooCommerce, 3 Linio, 4 Claro Shop (the numbers of
--- TELTELIN.eCommerce.Plataformas), with their API stand-ins.
+-- TELTELIN.eCommerce.Models.eCommerceType), with their API stand-ins.
 INSERT INTO dbo.TBAECOMMERCE (NOMBRE, DESCRIPCION, IDESTATUS, API_URL) VALUES ('Mercado Libre', 'Mercado Libre', 1, 'http://127.0.0.1:5080/meli/');
 INSERT INTO dbo.TBAECOMMERCE (NOMBRE, DESCRIPCION, IDESTATUS, API_URL) VALUES ('WooCommerce', 'TELTELIN eCommerce', 1, 'http://127.0.0.1:5080/woo/');
 INSERT INTO dbo.TBAECOMMERCE (NOMBRE, DESCRIPCION, IDESTATUS, API_URL) VALUES ('Linio', 'Linio MX', 1, 'http://127.0.0.1:5080/linio/');
 INSERT INTO dbo.TBAECOMMERCE (NOMBRE, DESCRIPCION, IDESTATUS, API_URL) VALUES ('Claro Shop', 'Claro Shop', 1, 'http://127.0.0.1:5080/claro/');
-GO
-
-INSERT INTO dbo.TBAPLATAFORMAECOMMERCE (CODIGOECOMMERCE, NOMBRE, DESCRIPCION, IDESTATUS, APIURL) VALUES ('MELI', 'Mercado Libre', 'Mercado Libre', 1, 'http://127.0.0.1:5080/meli/');
-INSERT INTO dbo.TBAPLATAFORMAECOMMERCE (CODIGOECOMMERCE, NOMBRE, DESCRIPCION, IDESTATUS, APIURL) VALUES ('WOO', 'Woocommerce', 'TELTELIN eCommerce', 1, 'http://127.0.0.1:5080/woo/');
-INSERT INTO dbo.TBAPLATAFORMAECOMMERCE (CODIGOECOMMERCE, NOMBRE, DESCRIPCION, IDESTATUS, APIURL) VALUES ('LINIO', 'Linio MX', 'Linio MX', 1, 'http://127.0.0.1:5080/linio/');
-INSERT INTO dbo.TBAPLATAFORMAECOMMERCE (CODIGOECOMMERCE, NOMBRE, DESCRIPCION, IDESTATUS, APIURL) VALUES ('CLARO', 'Claro Shop', 'Claro Shop', 1, 'http://127.0.0.1:5080/claro/');
 GO
 
 -- Connected accounts (IDECOMMERCECONECTADO 1 to 4). The Mercado Libre token is already due, so
