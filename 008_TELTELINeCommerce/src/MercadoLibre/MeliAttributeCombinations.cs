@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace TELTELIN.eCommerce.MercadoLibre
 {
     /// <summary>
@@ -7,10 +5,6 @@ namespace TELTELIN.eCommerce.MercadoLibre
     /// </summary>
     public class MeliAttributeCombinations
     {
-        public string id { get; set; }
-        public string name { get; set; }
-        public string value_id { get; set; }
         public string value_name { get; set; }
-        public IEnumerable<MeliValues> values { get; set; }
     }
 }

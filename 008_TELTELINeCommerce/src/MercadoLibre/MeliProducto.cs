@@ -16,12 +16,8 @@ namespace TELTELIN.eCommerce.MercadoLibre
         public string currency_id { get; set; }
         public double available_quantity { get; set; }
         public double sold_quantity { get; set; }
-        public string condition { get; set; }
-        public string permalink { get; set; }
-        public string thumbnail { get; set; }
         public string status { get; set; }
         public string seller_custom_field { get; set; }
-        public IEnumerable<MeliPictures> pictures { get; set; }
         public IEnumerable<MeliVariation> variations { get; set; }
     }
 }

@@ -5,8 +5,5 @@ namespace TELTELIN.eCommerce.MercadoLibre
     /// </summary>
     public class MeliSeller
     {
-        public string id { get; set; }
-        public string nickname { get; set; }
-        public string email { get; set; }
     }
 }

@@ -7,10 +7,7 @@ namespace TELTELIN.eCommerce.MercadoLibre
     public class MeliUserInfo
     {
         public string access_token { get; set; }
-        public string token_type { get; set; }
         public string expires_in { get; set; }
-        public string scope { get; set; }
-        public string user_id { get; set; }
         public string refresh_token { get; set; }
     }
 }
