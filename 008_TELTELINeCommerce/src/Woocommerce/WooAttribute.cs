@@ -5,11 +5,5 @@ namespace TELTELIN.eCommerce.Woocommerce
     /// </summary>
     public class WooAttribute
     {
-        public int id { get; set; }
-        public string name { get; set; }
-        public string slug { get; set; }
-        public string type { get; set; }
-        public string order_by { get; set; }
-        public bool has_archives { get; set; }
     }
 }

@@ -7,13 +7,6 @@ namespace TELTELIN.eCommerce.Woocommerce
     {
         public int id { get; set; }
         public string name { get; set; }
-        public string slug { get; set; }
-        public int parent { get; set; }
-        public string description { get; set; }
-        public string display { get; set; }
-        public WooImage image { get; set; }
-        public int menu_order { get; set; }
-        public int count { get; set; }
         public WooError error { get; set; }
     }
 }

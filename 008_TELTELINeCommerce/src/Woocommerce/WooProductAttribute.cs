@@ -7,7 +7,6 @@ namespace TELTELIN.eCommerce.Woocommerce
     {
         public int id { get; set; }
         public string name { get; set; }
-        public int position { get; set; }
         public bool visible { get; set; }
         public bool variation { get; set; }
         public string[] options { get; set; }
