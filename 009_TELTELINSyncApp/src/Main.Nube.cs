@@ -3,7 +3,6 @@ using TELTELIN.CapaDatos.ProviderSql;
 using TELTELIN.Sync.App.Properties;
 using Newtonsoft.Json;
 using System;
-using System.Data.SqlClient;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -70,7 +69,7 @@ namespace TELTELIN.Sync.App
             int traspasosDescargados = 0;
             foreach (AlmacenMovimiento traspaso in traspasosResult.AlmacenMovimientos)
             {
-                if (ExisteTraspasoLocal(traspaso.IDALMMOV, traspaso.IDAPLICACION)) continue;
+                if (AlmacenMovimientoSql.ExistsByRelacionado(traspaso.IDALMMOV, traspaso.IDAPLICACION, connString)) continue;
 
                 traspaso.IDALMMOVRELACIONADO = traspaso.IDALMMOV;
                 traspaso.IDAPLICACIONRELACIONADO = traspaso.IDAPLICACION;
@@ -96,21 +95,6 @@ namespace TELTELIN.Sync.App
                 eventosGridView.Rows.Add(DateTime.Now, compras);
             }));
             return true;
-        }
-
-        /// <summary>
-        /// Indica si el traspaso de la nube (id y aplicación de origen) ya se cargó en la base local.
-        /// </summary>
-        private bool ExisteTraspasoLocal(int idAlmMov, Guid? idAplicacion)
-        {
-            using (SqlConnection conn = new SqlConnection(connString))
-            {
-                SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM TBAALMMOV WHERE IDALMMOVRELACIONADO = @IDALMMOVRELACIONADO AND IDAPLICACIONRELACIONADO = @IDAPLICACIONRELACIONADO", conn);
-                cmd.Parameters.AddWithValue("@IDALMMOVRELACIONADO", idAlmMov);
-                cmd.Parameters.AddWithValue("@IDAPLICACIONRELACIONADO", (object)idAplicacion ?? DBNull.Value);
-                conn.Open();
-                return Convert.ToInt32(cmd.ExecuteScalar()) > 0;
-            }
         }
 
         /// <summary>
