@@ -161,7 +161,7 @@ namespace TELTELIN.Sync.App
                     {
                         FECHADEVENTA = ventaSan.Fecha?.Date,
                         HORADEVENTA = ventaSan.Fecha?.ToString("hh:mm tt"),
-                        IDTIPODOC = 1,
+                        IDTIPODOC = (int)TipoDocEnum.Nota,
                         FOLIO = folio,
                         SUBTOTAL = total,
                         TOTAL = total,
