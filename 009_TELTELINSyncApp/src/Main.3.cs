@@ -112,7 +112,7 @@ namespace TELTELIN.Sync.App
         {
             try
             {
-                // Un mes ya registrado para la sucursal no se vuelve a importar.
+                // A month already recorded for the branch is not imported again.
                 if (MesSincronizadoSql.Exists(VentasTableName, teltelinSucursalId, connString))
                     return;
 
@@ -124,7 +124,7 @@ namespace TELTELIN.Sync.App
                     if (VentaSql.ExistsByFolio(folio, connString))
                         continue;
 
-                    // Las partidas de productos que no existen en TELTELIN se omiten.
+                    // Lines of products that do not exist in TELTELIN are skipped.
                     List<VentaArticulo> articulos = new List<VentaArticulo>();
                     foreach (DVenta dVenta in DVenta.GetAllByVentaNo(ventaSan.VentaNo, DetalleVentasTableName, sucursalSanId, dsn))
                     {
@@ -179,8 +179,8 @@ namespace TELTELIN.Sync.App
                     ventasRecordsAffected++;
                 }
 
-                // Los lectores San devuelven una lista vacía también cuando la lectura falla, así que
-                // un mes sin ventas leídas no se registra y se vuelve a intentar.
+                // The San readers also return an empty list when reading fails, so a month with no
+                // sales read is not recorded and is tried again.
                 if (ventasSan.Count > 0)
                     MesSincronizadoSql.Insert(new MesSincronizado() { Nombre = VentasTableName, SucursalId = teltelinSucursalId }, connString);
                 String message = $"{ventasRecordsAffected} ventas de {VentasTableName} fueron importadas";
@@ -553,8 +553,8 @@ namespace TELTELIN.Sync.App
                     }));
                 };
 
-                // TELTELIN eCommerce guarda la conexión y prepara los clientes de las plataformas
-                // activas antes de que corran sus timers.
+                // TELTELIN eCommerce keeps the connection and sets up the clients of the active
+                // platforms before their timers run.
                 string reporteEcommerce = TeltelinEcommerce.Initialize(this.connString, this.sistema.SRVNUBECLIENTEID ?? Guid.Empty).Result;
                 if (!string.IsNullOrWhiteSpace(reporteEcommerce))
                     this.Invoke((MethodInvoker)(() => AgregarReporteEcommerce(reporteEcommerce)));

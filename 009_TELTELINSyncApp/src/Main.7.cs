@@ -152,7 +152,7 @@ namespace TELTELIN.Sync.App
                     btnrenovartokenmercadolibre.Enabled = false;
                     try
                     {
-                        // Renueva el token aunque siga vigente (force) y guarda el nuevo en la plataforma.
+                        // Renews the token even if still valid (force) and saves it on the platform.
                         var mercadoLibre = TELTELIN.CapaDatos.ProviderSql.EcommerceConectadoSql.GetByPlataformaId((int)TELTELIN.eCommerce.Models.eCommerceType.mercadolibre, connString);
                         AgregarReporteEcommerce(await TeltelinEcommerce.ValidarTokenMercadoLibre(mercadoLibre, connString, true));
                     }

@@ -3,7 +3,7 @@ namespace TELTELIN.Sync.App
     partial class Main
     {
         /// <summary>
-        /// Crea los controles del formulario, cada uno en su pestaña, y conecta sus eventos.
+        /// Creates the form's controls, each on its tab, and wires their events.
         /// </summary>
         private void InitializeComponent()
         {

@@ -13,8 +13,8 @@ namespace TELTELIN.Sync.App
         #region TELTELIN eCommerce
 
         /// <summary>
-        /// Crea en TELTELIN eCommerce los productos de la sucursal que aún no están en la tienda.
-        /// Nunca corre junto con otra creación o actualización de productos.
+        /// Creates in TELTELIN eCommerce the branch's products that are not in the shop yet.
+        /// Never runs together with another product creation or update.
         /// </summary>
         private async Task CrearProductosSRVeCommerce()
         {
@@ -38,8 +38,8 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Actualiza en la tienda los productos ya publicados; lastChanges envía solo los cambiados
-        /// desde la última sincronización.
+        /// Updates the products already published in the shop; lastChanges sends only those changed
+        /// since the last sync.
         /// </summary>
         private async Task UpdateProductBatchSRVeCommerce(bool lastChanges)
         {
@@ -58,8 +58,8 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Copia las existencias de las publicaciones de Mercado Libre a las demás plataformas
-        /// activas, para todos los productos que tienen publicación en Mercado Libre.
+        /// Copies the stock of the Mercado Libre listings to the other active platforms, for every
+        /// product listed on Mercado Libre.
         /// </summary>
         private async Task SincronizarExistenciasPlataformas()
         {
@@ -72,7 +72,7 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Escribe cada renglón del reporte de TELTELIN eCommerce en la bitácora de eventos.
+        /// Writes each line of the TELTELIN eCommerce report to the event log.
         /// </summary>
         private void AgregarReporteEcommerce(string reporte)
         {

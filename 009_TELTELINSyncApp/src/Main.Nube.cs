@@ -20,9 +20,9 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Corre la sincronización con TELTELIN Nube fuera del hilo de la interfaz. Mientras corre,
-        /// el botón y la frecuencia quedan deshabilitados, la bandeja muestra el ícono activo y
-        /// isDownloadScopeBusy evita que el timer o el botón empiecen otra.
+        /// Runs the TELTELIN Nube sync off the UI thread. While it runs, the button and the
+        /// frequency are disabled, the tray shows the active icon and isDownloadScopeBusy keeps the
+        /// timer or the button from starting another.
         /// </summary>
         private async void SincronizarRalveTia()
         {
@@ -46,10 +46,10 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Descarga de TELTELIN Nube los traspasos y devoluciones con destino a esta sucursal que aún
-        /// no están en la base local, y después las compras de la sucursal (CompraSync). Cada traspaso
-        /// se inserta sin conciliar y relacionado con el original (IDALMMOVRELACIONADO e
-        /// IDAPLICACIONRELACIONADO), para que la sucursal lo reciba.
+        /// Downloads from TELTELIN Nube the transfers and returns bound for this branch that are
+        /// not in the local database yet, then the branch's purchases (CompraSync). Each transfer
+        /// is inserted unreconciled and related to the original (IDALMMOVRELACIONADO and
+        /// IDAPLICACIONRELACIONADO), so the branch can receive it.
         /// </summary>
         private async Task<bool> CheckTraspasos()
         {
@@ -98,9 +98,9 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Corre el script de actualización de la base de datos local (ActualizarBdLocalScript.sql,
-        /// junto al ejecutable) con la sucursal y la aplicación de este sistema, y muestra el
-        /// resultado en actualizarBdLocalLabel.
+        /// Runs the local database update script (ActualizarBdLocalScript.sql, beside the
+        /// executable) with this system's branch and application, and shows the result in
+        /// actualizarBdLocalLabel.
         /// </summary>
         private async Task ConsolidarBdLocal()
         {
@@ -125,8 +125,8 @@ namespace TELTELIN.Sync.App
         #region Dominios
 
         /// <summary>
-        /// Consulta la dirección pública de la sucursal y la escribe en el registro DNS configurado
-        /// del dominio (API de dominios de GoDaddy). El resultado queda en la bitácora de eventos.
+        /// Looks up the branch's public address and writes it to the domain's configured DNS record
+        /// (GoDaddy domains API). The result goes to the event log.
         /// </summary>
         private async void ActualizarDominios()
         {
