@@ -8,21 +8,21 @@ using System.Linq;
 namespace TELTELIN.Sync.App
 {
     /// <summary>
-    /// Carga de imágenes de productos por código.
+    /// Loads product images by code.
     /// </summary>
     public static class ImagenUtil
     {
         /// <summary>
-        /// Tipo de imagen de los productos de la tienda en línea (TBAIMAGEN.IDTIPOIMAGEN).
+        /// Image type of the online shop's product images (TBAIMAGEN.IDTIPOIMAGEN).
         /// </summary>
         private const int TipoImagenProducto = 2;
 
         private static readonly string[] Extensiones = { ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
 
         /// <summary>
-        /// Registra como imagen de producto cada imagen de la carpeta cuyo nombre, sin extensión, es
-        /// un código del producto. Las que ya están registradas con la misma ruta se omiten. Devuelve
-        /// el número de imágenes insertadas.
+        /// Registers as a product image each image in the folder whose name, without extension, is
+        /// a product code. Images already registered with the same path are skipped. Returns the
+        /// number of images inserted.
         /// </summary>
         public static int CargarImagenes(string ruta, string connString)
         {

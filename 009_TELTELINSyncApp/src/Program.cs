@@ -6,8 +6,8 @@ namespace TELTELIN.Sync.App
     static class Program
     {
         /// <summary>
-        /// Punto de entrada de TELTELIN Sucursales: configura log4net desde el archivo de
-        /// configuración y arranca el formulario Main, que vive en la bandeja del sistema.
+        /// Entry point of TELTELIN Sucursales: configures log4net from the config file and starts
+        /// the Main form, which lives in the system tray.
         /// </summary>
         [STAThread]
         static void Main()

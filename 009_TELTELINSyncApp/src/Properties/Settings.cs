@@ -4,8 +4,8 @@ using System.Configuration;
 namespace TELTELIN.Sync.App.Properties
 {
     /// <summary>
-    /// Configuración de usuario de TELTELIN Sucursales. Todos los valores son de usuario porque la
-    /// aplicación los guarda con Save(); los valores por defecto son los de una primera ejecución.
+    /// User settings of TELTELIN Sucursales. Every value is user-scoped because the application
+    /// saves them with Save(); the defaults are those of a first run.
     /// </summary>
     internal sealed partial class Settings : ApplicationSettingsBase
     {
@@ -18,7 +18,7 @@ namespace TELTELIN.Sync.App.Properties
 
         public Settings()
         {
-            // Mono guarda vacío todo valor que no se ha asignado; se reasignan todos antes de guardar.
+            // Mono saves every unassigned value as empty; all are reassigned before saving.
             SettingsSaving += (sender, e) => { foreach (SettingsProperty p in Properties) this[p.Name] = this[p.Name]; };
         }
 
