@@ -1,5 +1,5 @@
--- Actualiza la base de datos local de la sucursal para la consolidación en TELTELIN Nube.
--- @IdSucursal y @IdAplicacion los sustituye Helpers.UpdateDatabaseAsync antes de ejecutar.
+-- Updates the branch's local database for the consolidation in TELTELIN Nube.
+-- Helpers.UpdateDatabaseAsync replaces @IdSucursal and @IdAplicacion before running it.
 UPDATE TBAVENTA SET IDSUCURSAL = COALESCE(IDSUCURSAL, @IdSucursal), IDAPLICACION = COALESCE(IDAPLICACION, @IdAplicacion) WHERE IDSUCURSAL IS NULL OR IDAPLICACION IS NULL
 GO
 UPDATE TBACOMPRA SET IDSUCURSAL = COALESCE(IDSUCURSAL, @IdSucursal), IDAPLICACION = COALESCE(IDAPLICACION, @IdAplicacion) WHERE IDSUCURSAL IS NULL OR IDAPLICACION IS NULL

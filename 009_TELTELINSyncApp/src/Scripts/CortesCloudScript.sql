@@ -1,6 +1,6 @@
--- Prepara la tabla de cortes para la sincronización con TELTELIN Nube: el scope del área se filtra por
--- IDSUCURSAL, así que cada renglón lleva la sucursal (y la aplicación) de TBASISTEMA. El trigger
--- las pone en los renglones nuevos que llegan sin ellas; el UPDATE, en los que ya están.
+-- Prepares the cuts table for the TELTELIN Nube sync: the area's scope is filtered by
+-- IDSUCURSAL, so each row carries the branch (and application) of TBASISTEMA. The trigger sets
+-- them on new rows that arrive without them; the UPDATE, on the rows already there.
 CREATE OR ALTER TRIGGER TRG_TBACORTE_NUBE ON TBACORTE AFTER INSERT AS
 UPDATE TBACORTE SET IDSUCURSAL = COALESCE(IDSUCURSAL, (SELECT IdSucursal FROM TBASISTEMA WHERE IDSISTEMA = 1)),
     IDAPLICACION = COALESCE(IDAPLICACION, (SELECT IdAplicacion FROM TBASISTEMA WHERE IDSISTEMA = 1))
