@@ -97,8 +97,8 @@ namespace TELTELIN.CapaDatos
         AbonoSaldo = 23,
         AbonoSaldoCancelado = 24,
         DevolucionSaldo = 25,
-        // Movimientos de saldo (monedero) que registra SaldoBLL en TBASALDOMOV; el nombre viaja
-        // tal cual a la API de la nube, así que no comparten valor con otro miembro.
+        // Balance (wallet) movements that SaldoBLL records in TBASALDOMOV; the name goes as is to
+        // the cloud API, so none shares a value with another member.
         DEPOSITOCAJA = 26,
         RETIROCAJA = 27,
         CARGO = 28,
@@ -107,8 +107,8 @@ namespace TELTELIN.CapaDatos
     }
 
     /// <summary>
-    /// Valores de IDESTATUS de los movimientos; 2 es el estatus con que los reportes reconocen un
-    /// movimiento terminado (aplicado).
+    /// IDESTATUS values of movements; 2 is the status the reports take as a finished (applied)
+    /// movement.
     /// </summary>
     public enum EstatusEnum
     {
@@ -116,7 +116,7 @@ namespace TELTELIN.CapaDatos
     }
 
     /// <summary>
-    /// Valores de IDMOTIVOMOV (TBAMOTIVOMOV) que el código asigna por sí mismo.
+    /// IDMOTIVOMOV values (TBAMOTIVOMOV) that the code assigns itself.
     /// </summary>
     public enum MotivoMovimientoEnum
     {

@@ -29,7 +29,7 @@ namespace TELTELIN.CapaDatos.Entities
         public Guid? USUARIOIDAPP { get; set; }
         public Guid? IDAPLICACION { get; set; }
         /// <summary>
-        /// Texto de negación para la acción solicitada; vacío o null cuando se permite.
+        /// Denial text for the requested action; empty or null when it is allowed.
         /// </summary>
         public string Respuesta { get; set; }
     }

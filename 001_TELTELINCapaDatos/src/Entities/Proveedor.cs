@@ -3,7 +3,7 @@ using System;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Proveedor (TBAPROVEEDOR): datos fiscales, de contacto, bancarios y de crédito y pedido sugerido.
+    /// Supplier (TBAPROVEEDOR): tax, contact, bank, credit and suggested-order data.
     /// </summary>
     public class Proveedor
     {

@@ -3,7 +3,7 @@ using System;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Puesto de trabajo (TBAPUESTO) al que se asignan usuarios.
+    /// Job position (TBAPUESTO) that users are assigned to.
     /// </summary>
     public class Puesto
     {

@@ -3,7 +3,7 @@ using System;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Documento de información de un puesto (TBAPUESTOINFO); IDPUESTOINFOPADRE lo anida bajo otro y ORDEN fija su posición.
+    /// Information document of a job position (TBAPUESTOINFO); IDPUESTOINFOPADRE nests it under another and ORDEN sets its place.
     /// </summary>
     public class PuestoInfo
     {

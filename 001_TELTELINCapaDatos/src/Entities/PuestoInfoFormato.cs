@@ -3,7 +3,7 @@ using System;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Formato (archivo) ligado a un documento de información de puesto (TBAPUESTOINFOFORMATO).
+    /// Format (file) tied to a job position's information document (TBAPUESTOINFOFORMATO).
     /// </summary>
     public class PuestoInfoFormato
     {

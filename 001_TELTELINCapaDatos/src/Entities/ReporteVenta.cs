@@ -3,7 +3,7 @@ using System;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Renglón de los reportes de ventas agrupados por sucursal, cajero, fecha, mes o departamento.
+    /// Row of the sales reports grouped by branch, cashier, date, month or department.
     /// </summary>
     public class ReporteVenta
     {

@@ -4,7 +4,7 @@ using System.Data;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Resultado de los reportes de ventas, compras, caja y traspasos: la tabla de detalle (dt) y los totales que cada reporte calcula.
+    /// Result of the sales, purchase, cash and transfer reports: the detail table (dt) and the totals each report works out.
     /// </summary>
     public class ReporteVentaDetallado
     {

@@ -3,7 +3,7 @@ using System;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Saldo de un usuario (TBASALDO); con la nube activa la fila se identifica por IDUSUARIO y USUARIOIDAPP.
+    /// A user's balance (TBASALDO); with the cloud on, the row is found by IDUSUARIO and USUARIOIDAPP.
     /// </summary>
     public class Saldo
     {

@@ -3,7 +3,7 @@ using System;
 namespace TELTELIN.CapaDatos.Entities
 {
     /// <summary>
-    /// Movimiento del saldo de un usuario (TBASALDOMOV) con el saldo antes y después del movimiento.
+    /// A movement of a user's balance (TBASALDOMOV), with the balance before and after it.
     /// </summary>
     public class SaldoMov
     {
