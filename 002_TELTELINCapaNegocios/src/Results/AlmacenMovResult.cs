@@ -1,8 +1,8 @@
 namespace TELTELIN.CapaNegocios.Results
 {
     /// <summary>
-    /// Resultado de un movimiento de almacén (AlmacenMovBLL): sin Error cuando la salida se
-    /// registró; con Error y cero registros afectados cuando no pasó la validación.
+    /// Result of a stock movement (AlmacenMovBLL): no Error when the outgoing movement was
+    /// recorded; an Error and zero affected records when it failed validation.
     /// </summary>
     public class AlmacenMovResult
     {

@@ -1,8 +1,8 @@
 namespace TELTELIN.CapaNegocios.Results
 {
     /// <summary>
-    /// Resultado de SaldoBLL.ActualizarSaldo: los registros de movimiento insertados, o el Error
-    /// que impidió el movimiento (sin registros afectados).
+    /// Result of SaldoBLL.ActualizarSaldo: the movement records inserted, or the Error that
+    /// stopped the movement (no affected records).
     /// </summary>
     public class SaldoBLLResult
     {
