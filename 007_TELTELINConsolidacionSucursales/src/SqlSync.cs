@@ -41,7 +41,7 @@ namespace TELTELIN.ConsolidacionSucursales
         public const string ProductoEcommerceScopeVersion_1_0 = "Version-1.0-ProductoEcommerceScope";
         public const string ImagenesTiendaEnLineaScopeVersion_1_0 = "Version-1.0-ImagenesTiendaEnLineaScope";
 
-        // Scopes por sucursal ("Sucursal-{IdSucursal}_" + nombre) y sus templates.
+        // Per-branch scopes ("Sucursal-{IdSucursal}_" + name) and their templates.
         public const string ExistenciaScopeVersion_1_0 = "Version-1.0-ExistenciaScope";
         public const string ExistenciaScopeTemplateVersion_1_0 = "Version-1.0-ExistenciaScopeTemplate";
         public const string VentasScopeVersion_1_0 = "Version-1.0-VentasScope";
@@ -125,7 +125,7 @@ namespace TELTELIN.ConsolidacionSucursales
             { RalveTia.Compras, AreaSucursal(ComprasScopeVersion_1_0, ComprasScopeTemplateVersion_1_0, new[] { "TBACOMPRA", "TBACOMPRADET" }, FiltroSucursal, FiltroSucursal) },
             { RalveTia.ProductoEcommerce, Area(ProductoEcommerceScopeVersion_1_0, "TBAPRODUCTOECOMMERCE") },
             { RalveTia.Kardex, AreaSucursal(KardexScopeVersion_1_0, KardexScopeTemplateVersion_1_0, new[] { "TBAKARDEX" }, FiltroSucursal) },
-            // Los pedidos sugeridos son compras de TIPODOC 3 (CompraSql.GetAllPedidoSugeridos).
+            // Suggested orders are purchases of TIPODOC 3 (CompraSql.GetAllPedidoSugeridos).
             { RalveTia.PedidoSugerido, AreaSucursal(PedidoSugeridoScopeVersion_1_0, PedidoSugeridoScopeTemplateVersion_1_0, new[] { "TBACOMPRA", "TBACOMPRADET" },
                 FiltroPedidoSugerido, "[IDCOMPRA] IN (SELECT [IDCOMPRA] FROM [TBACOMPRA] WHERE " + FiltroPedidoSugerido + ")") },
             { RalveTia.Cortes, AreaSucursal(CortesScopeVersion_1_0, CortesScopeTemplateVersion_1_0, new[] { "TBACORTE" }, FiltroSucursal) },
@@ -147,8 +147,8 @@ namespace TELTELIN.ConsolidacionSucursales
         public ApplicationType TipoAplicacion { get; private set; }
         public ApplicationFunctionalAreaFlag AreaFuncional { get; private set; }
 
-        // Eventos que se pasan a la aplicación; los Info* deciden si se informan el progreso, los
-        // lotes aplicados y los cambios que no se pudieron aplicar.
+        // Events passed on to the application; the Info* flags decide whether progress, applied
+        // batches and changes that could not be applied are reported.
         public event SyncEventHandler SyncCompleted;
         public event SyncEventHandler RemoteSyncProgress;
         public event SyncEventHandler RemoteBatchApplied;

@@ -22,7 +22,7 @@ namespace TELTELIN.eCommerce
         private readonly string clientId = string.Empty;
         private readonly string clientSecret = string.Empty;
 
-        //Mercado Libre acepta hasta 20 publicaciones por consulta
+        //Mercado Libre accepts up to 20 listings per request
         private const int maxItemsPorConsulta = 20;
 
         public MercadoLibreApi(string url = "https://api.mercadolibre.com/", string clientId = null, string clientSecret = null)

@@ -114,7 +114,7 @@ namespace TELTELIN.ClaroShop.API
             }
             catch (TimeZoneNotFoundException)
             {
-                // Sistemas con zonas IANA (Mono en Linux)
+                // Systems with IANA zones (Mono on Linux)
                 mst = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
             }
             DateTime mexTime = TimeZoneInfo.ConvertTimeFromUtc(utcTime, mst);
