@@ -3,7 +3,6 @@ using TELTELIN.CapaDatos.ProviderSql;
 using TELTELIN.Sync.App.Properties;
 using Newtonsoft.Json;
 using System;
-using System.Data.SqlClient;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -21,9 +20,9 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Corre la sincronización con TELTELIN Nube fuera del hilo de la interfaz. Mientras corre,
-        /// el botón y la frecuencia quedan deshabilitados, la bandeja muestra el ícono activo y
-        /// isDownloadScopeBusy evita que el timer o el botón empiecen otra.
+        /// Runs the TELTELIN Nube sync off the UI thread. While it runs, the button and the
+        /// frequency are disabled, the tray shows the active icon and isDownloadScopeBusy keeps the
+        /// timer or the button from starting another.
         /// </summary>
         private async void SincronizarRalveTia()
         {
@@ -47,10 +46,10 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Descarga de TELTELIN Nube los traspasos y devoluciones con destino a esta sucursal que aún
-        /// no están en la base local, y después las compras de la sucursal (CompraSync). Cada traspaso
-        /// se inserta sin conciliar y relacionado con el original (IDALMMOVRELACIONADO e
-        /// IDAPLICACIONRELACIONADO), para que la sucursal lo reciba.
+        /// Downloads from TELTELIN Nube the transfers and returns bound for this branch that are
+        /// not in the local database yet, then the branch's purchases (CompraSync). Each transfer
+        /// is inserted unreconciled and related to the original (IDALMMOVRELACIONADO and
+        /// IDAPLICACIONRELACIONADO), so the branch can receive it.
         /// </summary>
         private async Task<bool> CheckTraspasos()
         {
@@ -70,7 +69,7 @@ namespace TELTELIN.Sync.App
             int traspasosDescargados = 0;
             foreach (AlmacenMovimiento traspaso in traspasosResult.AlmacenMovimientos)
             {
-                if (ExisteTraspasoLocal(traspaso.IDALMMOV, traspaso.IDAPLICACION)) continue;
+                if (AlmacenMovimientoSql.ExistsByRelacionado(traspaso.IDALMMOV, traspaso.IDAPLICACION, connString)) continue;
 
                 traspaso.IDALMMOVRELACIONADO = traspaso.IDALMMOV;
                 traspaso.IDAPLICACIONRELACIONADO = traspaso.IDAPLICACION;
@@ -99,24 +98,9 @@ namespace TELTELIN.Sync.App
         }
 
         /// <summary>
-        /// Indica si el traspaso de la nube (id y aplicación de origen) ya se cargó en la base local.
-        /// </summary>
-        private bool ExisteTraspasoLocal(int idAlmMov, Guid? idAplicacion)
-        {
-            using (SqlConnection conn = new SqlConnection(connString))
-            {
-                SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM TBAALMMOV WHERE IDALMMOVRELACIONADO = @IDALMMOVRELACIONADO AND IDAPLICACIONRELACIONADO = @IDAPLICACIONRELACIONADO", conn);
-                cmd.Parameters.AddWithValue("@IDALMMOVRELACIONADO", idAlmMov);
-                cmd.Parameters.AddWithValue("@IDAPLICACIONRELACIONADO", (object)idAplicacion ?? DBNull.Value);
-                conn.Open();
-                return Convert.ToInt32(cmd.ExecuteScalar()) > 0;
-            }
-        }
-
-        /// <summary>
-        /// Corre el script de actualización de la base de datos local (ActualizarBdLocalScript.sql,
-        /// junto al ejecutable) con la sucursal y la aplicación de este sistema, y muestra el
-        /// resultado en actualizarBdLocalLabel.
+        /// Runs the local database update script (ActualizarBdLocalScript.sql, beside the
+        /// executable) with this system's branch and application, and shows the result in
+        /// actualizarBdLocalLabel.
         /// </summary>
         private async Task ConsolidarBdLocal()
         {
@@ -141,8 +125,8 @@ namespace TELTELIN.Sync.App
         #region Dominios
 
         /// <summary>
-        /// Consulta la dirección pública de la sucursal y la escribe en el registro DNS configurado
-        /// del dominio (API de dominios de GoDaddy). El resultado queda en la bitácora de eventos.
+        /// Looks up the branch's public address and writes it to the domain's configured DNS record
+        /// (GoDaddy domains API). The result goes to the event log.
         /// </summary>
         private async void ActualizarDominios()
         {
