@@ -87,8 +87,8 @@ namespace TELTELIN.eCommerce
 
         /// <summary>
         /// Reads the listings with the given ids, 20 per request (items?ids=...). Ids the server
-        /// answers with an error are left out. usuario is the account the token belongs to; the
-        /// token alone identifies it to the server.
+        /// answers with an error are left out; an error answer to the whole request throws. usuario
+        /// is the account the token belongs to; the token alone identifies it to the server.
         /// </summary>
         public async Task<List<MeliProducto>> GetItemsByPublicacionId(string[] ids, string usuario, string accessToken)
         {
@@ -113,6 +113,11 @@ namespace TELTELIN.eCommerce
                                 result.Add(item["body"].ToObject<MeliProducto>());
                             }
                         }
+                    }
+                    else
+                    {
+                        MeliError error = GetError(response, await response.Content.ReadAsStringAsync());
+                        throw new HttpRequestException(string.Format("Mercado Libre: {0}:{1}", error.status, error.message));
                     }
                 }
             }

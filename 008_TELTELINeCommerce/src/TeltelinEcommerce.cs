@@ -1196,7 +1196,7 @@ namespace TELTELIN.eCommerce
                                 WooProductBatchResult variationsUpdate = await wooApi.UpdateVariationStockBulk(item.id, item.variations);
                                 // A result that is not null but has no products and no error falls
                                 // through both branches and writes nothing.
-                                if(variationsUpdate != null && variationsUpdate.WooProducts.Count > 0 && variationsUpdate.Error == null)
+                                if(variationsUpdate != null && variationsUpdate.WooProducts != null && variationsUpdate.WooProducts.Count > 0 && variationsUpdate.Error == null)
                                 {
                                     foreach (WooProduct wooProduct in variationsUpdate.WooProducts)
                                     {
@@ -1218,7 +1218,7 @@ namespace TELTELIN.eCommerce
                         if (productsUpdate.Count > 0)
                         {
                             WooProductBatchResult wooProductsUpdated = await wooApi.UpdateProductStockBulk(productsUpdate, 10);
-                            if(wooProductsUpdated != null && wooProductsUpdated.WooProducts.Count > 0)
+                            if(wooProductsUpdated != null && wooProductsUpdated.WooProducts != null && wooProductsUpdated.WooProducts.Count > 0)
                             {
                                 foreach (WooProduct item in wooProductsUpdated.WooProducts)
                                 {
