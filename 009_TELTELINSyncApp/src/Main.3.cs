@@ -121,7 +121,8 @@ namespace TELTELIN.Sync.App
                 foreach (VentaSan ventaSan in ventasSan)
                 {
                     string folio = ventaSan.Folio.ToString();
-                    if (VentaSql.ExistsByFolio(folio, connString))
+                    // Only a sale of this branch counts: the cloud sync also brings down other branches' folios.
+                    if (VentaSql.GetByFolioDev((int)TipoDocEnum.Nota, folio, connString, true, teltelinSucursalId, idAplicacion).IDVENTA > 0)
                         continue;
 
                     // Lines of products that do not exist in TELTELIN are skipped.
