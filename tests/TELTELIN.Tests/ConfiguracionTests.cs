@@ -130,6 +130,8 @@ namespace TELTELIN.Tests
             Ejecutar("UPDATE TBASISTEMA SET RALVETIABDACTUALIZADA = 0 WHERE IDSISTEMA = 1");
             Ejecutar("INSERT INTO TBACAJAMOV (IDCAJERO, TIPO, IMPORTE, CONCEPTO) VALUES (1, 'E', 10, 'bd-local'); " +
                 "UPDATE TBACAJAMOV SET IDSUCURSAL = NULL, IDAPLICACION = NULL WHERE CONCEPTO = 'bd-local'");
+            // Where IDAPLICACION is part of the key, a row without an application holds the all-zero id.
+            Ejecutar("INSERT INTO TBAVENTA (FOLIO, IDSUCURSAL) VALUES ('bd-local', 1)");
             try
             {
                 programa.Llamar("ConsolidarBdLocal");
@@ -138,8 +140,9 @@ namespace TELTELIN.Tests
                 Assert.True(new SistemaSql(cs).Get(1).RALVETIABDACTUALIZADA);
                 Assert.Equal(1, Convert.ToInt32(Ejecutar("SELECT IDSUCURSAL FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'")));
                 Assert.Equal("11111111-1111-1111-1111-111111111111", Convert.ToString(Ejecutar("SELECT IDAPLICACION FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'")));
+                Assert.Equal("11111111-1111-1111-1111-111111111111", Convert.ToString(Ejecutar("SELECT IDAPLICACION FROM TBAVENTA WHERE FOLIO = 'bd-local'")));
             }
-            finally { Ejecutar("DELETE FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'"); }
+            finally { Ejecutar("DELETE FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'; DELETE FROM TBAVENTA WHERE FOLIO = 'bd-local'"); }
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
+using TELTELIN.CapaDatos.ProviderSql;
 using Xunit;
 
 namespace TELTELIN.Tests
@@ -47,13 +49,15 @@ namespace TELTELIN.Tests
             foreach (string nombre in new[] { "1001.jpg", "1002.png", "sincodigo.jpg" })
                 File.WriteAllBytes(Path.Combine(carpeta, nombre), new byte[] { 0xFF, 0xD8, 0xFF });
             string cs = (string)programa.Campo("connString");
+            programa.Main.Invoke((Action)(() => ((Control)programa.Campo("txtrutaimagenesproductos")).Text = carpeta));
+            var producto = ProductoSql.GetByCodigo("1002", cs);
+            int antes = ImagenSql.GetAllByProductoId(producto.IDPRODUCTO, cs).Count;
 
-            Assert.Equal(2, TELTELIN.Sync.App.ImagenUtil.CargarImagenes(carpeta, cs));
-            var producto = TELTELIN.CapaDatos.ProviderSql.ProductoSql.GetByCodigo("1002", cs);
-            Assert.Contains(TELTELIN.CapaDatos.ProviderSql.ImagenSql.GetAllByProductoId(producto.IDPRODUCTO, cs),
-                i => i.RUTA == Path.Combine(carpeta, "1002.png"));
+            programa.Responder("btnbuscarimagenesecommerce_Click");
+            Assert.Contains(ImagenSql.GetAllByProductoId(producto.IDPRODUCTO, cs), i => i.RUTA == Path.Combine(carpeta, "1002.png"));
             // Images already registered are not loaded again.
-            Assert.Equal(0, TELTELIN.Sync.App.ImagenUtil.CargarImagenes(carpeta, cs));
+            programa.Responder("btnbuscarimagenesecommerce_Click");
+            Assert.Equal(antes + 1, ImagenSql.GetAllByProductoId(producto.IDPRODUCTO, cs).Count);
         }
     }
 }

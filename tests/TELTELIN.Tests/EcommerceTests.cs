@@ -9,7 +9,7 @@ namespace TELTELIN.Tests
 {
     /// <summary>
     /// Jobs 10, 11 and 12: TELTELIN eCommerce catalogue, stock and orders against the WooCommerce
-    /// stand-in, as the timers of Main run them.
+    /// stand-in, as the timers and buttons of Main run them.
     /// </summary>
     [Collection("Programa")]
     public class EcommerceTests
@@ -90,7 +90,7 @@ namespace TELTELIN.Tests
             int enProceso = (Tienda()["pedidos"] as JObject).Properties().Count(p => (string)p.Value["status"] == "processing");
             int antes = programa.Eventos().Count;
 
-            programa.Llamar("GetPedidosSRVeCommerce");
+            programa.Responder("btnforzarsincronizacionpedidossrvecommerce_Click");
             Programa.Esperar(() => programa.Eventos().Skip(antes).Contains($"Se han descargado {enProceso} pedidos de TELTELIN eCommerce"), "the order was not downloaded");
         }
     }

@@ -1,7 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -29,31 +27,6 @@ namespace TELTELIN.Tests
 
         private long Contar(string catalogo, string texto) => Convert.ToInt64(Ejecutar(catalogo, "SELECT COUNT(*) FROM " + texto));
 
-        /// <summary>
-        /// Runs a handler of Main while another thread answers its message boxes as the operator
-        /// would, with the first button (Yes or OK).
-        /// </summary>
-        private void Responder(string manejador)
-        {
-            bool fin = false;
-            var hilo = new Thread(() =>
-            {
-                while (!Volatile.Read(ref fin))
-                {
-                    Thread.Sleep(100);
-                    programa.Main.Invoke((Action)(() =>
-                    {
-                        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                            if (f != programa.Main && f.Modal)
-                                f.Controls.OfType<Button>().OrderBy(b => b.Left).First().PerformClick();
-                    }));
-                }
-            }) { IsBackground = true };
-            hilo.Start();
-            try { programa.Llamar(manejador, null, EventArgs.Empty); }
-            finally { Volatile.Write(ref fin, true); hilo.Join(); }
-        }
-
         private void Marcar(string control, bool valor) =>
             programa.Main.Invoke((Action)(() => ((CheckBox)programa.Campo(control)).Checked = valor));
 
@@ -62,7 +35,7 @@ namespace TELTELIN.Tests
         {
             Marcar("productosCheckBox", true);
             Marcar("existenciasCheckBox", true);
-            Responder("btnProvisionar_Click");
+            programa.Responder("btnProvisionar_Click");
             const string existencias = "Sucursal-1_Version-1.0-ExistenciaScope";
             foreach (var catalogo in new[] { "POS", "NUBE" })
             {
@@ -89,7 +62,7 @@ namespace TELTELIN.Tests
 
             // Deprovisioning asks before each step; its own SqlSync replaces Main's, which is put back.
             object sqlSync = programa.Campo("sqlSync");
-            Responder("btnDeprovisionSync_Click");
+            programa.Responder("btnDeprovisionSync_Click");
             programa.Asignar("sqlSync", sqlSync);
             foreach (var catalogo in new[] { "POS", "NUBE" })
                 Assert.Equal(0, Contar(catalogo, "sync_scope_info WHERE scope_name IN ('Version-1.0-ProductoScope', '" + existencias + "', 'Version-1.0-ExistenciaScopeTemplate')"));

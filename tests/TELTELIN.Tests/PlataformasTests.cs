@@ -6,15 +6,14 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using TELTELIN.CapaDatos.ProviderSql;
-using TELTELIN.eCommerce;
 using Xunit;
 
 namespace TELTELIN.Tests
 {
     /// <summary>
     /// Job 13: the stock of a Mercado Libre listing reaches the product's listings on the other
-    /// active platforms (Linio, Claro Shop stand-ins); job 14: the forced renewal of the Mercado
-    /// Libre token, as btnrenovartokenmercadolibre does it.
+    /// active platforms (Linio, Claro Shop stand-ins) even when the shop refuses it; job 14: the
+    /// forced renewal of the Mercado Libre token with its button.
     /// </summary>
     [Collection("Programa")]
     public class PlataformasTests
@@ -23,6 +22,15 @@ namespace TELTELIN.Tests
         private string cs => (string)programa.Campo("connString");
 
         public PlataformasTests(Programa programa) { this.programa = programa; }
+
+        private void Ejecutar(string texto)
+        {
+            using (var cn = new SqlConnection(cs))
+            {
+                cn.Open();
+                new SqlCommand(texto, cn).ExecuteNonQuery();
+            }
+        }
 
         private string Enviar(string path, string cuerpo, string tipo, Action<WebClient> encabezados = null)
         {
@@ -54,41 +62,59 @@ namespace TELTELIN.Tests
                 "application/x-www-form-urlencoded"), "\"transactionid\":(\\d+)").Groups[1].Value;
             // A product id of its own, so the catalogue jobs leave these links alone.
             int producto = 900000 + int.Parse(talla);
-            using (var cn = new SqlConnection(cs))
-            {
-                cn.Open();
-                new SqlCommand("INSERT INTO TBAPRODUCTOECOMMERCE (IDPRODUCTO, IDECOMMERCE, IDESTATUS, IDPUBLICACION, IDVARIACION, IDTALLA) VALUES " +
-                    $"({producto}, 1, 1, '{publicacion}', '{variacion}', NULL), ({producto}, 3, 1, '{sku}', NULL, NULL), ({producto}, 4, 1, '{talla}', NULL, {talla})", cn).ExecuteNonQuery();
-            }
+            Ejecutar("INSERT INTO TBAPRODUCTOECOMMERCE (IDPRODUCTO, IDECOMMERCE, IDESTATUS, IDPUBLICACION, IDVARIACION, IDTALLA) VALUES " +
+                $"({producto}, 1, 1, '{publicacion}', '{variacion}', NULL), ({producto}, 2, 1, '{producto}', NULL, NULL), ({producto}, 3, 1, '{sku}', NULL, NULL), ({producto}, 4, 1, '{talla}', NULL, {talla})");
 
-            // As the timer does it.
-            programa.Asignar("esHabilitarSincronizacionPlataformas", true);
-            programa.Llamar("SincronizarExistenciasSRVeCommercePlataformas");
-            Programa.Esperar(() => programa.Eventos().Contains($"Claro: ID Talla:{talla} Stock:6 Estatus:activo Se actualizo la talla"), "Claro Shop was not updated");
+            // The shop refuses the update (no consumer key): its error is reported and the others still get the stock.
+            Ejecutar("UPDATE TBAECOMMERCECONECTADO SET CONSUMER_KEY = '' WHERE IDECOMMERCE = 2");
+            try
+            {
+                // As the timer does it.
+                programa.Asignar("esHabilitarSincronizacionPlataformas", true);
+                programa.Llamar("SincronizarExistenciasSRVeCommercePlataformas");
+                Programa.Esperar(() => programa.Eventos().Contains($"Claro: ID Talla:{talla} Stock:6 Estatus:activo Se actualizo la talla"), "Claro Shop was not updated");
+            }
+            finally { Ejecutar("UPDATE TBAECOMMERCECONECTADO SET CONSUMER_KEY = 'ck_prueba' WHERE IDECOMMERCE = 2"); }
+            Assert.Contains(programa.Eventos(), e => e.StartsWith("TELTELIN eCommerce: Unauthorized:") && e.Contains("woocommerce_rest_cannot_view"));
             Assert.Contains($"\"{sku}\":{{\"SellerSku\":\"{sku}\",\"Quantity\":6}}", programa.Web.Get("_admin/state/linio"));
+
+            // Mercado Libre refusing the whole request (a wrong token) is reported too.
+            token = EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN;
+            Ejecutar("UPDATE TBAECOMMERCECONECTADO SET ACCESS_TOKEN = 'APP_USR-otro' WHERE IDECOMMERCE = 1");
+            try
+            {
+                programa.Llamar("SincronizarExistenciasSRVeCommercePlataformas");
+                Programa.Esperar(() => programa.Eventos().Exists(e => e.EndsWith("Mercado Libre: 401:invalid access token")), "the refusal was not reported");
+            }
+            finally { Ejecutar($"UPDATE TBAECOMMERCECONECTADO SET ACCESS_TOKEN = '{token}' WHERE IDECOMMERCE = 1"); }
         }
 
         [Fact]
         public void RenovarTokenGuardaElNuevoOInformaElRechazo()
         {
-            var mercadoLibre = EcommerceConectadoSql.GetByPlataformaId(1, cs);
-            string anterior = mercadoLibre.ACCESS_TOKEN;
+            string anterior = EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN;
+            programa.Asignar("esHabilitarSincronizacionPlataformas", true);
 
-            // Forced, as the button does it, although the token is still valid.
-            Assert.Contains("renovado", TeltelinEcommerce.ValidarTokenMercadoLibre(mercadoLibre, cs, true).Result);
+            // The button forces the renewal although the token is still valid.
+            programa.Responder("btnrenovartokenmercadolibre_Click");
+            Programa.Esperar(() => programa.Eventos().Contains("El token de Mercado Libre ha sido renovado éxitosamente")
+                && EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN != anterior, "the token was not renewed");
             var guardado = EcommerceConectadoSql.GetByPlataformaId(1, cs);
             string estado = programa.Web.Get("_admin/state/meli");
-            Assert.NotEqual(anterior, guardado.ACCESS_TOKEN);
             Assert.Contains("\"" + guardado.ACCESS_TOKEN + "\":", estado);
             Assert.Contains("\"" + guardado.REFRESHTOKEN + "\":", estado);
             Assert.Equal("21600", guardado.EXPIRES);
             Assert.True(DateTime.Now - guardado.FECHAULTIMOACCESO.Value < TimeSpan.FromMinutes(1));
 
             // A refresh token the server does not know is refused, reported, and nothing is saved.
-            guardado.REFRESHTOKEN = "TG-desconocido";
-            Assert.Contains("Error al renovar token de Mercado Libre Error:400invalid_grant",
-                TeltelinEcommerce.ValidarTokenMercadoLibre(guardado, cs, true).Result);
-            Assert.Equal(guardado.ACCESS_TOKEN, EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN);
+            Ejecutar("UPDATE TBAECOMMERCECONECTADO SET REFRESHTOKEN = 'TG-desconocido' WHERE IDECOMMERCE = 1");
+            try
+            {
+                programa.Responder("btnrenovartokenmercadolibre_Click");
+                Programa.Esperar(() => programa.Eventos().Exists(e => e.Contains("Error al renovar token de Mercado Libre Error:400invalid_grant")), "the refusal was not reported");
+                Assert.Equal(guardado.ACCESS_TOKEN, EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN);
+            }
+            finally { Ejecutar($"UPDATE TBAECOMMERCECONECTADO SET REFRESHTOKEN = '{guardado.REFRESHTOKEN}' WHERE IDECOMMERCE = 1"); }
         }
     }
 }

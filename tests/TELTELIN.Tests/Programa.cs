@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,12 +15,11 @@ namespace TELTELIN.Tests
     /// connection string pointing at the SQL stand-in, and form Main running its own message loop
     /// on a UI thread. Tests reach Main's members the way its buttons and timers do.
     /// </summary>
-    public class Programa : IDisposable
+    public class Programa : Ventana, IDisposable
     {
         public readonly WebHost Web;
         public readonly SqlServerHost Sql;
         public readonly string San = Host.NewData();
-        public Form Main { get; private set; }
         private readonly Thread ui;
 
         public Programa()
@@ -54,9 +54,7 @@ namespace TELTELIN.Tests
             ui.Start();
             listo.WaitOne();
             if (error != null) throw error;
-            Esperar(() => Main.IsHandleCreated, "Main has no window handle");
-            // Init ends with TELTELIN eCommerce, whose start renews the seed's Mercado Libre token.
-            Esperar(() => Eventos().Exists(e => e.Contains("Mercado Libre")), "Init did not finish");
+            EsperarInit();
         }
 
         public static void Setting(string nombre, object valor)
@@ -64,6 +62,40 @@ namespace TELTELIN.Tests
             var tipo = Type.GetType("TELTELIN.Sync.App.Properties.Settings, TELTELIN.Sync.App");
             var settings = tipo.GetProperty("Default").GetValue(null);
             tipo.GetProperty(nombre).SetValue(settings, valor);
+        }
+
+        public static void Esperar(Func<bool> condicion, string mensaje, int segundos = 60)
+        {
+            var fin = DateTime.Now.AddSeconds(segundos);
+            while (!condicion())
+            {
+                if (DateTime.Now > fin) throw new TimeoutException(mensaje);
+                Thread.Sleep(200);
+            }
+        }
+
+        public void Dispose()
+        {
+            try { Main.Invoke((Action)(() => Application.Exit())); ui.Join(10000); } catch (Exception) { }
+            Sql.Dispose();
+            Web.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A running form Main: tests reach its members the way its buttons and timers do.
+    /// </summary>
+    public class Ventana
+    {
+        public Form Main { get; protected set; }
+
+        public Ventana(Form main = null) { Main = main; }
+
+        public void EsperarInit()
+        {
+            Programa.Esperar(() => Main.IsHandleCreated, "Main has no window handle");
+            // Init ends with TELTELIN eCommerce, whose start renews the seed's Mercado Libre token.
+            Programa.Esperar(() => Eventos().Exists(e => e.Contains("Mercado Libre")), "Init did not finish");
         }
 
         /// <summary>Calls a member of Main on its UI thread, as a button or timer would.</summary>
@@ -101,21 +133,29 @@ namespace TELTELIN.Tests
             }));
         }
 
-        public static void Esperar(Func<bool> condicion, string mensaje, int segundos = 60)
+        /// <summary>
+        /// Runs a handler of Main while another thread answers its message boxes as the operator
+        /// would, with the first button (Yes or OK).
+        /// </summary>
+        public void Responder(string manejador)
         {
-            var fin = DateTime.Now.AddSeconds(segundos);
-            while (!condicion())
+            bool fin = false;
+            var hilo = new Thread(() =>
             {
-                if (DateTime.Now > fin) throw new TimeoutException(mensaje);
-                Thread.Sleep(200);
-            }
-        }
-
-        public void Dispose()
-        {
-            try { Main.Invoke((Action)(() => Application.Exit())); ui.Join(10000); } catch (Exception) { }
-            Sql.Dispose();
-            Web.Dispose();
+                while (!Volatile.Read(ref fin))
+                {
+                    Thread.Sleep(100);
+                    Main.Invoke((Action)(() =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                            if (f != Main && f.Modal)
+                                f.Controls.OfType<Button>().OrderBy(b => b.Left).First().PerformClick();
+                    }));
+                }
+            }) { IsBackground = true };
+            hilo.Start();
+            try { Llamar(manejador, null, EventArgs.Empty); }
+            finally { Volatile.Write(ref fin, true); hilo.Join(); }
         }
     }
 
