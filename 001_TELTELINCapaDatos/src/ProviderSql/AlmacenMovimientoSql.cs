@@ -160,32 +160,18 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         /// <summary>
         /// True when a movement related to this one (its id and application) is already stored.
-        /// Any error also gives true, so a failed check never inserts the movement twice.
         /// </summary>
         public static bool ExistsByRelacionado(int idAlmMovRelacionado, Guid? idAplicacionRelacionado, string connString)
         {
-            bool result = true;
-
-            try
+            using (var conn = new SqlConnection(connString))
             {
-                using (var conn = new SqlConnection(connString))
-                {
-                    // A null application compares as NULL and matches no row.
-                    var qryStr = "SELECT COUNT(*) FROM TBAALMMOV WHERE IDALMMOVRELACIONADO = @IDALMMOVRELACIONADO AND IDAPLICACIONRELACIONADO = @IDAPLICACIONRELACIONADO";
-                    SqlCommand qry = new SqlCommand(qryStr, conn);
-                    qry.Parameters.AddWithValue("@IDALMMOVRELACIONADO", idAlmMovRelacionado);
-                    if (idAplicacionRelacionado != null) qry.Parameters.AddWithValue("@IDAPLICACIONRELACIONADO", idAplicacionRelacionado); else qry.Parameters.AddWithValue("@IDAPLICACIONRELACIONADO", DBNull.Value);
-
-                    conn.Open();
-
-                    result = Convert.ToInt32(qry.ExecuteScalar()) > 0;
-                }
+                var qryStr = "SELECT COUNT(*) FROM TBAALMMOV WHERE IDALMMOVRELACIONADO = @IDALMMOVRELACIONADO AND IDAPLICACIONRELACIONADO = @IDAPLICACIONRELACIONADO";
+                SqlCommand qry = new SqlCommand(qryStr, conn);
+                qry.Parameters.AddWithValue("@IDALMMOVRELACIONADO", idAlmMovRelacionado);
+                qry.Parameters.AddWithValue("@IDAPLICACIONRELACIONADO", (object)idAplicacionRelacionado ?? DBNull.Value);
+                conn.Open();
+                return Convert.ToInt32(qry.ExecuteScalar()) > 0;
             }
-            catch (Exception ex)
-            {
-                Trace.TraceError(ex.Message);
-            }
-            return result;
         }
 
 
