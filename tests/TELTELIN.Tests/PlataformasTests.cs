@@ -43,7 +43,7 @@ namespace TELTELIN.Tests
         }
 
         [Fact]
-        public void LaExistenciaDeMercadoLibreLlegaALinioYClaroShop()
+        public void LaExistenciaDeMercadoLibreLlegaALinioYClaroShopAunqueLaTiendaFalle()
         {
             // A listing with one variation of 6 units on Mercado Libre, and the same product on
             // Linio (sku) and Claro Shop (size), both still at 0.
