@@ -14,7 +14,7 @@ namespace WebHosts
     {
         static JsonObject Sec => Datos.Seccion("claro");
         static JsonObject Llaves => Datos.Sub(Sec, "llaves");
-        static JsonObject Tallas => Datos.Sub(Sec, "tallas");   // por transactionid
+        static JsonObject Tallas => Datos.Sub(Sec, "tallas");   // by transactionid
 
         public static void Mapear(WebApplication app)
         {

@@ -16,7 +16,7 @@ namespace WebHosts
     {
         static JsonObject Sec => Datos.Seccion("linio");
         static JsonObject Usuarios => Datos.Sub(Sec, "usuarios");
-        static JsonObject Productos => Datos.Sub(Sec, "productos");   // por usuario y SellerSku
+        static JsonObject Productos => Datos.Sub(Sec, "productos");   // by user and SellerSku
         static JsonObject Feeds => Datos.Sub(Sec, "feeds");
 
         public static void Mapear(WebApplication app)

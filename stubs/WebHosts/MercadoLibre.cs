@@ -12,8 +12,8 @@ namespace WebHosts
     {
         const int vidaToken = 21600;
         static JsonObject Meli => Datos.Seccion("meli");
-        static JsonObject Grants => Datos.Sub(Meli, "grants");      // por refresh_token
-        static JsonObject Tokens => Datos.Sub(Meli, "tokens");      // por access_token
+        static JsonObject Grants => Datos.Sub(Meli, "grants");      // by refresh_token
+        static JsonObject Tokens => Datos.Sub(Meli, "tokens");      // by access_token
         static JsonObject Items => Datos.Sub(Meli, "items");
 
         public static void Mapear(WebApplication app)
@@ -109,7 +109,7 @@ namespace WebHosts
             });
         }
 
-        /// <summary>Con variaciones, la existencia de la publicación es la suma de las de sus variaciones.</summary>
+        /// <summary>With variations, the listing's stock is the sum of its variations' stock.</summary>
         static void Totalizar(JsonObject item)
         {
             var vs = item["variations"].AsArray();
@@ -122,7 +122,7 @@ namespace WebHosts
             return a.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? a.Substring(7).Trim() : req.Query["access_token"].ToString();
         }
 
-        /// <summary>Error si el token falta (cuando se exige) o no es válido; null si se puede seguir.</summary>
+        /// <summary>An error when the token is missing (where required) or invalid; null when the call may go on.</summary>
         static IResult Token(HttpRequest req, bool exigido)
         {
             string t = Portador(req);

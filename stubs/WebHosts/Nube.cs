@@ -24,7 +24,7 @@ namespace WebHosts
                 catch (SqliteException ex) { return Error(500, ex.Message); }
             });
 
-            // Traspasos (6) y devoluciones sobre traspaso (21) hacia la sucursal, sin conciliar, con sus detalles.
+            // Transfers (6) and transfer returns (21) to the branch, not yet reconciled, with their details.
             g.MapGet("/AlmacenMovimiento/GetAllBySucursalDestino", (int sucursalDestinoId, int clienteId) => Http.Json(Consultar(
                 "SELECT * FROM TBAALMMOV WHERE (IDTIPOMOV = 6 OR IDTIPOMOV = 21) AND IDSUCURSALDESTINO = @ID AND (CONCILIADO IS NULL OR CONCILIADO = 0) ORDER BY IDALMMOV",
                 new() { ["@ID"] = sucursalDestinoId }, "AlmacenMovimientoDetalles",
@@ -55,9 +55,9 @@ namespace WebHosts
         }
 
         /// <summary>
-        /// Filas como objetos JSON (renombrando o quitando columnas que la entidad tiene con otro
-        /// tipo); con sqlDetalle, cada fila lleva en propiedadDetalle las filas de su detalle,
-        /// unidas por la llave y por IDAPLICACION.
+        /// Rows as JSON objects (renaming or dropping columns the entity has with another type);
+        /// with sqlDetalle, each row carries in propiedadDetalle the rows of its detail, joined by
+        /// the key and by IDAPLICACION.
         /// </summary>
         static JsonArray Consultar(string sql, Dictionary<string, object> ps, string propiedadDetalle = null, string sqlDetalle = null, string llave = null, Dictionary<string, string> renombrar = null)
         {
@@ -104,7 +104,7 @@ namespace WebHosts
             return o;
         }
 
-        /// <summary>El valor con el tipo que declara la columna (BIT, fechas, decimales, GUID).</summary>
+        /// <summary>The value with the type the column declares (BIT, dates, decimals, GUID).</summary>
         static JsonNode Valor(SqliteDataReader r, int i)
         {
             if (r.IsDBNull(i)) return null;

@@ -38,7 +38,7 @@ app.Run();
 
 namespace WebHosts
 {
-    /// <summary>Estado de todos los hosts: un objeto JSON por host, guardado en --data si se da.</summary>
+    /// <summary>State of all hosts: one JSON object per host, saved in --data when given.</summary>
     static class Datos
     {
         public static readonly object Candado = new object();
@@ -66,7 +66,7 @@ namespace WebHosts
             return o;
         }
 
-        /// <summary>Siguiente id de la sección, empezando en inicio.</summary>
+        /// <summary>Next id of the section, starting at inicio.</summary>
         public static long SiguienteId(JsonObject seccion, string clave = "siguienteId", long inicio = 1)
         {
             long id = seccion[clave] is JsonNode n ? Http.L(n) : inicio;
@@ -94,14 +94,14 @@ namespace WebHosts
             return string.IsNullOrWhiteSpace(texto) ? null : JsonNode.Parse(texto);
         }
 
-        // Números, booleanos y fechas de un valor JSON, sea cual sea el tipo con que se creó.
+        // Numbers, booleans and dates from a JSON value, whatever type it was created with.
         public static long L(JsonNode n) => long.Parse(Texto(n), System.Globalization.CultureInfo.InvariantCulture);
         public static long? LN(JsonNode n) => n == null ? null : L(n);
         public static double D(JsonNode n) => double.Parse(Texto(n), System.Globalization.CultureInfo.InvariantCulture);
         public static bool B(JsonNode n) => Texto(n) == "true";
         public static DateTime F(JsonNode n) => n.GetValue<DateTime>();
 
-        /// <summary>Texto de un valor JSON cualquiera (cadena, número o booleano).</summary>
+        /// <summary>Text of any JSON value (string, number or boolean).</summary>
         public static string Texto(JsonNode n) => n == null ? null : n.GetValueKind() == System.Text.Json.JsonValueKind.String ? (string)n : n.ToJsonString();
     }
 }

@@ -31,7 +31,7 @@ namespace WebHosts
                 try
                 {
                     NetworkStream s = cliente.GetStream();
-                    // Lee la cabecera hasta la línea vacía.
+                    // Reads the header up to the empty line.
                     var cabecera = new StringBuilder();
                     var buf = new byte[1];
                     while (!cabecera.ToString().EndsWith("\r\n\r\n") && await s.ReadAsync(buf, 0, 1) == 1)

@@ -98,7 +98,7 @@ namespace WebHosts
             return null;
         }
 
-        /// <summary>Una petición de un solo recurso: el cuerpo JSON y la consulta, con sus errores.</summary>
+        /// <summary>A single-resource request: the JSON body and the query, with their errors.</summary>
         static async Task<IResult> Uno(HttpRequest req, Func<JsonObject, IQueryCollection, JsonObject> accion, int estadoOk)
         {
             JsonObject datos;
@@ -116,7 +116,7 @@ namespace WebHosts
             }
         }
 
-        /// <summary>Lote {create:[...], update:[...]}: cada elemento da su recurso o {id, error}.</summary>
+        /// <summary>Batch {create:[...], update:[...]}: each item gives its resource or {id, error}.</summary>
         static async Task<IResult> Lote(HttpRequest req, Func<JsonObject, JsonObject> crear, Func<JsonObject, JsonObject, JsonObject> actualizar, JsonObject almacen, string codigoIdInvalido)
         {
             JsonObject datos;
@@ -199,7 +199,7 @@ namespace WebHosts
         static JsonObject DeLaVariacion(JsonObject v, long padre) =>
             Http.LN(v["parent_id"]) == padre ? v : throw new WooExcepcion("woocommerce_rest_product_variation_invalid_id", "Invalid ID.", 400);
 
-        /// <summary>WordPress toma los parámetros de la consulta junto con los del cuerpo.</summary>
+        /// <summary>WordPress takes the query parameters together with the body's.</summary>
         static JsonObject Mezclar(JsonObject datos, IQueryCollection q)
         {
             foreach (var par in q)
@@ -267,7 +267,7 @@ namespace WebHosts
                 if (enteros.Contains(campo)) p[campo] = Entero(valor, campo);
                 else if (booleanos.Contains(campo)) p[campo] = Booleano(valor, campo);
                 else if (valores.TryGetValue(campo, out string[] permitidos))
-                    // Un stock_status desconocido (p. ej. "") queda en instock, como lo deja el producto de WooCommerce.
+                    // An unknown stock_status (e.g. "") stays instock, as the WooCommerce product leaves it.
                     p[campo] = permitidos.Contains(Http.Texto(valor)) ? Http.Texto(valor) : campo == "stock_status" ? "instock" : throw new WooExcepcion("rest_invalid_param", "Invalid parameter(s): " + campo, 400);
                 else if (campo == "categories") p[campo] = new JsonArray((valor as JsonArray ?? new JsonArray())
                     .Select(c => Categorias[Entero(c?["id"], "categories")?.ToString() ?? ""]).OfType<JsonObject>()
@@ -288,7 +288,7 @@ namespace WebHosts
                 else p[campo] = valor?.DeepClone();
             }
 
-            // El sku es único entre productos y variaciones.
+            // The sku is unique across products and variations.
             string sku = ((string)p["sku"] ?? "").Trim();
             p["sku"] = sku;
             if (sku != "")
@@ -297,7 +297,7 @@ namespace WebHosts
                 if (otro != null) throw new WooExcepcion("product_invalid_sku", "Invalid or duplicated SKU.", 400, Http.L(otro["id"]));
             }
 
-            // Valores derivados: precio vigente, oferta, existencia.
+            // Derived values: current price, sale, stock.
             decimal? regular = Precio(p["regular_price"]), oferta = Precio(p["sale_price"]);
             DateTime? desde = DateTime.TryParse((string)p["date_on_sale_from"], out DateTime d1) ? d1 : null;
             DateTime? hasta = DateTime.TryParse((string)p["date_on_sale_to"], out DateTime d2) ? d2 : null;
@@ -339,14 +339,14 @@ namespace WebHosts
             if (datos["description"] != null) c["description"] = Http.Texto(datos["description"]);
             if (string.IsNullOrWhiteSpace((string)c["name"]))
                 throw new WooExcepcion("term_invalid", "Invalid term name.", 400);
-            // Un nombre se repite solo bajo otro padre.
+            // A name repeats only under another parent.
             var igual = Categorias.Select(x => x.Value.AsObject()).FirstOrDefault(x => string.Equals((string)x["name"], (string)c["name"], StringComparison.OrdinalIgnoreCase)
                 && Http.L(x["parent"]) == Http.L(c["parent"]) && Http.L(x["id"]) != Http.L(c["id"]));
             if (igual != null) throw new WooExcepcion("term_exists", "A term with the name provided already exists with this parent.", 400, Http.L(igual["id"]));
             if (existente == null || datos["slug"] != null) c["slug"] = Slug(datos["slug"] != null ? Http.Texto(datos["slug"]) : (string)c["name"]);
             if (existente == null) c["id"] = Datos.SiguienteId(Woo, "siguienteCategoriaId", 15);
             Categorias[c["id"].ToString()] = c;
-            // Los productos muestran el nombre vigente de sus categorías.
+            // Products show the current name of their categories.
             foreach (var p in Productos)
                 foreach (JsonNode pc in p.Value["categories"]?.AsArray() ?? new JsonArray())
                     if (Http.L(pc["id"]) == Http.L(c["id"])) { pc["name"] = (string)c["name"]; pc["slug"] = (string)c["slug"]; }
@@ -409,7 +409,7 @@ namespace WebHosts
             if (estado == "completed" && o["date_completed"] == null) o["date_completed"] = Ahora();
             o["date_modified"] = Ahora();
 
-            // Al pagarse, el pedido descuenta una sola vez la existencia de lo vendido.
+            // Once paid, the order takes the sold items off stock, only once.
             var reducidos = Datos.Sub(Woo, "stockReducido");
             if (estadosPagados.Contains(estado) && reducidos[o["id"].ToString()] == null)
             {

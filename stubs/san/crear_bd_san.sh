@@ -6,7 +6,7 @@
 # with GetInt16, DOUBLE with GetDouble, INTEGER with GetInt32, DATETIME with GetDateTime.
 # Rows are given as SQL on standard input (INSERT INTO ...), e.g.
 #   crear_bd_san.sh /tmp/san.db "1 2" "032024" <<< "INSERT INTO Inve1 VALUES (1001, 5);"
-# Uso: crear_bd_san.sh <ruta bd> "<tiendas>" "<meses MMYYYY>" [< filas.sql]
+# Usage: crear_bd_san.sh <db path> "<stores>" "<months MMYYYY>" [< rows.sql]
 set -e
 db="$1"; tiendas="$2"; meses="$3"
 [ -n "$db" ] || { echo "Uso: $0 <ruta bd> \"<tiendas>\" \"<meses MMYYYY>\" [< filas.sql]" >&2; exit 1; }
