@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -23,15 +22,6 @@ namespace TELTELIN.Tests
         private readonly string cs;
 
         public ConfiguracionTests(Programa programa) { this.programa = programa; cs = programa.Sql.ConnString(); }
-
-        private object Ejecutar(string texto)
-        {
-            using (var cn = new SqlConnection(cs))
-            {
-                cn.Open();
-                return new SqlCommand(texto, cn).ExecuteScalar();
-            }
-        }
 
         private void EnUi(Action accion) => programa.Main.Invoke(accion);
 
@@ -83,9 +73,9 @@ namespace TELTELIN.Tests
         public void GuardarInsertaLuegoActualizaYCorreElScriptDelAreaUnaVez()
         {
             NubeConfig original = NubeConfigSql.GetByIdSucursal(1, cs);
-            Ejecutar("DELETE FROM TBANUBECONFIG WHERE IDSUCURSAL = 1");
+            programa.Ejecutar("DELETE FROM TBANUBECONFIG WHERE IDSUCURSAL = 1");
             SistemaSql.UpdateCortesNubeTELTELIN(false, cs);
-            Ejecutar("INSERT INTO TBACORTE (IDUSUARIO, FOLIO) VALUES (1, 990001); UPDATE TBACORTE SET IDSUCURSAL = NULL WHERE FOLIO = 990001");
+            programa.Ejecutar("INSERT INTO TBACORTE (IDUSUARIO, FOLIO) VALUES (1, 990001); UPDATE TBACORTE SET IDSUCURSAL = NULL WHERE FOLIO = 990001");
             try
             {
                 EnUi(() =>
@@ -104,9 +94,9 @@ namespace TELTELIN.Tests
                 Assert.Equal(4096, primera.TAMAÑOBATCHPARASINCRONIZACION);
                 Assert.True(new SistemaSql(cs).Get(1).CORTESSRVNUBE);
                 // The script stamped the branch on the existing cash closing and its trigger on new ones.
-                Assert.Equal(1, Convert.ToInt32(Ejecutar("SELECT IDSUCURSAL FROM TBACORTE WHERE FOLIO = 990001")));
-                Ejecutar("INSERT INTO TBACORTE (IDUSUARIO, FOLIO) VALUES (1, 990002)");
-                Assert.Equal(1, Convert.ToInt32(Ejecutar("SELECT IDSUCURSAL FROM TBACORTE WHERE FOLIO = 990002")));
+                Assert.Equal(1, Convert.ToInt32(programa.Ejecutar("SELECT IDSUCURSAL FROM TBACORTE WHERE FOLIO = 990001")));
+                programa.Ejecutar("INSERT INTO TBACORTE (IDUSUARIO, FOLIO) VALUES (1, 990002)");
+                Assert.Equal(1, Convert.ToInt32(programa.Ejecutar("SELECT IDSUCURSAL FROM TBACORTE WHERE FOLIO = 990002")));
 
                 EnUi(() => ((NumericUpDown)programa.Campo("txtMemoryDataCacheSize")).Value = 2048);
                 Assert.Equal(new[] { "Configuración" }, Guardar("Cortes de Caja"));
@@ -117,7 +107,7 @@ namespace TELTELIN.Tests
             }
             finally
             {
-                Ejecutar("DELETE FROM TBACORTE WHERE FOLIO IN (990001, 990002)");
+                programa.Ejecutar("DELETE FROM TBACORTE WHERE FOLIO IN (990001, 990002)");
                 if (NubeConfigSql.Update(original, cs) == 0) NubeConfigSql.Insert(original, cs);
                 programa.Llamar("LoadSettingsToLocalVariables");
                 programa.Llamar("LoadControlsFromLocalVariables");
@@ -127,22 +117,22 @@ namespace TELTELIN.Tests
         [Fact]
         public void ActualizarBdLocalCorreSuScriptConLaSucursalYLaAplicacion()
         {
-            Ejecutar("UPDATE TBASISTEMA SET RALVETIABDACTUALIZADA = 0 WHERE IDSISTEMA = 1");
-            Ejecutar("INSERT INTO TBACAJAMOV (IDCAJERO, TIPO, IMPORTE, CONCEPTO) VALUES (1, 'E', 10, 'bd-local'); " +
+            programa.Ejecutar("UPDATE TBASISTEMA SET RALVETIABDACTUALIZADA = 0 WHERE IDSISTEMA = 1");
+            programa.Ejecutar("INSERT INTO TBACAJAMOV (IDCAJERO, TIPO, IMPORTE, CONCEPTO) VALUES (1, 'E', 10, 'bd-local'); " +
                 "UPDATE TBACAJAMOV SET IDSUCURSAL = NULL, IDAPLICACION = NULL WHERE CONCEPTO = 'bd-local'");
             // Where IDAPLICACION is part of the key, a row without an application holds the all-zero id.
-            Ejecutar("INSERT INTO TBAVENTA (FOLIO, IDSUCURSAL) VALUES ('bd-local', 1)");
+            programa.Ejecutar("INSERT INTO TBAVENTA (FOLIO, IDSUCURSAL) VALUES ('bd-local', 1)");
             try
             {
                 programa.Llamar("ConsolidarBdLocal");
 
                 Assert.Equal("La base de datos local se ha actualizado correctamente", programa.Texto("actualizarBdLocalLabel"));
                 Assert.True(new SistemaSql(cs).Get(1).RALVETIABDACTUALIZADA);
-                Assert.Equal(1, Convert.ToInt32(Ejecutar("SELECT IDSUCURSAL FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'")));
-                Assert.Equal("11111111-1111-1111-1111-111111111111", Convert.ToString(Ejecutar("SELECT IDAPLICACION FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'")));
-                Assert.Equal("11111111-1111-1111-1111-111111111111", Convert.ToString(Ejecutar("SELECT IDAPLICACION FROM TBAVENTA WHERE FOLIO = 'bd-local'")));
+                Assert.Equal(1, Convert.ToInt32(programa.Ejecutar("SELECT IDSUCURSAL FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'")));
+                Assert.Equal("11111111-1111-1111-1111-111111111111", Convert.ToString(programa.Ejecutar("SELECT IDAPLICACION FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'")));
+                Assert.Equal("11111111-1111-1111-1111-111111111111", Convert.ToString(programa.Ejecutar("SELECT IDAPLICACION FROM TBAVENTA WHERE FOLIO = 'bd-local'")));
             }
-            finally { Ejecutar("DELETE FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'; DELETE FROM TBAVENTA WHERE FOLIO = 'bd-local'"); }
+            finally { programa.Ejecutar("DELETE FROM TBACAJAMOV WHERE CONCEPTO = 'bd-local'; DELETE FROM TBAVENTA WHERE FOLIO = 'bd-local'"); }
         }
 
         [Fact]

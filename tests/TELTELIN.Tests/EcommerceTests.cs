@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using TELTELIN.CapaDatos.ProviderSql;
@@ -26,15 +25,6 @@ namespace TELTELIN.Tests
             programa.Asignar("numeroPrecioTeltelinEcommerce", 2);
         }
 
-        private void Ejecutar(string texto)
-        {
-            using (var cn = new SqlConnection(cs))
-            {
-                cn.Open();
-                new SqlCommand(texto, cn).ExecuteNonQuery();
-            }
-        }
-
         private JObject Tienda() => JObject.Parse(programa.Web.Get("_admin/state/woo"));
 
         private JToken ProductoDeLaTienda(string sku) =>
@@ -44,7 +34,7 @@ namespace TELTELIN.Tests
         public void ProductosSeCreanSeEnlazanYLlevanPrecioYExistencia()
         {
             // The seed's products 1001 and 1002 with an image already on the web, so they qualify.
-            Ejecutar("INSERT INTO TBAIMAGEN (RUTA, RUTAREMOTA, IDTIPOIMAGEN, ACTIVO, IDPRODUCTO) VALUES " +
+            programa.Ejecutar("INSERT INTO TBAIMAGEN (RUTA, RUTAREMOTA, IDTIPOIMAGEN, ACTIVO, IDPRODUCTO) VALUES " +
                 "('1001.jpg', 'http://images.example/1001.jpg', 1, 1, 1), ('1002.jpg', 'http://images.example/1002.jpg', 1, 1, 2)");
             programa.Llamar("CrearProductosSRVeCommerce");
             programa.Llamar("ActualizarProductosSRVeCommerce", true);
@@ -59,12 +49,12 @@ namespace TELTELIN.Tests
             Assert.Equal("9.50", (string)ProductoDeLaTienda("1001")["regular_price"]);
 
             // A price change goes out with the next timer run (changed since the last sync).
-            Ejecutar("UPDATE TBAPRODUCTO SET PRECIO2 = 11.25 WHERE IDPRODUCTO = 1");
+            programa.Ejecutar("UPDATE TBAPRODUCTO SET PRECIO2 = 11.25 WHERE IDPRODUCTO = 1");
             programa.Llamar("ActualizarProductosSRVeCommerce", true);
             Assert.Equal("11.25", (string)ProductoDeLaTienda("1001")["regular_price"]);
 
             // A stock change reaches the shop.
-            Ejecutar("UPDATE TBAEXISTENCIA SET EXISTENCIA = 42 WHERE IDPRODUCTO = 1 AND IDSUCURSAL = 1");
+            programa.Ejecutar("UPDATE TBAEXISTENCIA SET EXISTENCIA = 42 WHERE IDPRODUCTO = 1 AND IDSUCURSAL = 1");
             programa.Llamar("ActualizarExistenciasSRVeCommerce", true);
             Programa.Esperar(() => (int?)ProductoDeLaTienda("1001")["stock_quantity"] == 42, "the stock did not reach the shop");
         }
@@ -73,9 +63,9 @@ namespace TELTELIN.Tests
         public void ProductoSinNombreEcommerceSeInformaYNoSeCrea()
         {
             string codigo = "SN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Ejecutar("INSERT INTO TBAPRODUCTO (CODIGO, NOMBRE, PRECIO1, ACTIVO, INGREDIENTE, VENTAECOMMERCE) VALUES ('" + codigo + "', 'Sin nombre', 5, -1, 0, 1)");
-            Ejecutar("INSERT INTO TBAEXISTENCIA (IDPRODUCTO, EXISTENCIA, IDSUCURSAL) SELECT IDPRODUCTO, 3, 1 FROM TBAPRODUCTO WHERE CODIGO = '" + codigo + "'");
-            Ejecutar("INSERT INTO TBAIMAGEN (RUTA, RUTAREMOTA, IDPRODUCTO) SELECT 'x.jpg', 'http://images.example/x.jpg', IDPRODUCTO FROM TBAPRODUCTO WHERE CODIGO = '" + codigo + "'");
+            programa.Ejecutar("INSERT INTO TBAPRODUCTO (CODIGO, NOMBRE, PRECIO1, ACTIVO, INGREDIENTE, VENTAECOMMERCE) VALUES ('" + codigo + "', 'Sin nombre', 5, -1, 0, 1)");
+            programa.Ejecutar("INSERT INTO TBAEXISTENCIA (IDPRODUCTO, EXISTENCIA, IDSUCURSAL) SELECT IDPRODUCTO, 3, 1 FROM TBAPRODUCTO WHERE CODIGO = '" + codigo + "'");
+            programa.Ejecutar("INSERT INTO TBAIMAGEN (RUTA, RUTAREMOTA, IDPRODUCTO) SELECT 'x.jpg', 'http://images.example/x.jpg', IDPRODUCTO FROM TBAPRODUCTO WHERE CODIGO = '" + codigo + "'");
 
             programa.Llamar("CrearProductosSRVeCommerce");
             Assert.Contains(codigo + " no se ha sincronizado a TELTELIN eCommerce por falta de nombre del producto", programa.Eventos());

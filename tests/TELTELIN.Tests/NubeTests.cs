@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Windows.Forms;
 using Xunit;
 
@@ -16,16 +15,7 @@ namespace TELTELIN.Tests
 
         public NubeTests(Programa programa) { this.programa = programa; }
 
-        private object Ejecutar(string catalogo, string texto)
-        {
-            using (var cn = new SqlConnection(programa.Sql.ConnString(catalogo)))
-            {
-                cn.Open();
-                return new SqlCommand(texto, cn).ExecuteScalar();
-            }
-        }
-
-        private long Contar(string catalogo, string texto) => Convert.ToInt64(Ejecutar(catalogo, "SELECT COUNT(*) FROM " + texto));
+        private long Contar(string catalogo, string texto) => Convert.ToInt64(programa.Ejecutar("SELECT COUNT(*) FROM " + texto, catalogo));
 
         private void Marcar(string control, bool valor) =>
             programa.Main.Invoke((Action)(() => ((CheckBox)programa.Campo(control)).Checked = valor));
@@ -40,25 +30,25 @@ namespace TELTELIN.Tests
             foreach (var catalogo in new[] { "POS", "NUBE" })
             {
                 Assert.Equal(1, Contar(catalogo, "sync_scope_info WHERE scope_name = 'Version-1.0-ProductoScope'"));
-                Assert.Equal("1", Ejecutar(catalogo, $"SELECT filter_value FROM sync_scope_info WHERE scope_name = '{existencias}'"));
+                Assert.Equal("1", programa.Ejecutar($"SELECT filter_value FROM sync_scope_info WHERE scope_name = '{existencias}'", catalogo));
             }
 
             // A product made in the cloud comes down; the branch's stock goes up.
-            Ejecutar("NUBE", "INSERT INTO TBAPRODUCTO (IDPRODUCTO, CODIGO, NOMBRE, ACTIVO, INGREDIENTE) VALUES (900, 'NUBE-900', 'De la nube', -1, 0)");
-            Ejecutar("POS", "UPDATE TBAEXISTENCIA SET EXISTENCIA = 37 WHERE IDPRODUCTO = 2 AND IDSUCURSAL = 1");
+            programa.Ejecutar("INSERT INTO TBAPRODUCTO (IDPRODUCTO, CODIGO, NOMBRE, ACTIVO, INGREDIENTE) VALUES (900, 'NUBE-900', 'De la nube', -1, 0)", "NUBE");
+            programa.Ejecutar("UPDATE TBAEXISTENCIA SET EXISTENCIA = 37 WHERE IDPRODUCTO = 2 AND IDSUCURSAL = 1");
             programa.Asignar("esProductosHabilitado", true);
             programa.Asignar("esExistenciasHabilitado", true);
             DateTime inicio = DateTime.Now.AddSeconds(-1);
             programa.Llamar("sincronizarButton_Click", null, EventArgs.Empty);
             Programa.Esperar(() => !(bool)programa.Campo("isDownloadScopeBusy"), "the sync did not end");
 
-            Assert.Equal("De la nube", Ejecutar("POS", "SELECT NOMBRE FROM TBAPRODUCTO WHERE IDPRODUCTO = 900"));
+            Assert.Equal("De la nube", programa.Ejecutar("SELECT NOMBRE FROM TBAPRODUCTO WHERE IDPRODUCTO = 900"));
             Programa.Esperar(() => Contar("POS", "TBAEXISTENCIA WHERE IDPRODUCTO = 900 AND IDSUCURSAL = 1 AND EXISTENCIA = 0") == 1, "no zero-stock row");
-            Assert.Equal(37.0, Convert.ToDouble(Ejecutar("NUBE", "SELECT EXISTENCIA FROM TBAEXISTENCIA WHERE IDPRODUCTO = 2 AND IDSUCURSAL = 1")));
+            Assert.Equal(37.0, Convert.ToDouble(programa.Ejecutar("SELECT EXISTENCIA FROM TBAEXISTENCIA WHERE IDPRODUCTO = 2 AND IDSUCURSAL = 1", "NUBE")));
             var eventos = programa.Eventos();
             Assert.Contains(eventos, e => e.StartsWith("Sincronización terminada") && e.EndsWith(" de Productos"));
             Assert.Contains(eventos, e => e.StartsWith("Sincronización terminada") && e.EndsWith(" de Existencias"));
-            Assert.True((DateTime)Ejecutar("POS", "SELECT ULTIMAACTUALIZACIONSYNC FROM TBASISTEMA WHERE IDSISTEMA = 1") >= inicio);
+            Assert.True((DateTime)programa.Ejecutar("SELECT ULTIMAACTUALIZACIONSYNC FROM TBASISTEMA WHERE IDSISTEMA = 1") >= inicio);
 
             // Deprovisioning asks before each step; its own SqlSync replaces Main's, which is put back.
             object sqlSync = programa.Campo("sqlSync");
@@ -72,11 +62,11 @@ namespace TELTELIN.Tests
         public void TraspasoYCompraDeLaNubeSeInsertanUnaVez()
         {
             const string origen = "33333333-3333-3333-3333-333333333333";
-            Ejecutar("NUBE", "INSERT INTO TBAALMMOV (IDALMMOV, IDAPLICACION, IDTIPOMOV, FECHA, FOLIO, TOTAL, IDSUCURSALORIGEN, IDSUCURSALDESTINO, CONCILIADO, IDSUCURSAL) " +
-                $"VALUES (70, '{origen}', 6, '2024-02-02', 'T-70', 30, 2, 1, 0, 2)");
-            Ejecutar("NUBE", $"INSERT INTO TBAALMMOVDET (IDALMMOVDET, IDAPLICACION, IDALMMOV, IDPRODUCTO, CANTIDAD, COSTO, IMPORTE) VALUES (1, '{origen}', 70, 1, 3, 10, 30)");
-            int compra = Convert.ToInt32(Ejecutar("NUBE", $"INSERT INTO TBACOMPRA (IDPROVEEDOR, FECHA, NODOC, TOTAL, IDSUCURSAL, IDAPLICACION) VALUES (1, '2024-02-03', 'F-1', 20, 1, '{origen}'); SELECT SCOPE_IDENTITY()"));
-            Ejecutar("NUBE", $"INSERT INTO TBACOMPRADET (IDCOMPRADET, IDAPLICACION, IDCOMPRA, IDPRODUCTO, CANTIDAD, IMPORTE, IDSUCURSAL) VALUES (1, '{origen}', {compra}, 2, 1, 20, 1)");
+            programa.Ejecutar("INSERT INTO TBAALMMOV (IDALMMOV, IDAPLICACION, IDTIPOMOV, FECHA, FOLIO, TOTAL, IDSUCURSALORIGEN, IDSUCURSALDESTINO, CONCILIADO, IDSUCURSAL) " +
+                $"VALUES (70, '{origen}', 6, '2024-02-02', 'T-70', 30, 2, 1, 0, 2)", "NUBE");
+            programa.Ejecutar($"INSERT INTO TBAALMMOVDET (IDALMMOVDET, IDAPLICACION, IDALMMOV, IDPRODUCTO, CANTIDAD, COSTO, IMPORTE) VALUES (1, '{origen}', 70, 1, 3, 10, 30)", "NUBE");
+            int compra = Convert.ToInt32(programa.Ejecutar($"INSERT INTO TBACOMPRA (IDPROVEEDOR, FECHA, NODOC, TOTAL, IDSUCURSAL, IDAPLICACION) VALUES (1, '2024-02-03', 'F-1', 20, 1, '{origen}'); SELECT SCOPE_IDENTITY()", "NUBE"));
+            programa.Ejecutar($"INSERT INTO TBACOMPRADET (IDCOMPRADET, IDAPLICACION, IDCOMPRA, IDPRODUCTO, CANTIDAD, IMPORTE, IDSUCURSAL) VALUES (1, '{origen}', {compra}, 2, 1, 20, 1)", "NUBE");
 
             programa.Llamar("CheckTraspasos");
             programa.Llamar("CheckTraspasos");

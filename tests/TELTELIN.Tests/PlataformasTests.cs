@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
@@ -22,15 +21,6 @@ namespace TELTELIN.Tests
         private string cs => (string)programa.Campo("connString");
 
         public PlataformasTests(Programa programa) { this.programa = programa; }
-
-        private void Ejecutar(string texto)
-        {
-            using (var cn = new SqlConnection(cs))
-            {
-                cn.Open();
-                new SqlCommand(texto, cn).ExecuteNonQuery();
-            }
-        }
 
         private string Enviar(string path, string cuerpo, string tipo, Action<WebClient> encabezados = null)
         {
@@ -62,11 +52,11 @@ namespace TELTELIN.Tests
                 "application/x-www-form-urlencoded"), "\"transactionid\":(\\d+)").Groups[1].Value;
             // A product id of its own, so the catalogue jobs leave these links alone.
             int producto = 900000 + int.Parse(talla);
-            Ejecutar("INSERT INTO TBAPRODUCTOECOMMERCE (IDPRODUCTO, IDECOMMERCE, IDESTATUS, IDPUBLICACION, IDVARIACION, IDTALLA) VALUES " +
+            programa.Ejecutar("INSERT INTO TBAPRODUCTOECOMMERCE (IDPRODUCTO, IDECOMMERCE, IDESTATUS, IDPUBLICACION, IDVARIACION, IDTALLA) VALUES " +
                 $"({producto}, 1, 1, '{publicacion}', '{variacion}', NULL), ({producto}, 2, 1, '{producto}', NULL, NULL), ({producto}, 3, 1, '{sku}', NULL, NULL), ({producto}, 4, 1, '{talla}', NULL, {talla})");
 
             // The shop refuses the update (no consumer key): its error is reported and the others still get the stock.
-            Ejecutar("UPDATE TBAECOMMERCECONECTADO SET CONSUMER_KEY = '' WHERE IDECOMMERCE = 2");
+            programa.Ejecutar("UPDATE TBAECOMMERCECONECTADO SET CONSUMER_KEY = '' WHERE IDECOMMERCE = 2");
             try
             {
                 // As the timer does it.
@@ -74,19 +64,19 @@ namespace TELTELIN.Tests
                 programa.Llamar("SincronizarExistenciasSRVeCommercePlataformas");
                 Programa.Esperar(() => programa.Eventos().Contains($"Claro: ID Talla:{talla} Stock:6 Estatus:activo Se actualizo la talla"), "Claro Shop was not updated");
             }
-            finally { Ejecutar("UPDATE TBAECOMMERCECONECTADO SET CONSUMER_KEY = 'ck_prueba' WHERE IDECOMMERCE = 2"); }
+            finally { programa.Ejecutar("UPDATE TBAECOMMERCECONECTADO SET CONSUMER_KEY = 'ck_prueba' WHERE IDECOMMERCE = 2"); }
             Assert.Contains(programa.Eventos(), e => e.StartsWith("TELTELIN eCommerce: Unauthorized:") && e.Contains("woocommerce_rest_cannot_view"));
             Assert.Contains($"\"{sku}\":{{\"SellerSku\":\"{sku}\",\"Quantity\":6}}", programa.Web.Get("_admin/state/linio"));
 
             // Mercado Libre refusing the whole request (a wrong token) is reported too.
             token = EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN;
-            Ejecutar("UPDATE TBAECOMMERCECONECTADO SET ACCESS_TOKEN = 'APP_USR-otro' WHERE IDECOMMERCE = 1");
+            programa.Ejecutar("UPDATE TBAECOMMERCECONECTADO SET ACCESS_TOKEN = 'APP_USR-otro' WHERE IDECOMMERCE = 1");
             try
             {
                 programa.Llamar("SincronizarExistenciasSRVeCommercePlataformas");
                 Programa.Esperar(() => programa.Eventos().Exists(e => e.EndsWith("Mercado Libre: 401:invalid access token")), "the refusal was not reported");
             }
-            finally { Ejecutar($"UPDATE TBAECOMMERCECONECTADO SET ACCESS_TOKEN = '{token}' WHERE IDECOMMERCE = 1"); }
+            finally { programa.Ejecutar($"UPDATE TBAECOMMERCECONECTADO SET ACCESS_TOKEN = '{token}' WHERE IDECOMMERCE = 1"); }
         }
 
         [Fact]
@@ -107,14 +97,14 @@ namespace TELTELIN.Tests
             Assert.True(DateTime.Now - guardado.FECHAULTIMOACCESO.Value < TimeSpan.FromMinutes(1));
 
             // A refresh token the server does not know is refused, reported, and nothing is saved.
-            Ejecutar("UPDATE TBAECOMMERCECONECTADO SET REFRESHTOKEN = 'TG-desconocido' WHERE IDECOMMERCE = 1");
+            programa.Ejecutar("UPDATE TBAECOMMERCECONECTADO SET REFRESHTOKEN = 'TG-desconocido' WHERE IDECOMMERCE = 1");
             try
             {
                 programa.Responder("btnrenovartokenmercadolibre_Click");
                 Programa.Esperar(() => programa.Eventos().Exists(e => e.Contains("Error al renovar token de Mercado Libre Error:400invalid_grant")), "the refusal was not reported");
                 Assert.Equal(guardado.ACCESS_TOKEN, EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN);
             }
-            finally { Ejecutar($"UPDATE TBAECOMMERCECONECTADO SET REFRESHTOKEN = '{guardado.REFRESHTOKEN}' WHERE IDECOMMERCE = 1"); }
+            finally { programa.Ejecutar($"UPDATE TBAECOMMERCECONECTADO SET REFRESHTOKEN = '{guardado.REFRESHTOKEN}' WHERE IDECOMMERCE = 1"); }
         }
     }
 }

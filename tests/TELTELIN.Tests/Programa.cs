@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -55,6 +56,16 @@ namespace TELTELIN.Tests
             listo.WaitOne();
             if (error != null) throw error;
             EsperarInit();
+        }
+
+        /// <summary>Runs T-SQL on a catalog of the SQL stand-in and returns the first value.</summary>
+        public object Ejecutar(string texto, string catalogo = "POS")
+        {
+            using (var cn = new SqlConnection(Sql.ConnString(catalogo)))
+            {
+                cn.Open();
+                return new SqlCommand(texto, cn).ExecuteScalar();
+            }
         }
 
         public static void Setting(string nombre, object valor)

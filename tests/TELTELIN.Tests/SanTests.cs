@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using TELTELIN.CapaDatos.ProviderSql;
@@ -42,15 +41,6 @@ namespace TELTELIN.Tests
             Assert.Equal(0, p.ExitCode);
         }
 
-        private object Pos(string sql)
-        {
-            using (var cn = new SqlConnection(programa.Sql.ConnString()))
-            {
-                cn.Open();
-                return new SqlCommand(sql, cn).ExecuteScalar();
-            }
-        }
-
         private double Existencia(string codigo)
         {
             string cs = programa.Sql.ConnString();
@@ -82,24 +72,24 @@ namespace TELTELIN.Tests
                 $"INSERT INTO DV{Mes} (Tienda, VentaNo, Codigo, Cantidad, Precio, Descuento, Costo) VALUES (1, 7, 1001, 2, 15, 0, 10), (1, 7, 1002, 1, 25, 10, 20), (1, 7, 9999, 1, 5, 0, 1);");
 
             // Another branch's sale with the same folio, as the cloud sync brings it down.
-            Pos("INSERT INTO TBAVENTA (FOLIO, IDSUCURSAL, IDAPLICACION) VALUES ('95001', 2, '22222222-2222-2222-2222-222222222222')");
+            programa.Ejecutar("INSERT INTO TBAVENTA (FOLIO, IDSUCURSAL, IDAPLICACION) VALUES ('95001', 2, '22222222-2222-2222-2222-222222222222')");
             // The month before has no San tables: its read fails and the month is not recorded.
             programa.Asignar("fechaInicioVentasSan", mes.AddMonths(-1));
             programa.Llamar("_bwVentasSan_DoWork", null, null);
 
             Assert.False(MesSincronizadoSql.Exists("V" + mes.AddMonths(-1).ToString("MMyyyy"), 1, programa.Sql.ConnString()));
             Assert.Contains($"1 ventas de V{Mes} fueron importadas", programa.Eventos("integracionesEventosGridView"));
-            int idVenta = Convert.ToInt32(Pos("SELECT IDVENTA FROM TBAVENTA WHERE FOLIO = '95001' AND IDSUCURSAL = 1"));
-            Assert.Equal(52.5m, Convert.ToDecimal(Pos($"SELECT TOTAL FROM TBAVENTA WHERE IDVENTA = {idVenta}")));
-            Assert.Equal("04:05 PM", Pos($"SELECT HORADEVENTA FROM TBAVENTA WHERE IDVENTA = {idVenta}"));
-            Assert.Equal(2, Convert.ToInt32(Pos($"SELECT COUNT(*) FROM TBAVENTAART WHERE IDVENTA = {idVenta}")));
-            Assert.Equal(22.5m, Convert.ToDecimal(Pos($"SELECT IMPORTE FROM TBAVENTAART WHERE IDVENTA = {idVenta} AND CANTIDAD = 1")));
+            int idVenta = Convert.ToInt32(programa.Ejecutar("SELECT IDVENTA FROM TBAVENTA WHERE FOLIO = '95001' AND IDSUCURSAL = 1"));
+            Assert.Equal(52.5m, Convert.ToDecimal(programa.Ejecutar($"SELECT TOTAL FROM TBAVENTA WHERE IDVENTA = {idVenta}")));
+            Assert.Equal("04:05 PM", programa.Ejecutar($"SELECT HORADEVENTA FROM TBAVENTA WHERE IDVENTA = {idVenta}"));
+            Assert.Equal(2, Convert.ToInt32(programa.Ejecutar($"SELECT COUNT(*) FROM TBAVENTAART WHERE IDVENTA = {idVenta}")));
+            Assert.Equal(22.5m, Convert.ToDecimal(programa.Ejecutar($"SELECT IMPORTE FROM TBAVENTAART WHERE IDVENTA = {idVenta} AND CANTIDAD = 1")));
 
             // The month is recorded: a sale that reaches it later is not imported.
             San($"INSERT INTO V{Mes} VALUES (1, 8, '{fecha} 17:00:00', 95002, 1); INSERT INTO DV{Mes} (Tienda, VentaNo, Codigo, Cantidad, Precio, Descuento, Costo) VALUES (1, 8, 1001, 1, 15, 0, 10);");
             programa.Llamar("_bwVentasSan_DoWork", null, null);
             Assert.True(MesSincronizadoSql.Exists($"V{Mes}", 1, programa.Sql.ConnString()));
-            Assert.Null(Pos("SELECT IDVENTA FROM TBAVENTA WHERE FOLIO = '95002'"));
+            Assert.Null(programa.Ejecutar("SELECT IDVENTA FROM TBAVENTA WHERE FOLIO = '95002'"));
         }
     }
 }
