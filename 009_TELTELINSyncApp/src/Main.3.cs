@@ -121,8 +121,9 @@ namespace TELTELIN.Sync.App
                 foreach (VentaSan ventaSan in ventasSan)
                 {
                     string folio = ventaSan.Folio.ToString();
-                    // Only a sale of this branch counts: the cloud sync also brings down other branches' folios.
-                    if (VentaSql.GetByFolioDev((int)TipoDocEnum.Nota, folio, connString, true, teltelinSucursalId, idAplicacion).IDVENTA > 0)
+                    // Checked in the cloud-sync mode the sale is saved in: with it on, only a sale of this
+                    // branch counts, as the cloud sync also brings down other branches' folios.
+                    if (VentaSql.GetByFolioDev((int)TipoDocEnum.Nota, folio, connString, this.esRalveTiaHabilitado, teltelinSucursalId, idAplicacion).IDVENTA > 0)
                         continue;
 
                     // Lines of products that do not exist in TELTELIN are skipped.

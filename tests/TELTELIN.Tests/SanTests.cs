@@ -90,6 +90,20 @@ namespace TELTELIN.Tests
             programa.Llamar("_bwVentasSan_DoWork", null, null);
             Assert.True(MesSincronizadoSql.Exists($"V{Mes}", 1, programa.Sql.ConnString()));
             Assert.Null(programa.Ejecutar("SELECT IDVENTA FROM TBAVENTA WHERE FOLIO = '95002'"));
+
+            // With cloud sync off a sale is saved without its branch; a month read twice, as when its
+            // record is missing after a run that stopped part-way, imports each sale once.
+            programa.Asignar("esRalveTiaHabilitado", false);
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    programa.Ejecutar($"DELETE FROM TBAVENTAMESSINCRONIZADO WHERE MES = 'V{Mes}'");
+                    programa.Llamar("_bwVentasSan_DoWork", null, null);
+                }
+            }
+            finally { programa.Asignar("esRalveTiaHabilitado", true); }
+            Assert.Equal(1, Convert.ToInt32(programa.Ejecutar("SELECT COUNT(*) FROM TBAVENTA WHERE FOLIO = '95002'")));
         }
     }
 }
