@@ -1,7 +1,8 @@
 // Stand-in for Microsoft Sync Framework (Microsoft.Synchronization), which no registry serves:
 // own code written from its callers (TELTELIN.ConsolidacionSucursales.SqlSync and the program),
 // with only the members they use. A sync compares the rows of the scope's tables on both sides
-// by primary key and inserts or updates, on the receiving side, the rows that are new or differ.
+// by primary key and inserts or updates, on the receiving side, the rows that are new or differ
+// and that the sending side added or changed since the scope's last sync (every row before it).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -38,7 +39,7 @@ namespace Microsoft.Synchronization
 
     /// <summary>
     /// Runs the legs that Direction asks for between LocalProvider and RemoteProvider. In a
-    /// two-way direction the first leg runs first, so its source wins a row that differs.
+    /// two-way direction the first leg runs first, so its source wins a row changed on both sides.
     /// </summary>
     public class SyncOrchestrator
     {
@@ -58,6 +59,10 @@ namespace Microsoft.Synchronization
                 // Both sides must hold the scope before any row moves.
                 LocalProvider.CargarScope();
                 RemoteProvider.CargarScope();
+                // What each side held after the last sync is kept in the local database, as a
+                // remote one may sync with several local ones.
+                LocalProvider.Huellas = ScopeInfo.LeerHuellas(LocalProvider.Connection, LocalProvider.ScopeName, "L");
+                RemoteProvider.Huellas = ScopeInfo.LeerHuellas(LocalProvider.Connection, LocalProvider.ScopeName, "R");
 
                 bool subirPrimero = Direction == SyncDirectionOrder.Upload || Direction == SyncDirectionOrder.UploadAndDownload;
                 bool subir = Direction != SyncDirectionOrder.Download;
@@ -65,6 +70,9 @@ namespace Microsoft.Synchronization
                 if (subir && subirPrimero) Subir(stats);
                 if (bajar) Bajar(stats);
                 if (subir && !subirPrimero) Subir(stats);
+                ScopeInfo.Asegurar(LocalProvider.Connection);
+                Recordar(LocalProvider, "L");
+                Recordar(RemoteProvider, "R");
             }
             finally
             {
@@ -90,9 +98,28 @@ namespace Microsoft.Synchronization
         }
 
         /// <summary>
-        /// One leg: for each table of the source's scope, the source rows that the destination
-        /// lacks or holds with other values, cut into batches of at most the source's
-        /// MemoryDataCacheSize (KB; 0 is one batch per table) and applied on the destination.
+        /// Records in the local database what each row of the side holds now. A row that failed to
+        /// apply (null) keeps its old record, so the next sync sends it again.
+        /// </summary>
+        private void Recordar(SqlSyncProvider lado, string nombre)
+        {
+            foreach (var tabla in lado.Tablas)
+            {
+                var desc = SqlSyncDescriptionBuilder.GetDescriptionForTable(tabla.TableName, lado.Connection);
+                foreach (var fila in lado.LeerFilas(desc))
+                {
+                    string huella = SqlSyncProvider.Huella(desc, fila.Value);
+                    if (!lado.Huellas.TryGetValue(tabla.TableName + "|" + fila.Key, out string antes) || (antes != null && antes != huella))
+                        ScopeInfo.GuardarHuella(LocalProvider.Connection, LocalProvider.ScopeName, nombre, tabla.TableName, fila.Key, huella);
+                }
+            }
+        }
+
+        /// <summary>
+        /// One leg: for each table of the source's scope, the source rows new or changed since the
+        /// last sync that the destination lacks or holds with other values, cut into batches of at
+        /// most the source's MemoryDataCacheSize (KB; 0 is one batch per table) and applied on the
+        /// destination.
         /// </summary>
         private static void Enviar(SqlSyncProvider origen, SqlSyncProvider destino, out int aplicados, out int fallidos)
         {
@@ -106,6 +133,8 @@ namespace Microsoft.Synchronization
                 var existentes = new HashSet<string>();
                 foreach (var fila in origen.LeerFilas(desc))
                 {
+                    if (origen.Huellas.TryGetValue(tabla.TableName + "|" + fila.Key, out string huella) && huella == SqlSyncProvider.Huella(desc, fila.Value))
+                        continue;
                     if (!filasDestino.TryGetValue(fila.Key, out object[] actual))
                         cambios.Add(fila.Value);
                     else if (!Iguales(desc, fila.Value, actual))
@@ -144,7 +173,11 @@ namespace Microsoft.Synchronization
                 {
                     bool existe = l.Item3.Contains(SqlSyncProvider.Llave(l.Item1, fila));
                     if (destino.Aplicar(l.Item1, fila, existe)) cuenta[existe ? 1 : 0]++;
-                    else cuenta[2]++;
+                    else
+                    {
+                        cuenta[2]++;
+                        origen.Huellas[tabla + "|" + SqlSyncProvider.Llave(l.Item1, fila)] = null;
+                    }
                 }
                 destino.OnBatchApplied(new DbBatchAppliedEventArgs(++numero, lotes.Count));
                 if (l == lotes.Last(x => x.Item1.TableName == tabla))

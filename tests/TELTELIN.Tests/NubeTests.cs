@@ -50,10 +50,19 @@ namespace TELTELIN.Tests
             Assert.Contains(eventos, e => e.StartsWith("Sincronización terminada") && e.EndsWith(" de Existencias"));
             Assert.True((DateTime)programa.Ejecutar("SELECT ULTIMAACTUALIZACIONSYNC FROM TBASISTEMA WHERE IDSISTEMA = 1") >= inicio);
 
+            // After it, a product edited on one side only reaches the other, whichever leg runs first.
+            programa.Ejecutar("UPDATE TBAPRODUCTO SET NOMBRE = 'Editado en sucursal' WHERE IDPRODUCTO = 900");
+            programa.Ejecutar("UPDATE TBAPRODUCTO SET NOMBRE = 'Editado en nube' WHERE IDPRODUCTO = 2", "NUBE");
+            programa.Llamar("sincronizarButton_Click", null, EventArgs.Empty);
+            Programa.Esperar(() => !(bool)programa.Campo("isDownloadScopeBusy"), "the sync did not end");
+            foreach (var catalogo in new[] { "POS", "NUBE" })
+                Assert.Equal(2, Contar(catalogo, "TBAPRODUCTO WHERE IDPRODUCTO = 900 AND NOMBRE = 'Editado en sucursal' OR IDPRODUCTO = 2 AND NOMBRE = 'Editado en nube'"));
+
             // Deprovisioning asks before each step; its own SqlSync replaces Main's, which is put back.
             object sqlSync = programa.Campo("sqlSync");
             programa.Responder("btnDeprovisionSync_Click");
             programa.Asignar("sqlSync", sqlSync);
+            Assert.Equal(0, Contar("POS", "sync_row_info"));
             foreach (var catalogo in new[] { "POS", "NUBE" })
                 Assert.Equal(0, Contar(catalogo, "sync_scope_info WHERE scope_name IN ('Version-1.0-ProductoScope', '" + existencias + "', 'Version-1.0-ExistenciaScopeTemplate')"));
         }

@@ -8,6 +8,8 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.Synchronization.Data;
 
 namespace Microsoft.Synchronization.Data.SqlServer
@@ -35,6 +37,9 @@ namespace Microsoft.Synchronization.Data.SqlServer
 
         internal List<DbSyncTableDescription> Tablas { get; private set; }
         private string parametroFiltro, valorFiltro;
+
+        /// <summary>What this side's rows held after the scope's last sync, by "table|key"; empty before it.</summary>
+        internal Dictionary<string, string> Huellas { get; set; }
 
         internal void OnSyncProgress(DbSyncProgressEventArgs e) => SyncProgress?.Invoke(this, e);
         internal void OnBatchApplied(DbBatchAppliedEventArgs e) => BatchApplied?.Invoke(this, e);
@@ -81,6 +86,15 @@ namespace Microsoft.Synchronization.Data.SqlServer
         internal static string Llave(DbSyncTableDescription desc, object[] fila)
         {
             return string.Join(", ", desc.Columns.Select((c, i) => c.IsPrimaryKey ? Convert.ToString(fila[i], CultureInfo.InvariantCulture) : null).Where(v => v != null));
+        }
+
+        /// <summary>A hash of the row's synchronized values.</summary>
+        internal static string Huella(DbSyncTableDescription desc, object[] fila)
+        {
+            string texto = string.Join("\u001f", fila.Where((v, i) => desc.Columns[i].Sincronizable).Select(v => v == DBNull.Value ? "\0"
+                : v is byte[] b ? Convert.ToBase64String(b) : v is DateTime d ? d.ToString("o") : Convert.ToString(v, CultureInfo.InvariantCulture)));
+            using (var sha = SHA1.Create())
+                return Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(texto)));
         }
 
         /// <summary>

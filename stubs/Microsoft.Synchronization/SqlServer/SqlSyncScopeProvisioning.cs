@@ -1,7 +1,8 @@
 // Stand-in for Microsoft Sync Framework (Microsoft.Synchronization.Data.SqlServer), which no
 // registry serves: own code written from its callers, with only the members they use.
 // Provisioning records a scope (or a scope template) and its tables in the plain table
-// sync_scope_info of the database, created when missing; deprovisioning removes that record.
+// sync_scope_info of the database, created when missing; deprovisioning removes that record and
+// the scope's rows in sync_row_info, where a sync records what each row held after it.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -108,7 +109,9 @@ namespace Microsoft.Synchronization.Data.SqlServer
             {
                 if (!ScopeInfo.Existe(connection, nombre, esPlantilla))
                     throw new InvalidOperationException(string.Format("The {0} '{1}' is not provisioned in database '{2}'.", esPlantilla ? "template" : "scope", nombre, connection.Database));
-                var cmd = new SqlCommand("DELETE FROM sync_scope_info WHERE scope_name = @scope AND is_template = @esPlantilla", connection);
+                ScopeInfo.Asegurar(connection);
+                var cmd = new SqlCommand("DELETE FROM sync_scope_info WHERE scope_name = @scope AND is_template = @esPlantilla; " +
+                    "DELETE FROM sync_row_info WHERE scope_name = @scope AND @esPlantilla = 0", connection);
                 cmd.Parameters.AddWithValue("@scope", nombre);
                 cmd.Parameters.AddWithValue("@esPlantilla", esPlantilla);
                 cmd.ExecuteNonQuery();
@@ -129,14 +132,18 @@ namespace Microsoft.Synchronization.Data.SqlServer
             finally { if (abrir) connection.Close(); }
         }
 
-        private static bool HayRegistro(SqlConnection connection)
+        private static bool HayRegistro(SqlConnection connection, string tabla = "sync_scope_info")
         {
-            var cmd = new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'sync_scope_info'", connection);
+            var cmd = new SqlCommand("SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tabla", connection);
+            cmd.Parameters.AddWithValue("@tabla", tabla);
             return Convert.ToInt32(cmd.ExecuteScalar()) > 0;
         }
 
         internal static void Asegurar(SqlConnection connection)
         {
+            if (!HayRegistro(connection, "sync_row_info"))
+                new SqlCommand("CREATE TABLE sync_row_info (scope_name NVARCHAR(200) NOT NULL, side CHAR(1) NOT NULL, table_name NVARCHAR(128) NOT NULL, " +
+                    "row_key NVARCHAR(450) NOT NULL, row_hash VARCHAR(28) NOT NULL, CONSTRAINT PK_sync_row_info PRIMARY KEY (scope_name, side, table_name, row_key))", connection).ExecuteNonQuery();
             if (HayRegistro(connection)) return;
             new SqlCommand("CREATE TABLE sync_scope_info (scope_name NVARCHAR(200) NOT NULL, is_template BIT NOT NULL, table_name NVARCHAR(128) NOT NULL, " +
                 "table_order INT NOT NULL, template_name NVARCHAR(200) NULL, filter_clause NVARCHAR(2000) NULL, filter_parameter NVARCHAR(128) NULL, " +
@@ -155,6 +162,35 @@ namespace Microsoft.Synchronization.Data.SqlServer
                 existe = Convert.ToInt32(cmd.ExecuteScalar()) > 0;
             });
             return existe;
+        }
+
+        /// <summary>
+        /// What the rows of one side (L local, R remote) of the scope held after its last sync, by
+        /// "table|key"; empty before the first.
+        /// </summary>
+        internal static Dictionary<string, string> LeerHuellas(SqlConnection connection, string scope, string lado)
+        {
+            var huellas = new Dictionary<string, string>();
+            if (!HayRegistro(connection, "sync_row_info")) return huellas;
+            var cmd = new SqlCommand("SELECT table_name, row_key, row_hash FROM sync_row_info WHERE scope_name = @scope AND side = @lado", connection);
+            cmd.Parameters.AddWithValue("@scope", scope);
+            cmd.Parameters.AddWithValue("@lado", lado);
+            using (var reader = cmd.ExecuteReader())
+                while (reader.Read())
+                    huellas[reader.GetString(0) + "|" + reader.GetString(1)] = reader.GetString(2);
+            return huellas;
+        }
+
+        internal static void GuardarHuella(SqlConnection connection, string scope, string lado, string tabla, string llave, string huella)
+        {
+            var cmd = new SqlCommand("DELETE FROM sync_row_info WHERE scope_name = @scope AND side = @lado AND table_name = @tabla AND row_key = @llave; " +
+                "INSERT INTO sync_row_info (scope_name, side, table_name, row_key, row_hash) VALUES (@scope, @lado, @tabla, @llave, @huella)", connection);
+            cmd.Parameters.AddWithValue("@scope", scope);
+            cmd.Parameters.AddWithValue("@lado", lado);
+            cmd.Parameters.AddWithValue("@tabla", tabla);
+            cmd.Parameters.AddWithValue("@llave", llave);
+            cmd.Parameters.AddWithValue("@huella", huella);
+            cmd.ExecuteNonQuery();
         }
 
         /// <summary>
