@@ -109,7 +109,7 @@ namespace Microsoft.Synchronization
                 foreach (var fila in lado.LeerFilas(desc))
                 {
                     string huella = SqlSyncProvider.Huella(desc, fila.Value);
-                    if (!lado.Huellas.TryGetValue(tabla.TableName + "|" + fila.Key, out string antes) || (antes != null && antes != huella))
+                    if (!lado.Huellas.TryGetValue(SqlSyncProvider.Recordada(tabla.TableName, fila.Key), out string antes) || (antes != null && antes != huella))
                         ScopeInfo.GuardarHuella(LocalProvider.Connection, LocalProvider.ScopeName, nombre, tabla.TableName, fila.Key, huella);
                 }
             }
@@ -133,7 +133,7 @@ namespace Microsoft.Synchronization
                 var existentes = new HashSet<string>();
                 foreach (var fila in origen.LeerFilas(desc))
                 {
-                    if (origen.Huellas.TryGetValue(tabla.TableName + "|" + fila.Key, out string huella) && huella == SqlSyncProvider.Huella(desc, fila.Value))
+                    if (origen.Huellas.TryGetValue(SqlSyncProvider.Recordada(tabla.TableName, fila.Key), out string huella) && huella == SqlSyncProvider.Huella(desc, fila.Value))
                         continue;
                     if (!filasDestino.TryGetValue(fila.Key, out object[] actual))
                         cambios.Add(fila.Value);
@@ -176,7 +176,7 @@ namespace Microsoft.Synchronization
                     else
                     {
                         cuenta[2]++;
-                        origen.Huellas[tabla + "|" + SqlSyncProvider.Llave(l.Item1, fila)] = null;
+                        origen.Huellas[SqlSyncProvider.Recordada(tabla, SqlSyncProvider.Llave(l.Item1, fila))] = null;
                     }
                 }
                 destino.OnBatchApplied(new DbBatchAppliedEventArgs(++numero, lotes.Count));

@@ -88,6 +88,9 @@ namespace Microsoft.Synchronization.Data.SqlServer
             return string.Join(", ", desc.Columns.Select((c, i) => c.IsPrimaryKey ? Convert.ToString(fila[i], CultureInfo.InvariantCulture) : null).Where(v => v != null));
         }
 
+        /// <summary>The "table|key" under which a row's hash is recorded after a sync.</summary>
+        internal static string Recordada(string tabla, string llave) => tabla + "|" + llave;
+
         /// <summary>A hash of the row's synchronized values.</summary>
         internal static string Huella(DbSyncTableDescription desc, object[] fila)
         {

@@ -177,7 +177,7 @@ namespace Microsoft.Synchronization.Data.SqlServer
             cmd.Parameters.AddWithValue("@lado", lado);
             using (var reader = cmd.ExecuteReader())
                 while (reader.Read())
-                    huellas[reader.GetString(0) + "|" + reader.GetString(1)] = reader.GetString(2);
+                    huellas[SqlSyncProvider.Recordada(reader.GetString(0), reader.GetString(1))] = reader.GetString(2);
             return huellas;
         }
 
