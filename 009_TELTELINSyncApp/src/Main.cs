@@ -601,7 +601,9 @@ namespace TELTELIN.Sync.App
 
                 // Init runs on a separate thread so the form can show without waiting for it. Any
                 // change it makes to controls must be marshalled back to the UI thread. The timers
-                // are already running before this thread starts.
+                // are already running before this thread starts. The handle is made first, so
+                // Init's Invoke calls have a UI thread to go to however soon they come.
+                if (!this.IsHandleCreated) this.CreateHandle();
                 var thread = new System.Threading.Thread(Init);
                 thread.Start();
             }
