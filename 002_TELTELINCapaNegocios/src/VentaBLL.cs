@@ -374,7 +374,7 @@ namespace TELTELIN.CapaNegocios
                                     {
                                         if (validacionDiasDevolucion == 0)
                                         {
-                                            // Only the first sale line with the product is
+                                            // Only the first open sale line with the product is
                                             // checked, because of the break below. A matching
                                             // quantity on a later line of the same product is
                                             // never tried.
@@ -384,6 +384,7 @@ namespace TELTELIN.CapaNegocios
                                                 importeDevolucion = importeDevolucion + i.IMPORTENETO;
                                                 item.IdVenta = (int)i.IDVENTA;
                                                 item.Antibiotico = i.ANTIBIOTICO == null ? null : (Int32?)(int)i.ANTIBIOTICO;
+                                                i.IDESTATUSART = 9;
                                             }
                                             else
                                             {
@@ -407,6 +408,7 @@ namespace TELTELIN.CapaNegocios
                                                     importeDevolucion = importeDevolucion + i.IMPORTENETO;
                                                     item.IdVenta = (int)i.IDVENTA;
                                                     item.Antibiotico = i.ANTIBIOTICO == null ? null : (Int32?)(int)i.ANTIBIOTICO;
+                                                    i.IDESTATUSART = 9;
                                                 }
                                                 else
                                                 {
@@ -429,6 +431,10 @@ namespace TELTELIN.CapaNegocios
                                     }
                                     else
                                     {
+                                        if (ventaArticulo.Any(x => x.IDPRODUCTO == item.IdProducto && x.IDESTATUSART == null))
+                                        {
+                                            continue;
+                                        }
                                         result.CodigoRespuesta = "09";
                                         result.Mensaje += "No se completó la devolución porque ya ha sido devuelto anteriormente el producto:\n " +
                                                     item.Codigo + " - " + item.Nombre + ".\n\n";
@@ -580,6 +586,7 @@ namespace TELTELIN.CapaNegocios
                                             importeDevolucion = importeDevolucion + i.IMPORTENETO;
                                             item.IdVenta = (int)i.IDVENTA;
                                             item.Antibiotico = i.ANTIBIOTICO == null ? null : (Int32?)(int)i.ANTIBIOTICO;
+                                            i.IDESTATUSART = 9;
                                         }
                                         else
                                         {
@@ -591,6 +598,10 @@ namespace TELTELIN.CapaNegocios
                                     }
                                     else
                                     {
+                                        if (ventaArticulo.Any(x => x.IDPRODUCTO == item.IdProducto && x.IDESTATUSART == null))
+                                        {
+                                            continue;
+                                        }
                                         result.CodigoRespuesta = "09";
                                         result.Mensaje = "No se completó la devolución porque el producto " + item.Codigo
                                             + " - " + item.Nombre + " ya ha sido devuelto anteriormente.";
