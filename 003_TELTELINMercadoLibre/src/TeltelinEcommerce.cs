@@ -57,6 +57,10 @@ namespace TELTELIN.MercadoLibre
                         switch (ecommerce.IDECOMMERCE.Value)
                         {
                             case 1:
+                                if (mercadoLibreApi == null)
+                                {
+                                    mercadoLibreApi = new MercadoLibreApi();
+                                }
                                 result.AppendLine(await ValidarTokenMercadoLibre(ecommerce, teltelinConnectionString));
                                 break;
                             case 2:
@@ -229,11 +233,11 @@ namespace TELTELIN.MercadoLibre
                                     {
                                         if (productCreated.id > 0)
                                         {
-                                            // Created products are linked back by comparing CODIGO
-                                            // to the returned sku, ignoring case. A created
-                                            // product whose sku does not match any CODIGO is not
-                                            // linked and not counted.
-                                            Producto producto = newProductsList.FirstOrDefault(p => p.CODIGO.Equals(productCreated.sku,StringComparison.OrdinalIgnoreCase));
+                                            // Created products are linked back by comparing the
+                                            // selected code to the returned sku, ignoring case. A
+                                            // created product whose sku does not match any such
+                                            // code is not linked and not counted.
+                                            Producto producto = newProductsList.FirstOrDefault(p => ObtenerCodigo(p, numeroCodigo)?.Equals(productCreated.sku, StringComparison.OrdinalIgnoreCase) == true);
                                             if (producto != null)
                                             {
                                                 int productoRelacionado = InsertProductoTeltelinEcommerce(producto, productCreated);
@@ -251,7 +255,7 @@ namespace TELTELIN.MercadoLibre
                                                 WooProduct wooProduct = await wooApi.GetProduct(productCreated.error.data.resource_id.Value);
                                                 if (wooProduct != null)
                                                 {
-                                                    Producto producto = newProductsList.FirstOrDefault(p => p.CODIGO.Equals(wooProduct.sku, StringComparison.OrdinalIgnoreCase));
+                                                    Producto producto = newProductsList.FirstOrDefault(p => ObtenerCodigo(p, numeroCodigo)?.Equals(wooProduct.sku, StringComparison.OrdinalIgnoreCase) == true);
                                                     if (producto != null)
                                                     {
                                                         int productoRelacionado = InsertProductoTeltelinEcommerce(producto, wooProduct);
@@ -606,6 +610,19 @@ namespace TELTELIN.MercadoLibre
             return result;
         }
 
+        private static string ObtenerCodigo(Producto producto, int numeroCodigo)
+        {
+            switch (numeroCodigo)
+            {
+                case 1: return producto.CODIGO;
+                case 2: return producto.CODIGO2;
+                case 3: return producto.CODIGO3;
+                case 4: return producto.CODIGO4;
+                case 5: return producto.CODIGO5;
+                default: return null;
+            }
+        }
+
         /// <summary>
         /// Builds the shop payload for one product. As side effects, it may create a shop category
         /// and store its id on the department, and it may upload local images and store their
@@ -708,7 +725,7 @@ namespace TELTELIN.MercadoLibre
                     // OFERTAPORC is a fraction of the regular price, for example 200 with 0.15
                     // gives 200 - 30 = 170.00. The result is rounded to two decimals regardless of
                     // numeroDecimales.
-                    wooProduct.sale_price = Math.Round(regular_price - (regular_price * (decimal)producto.OFERTAPORC.Value),2).ToString();
+                    wooProduct.sale_price = Math.Round(regular_price - (regular_price * (decimal)producto.OFERTAPORC.Value),2).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     wooProduct.date_on_sale_from = producto.OFERTAINICIOF.Value.ToString("yyyy-MM-dd");
                     wooProduct.date_on_sale_to = producto.OFERTAFINF.Value.ToString("yyyy-MM-dd");
                 }
@@ -833,8 +850,7 @@ namespace TELTELIN.MercadoLibre
                     switch (plataformaOrigen.IDECOMMERCE.Value)
                     {
                         case 1:
-                            // Uses the static mercadoLibreApi field, which Initialize does not
-                            // assign.
+                            // Uses the static mercadoLibreApi field, which Initialize assigns.
                             publicaciones = await mercadoLibreApi.GetItemsByPublicacionId(ids, plataformaOrigen.USUARIO, plataformaOrigen.ACCESS_TOKEN);
                             break;
                         case 2:
