@@ -415,12 +415,20 @@ namespace TELTELIN.MercadoLibre
 			List<WooProduct> result = new List<WooProduct>();
 			try
 			{
-				HttpResponseMessage response = await this._client.GetAsync(string.Format("/wp-json/wc/v3/products?per_page=100&consumer_key={0}&consumer_secret={1}",this.consumerKey,this.consumerSecret));
-				if (response.IsSuccessStatusCode)
+				int page = 1;
+				List<WooProduct> products;
+				do
 				{
-					string json = await response.Content.ReadAsStringAsync();
-					result = JsonConvert.DeserializeObject<List<WooProduct>>(json);
-				}
+					products = new List<WooProduct>();
+					HttpResponseMessage response = await this._client.GetAsync(string.Format("/wp-json/wc/v3/products?per_page=100&page={0}&consumer_key={1}&consumer_secret={2}", page, this.consumerKey, this.consumerSecret));
+					if (response.IsSuccessStatusCode)
+					{
+						string json = await response.Content.ReadAsStringAsync();
+						products = JsonConvert.DeserializeObject<List<WooProduct>>(json) ?? new List<WooProduct>();
+						result.AddRange(products);
+					}
+					page++;
+				} while (getAllPages && products.Count >= 100);
 			}
 			catch (Exception)
 			{
@@ -727,7 +735,8 @@ namespace TELTELIN.MercadoLibre
 			{
 				request.Append("\"status\":\"" + "publish" + "\",");
 			}
-			if (product.catalog_visibility == "visible" && decimal.Parse(product.regular_price) > 0)
+			decimal regularPrice;
+			if (product.catalog_visibility == "visible" && decimal.TryParse(product.regular_price, out regularPrice) && regularPrice > 0)
 			{
 				request.Append("\"catalog_visibility\":\"" + "visible" + "\",");
 			}
@@ -811,6 +820,10 @@ namespace TELTELIN.MercadoLibre
 					}
 				}
 				request.Append("]");
+			}
+			else
+			{
+				request.Length--;
 			}
 			request.Append("}");
 			return request.ToString();
@@ -924,7 +937,7 @@ namespace TELTELIN.MercadoLibre
 			{
 				StringBuilder request = new StringBuilder();
 				request.Append("{");
-				request.Append("\"sale_price\":\"" + salePrice + "\",");
+				request.Append("\"sale_price\":\"" + salePrice.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",");
 				request.Append("\"date_on_sale_from\":" + JsonQuote(dateOnSaleFrom) + ",");
 				request.Append("\"date_on_sale_to\":" + JsonQuote(dateOnSaleTo) + ",");
 				request.Append("\"on_sale\":\"" + true.ToString() + "\"");
@@ -966,7 +979,7 @@ namespace TELTELIN.MercadoLibre
 			{
 				StringBuilder request = new StringBuilder();
 				request.Append("{");
-				request.Append("\"sale_price\":\"" + salePrice + "\",");
+				request.Append("\"sale_price\":\"" + salePrice.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",");
 				request.Append("\"date_on_sale_from\":" + JsonQuote(dateOnSaleFrom) + ",");
 				request.Append("\"date_on_sale_to\":" + JsonQuote(dateOnSaleTo) + ",");
 				request.Append("\"on_sale\":\"" + true.ToString() + "\"");
@@ -1067,6 +1080,10 @@ namespace TELTELIN.MercadoLibre
 					{
 						request.Append("{\"id\":\"" + variation.attributes[j].id + "\",");
 						request.Append("\"option\":" + JsonQuote(variation.attributes[j].option) + "}");
+						if (j < variation.attributes.Length - 1)
+						{
+							request.Append(",");
+						}
 					}
 					request.Append("]");
 					request.Append("}");
@@ -1132,6 +1149,10 @@ namespace TELTELIN.MercadoLibre
 				{
 					request.Append("{\"id\":\"" + variation.attributes[i].id + "\",");
 					request.Append("\"option\":" + JsonQuote(variation.attributes[i].option) + "}");
+					if (i < variation.attributes.Length - 1)
+					{
+						request.Append(",");
+					}
 				}
 				request.Append("]");
 				request.Append("}");

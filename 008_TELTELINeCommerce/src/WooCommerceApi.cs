@@ -1063,7 +1063,7 @@ namespace TELTELIN.eCommerce
                 StringBuilder request = new StringBuilder();
                 request.Append("{");
                 // Uses the same body as UpdateProductSale, but targets one variation.
-                request.Append("\"sale_price\":\"" + salePrice + "\",");
+                request.Append("\"sale_price\":\"" + salePrice.ToString(CultureInfo.InvariantCulture) + "\",");
                 request.Append("\"date_on_sale_from\":" + JsonString(dateOnSaleFrom) + ",");
                 request.Append("\"date_on_sale_to\":" + JsonString(dateOnSaleTo) + ",");
                 request.Append("\"on_sale\":\"" + true.ToString() + "\"");
