@@ -152,9 +152,9 @@ namespace Valvatro.San.DataAccess
             command.Parameters.AddWithValue("@ID", trans.ID ?? string.Empty);
             command.Parameters.AddWithValue("@Terminal", trans.Terminal);
             command.Parameters.AddWithValue("@TiendaD", trans.TiendaD);
-            // Fecha must be set; only the date part is stored, so 2024-03-05 14:30 is written as
+            // Fecha is written as NULL when unset; only the date part is stored, so 2024-03-05 14:30 is written as
             // 2024-03-05 00:00.
-            command.Parameters.AddWithValue("@Fecha", trans.Fecha.Value.Date);
+            command.Parameters.AddWithValue("@Fecha", trans.Fecha.HasValue ? (object)trans.Fecha.Value.Date : DBNull.Value);
             // EmpNo is written as NULL when unset, while ID and Referencia are written as empty
             // strings.
             command.Parameters.AddWithValue("@EmpNo", (object)trans.EmpNo ?? DBNull.Value);
