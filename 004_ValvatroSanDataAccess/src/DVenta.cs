@@ -137,6 +137,7 @@ namespace Valvatro.San.DataAccess
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
 
 

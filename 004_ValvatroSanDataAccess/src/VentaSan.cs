@@ -72,6 +72,7 @@ namespace Valvatro.San.DataAccess
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
 
             return ventaSans;

@@ -181,8 +181,8 @@ namespace TELTELIN.Sync.App
                     ventasRecordsAffected++;
                 }
 
-                // The San readers also return an empty list when reading fails, so a month with no
-                // sales read is not recorded and is tried again.
+                // A failed San read throws and ends up in the catch below, and a month with no sales
+                // read is not recorded either, so both are tried again.
                 if (ventasSan.Count > 0)
                     MesSincronizadoSql.Insert(new MesSincronizado() { Nombre = VentasTableName, SucursalId = teltelinSucursalId }, connString);
                 String message = $"{ventasRecordsAffected} ventas de {VentasTableName} fueron importadas";

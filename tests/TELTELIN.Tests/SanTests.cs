@@ -69,11 +69,12 @@ namespace TELTELIN.Tests
             string fecha = mes.AddDays(14).ToString("yyyy-MM-dd");
             San($"INSERT OR REPLACE INTO Mnlus (Codigo, Descripcion) VALUES (1001, 'Uno'), (1002, 'Dos');" +
                 $"INSERT INTO V{Mes} VALUES (1, 7, '{fecha} 16:05:00', 95001, 1);" +
-                $"INSERT INTO DV{Mes} (Tienda, VentaNo, Codigo, Cantidad, Precio, Descuento, Costo) VALUES (1, 7, 1001, 2, 15, 0, 10), (1, 7, 1002, 1, 25, 10, 20), (1, 7, 9999, 1, 5, 0, 1);");
+                $"INSERT INTO DV{Mes} (Tienda, VentaNo, Codigo, Cantidad, Precio, Descuento, Costo) VALUES (1, 7, 1001, 2, 15, 0, 10), (1, 7, 1002, 1, 25, 10, 20), (1, 7, 9999, 1, 5, 0, 1);" +
+                $"CREATE TABLE IF NOT EXISTS V{mes.AddMonths(-1):MMyyyy} (Tienda INTEGER, VentaNo DOUBLE, Fecha DATETIME, Folio DOUBLE, Status DOUBLE); INSERT INTO V{mes.AddMonths(-1):MMyyyy} VALUES (1, 6, '{fecha} 10:00:00', 95000, 1);");
 
             // Another branch's sale with the same folio, as the cloud sync brings it down.
             programa.Ejecutar("INSERT INTO TBAVENTA (FOLIO, IDSUCURSAL, IDAPLICACION) VALUES ('95001', 2, '22222222-2222-2222-2222-222222222222')");
-            // The month before has no San tables: its read fails and the month is not recorded.
+            // The month before has a sale but no detail table: its read fails and the month is not recorded.
             programa.Asignar("fechaInicioVentasSan", mes.AddMonths(-1));
             programa.Llamar("_bwVentasSan_DoWork", null, null);
 
