@@ -71,9 +71,9 @@ namespace TELTELIN.ClaroShop.API
             {
                 string actionUrl = GetBaseActionUrl();
 
-                // Values are concatenated without URL encoding, so a url containing '&' or '='
-                // changes the fields the service receives.
-                var request = "idproducto="+foto.idProducto.ToString()+"&url="+foto.url+"&orden="+foto.orden.ToString();
+                // The url value is URL-encoded so that '&' or '=' in it do not change the fields
+                // the service receives.
+                var request = "idproducto="+foto.idProducto.ToString()+"&url="+Uri.EscapeDataString(foto.url ?? string.Empty)+"&orden="+foto.orden.ToString();
 
                 var httpContent = new StringContent(request, Encoding.UTF8, "application/x-www-form-urlencoded");
                 var response = await _client.PostAsync(actionUrl, httpContent);
