@@ -211,9 +211,9 @@ namespace TELTELIN.ClaroShop.API
             {
                 string actionUrl = GetBaseActionUrl() + "/" + idProducto;
                 string estatus = String.Empty;
-                // The floats are formatted with the current culture, so a culture using a comma
-                // decimal separator sends for example "199,5" instead of "199.5".
-                string request = "preciopublicobase=" + precioPublico + "&preciopublicooferta=" + precioOferta;
+                // The floats are formatted with the invariant culture, so the decimal separator is
+                // always "." whatever the current culture.
+                string request = "preciopublicobase=" + precioPublico.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&preciopublicooferta=" + precioOferta.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 var httpContent = new StringContent(request, Encoding.UTF8, "application/x-www-form-urlencoded");
                 HttpResponseMessage response = await _client.PutAsync(actionUrl, httpContent);
                 if (response.IsSuccessStatusCode)
