@@ -17,9 +17,9 @@ namespace TELTELIN.ClaroShop.Converters
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            // Any other token, such as null, returns a bare object, which will not cast to the
-            // property type.
-            object data = new object();
+            // Any other token, such as null, returns null, which leaves the
+            // property empty.
+            object data = null;
             if (reader.TokenType == JsonToken.StartObject)
             {
                 // A single object is wrapped into a one-item list.
