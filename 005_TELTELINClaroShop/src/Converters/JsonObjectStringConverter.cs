@@ -18,7 +18,7 @@ namespace TELTELIN.ClaroShop.Converters
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            object propValue = new object();
+            object propValue = null;
             if (reader.TokenType == JsonToken.StartObject)
             {
                 // Each value of the object must itself be a JSON object, otherwise deserializing
@@ -39,8 +39,7 @@ namespace TELTELIN.ClaroShop.Converters
                 var obj = serializer.Deserialize<string>(reader);
                 propValue = new List<string>() { obj };
             }
-            // Null or other tokens return a bare object, which will not cast to
-            // IEnumerable<string>.
+            // Null or other tokens return null.
             return propValue;
         }
 
