@@ -25,19 +25,19 @@ namespace TELTELIN.ClaroShop.Entities
 
         /// <summary>
         /// Builds a form body. On update, idproducto is left out and the body starts with "&amp;".
-        /// Values are not URL-encoded.
+        /// Values are URL-encoded.
         /// </summary>
         public string ToString(Boolean update = false)
         {
             StringBuilder sb = new StringBuilder();
             if (!update)
-                sb.Append("idproducto=" + idproducto);
+                sb.Append("idproducto=" + Uri.EscapeDataString(idproducto ?? ""));
             // An empty name is replaced with "N/A". This writes back into the property, so the
             // object is changed.
             if (String.IsNullOrEmpty(nombre))
                 nombre = "N/A";
-            sb.Append("&nombre=" + nombre);
-            sb.Append("&estatus=" + estatus);
+            sb.Append("&nombre=" + Uri.EscapeDataString(nombre));
+            sb.Append("&estatus=" + Uri.EscapeDataString(estatus ?? ""));
             return sb.ToString();
         }
     }

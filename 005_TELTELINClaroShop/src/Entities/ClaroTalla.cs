@@ -20,7 +20,7 @@ namespace TELTELIN.ClaroShop.Entities
         public int idColor { get; set; }
         /// <summary>
         /// Builds a form body. On update, idcolor and sku are left out, so the body starts with
-        /// "&amp;talla=". Values are not URL-encoded.
+        /// "&amp;talla=". Values are URL-encoded.
         /// </summary>
         public string ToString(Boolean update = false)
         {
@@ -28,11 +28,11 @@ namespace TELTELIN.ClaroShop.Entities
             if(!update)
             {
                 sb.Append("idcolor=" + idColor);
-                sb.Append("&sku=" + sku);
+                sb.Append("&sku=" + Uri.EscapeDataString(sku ?? ""));
             }
-            sb.Append("&talla=" + talla);
-            sb.Append("&ean=" + ean);
-            sb.Append("&estatus=" + estatus);
+            sb.Append("&talla=" + Uri.EscapeDataString(talla ?? ""));
+            sb.Append("&ean=" + Uri.EscapeDataString(ean ?? ""));
+            sb.Append("&estatus=" + Uri.EscapeDataString(estatus ?? ""));
             sb.Append("&stock=" + stock);
             return sb.ToString();
         }
