@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -68,8 +69,24 @@ namespace TELTELIN.ClaroShop.Entities
         /// <summary>
         /// filtro is sent by ToString as the array's type name, not its items.
         /// </summary>
-        [StringLength(45)]
+        [ItemStringLength(45)]
         public string[] filtro { get; set; }
+
+        private sealed class ItemStringLengthAttribute : ValidationAttribute
+        {
+            private readonly int max;
+
+            public ItemStringLengthAttribute(int max)
+            {
+                this.max = max;
+            }
+
+            public override bool IsValid(object value)
+            {
+                string[] items = value as string[];
+                return items == null || items.All(i => i == null || i.Length <= max);
+            }
+        }
 
         /// <summary>
         /// Photos are left out of the JSON and are sent only as form fields by ToString.
@@ -110,36 +127,35 @@ namespace TELTELIN.ClaroShop.Entities
         public Nullable<decimal> precio { get; set; }
 
         /// <summary>
-        /// Builds the product form body. Values are concatenated without URL encoding, so "&amp;"
-        /// or "=" in a text field splits into extra fields.
+        /// Builds the product form body. Text values are URL encoded.
         /// </summary>
         public string ToString(Boolean update = false)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("nombre=" + this.nombre);
-            sb.Append("&descripcion=" + this.descripcion);
-            sb.Append("&especificacionestecnicas=" + this.especificacionestecnicas);
+            sb.Append("nombre=" + Enc(this.nombre));
+            sb.Append("&descripcion=" + Enc(this.descripcion));
+            sb.Append("&especificacionestecnicas=" + Enc(this.especificacionestecnicas));
             sb.Append("&alto=" + this.alto);
             sb.Append("&ancho=" + this.ancho);
             sb.Append("&profundidad=" + this.profundidad);
-            // Decimals use the current culture, so a comma decimal separator gives "peso=1,5".
-            sb.Append("&peso=" + this.peso);
-            sb.Append("&preciopublicobase=" + this.preciopublicobase);
-            sb.Append("&preciopublicooferta=" + this.preciopublicooferta);
+            // Decimals use the invariant culture, so the decimal separator is always ".".
+            sb.Append("&peso=" + this.peso.ToString(CultureInfo.InvariantCulture));
+            sb.Append("&preciopublicobase=" + this.preciopublicobase.ToString(CultureInfo.InvariantCulture));
+            sb.Append("&preciopublicooferta=" + this.preciopublicooferta.ToString(CultureInfo.InvariantCulture));
             sb.Append("&cantidad=" + this.cantidad);
             // skupadre is left out on update.
             if (!update)
-                sb.Append("&skupadre=" + this.skupadre);
-            sb.Append("&ean=" + this.ean);
-            sb.Append("&estatus=" + this.estatus);
+                sb.Append("&skupadre=" + Enc(this.skupadre));
+            sb.Append("&ean=" + Enc(this.ean));
+            sb.Append("&estatus=" + Enc(this.estatus));
             sb.Append("&embarque=" + this.embarque);
             // categoria is sent as the string, not the categorias object.
-            sb.Append("&categoria=" + categoria);
+            sb.Append("&categoria=" + Enc(categoria));
             sb.Append("&filtro=" + filtro);
-            sb.Append("&marca=" + this.marca);
-            sb.Append("&agregarmarca=" + this.agregarmarca);
-            sb.Append("&tag=" + this.tag);
-            sb.Append("&videos=" + this.videos);
+            sb.Append("&marca=" + Enc(this.marca));
+            sb.Append("&agregarmarca=" + Enc(this.agregarmarca));
+            sb.Append("&tag=" + Enc(this.tag));
+            sb.Append("&videos=" + Enc(this.videos));
             // At most the first 10 photos are sent. Indexes start at 1, for example fotos[1][url]
             // through fotos[10][url].
             if(fotos != null && fotos.Count > 0)
@@ -147,11 +163,16 @@ namespace TELTELIN.ClaroShop.Entities
                 int length = fotos.Count > 10 ? 10 : fotos.Count;
                 for (int index = 0; index < length; index++)
                 {
-                    sb.Append("&fotos[" + (index + 1) + "][url]=" + fotos[index].url);
+                    sb.Append("&fotos[" + (index + 1) + "][url]=" + Enc(fotos[index].url));
                     sb.Append("&fotos[" + (index + 1) + "][orden]=" + fotos[index].orden);
                 }
             }
             return sb.ToString();
+        }
+
+        private static string Enc(string value)
+        {
+            return value == null ? "" : Uri.EscapeDataString(value);
         }
     }
 }
