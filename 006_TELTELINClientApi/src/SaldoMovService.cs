@@ -4,6 +4,7 @@ namespace TELTELIN.Client.Api
     using TELTELIN.Client.Api.Results;
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Net;
     using System.Net.Http;
     using System.Threading.Tasks;
@@ -39,9 +40,9 @@ namespace TELTELIN.Client.Api
                 if (!idSucursal.HasValue)
                     idSucursal = 0;
 
-                // Dates go out through ToShortDateString, so their text follows the current
-                // culture; only the start date is truncated with Date first.
-                HttpResponseMessage response = await client.GetAsync(String.Format("api/SaldoMov/Usuario/Get?idCliente={0}&idUsuario={1}&usuarioIdApp={2}&fechaInicio={3}&fechaFin={4}&idTipoMov={5}&idSucursal={6}", idCliente, idUsuario,usuarioIdApp,fechaInicio.Date.ToShortDateString(),fechaFin.ToShortDateString(),idTipoMov,idSucursal));
+                // Dates go out as yyyy-MM-dd in the invariant culture, so their text does not
+                // depend on the current culture; only the start date is truncated with Date first.
+                HttpResponseMessage response = await client.GetAsync(String.Format("api/SaldoMov/Usuario/Get?idCliente={0}&idUsuario={1}&usuarioIdApp={2}&fechaInicio={3}&fechaFin={4}&idTipoMov={5}&idSucursal={6}", idCliente, idUsuario,usuarioIdApp,fechaInicio.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),fechaFin.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),idTipoMov,idSucursal));
     
                 if (response.IsSuccessStatusCode)
                 {
