@@ -4,6 +4,7 @@ using TELTELIN.eCommerce.Woocommerce;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -465,13 +466,23 @@ namespace TELTELIN.eCommerce
             List<WooProduct> result = new List<WooProduct>();
             try
             {
-                // Only the first page of up to 100 products is requested.
-                HttpResponseMessage response = await _client.GetAsync(string.Format("/wp-json/wc/v3/products?per_page=100&consumer_key={0}&consumer_secret={1}", consumerKey, consumerSecret));
-                if (response.IsSuccessStatusCode)
+                // Only the first page of up to 100 products is requested, unless getAllPages is
+                // set. Then pages are read until one holds fewer than 100 products.
+                List<WooProduct> products;
+                int page = 1;
+                do
                 {
+                    HttpResponseMessage response = await _client.GetAsync(string.Format("/wp-json/wc/v3/products?per_page=100&page={0}&consumer_key={1}&consumer_secret={2}", page, consumerKey, consumerSecret));
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        break;
+                    }
                     string json = await response.Content.ReadAsStringAsync();
-                    result = JsonConvert.DeserializeObject<List<WooProduct>>(json);
+                    products = JsonConvert.DeserializeObject<List<WooProduct>>(json);
+                    result.AddRange(products);
+                    page++;
                 }
+                while (getAllPages && products.Count == 100);
             }
             catch (Exception ex)
             {
@@ -1026,9 +1037,8 @@ namespace TELTELIN.eCommerce
             {
                 StringBuilder request = new StringBuilder();
                 request.Append("{");
-                // salePrice is formatted with the current thread culture, so 12.5 may be sent as
-                // "12,5".
-                request.Append("\"sale_price\":\"" + salePrice + "\",");
+                // salePrice is formatted with the invariant culture, so 12.5 is sent as "12.5".
+                request.Append("\"sale_price\":\"" + salePrice.ToString(CultureInfo.InvariantCulture) + "\",");
                 request.Append("\"date_on_sale_from\":" + JsonString(dateOnSaleFrom) + ",");
                 request.Append("\"date_on_sale_to\":" + JsonString(dateOnSaleTo) + ",");
                 // on_sale is always sent as "True".
