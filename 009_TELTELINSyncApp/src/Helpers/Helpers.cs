@@ -136,7 +136,7 @@ namespace TELTELIN.Sync.App.Helpers
                 var namefile = emailInfoTuple.Item6;
 
                 // The attachment reads from this stream, so Send must finish inside this block.
-                using (var stream = new MemoryStream(Encoding.ASCII.GetBytes(sb.ToString())))
+                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(sb.ToString())))
                 {
                     MailMessage messageObj = new MailMessage();
                     MailAddress toAddress = new MailAddress(to);
