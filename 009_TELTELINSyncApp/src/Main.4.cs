@@ -51,12 +51,18 @@ namespace TELTELIN.Sync.App
                     // The tray icon switches to the active image for the length of the batch and
                     // back to the idle image afterwards.
                     this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync_active.ico");
-                    await UpdateProductBatchSRVeCommerce(lastChanges);
-                    this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
-                    this.esActualizarProductosSRVeCommerceBusy = false;
-                    this.btnforzarsincronizacionproductossrvecommerce.Enabled = true;
-                    this.btnforzarsincronizacionexistenciassrvecommerce.Enabled = true;
-                    this.btnforzarsincronizacionpedidossrvecommerce.Enabled = true;
+                    try
+                    {
+                        await UpdateProductBatchSRVeCommerce(lastChanges);
+                    }
+                    finally
+                    {
+                        this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
+                        this.esActualizarProductosSRVeCommerceBusy = false;
+                        this.btnforzarsincronizacionproductossrvecommerce.Enabled = true;
+                        this.btnforzarsincronizacionexistenciassrvecommerce.Enabled = true;
+                        this.btnforzarsincronizacionpedidossrvecommerce.Enabled = true;
+                    }
                 }
                 else if (this.esCrearProductosSRVeCommerceBusy)
                     eventosGridView.Rows.Add(new object[] { DateTime.Now, "Actualizar Productos TELTELIN eCommerce: existe una actualización de productos en curso." });             
@@ -83,12 +89,18 @@ namespace TELTELIN.Sync.App
                     this.btnforzarsincronizacionpedidossrvecommerce.Enabled = false;
                     this.esActualizarExistenciasSRVeCommerceBusy = true;
                     this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync_active.ico");
-                    await UpdateStockBatchSRVeCommerce(lastChanges);
-                    this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
-                    this.esActualizarExistenciasSRVeCommerceBusy = false;
-                    this.btnforzarsincronizacionproductossrvecommerce.Enabled = true;
-                    this.btnforzarsincronizacionexistenciassrvecommerce.Enabled = true;
-                    this.btnforzarsincronizacionpedidossrvecommerce.Enabled = true;
+                    try
+                    {
+                        await UpdateStockBatchSRVeCommerce(lastChanges);
+                    }
+                    finally
+                    {
+                        this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
+                        this.esActualizarExistenciasSRVeCommerceBusy = false;
+                        this.btnforzarsincronizacionproductossrvecommerce.Enabled = true;
+                        this.btnforzarsincronizacionexistenciassrvecommerce.Enabled = true;
+                        this.btnforzarsincronizacionpedidossrvecommerce.Enabled = true;
+                    }
                 }
             }
             catch (Exception exc)
@@ -109,12 +121,18 @@ namespace TELTELIN.Sync.App
                     this.btnforzarsincronizacionexistenciassrvecommerce.Enabled = false;
                     this.esSincronizarPedidosSRVeCommerceBusy = true;
                     this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync_active.ico");
-                    await GetOrdersSRVeCommerce();
-                    this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
-                    this.esSincronizarPedidosSRVeCommerceBusy = false;
-                    this.btnforzarsincronizacionproductossrvecommerce.Enabled = true;
-                    this.btnforzarsincronizacionexistenciassrvecommerce.Enabled = true;
-                    this.btnforzarsincronizacionpedidossrvecommerce.Enabled = true;
+                    try
+                    {
+                        await GetOrdersSRVeCommerce();
+                    }
+                    finally
+                    {
+                        this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
+                        this.esSincronizarPedidosSRVeCommerceBusy = false;
+                        this.btnforzarsincronizacionproductossrvecommerce.Enabled = true;
+                        this.btnforzarsincronizacionexistenciassrvecommerce.Enabled = true;
+                        this.btnforzarsincronizacionpedidossrvecommerce.Enabled = true;
+                    }
                 }
             }
             catch (Exception exc)
@@ -136,10 +154,16 @@ namespace TELTELIN.Sync.App
                     this.btnsincronizarexistenciasplataformas.Enabled = false;
                     this.esSincronizarExistenciasPlataformasBusy = true;
                     this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync_active.ico");
-                    await SincronizarExistenciasPlataformas();
-                    this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
-                    this.esSincronizarExistenciasPlataformasBusy = false;
-                    this.btnsincronizarexistenciasplataformas.Enabled = true;
+                    try
+                    {
+                        await SincronizarExistenciasPlataformas();
+                    }
+                    finally
+                    {
+                        this.trayIcon.Icon = new System.Drawing.Icon(this.GetType(), "sync.ico");
+                        this.esSincronizarExistenciasPlataformasBusy = false;
+                        this.btnsincronizarexistenciasplataformas.Enabled = true;
+                    }
                 }
             }
             catch (Exception exc)
