@@ -216,8 +216,9 @@ namespace TELTELIN.Sync.App
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
                                 // GetFiles with an exact name returns zero or one file from the
                                 // program folder. If the file is missing the loop does not run,
-                                // and the flag below is still set to true.
+                                // and the flag below is not set.
                                 FileInfo[] fi = dir.GetFiles("VentasCloudScript.sql");
+                                bool scriptCompleto = fi.Length > 0;
                                 foreach (FileInfo sr in fi)
                                 {
                                     FileInfo fileDB = new FileInfo(sr.FullName);
@@ -253,6 +254,7 @@ namespace TELTELIN.Sync.App
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    scriptCompleto = false;
 
                                                 }
                                             }
@@ -264,7 +266,7 @@ namespace TELTELIN.Sync.App
 
                                 // Marking the area as installed in the system table keeps the
                                 // script from running again on the next save.
-                                SistemaSql.UpdateTbaVentaRalveTia(true, connString);
+                                if (scriptCompleto) SistemaSql.UpdateTbaVentaRalveTia(true, connString);
 
                             }
                             catch (Exception ex)
@@ -305,6 +307,7 @@ namespace TELTELIN.Sync.App
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
                                 FileInfo[] fi = dir.GetFiles("CajaMovCloudScript.sql");
+                                bool scriptCompleto = fi.Length > 0;
                                 foreach (FileInfo sr in fi)
                                 {
                                     FileInfo fileDB = new FileInfo(sr.FullName);
@@ -329,6 +332,7 @@ namespace TELTELIN.Sync.App
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    scriptCompleto = false;
 
                                                 }
                                             }
@@ -338,7 +342,7 @@ namespace TELTELIN.Sync.App
 
                                 }
 
-                                SistemaSql.UpdateCajaMovNubeTELTELIN(true, connString);
+                                if (scriptCompleto) SistemaSql.UpdateCajaMovNubeTELTELIN(true, connString);
 
                             }
                             catch (Exception ex)
@@ -374,6 +378,7 @@ namespace TELTELIN.Sync.App
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
                                 FileInfo[] fi = dir.GetFiles("ComprasCloudScript.sql");
+                                bool scriptCompleto = fi.Length > 0;
                                 foreach (FileInfo sr in fi)
                                 {
                                     FileInfo fileDB = new FileInfo(sr.FullName);
@@ -399,6 +404,7 @@ namespace TELTELIN.Sync.App
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    scriptCompleto = false;
 
                                                 }
                                             }
@@ -408,7 +414,7 @@ namespace TELTELIN.Sync.App
 
                                 }
 
-                                SistemaSql.UpdateComprasNubeTELTELIN(true, connString);
+                                if (scriptCompleto) SistemaSql.UpdateComprasNubeTELTELIN(true, connString);
 
                             }
                             catch (Exception ex)
@@ -443,6 +449,7 @@ namespace TELTELIN.Sync.App
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
                                 FileInfo[] fi = dir.GetFiles("UsuariosCloudScript.sql");
+                                bool scriptCompleto = fi.Length > 0;
                                 foreach (FileInfo sr in fi)
                                 {
                                     FileInfo fileDB = new FileInfo(sr.FullName);
@@ -467,6 +474,7 @@ namespace TELTELIN.Sync.App
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    scriptCompleto = false;
 
                                                 }
                                             }
@@ -476,7 +484,7 @@ namespace TELTELIN.Sync.App
 
                                 }
 
-                                SistemaSql.UpdateUsuariosNubeTELTELIN(true, connString);
+                                if (scriptCompleto) SistemaSql.UpdateUsuariosNubeTELTELIN(true, connString);
 
                             }
                             catch (Exception ex)
@@ -511,6 +519,7 @@ namespace TELTELIN.Sync.App
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
                                 FileInfo[] fi = dir.GetFiles("CortesCloudScript.sql");
+                                bool scriptCompleto = fi.Length > 0;
                                 foreach (FileInfo sr in fi)
                                 {
                                     FileInfo fileDB = new FileInfo(sr.FullName);
@@ -535,6 +544,7 @@ namespace TELTELIN.Sync.App
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    scriptCompleto = false;
 
                                                 }
                                             }
@@ -544,7 +554,7 @@ namespace TELTELIN.Sync.App
 
                                 }
 
-                                SistemaSql.UpdateCortesNubeTELTELIN(true, connString);
+                                if (scriptCompleto) SistemaSql.UpdateCortesNubeTELTELIN(true, connString);
 
                             }
                             catch (Exception ex)
@@ -579,6 +589,7 @@ namespace TELTELIN.Sync.App
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
                                 FileInfo[] fi = dir.GetFiles("ProduccionMasaCloudScript.sql");
+                                bool scriptCompleto = fi.Length > 0;
                                 foreach (FileInfo sr in fi)
                                 {
                                     FileInfo fileDB = new FileInfo(sr.FullName);
@@ -603,6 +614,7 @@ namespace TELTELIN.Sync.App
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    scriptCompleto = false;
 
                                                 }
                                             }
@@ -612,7 +624,7 @@ namespace TELTELIN.Sync.App
 
                                 }
 
-                                SistemaSql.UpdatePRODUCCIONMASASRVNUBE(true, connString);
+                                if (scriptCompleto) SistemaSql.UpdatePRODUCCIONMASASRVNUBE(true, connString);
 
                             }
                             catch (Exception ex)
@@ -648,6 +660,7 @@ namespace TELTELIN.Sync.App
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
                                 FileInfo[] fi = dir.GetFiles("SaldoMovCloudScript.sql");
+                                bool scriptCompleto = fi.Length > 0;
                                 foreach (FileInfo sr in fi)
                                 {
                                     FileInfo fileDB = new FileInfo(sr.FullName);
@@ -672,6 +685,7 @@ namespace TELTELIN.Sync.App
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                    scriptCompleto = false;
 
                                                 }
                                             }
@@ -681,7 +695,7 @@ namespace TELTELIN.Sync.App
 
                                 }
 
-                                SistemaSql.UpdateSALDOMOVSRVNUBE(true, connString);
+                                if (scriptCompleto) SistemaSql.UpdateSALDOMOVSRVNUBE(true, connString);
 
                             }
                             catch (Exception ex)
@@ -768,17 +782,23 @@ namespace TELTELIN.Sync.App
                    [" + databaseName + "] SET Single_User WITH Rollback Immediate";
                 OdbcCommand commandd = new OdbcCommand(backupDatabase1, sqlcon);
                 commandd.ExecuteNonQuery();
-                // FILE = 1 takes the first backup set on the media. STATS = 10 reports progress
-                // every 10 percent.
-                string backupDatabase2 = @"RESTORE DATABASE
+                try
+                {
+                    // FILE = 1 takes the first backup set on the media. STATS = 10 reports progress
+                    // every 10 percent.
+                    string backupDatabase2 = @"RESTORE DATABASE
                    [" + databaseName + "] FROM DISK = N'" + backupFile + "' WITH  FILE = 1,  NOUNLOAD,  STATS = 10";
-                OdbcCommand commanddd = new OdbcCommand(backupDatabase2, sqlcon);
-                commanddd.ExecuteNonQuery();
-                // This returns the database to normal shared use after the restore.
-                string backupDatabase3 = @"ALTER DATABASE
+                    OdbcCommand commanddd = new OdbcCommand(backupDatabase2, sqlcon);
+                    commanddd.ExecuteNonQuery();
+                }
+                finally
+                {
+                    // This returns the database to normal shared use after the restore.
+                    string backupDatabase3 = @"ALTER DATABASE
                    [" + databaseName + "] SET Multi_User";
-                OdbcCommand commandddd = new OdbcCommand(backupDatabase3, sqlcon);
-                commandddd.ExecuteNonQuery();
+                    OdbcCommand commandddd = new OdbcCommand(backupDatabase3, sqlcon);
+                    commandddd.ExecuteNonQuery();
+                }
                 Cursor.Current = Cursors.Default;
             }
         }
