@@ -453,7 +453,7 @@ namespace TELTELIN.Sync.App
                     string server = string.Empty;
                     string password = string.Empty;
                     server = this.connString.Substring(0, this.connString.IndexOf(";")).Replace("Data Source=", "").Replace(";", "");
-                    password = this.connString.Substring(this.connString.IndexOf("Password")).Replace("Password=", "");
+                    password = this.connString.IndexOf("Password") >= 0 ? this.connString.Substring(this.connString.IndexOf("Password")).Replace("Password=", "") : string.Empty;
 
                     servidorLabel.Text = server;
                     passwordLabel.Text = password;
