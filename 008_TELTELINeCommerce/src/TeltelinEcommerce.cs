@@ -10,6 +10,7 @@ using TELTELIN.eCommerce.Models;
 using TELTELIN.eCommerce.Woocommerce;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -51,6 +52,10 @@ namespace TELTELIN.eCommerce
                         switch (ecommerce.IDECOMMERCE.Value)
                         {
                             case (int)eCommerceType.mercadolibre:
+                                if (mercadoLibreApi == null)
+                                {
+                                    mercadoLibreApi = new MercadoLibreApi(GetApiUrl(ecommerce, TeltelinEcommerce.teltelinConnectionString));
+                                }
                                 // Mercado Libre tokens are checked and, when due, renewed and
                                 // saved for each active account at start-up.
                                 result.AppendLine(await ValidarTokenMercadoLibre(ecommerce, TeltelinEcommerce.teltelinConnectionString));
@@ -210,11 +215,9 @@ namespace TELTELIN.eCommerce
                                     {
                                         if (productCreated.id > 0)
                                         {
-                                            // Created products are matched back by the main CODIGO
-                                            // against the returned sku. When numeroCodigo is not
-                                            // 1, the sku was taken from another code field, so
-                                            // this match can miss and leave the product unlinked.
-                                            Producto producto = newProductsList.FirstOrDefault(p => p.CODIGO.Equals(productCreated.sku, StringComparison.OrdinalIgnoreCase));
+                                            // Created products are matched back by the code that
+                                            // numeroCodigo selected as the sku.
+                                            Producto producto = newProductsList.FirstOrDefault(p => ObtenerCodigo(p, numeroCodigo)?.Equals(productCreated.sku, StringComparison.OrdinalIgnoreCase) == true);
                                             if (producto != null)
                                             {
                                                 int productoRelacionado = InsertProductoTeltelinEcommerce(producto, productCreated);
@@ -236,9 +239,9 @@ namespace TELTELIN.eCommerce
                                                     WooProduct wooProduct = await wooApi.GetProduct(productCreated.error.data.resource_id.Value);
                                                     if (wooProduct != null)
                                                     {
-                                                        // This match trims CODIGO, unlike the match for
+                                                        // This match trims the code, unlike the match for
                                                         // newly created products above.
-                                                        Producto producto = newProductsList.FirstOrDefault(p => p.CODIGO.Trim().Equals(wooProduct.sku, StringComparison.OrdinalIgnoreCase));
+                                                        Producto producto = newProductsList.FirstOrDefault(p => ObtenerCodigo(p, numeroCodigo)?.Trim().Equals(wooProduct.sku, StringComparison.OrdinalIgnoreCase) == true);
                                                         if (producto != null)
                                                         {
                                                             // Adopted products are linked but not added to
@@ -581,6 +584,19 @@ namespace TELTELIN.eCommerce
             return result;
         }
 
+        private static string ObtenerCodigo(Producto producto, int numeroCodigo)
+        {
+            switch (numeroCodigo)
+            {
+                case 1: return producto.CODIGO;
+                case 2: return producto.CODIGO2;
+                case 3: return producto.CODIGO3;
+                case 4: return producto.CODIGO4;
+                case 5: return producto.CODIGO5;
+                default: return null;
+            }
+        }
+
         private static async Task<WooProduct> ProductoTELTELINToWooProduct(Producto producto, int numeroCodigo, int numeroPrecio, int numeroDecimales, bool sincronizarExistencia, bool sincronizarImagenes = false)
         {
             // The sale fields start as empty strings so a product with no current offer clears any
@@ -693,7 +709,7 @@ namespace TELTELIN.eCommerce
                     // Offer price = regular price minus OFERTAPORC times it, so OFERTAPORC is read
                     // as a fraction, not a percent. With regular_price "100.00" and OFERTAPORC
                     // 0.15, sale_price becomes "85.00".
-                    wooProduct.sale_price = Math.Round(precio - (precio * producto.OFERTAPORC.Value),2).ToString();
+                    wooProduct.sale_price = Math.Round(precio - (precio * producto.OFERTAPORC.Value),2).ToString(CultureInfo.InvariantCulture);
                     wooProduct.date_on_sale_from = producto.OFERTAINICIOF.Value.ToString("yyyy-MM-dd");
                     wooProduct.date_on_sale_to = producto.OFERTAFINF.Value.ToString("yyyy-MM-dd");
                 }
@@ -717,7 +733,7 @@ namespace TELTELIN.eCommerce
                             // becomes 0.12. Price 200 then gives 200 - 24 = 176.00. The sale
                             // window is today until tomorrow, so the job has to run every day to
                             // move the offer along.
-                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA7.Value,2)),2).ToString();
+                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA7.Value,2)),2).ToString(CultureInfo.InvariantCulture);
                             wooProduct.date_on_sale_from = DateTime.Now.ToString("yyyy-MM-dd");
                             wooProduct.date_on_sale_to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                         }
@@ -725,7 +741,7 @@ namespace TELTELIN.eCommerce
                     case DayOfWeek.Monday:
                         if (producto.PORCOFERTADIA1.HasValue && producto.PORCOFERTADIA1.Value > 0)
                         {
-                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA1.Value, 2)), 2).ToString();
+                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA1.Value, 2)), 2).ToString(CultureInfo.InvariantCulture);
                             wooProduct.date_on_sale_from = DateTime.Now.ToString("yyyy-MM-dd");
                             wooProduct.date_on_sale_to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                         }
@@ -733,7 +749,7 @@ namespace TELTELIN.eCommerce
                     case DayOfWeek.Tuesday:
                         if (producto.PORCOFERTADIA2.HasValue && producto.PORCOFERTADIA2.Value > 0)
                         {
-                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA2.Value, 2)), 2).ToString();
+                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA2.Value, 2)), 2).ToString(CultureInfo.InvariantCulture);
                             wooProduct.date_on_sale_from = DateTime.Now.ToString("yyyy-MM-dd");
                             wooProduct.date_on_sale_to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                         }
@@ -741,7 +757,7 @@ namespace TELTELIN.eCommerce
                     case DayOfWeek.Wednesday:
                         if (producto.PORCOFERTADIA3.HasValue && producto.PORCOFERTADIA3.Value > 0)
                         {
-                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA3.Value, 2)), 2).ToString();
+                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA3.Value, 2)), 2).ToString(CultureInfo.InvariantCulture);
                             wooProduct.date_on_sale_from = DateTime.Now.ToString("yyyy-MM-dd");
                             wooProduct.date_on_sale_to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                         }
@@ -749,7 +765,7 @@ namespace TELTELIN.eCommerce
                     case DayOfWeek.Thursday:
                         if (producto.PORCOFERTADIA4.HasValue && producto.PORCOFERTADIA4.Value > 0)
                         {
-                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA4.Value, 2)), 2).ToString();
+                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA4.Value, 2)), 2).ToString(CultureInfo.InvariantCulture);
                             wooProduct.date_on_sale_from = DateTime.Now.ToString("yyyy-MM-dd");
                             wooProduct.date_on_sale_to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                         }
@@ -757,7 +773,7 @@ namespace TELTELIN.eCommerce
                     case DayOfWeek.Friday:
                         if (producto.PORCOFERTADIA5.HasValue && producto.PORCOFERTADIA5.Value > 0)
                         {
-                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA5.Value, 2)), 2).ToString();
+                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA5.Value, 2)), 2).ToString(CultureInfo.InvariantCulture);
                             wooProduct.date_on_sale_from = DateTime.Now.ToString("yyyy-MM-dd");
                             wooProduct.date_on_sale_to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                         }
@@ -765,7 +781,7 @@ namespace TELTELIN.eCommerce
                     case DayOfWeek.Saturday:
                         if (producto.PORCOFERTADIA6.HasValue && producto.PORCOFERTADIA6.Value > 0)
                         {
-                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA6.Value, 2)), 2).ToString();
+                            wooProduct.sale_price = Math.Round(precio - (precio * Math.Round(producto.PORCOFERTADIA6.Value, 2)), 2).ToString(CultureInfo.InvariantCulture);
                             wooProduct.date_on_sale_from = DateTime.Now.ToString("yyyy-MM-dd");
                             wooProduct.date_on_sale_to = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd");
                         }
@@ -980,8 +996,7 @@ namespace TELTELIN.eCommerce
                     switch (plataformaOrigen.IDECOMMERCE.Value)
                     {
                         case (int)eCommerceType.mercadolibre:
-                            // The static mercadoLibreApi is never assigned in the code shown, so
-                            // this call throws when Mercado Libre is the source.
+                            // Uses the static mercadoLibreApi field, which Initialize assigns.
                             publicaciones = await mercadoLibreApi.GetItemsByPublicacionId(ids, plataformaOrigen.USUARIO, plataformaOrigen.ACCESS_TOKEN);
                             break;
                         case (int)eCommerceType.woocommerce:
