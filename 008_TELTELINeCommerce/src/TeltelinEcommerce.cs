@@ -584,6 +584,9 @@ namespace TELTELIN.eCommerce
             return result;
         }
 
+        /// <summary>
+        /// The code field that numeroCodigo (1 to 5) makes the shop sku; null for any other number.
+        /// </summary>
         private static string ObtenerCodigo(Producto producto, int numeroCodigo)
         {
             switch (numeroCodigo)
@@ -616,24 +619,7 @@ namespace TELTELIN.eCommerce
                 wooProduct.id = int.Parse(producto.IDPUBLICACION);
             }
 
-            switch (numeroCodigo)
-            {
-                case 1:
-                    wooProduct.sku = producto.CODIGO;
-                    break;
-                case 2:
-                    wooProduct.sku = producto.CODIGO2;
-                    break;
-                case 3:
-                    wooProduct.sku = producto.CODIGO3;
-                    break;
-                case 4:
-                    wooProduct.sku = producto.CODIGO4;
-                    break;
-                case 5:
-                    wooProduct.sku = producto.CODIGO5;
-                    break;
-            }
+            wooProduct.sku = ObtenerCodigo(producto, numeroCodigo);
 
             switch (numeroPrecio)
             {
