@@ -1,6 +1,6 @@
 #!/bin/bash
-# Starts TELTELIN Sucursales (009) under Mono with the stand-ins of stubs/: the SQL Server
-# stand-in (catalogs POS and NUBE from 001's schema and stubs/seed), the web hosts (cloud API,
+# Starts TELTELIN Sucursales (TELTELIN.Sync.App) under Mono with the stand-ins of stubs/: the SQL Server
+# stand-in (catalogs POS and NUBE from TELTELIN.CapaDatos/Sql/POS.sql and stubs/seed), the web hosts (cloud API,
 # WooCommerce, marketplaces, GoDaddy, address lookup, connectivity proxy) and the San DSN.
 # Without a desktop it runs under Xvfb with trayer as the tray. Data and the program's saved
 # settings live in $DATA (.data by default). Ports: SQL_PORT (1433), WEB_PORT (5080), PROXY_PORT (5081).
@@ -17,7 +17,7 @@ for s in POS NUBE; do
   sed "s|127.0.0.1:5080|127.0.0.1:$WEB_PORT|g; s|Data Source=127.0.0.1;|Data Source=127.0.0.1,$SQL_PORT;|g" stubs/seed/$s.sql > "$DATA/seed/$s.sql"
 done
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServerStub.dll --port $SQL_PORT --data "$DATA/sql" \
-  --schema 001_TELTELINCapaDatos/Sql/POS.sql --seed POS="$DATA/seed/POS.sql" --seed NUBE="$DATA/seed/NUBE.sql" > "$DATA/sql.log" 2>&1 &
+  --schema TELTELIN.CapaDatos/Sql/POS.sql --seed POS="$DATA/seed/POS.sql" --seed NUBE="$DATA/seed/NUBE.sql" > "$DATA/sql.log" 2>&1 &
 dotnet stubs/WebHosts/bin/Debug/net10.0/WebHosts.dll --urls http://127.0.0.1:$WEB_PORT --proxy-port $PROXY_PORT \
   --data "$DATA/web" --cloud-db "$DATA/sql/NUBE.db" > "$DATA/web.log" 2>&1 &
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
@@ -51,5 +51,5 @@ if [ -z "$DISPLAY" ]; then
   sleep 1
 fi
 trayer --edge bottom --align right --widthtype pixel --width 120 --height 24 > /dev/null 2>&1 &
-cd 009_TELTELINSyncApp/bin/Debug/net48
+cd TELTELIN.Sync.App/bin/Debug/net48
 mono TELTELIN.Sync.App.exe

@@ -1,5 +1,5 @@
 // Stand-in (stubs/): the Claro Shop seller API, under /claro/, for the size (stock) calls of
-// 005 ClaroTallaApi: {publicKey}/{signature}/{timestamp}/tallas[/{id}], where signature is the
+// TELTELIN.ClaroShop's ClaroTallaApi: {publicKey}/{signature}/{timestamp}/tallas[/{id}], where signature is the
 // lowercase hex SHA-256 of publicKey + timestamp + privateKey (BaseClaroApi.GetBaseActionUrl).
 //   POST tallas (form)           -> creates a size of a colour: idcolor, sku, talla, ean, estatus, stock
 //   PUT tallas/{transactionid}   -> updates talla, ean, estatus, stock

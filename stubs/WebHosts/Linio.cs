@@ -1,5 +1,5 @@
-// Stand-in (stubs/): the Linio Seller Center API, under /linio/, for the call of 008 LinioApi in
-// job 13: ?Action=ProductUpdate&Format=JSON&Timestamp=..&UserID=..&Version=1.0&Signature=.. with
+// Stand-in (stubs/): the Linio Seller Center API, under /linio/, for the call of TELTELIN.eCommerce's
+// LinioApi in the marketplace stock sync: ?Action=ProductUpdate&Format=JSON&Timestamp=..&UserID=..&Version=1.0&Signature=.. with
 // an XML body <Request><Product><SellerSku/><Quantity/></Product>...</Request>. The signature is
 // checked (HMAC-SHA256 of the sorted, encoded parameters with the user's API key); the update is
 // applied to the kept products and recorded as a finished feed whose id is the RequestId.

@@ -1,5 +1,5 @@
-// Stand-in (stubs/): the Mercado Libre API, under /meli/, for the calls of 008 MercadoLibreApi
-// (jobs 13 and 14): OAuth token renewal (POST oauth/token, grant_type=refresh_token, refresh
+// Stand-in (stubs/): the Mercado Libre API, under /meli/, for the calls of TELTELIN.eCommerce's
+// MercadoLibreApi (marketplace stock sync, token renewal): OAuth token renewal (POST oauth/token, grant_type=refresh_token, refresh
 // tokens are single use) and listings (GET items?ids=), answering with the Bearer token's
 // seller. Test hook: POST /_admin/meli/grants {"user_id", "refresh_token",
 // "access_token"?, "client_id"?, "client_secret"?} registers an account's authorisation, as the

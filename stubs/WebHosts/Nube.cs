@@ -1,7 +1,7 @@
 // Stand-in (stubs/): the TELTELIN cloud REST API (TBASISTEMA.URLSRVNUBE), at /api/..., for the
-// calls of the 006 services AlmacenService and CompraService (the transfers and purchases the
+// calls of the TELTELIN.Client.Api services AlmacenService and CompraService (the transfers and purchases the
 // cloud sync downloads). It answers from the cloud database: the SQLite file of catalog NUBE that
-// the SQL Server stand-in serves (--cloud-db PATH), with the tables and columns of 001's SQL.
+// the SQL Server stand-in serves (--cloud-db PATH), with the tables and columns of TELTELIN.CapaDatos/Sql/POS.sql.
 // Replies are the entities as Web API writes them (property = column); errors {"Message": ...}.
 using System.Globalization;
 using System.Text.Json.Nodes;

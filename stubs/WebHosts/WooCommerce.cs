@@ -1,5 +1,5 @@
 // Stand-in (stubs/): the WooCommerce REST API v3 of the TELTELIN eCommerce shop, for the calls of
-// 008 WooCommerceApi. Served under /woo/wp-json/wc/v3/ and, because the client's request paths
+// TELTELIN.eCommerce's WooCommerceApi. Served under /woo/wp-json/wc/v3/ and, because the client's request paths
 // start with "/", also under /wp-json/wc/v3/. Keys: consumer_key/consumer_secret in the query
 // string; with --woo-keys ck:cs only that pair is valid, else any non-empty pair.
 // Keeps products, variations, categories and orders, assigns ids, checks sku uniqueness,

@@ -1,6 +1,6 @@
 #!/bin/bash
 # Stand-in for the San point-of-sale database: creates a small SQLite San database with the
-# tables the 004 readers (Valvatro.San.DataAccess) query over the ODBC DSN: Mnlus, Inve<tienda>
+# tables the Valvatro.San.DataAccess readers query over the ODBC DSN: Mnlus, Inve<tienda>
 # for each store or warehouse number given, and V<MMYYYY>/DV<MMYYYY> for each month given.
 # Column types follow the readers' Get calls through the SQLite ODBC driver: SMALLINT is read
 # with GetInt16, DOUBLE with GetDouble, INTEGER with GetInt32, DATETIME with GetDateTime.

@@ -1,5 +1,5 @@
 -- Start data of the SQL Server stand-in: the rows the cloud catalog NUBE holds when the stand-in
--- creates it from 001_TELTELINCapaDatos/Sql/POS.sql (the cloud has the branch tables too).
+-- creates it from TELTELIN.CapaDatos/Sql/POS.sql (the cloud has the branch tables too).
 -- Plain T-SQL INSERTs. Identity ids are left to the database, so on an empty catalog each row
 -- gets the id written beside it. Products, stock and the other synced rows arrive by sync.
 

@@ -1,5 +1,5 @@
 -- Start data of the SQL Server stand-in: the rows the branch catalog POS holds when the stand-in
--- creates it from 001_TELTELINCapaDatos/Sql/POS.sql. Plain T-SQL INSERTs. Identity ids are left
+-- creates it from TELTELIN.CapaDatos/Sql/POS.sql. Plain T-SQL INSERTs. Identity ids are left
 -- to the database, so on an empty catalog each row gets the id written beside it.
 -- The system row points this terminal at this machine: the cloud catalog NUBE on the same
 -- stand-in, the cloud API and the shop and marketplace stand-ins on port 5080.

@@ -13,7 +13,7 @@ using Xunit;
 namespace TELTELIN.Tests
 {
     /// <summary>
-    /// Jobs 2, 8 and 16: "Guardar", "Actualizar BD local" and the small controls of the running program.
+    /// "Guardar", "Actualizar BD local" and the small controls of the running program.
     /// </summary>
     [Collection("Programa")]
     public class ConfiguracionTests

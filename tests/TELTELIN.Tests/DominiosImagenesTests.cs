@@ -7,7 +7,7 @@ using Xunit;
 namespace TELTELIN.Tests
 {
     /// <summary>
-    /// Job 9: the domain DNS update (GoDaddy stand-in, public-address lookup stand-in), and job 15:
+    /// The domain DNS update (GoDaddy stand-in, public-address lookup stand-in), and the
     /// product images loaded by code from a folder.
     /// </summary>
     [Collection("Programa")]

@@ -7,7 +7,7 @@ using Xunit;
 namespace TELTELIN.Tests
 {
     /// <summary>
-    /// Jobs 10, 11 and 12: TELTELIN eCommerce catalogue, stock and orders against the WooCommerce
+    /// TELTELIN eCommerce catalogue, stock and orders against the WooCommerce
     /// stand-in, as the timers and buttons of Main run them.
     /// </summary>
     [Collection("Programa")]

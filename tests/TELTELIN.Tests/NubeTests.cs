@@ -5,7 +5,7 @@ using Xunit;
 namespace TELTELIN.Tests
 {
     /// <summary>
-    /// Jobs 3, 4 and 5: provisioning, cloud sync between catalogs POS (branch 1) and NUBE, the
+    /// Provisioning, cloud sync between catalogs POS (branch 1) and NUBE, the
     /// transfers and purchases the cloud API holds for the branch, and deprovisioning.
     /// </summary>
     [Collection("Programa")]

@@ -10,8 +10,8 @@ using Xunit;
 namespace TELTELIN.Tests
 {
     /// <summary>
-    /// Job 13: the stock of a Mercado Libre listing reaches the product's listings on the other
-    /// active platforms (Linio, Claro Shop stand-ins) even when the shop refuses it; job 14: the
+    /// The stock of a Mercado Libre listing reaches the product's listings on the other
+    /// active platforms (Linio, Claro Shop stand-ins) even when the shop refuses it; and the
     /// forced renewal of the Mercado Libre token with its button.
     /// </summary>
     [Collection("Programa")]

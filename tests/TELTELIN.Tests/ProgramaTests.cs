@@ -9,7 +9,7 @@ using Xunit;
 namespace TELTELIN.Tests
 {
     /// <summary>
-    /// Job 1: the program's own start (Program.Main) shows system row 1's branch and terminal type,
+    /// The program's own start (Program.Main) shows system row 1's branch and terminal type,
     /// opens from the tray, hides on close, and "Salir" after a cloud sync ends its message loop
     /// with the tray icon taken down.
     /// </summary>

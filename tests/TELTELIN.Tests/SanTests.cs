@@ -7,7 +7,7 @@ using Xunit;
 namespace TELTELIN.Tests
 {
     /// <summary>
-    /// Jobs 6 and 7: San stock and sales import through the San DSN (a SQLite San database made
+    /// San stock and sales import through the San DSN (a SQLite San database made
     /// by stubs/san/crear_bd_san.sh and copied by the VSS stand-in) into the POS database.
     /// </summary>
     [Collection("Programa")]
