@@ -30,8 +30,7 @@ namespace TELTELIN.Sync.App
         {
             try
             {
-                System.Version ve = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-                string version = ve.ToString();
+                string version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 StringBuilder connBuilder = new StringBuilder();
                 connBuilder.Append("Data Source=");
                 connBuilder.Append(servidorLabel.Text);
@@ -131,7 +130,7 @@ namespace TELTELIN.Sync.App
                 // are inserted. Any other value means the row already exists and is updated.
                 if (nubeConfig.IDNUBECONFIG == 0)
                 {
-                    int registros = NubeConfigSql.Insert(nubeConfig, connBuilder.ToString());
+                    NubeConfigSql.Insert(nubeConfig, connBuilder.ToString());
                     esPrimeraConexion = false;
                 }
                 else
@@ -156,7 +155,7 @@ namespace TELTELIN.Sync.App
                         }
                         else
                         {
-                            int registros = NubeConfigSql.Update(nubeConfig, connBuilder.ToString());
+                            NubeConfigSql.Update(nubeConfig, connBuilder.ToString());
                             esPrimeraConexion = false;
                         }
                     }
@@ -164,7 +163,7 @@ namespace TELTELIN.Sync.App
                     {
                         // When the connection did not change, the form values always overwrite the
                         // stored row.
-                        int registros = NubeConfigSql.Update(nubeConfig, connBuilder.ToString());
+                        NubeConfigSql.Update(nubeConfig, connBuilder.ToString());
                     }
                 }
 
@@ -217,13 +216,11 @@ namespace TELTELIN.Sync.App
                                 // GetFiles with an exact name returns zero or one file from the
                                 // program folder. If the file is missing the loop does not run,
                                 // and the flag below is not set.
-                                FileInfo[] fi = dir.GetFiles("VentasCloudScript.sql");
-                                bool scriptCompleto = fi.Length > 0;
-                                foreach (FileInfo sr in fi)
+                                FileInfo[] archivos = dir.GetFiles("VentasCloudScript.sql");
+                                bool scriptCompleto = archivos.Length > 0;
+                                foreach (FileInfo archivo in archivos)
                                 {
-                                    FileInfo fileDB = new FileInfo(sr.FullName);
-                                    string script = fileDB.OpenText().ReadToEnd();
-                                    string[] separators = { "\r\nGO\r\n" };
+                                    string script = archivo.OpenText().ReadToEnd();
                                     // GO is a batch separator understood by client tools, not by
                                     // SQL Server, so the script is split on lines that hold only
                                     // GO, in any case. Multiline makes ^ and $ match at each line.
@@ -306,13 +303,11 @@ namespace TELTELIN.Sync.App
                             {
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
-                                FileInfo[] fi = dir.GetFiles("CajaMovCloudScript.sql");
-                                bool scriptCompleto = fi.Length > 0;
-                                foreach (FileInfo sr in fi)
+                                FileInfo[] archivos = dir.GetFiles("CajaMovCloudScript.sql");
+                                bool scriptCompleto = archivos.Length > 0;
+                                foreach (FileInfo archivo in archivos)
                                 {
-                                    FileInfo fileDB = new FileInfo(sr.FullName);
-                                    string script = fileDB.OpenText().ReadToEnd();
-                                    string[] separators = { "\r\nGO\r\n" };
+                                    string script = archivo.OpenText().ReadToEnd();
                                     IEnumerable<string> commands = Regex.Split(script,
                                                                   @"^\s*GO\s*$",
                                                                     RegexOptions.Multiline | RegexOptions.IgnoreCase);
@@ -377,13 +372,11 @@ namespace TELTELIN.Sync.App
                             {
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
-                                FileInfo[] fi = dir.GetFiles("ComprasCloudScript.sql");
-                                bool scriptCompleto = fi.Length > 0;
-                                foreach (FileInfo sr in fi)
+                                FileInfo[] archivos = dir.GetFiles("ComprasCloudScript.sql");
+                                bool scriptCompleto = archivos.Length > 0;
+                                foreach (FileInfo archivo in archivos)
                                 {
-                                    FileInfo fileDB = new FileInfo(sr.FullName);
-                                    string script = fileDB.OpenText().ReadToEnd();
-                                    string[] separators = { "\r\nGO\r\n" };
+                                    string script = archivo.OpenText().ReadToEnd();
                                     IEnumerable<string> commands = Regex.Split(script,
                                                                   @"^\s*GO\s*$",
                                                                     RegexOptions.Multiline | RegexOptions.IgnoreCase);
@@ -448,13 +441,11 @@ namespace TELTELIN.Sync.App
                             {
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
-                                FileInfo[] fi = dir.GetFiles("UsuariosCloudScript.sql");
-                                bool scriptCompleto = fi.Length > 0;
-                                foreach (FileInfo sr in fi)
+                                FileInfo[] archivos = dir.GetFiles("UsuariosCloudScript.sql");
+                                bool scriptCompleto = archivos.Length > 0;
+                                foreach (FileInfo archivo in archivos)
                                 {
-                                    FileInfo fileDB = new FileInfo(sr.FullName);
-                                    string script = fileDB.OpenText().ReadToEnd();
-                                    string[] separators = { "\r\nGO\r\n" };
+                                    string script = archivo.OpenText().ReadToEnd();
                                     IEnumerable<string> commands = Regex.Split(script,
                                                                   @"^\s*GO\s*$",
                                                                     RegexOptions.Multiline | RegexOptions.IgnoreCase);
@@ -518,13 +509,11 @@ namespace TELTELIN.Sync.App
                             {
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
-                                FileInfo[] fi = dir.GetFiles("CortesCloudScript.sql");
-                                bool scriptCompleto = fi.Length > 0;
-                                foreach (FileInfo sr in fi)
+                                FileInfo[] archivos = dir.GetFiles("CortesCloudScript.sql");
+                                bool scriptCompleto = archivos.Length > 0;
+                                foreach (FileInfo archivo in archivos)
                                 {
-                                    FileInfo fileDB = new FileInfo(sr.FullName);
-                                    string script = fileDB.OpenText().ReadToEnd();
-                                    string[] separators = { "\r\nGO\r\n" };
+                                    string script = archivo.OpenText().ReadToEnd();
                                     IEnumerable<string> commands = Regex.Split(script,
                                                                   @"^\s*GO\s*$",
                                                                     RegexOptions.Multiline | RegexOptions.IgnoreCase);
@@ -588,13 +577,11 @@ namespace TELTELIN.Sync.App
                             {
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
-                                FileInfo[] fi = dir.GetFiles("ProduccionMasaCloudScript.sql");
-                                bool scriptCompleto = fi.Length > 0;
-                                foreach (FileInfo sr in fi)
+                                FileInfo[] archivos = dir.GetFiles("ProduccionMasaCloudScript.sql");
+                                bool scriptCompleto = archivos.Length > 0;
+                                foreach (FileInfo archivo in archivos)
                                 {
-                                    FileInfo fileDB = new FileInfo(sr.FullName);
-                                    string script = fileDB.OpenText().ReadToEnd();
-                                    string[] separators = { "\r\nGO\r\n" };
+                                    string script = archivo.OpenText().ReadToEnd();
                                     IEnumerable<string> commands = Regex.Split(script,
                                                                   @"^\s*GO\s*$",
                                                                     RegexOptions.Multiline | RegexOptions.IgnoreCase);
@@ -659,13 +646,11 @@ namespace TELTELIN.Sync.App
                             {
                                 string pathApp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 DirectoryInfo dir = new DirectoryInfo(pathApp);
-                                FileInfo[] fi = dir.GetFiles("SaldoMovCloudScript.sql");
-                                bool scriptCompleto = fi.Length > 0;
-                                foreach (FileInfo sr in fi)
+                                FileInfo[] archivos = dir.GetFiles("SaldoMovCloudScript.sql");
+                                bool scriptCompleto = archivos.Length > 0;
+                                foreach (FileInfo archivo in archivos)
                                 {
-                                    FileInfo fileDB = new FileInfo(sr.FullName);
-                                    string script = fileDB.OpenText().ReadToEnd();
-                                    string[] separators = { "\r\nGO\r\n" };
+                                    string script = archivo.OpenText().ReadToEnd();
                                     IEnumerable<string> commands = Regex.Split(script,
                                                                   @"^\s*GO\s*$",
                                                                     RegexOptions.Multiline | RegexOptions.IgnoreCase);
@@ -760,44 +745,44 @@ namespace TELTELIN.Sync.App
         /// This restores a backup over the named database. The connection must already be open, and
         /// the using block disposes it on return, so the caller cannot reuse it.
         /// </summary>
-        private void Restore(OdbcConnection sqlcon, string DatabaseFullPath, string backUpPath)
+        private void Restore(OdbcConnection sqlcon, string nombreBaseDatos, string backUpPath)
         {
 
             using (sqlcon)
             {
                 // Closing brackets are doubled so the name stays inside its [ ] quoting: my]db
                 // becomes my]]db. A null name becomes empty.
-                string databaseName = (DatabaseFullPath ?? string.Empty).Replace("]", "]]");
+                string databaseName = (nombreBaseDatos ?? string.Empty).Replace("]", "]]");
                 // Single quotes are doubled so the path stays inside its N'...' literal:
                 // O'Brien.bak becomes O''Brien.bak.
                 string backupFile = (backUpPath ?? string.Empty).Replace("'", "''");
                 // Switching to master first keeps this session from holding the target database,
                 // which the restore needs to replace.
-                string backupDatabase = "USE master";
-                OdbcCommand command = new OdbcCommand(backupDatabase, sqlcon);
-                command.ExecuteNonQuery();
+                string usarMaster = "USE master";
+                OdbcCommand comandoUsarMaster = new OdbcCommand(usarMaster, sqlcon);
+                comandoUsarMaster.ExecuteNonQuery();
                 // Single-user mode with ROLLBACK IMMEDIATE disconnects every other session and
                 // rolls back their open transactions, so the restore can take exclusive use.
-                string backupDatabase1 = @"ALTER DATABASE
+                string modoUnUsuario = @"ALTER DATABASE
                    [" + databaseName + "] SET Single_User WITH Rollback Immediate";
-                OdbcCommand commandd = new OdbcCommand(backupDatabase1, sqlcon);
-                commandd.ExecuteNonQuery();
+                OdbcCommand comandoUnUsuario = new OdbcCommand(modoUnUsuario, sqlcon);
+                comandoUnUsuario.ExecuteNonQuery();
                 try
                 {
                     // FILE = 1 takes the first backup set on the media. STATS = 10 reports progress
                     // every 10 percent.
-                    string backupDatabase2 = @"RESTORE DATABASE
+                    string restaurarBd = @"RESTORE DATABASE
                    [" + databaseName + "] FROM DISK = N'" + backupFile + "' WITH  FILE = 1,  NOUNLOAD,  STATS = 10";
-                    OdbcCommand commanddd = new OdbcCommand(backupDatabase2, sqlcon);
-                    commanddd.ExecuteNonQuery();
+                    OdbcCommand comandoRestaurar = new OdbcCommand(restaurarBd, sqlcon);
+                    comandoRestaurar.ExecuteNonQuery();
                 }
                 finally
                 {
                     // This returns the database to normal shared use after the restore.
-                    string backupDatabase3 = @"ALTER DATABASE
+                    string modoMultiUsuario = @"ALTER DATABASE
                    [" + databaseName + "] SET Multi_User";
-                    OdbcCommand commandddd = new OdbcCommand(backupDatabase3, sqlcon);
-                    commandddd.ExecuteNonQuery();
+                    OdbcCommand comandoMultiUsuario = new OdbcCommand(modoMultiUsuario, sqlcon);
+                    comandoMultiUsuario.ExecuteNonQuery();
                 }
                 Cursor.Current = Cursors.Default;
             }
