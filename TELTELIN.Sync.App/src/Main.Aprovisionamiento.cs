@@ -631,8 +631,8 @@ namespace TELTELIN.Sync.App
                 try
                 {
                     // Keeps the current cloud sync state and checkbox value so they can be put
-                    // back after provisioning. Lines 580-581 overwrite both, so this copy must be
-                    // taken first.
+                    // back after provisioning. The two assignments below overwrite both, so this copy
+                    // must be taken first.
                     bool esRalveTiaHabilitadoIn = esRalveTiaHabilitado;
                     bool habilitarRalveTiaSync = this.habilitarRalveTiaSyncCheck.Checked;
 

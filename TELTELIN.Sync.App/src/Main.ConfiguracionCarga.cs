@@ -21,9 +21,8 @@ namespace TELTELIN.Sync.App
 {
     public partial class Main : Form
     {
-        async Task<bool> _bwRalveTia_DoWork()
+        async Task<bool> SincronizarTablasRalveTia()
         {
-            var isBusy = true;
             try
             {
                 // Cloud sync runs only when the flag holds exactly 1. A null or any other value
@@ -37,8 +36,6 @@ namespace TELTELIN.Sync.App
                     // ProductosProveedores are download only on both kinds of terminal.
                     if (!esTerminalTipoServidor)
                     {
-                        var existenciaClientScopeVersion_1_0 = $@"{nameof(TerminalType.Sucursal)}-{sistema.IdSucursal}_{SqlSync.ExistenciaScopeVersion_1_0}";
-                        
                         // All table syncs run inside Invoke on the UI thread, so each Sincronizar
                         // call finishes and logs its row before the next one starts, and this task
                         // waits until the whole sequence is done. The order of the lines is the
@@ -107,10 +104,10 @@ namespace TELTELIN.Sync.App
                     // they see the data just synchronized.
                     if(esTransferenciasHabilitado)
                     {
-                        var checkTraspasosResult = await CheckTraspasos();
+                        await CheckTraspasos();
                     }
                     // Actualiza la fecha del último sync de este terminal hacia sucursales
-                    var result = TELTELIN.CapaDatos.SistemaSql.UpdateUltimaActualizacionSync(DateTime.Now, connString);
+                    TELTELIN.CapaDatos.SistemaSql.UpdateUltimaActualizacionSync(DateTime.Now, connString);
                 }
                 // Called off the UI thread, only the button is re-enabled. The frequency control
                 // and the tray icon are updated only when this already runs on the UI thread.
@@ -140,7 +137,7 @@ namespace TELTELIN.Sync.App
                 }));
             }
             // Every path that reaches the end returns false.
-            return isBusy = false;
+            return false;
         }
 
         /// <summary>
@@ -422,10 +419,9 @@ namespace TELTELIN.Sync.App
                 // Password only accepts a SecureString, so the configured password is copied into
                 // one character by character.
                 System.Security.SecureString ssPwd = new System.Security.SecureString();
-                string pwd = password;
-                for (var i = 0; i < pwd.Length; i++)
+                for (var i = 0; i < password.Length; i++)
                 {
-                    ssPwd.AppendChar(pwd[i]);
+                    ssPwd.AppendChar(password[i]);
                 }
                 p.StartInfo.Password = ssPwd;
                 p.Start();

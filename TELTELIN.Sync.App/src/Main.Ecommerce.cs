@@ -68,7 +68,7 @@ namespace TELTELIN.Sync.App
                 .Where(p => p.IDECOMMERCE == origen && p.IDPRODUCTO.HasValue).Select(p => p.IDPRODUCTO.Value).Distinct().ToArray();
             int[] destinos = EcommerceConectadoSql.GetAllPlataformasActivas(connString)
                 .Where(p => p.IDECOMMERCE.HasValue && p.IDECOMMERCE != origen).Select(p => p.IDECOMMERCE.Value).Distinct().ToArray();
-            AgregarReporteEcommerce(await TeltelinEcommerce.SinronizarExistenciasPlataformas(productoIds, origen, destinos, connString));
+            AgregarReporteEcommerce(await TeltelinEcommerce.SincronizarExistenciasPlataformas(productoIds, origen, destinos, connString));
         }
 
         /// <summary>

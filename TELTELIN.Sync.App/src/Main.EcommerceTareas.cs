@@ -193,10 +193,7 @@ namespace TELTELIN.Sync.App
                 FileInfo[] txtFiles = txtDirectory.GetFiles(fileName);
                 foreach (FileInfo txtFile in txtFiles)
                 {
-
-                    FileInfo txtFileInfo = new FileInfo(txtFile.FullName);
-
-                    fileContent = txtFileInfo.OpenText().ReadToEnd();
+                    fileContent = txtFile.OpenText().ReadToEnd();
                 }
             }
             catch (Exception exc)
@@ -308,13 +305,13 @@ namespace TELTELIN.Sync.App
         private bool CheckSanDetails()
         {
             bool _response = false;
-            string _conn = Properties.Settings.Default.DSN;
+            string dsn = Properties.Settings.Default.DSN;
             int _sucursalId = Properties.Settings.Default.SucursalSanId;
             int _frec = Properties.Settings.Default.FrencueciaSyncSan;
 
             // A frequency of zero counts as incomplete settings, just like an empty DSN or branch
             // id of zero.
-            if (string.IsNullOrEmpty(_conn) || _sucursalId == 0 || _frec == 0)
+            if (string.IsNullOrEmpty(dsn) || _sucursalId == 0 || _frec == 0)
                 _response = false;
             else
                 _response = true;

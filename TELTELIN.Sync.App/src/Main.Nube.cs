@@ -34,7 +34,7 @@ namespace TELTELIN.Sync.App
             trayIcon.Icon = new System.Drawing.Icon(GetType(), "sync_active.ico");
             try
             {
-                await Task.Run(() => _bwRalveTia_DoWork());
+                await Task.Run(() => SincronizarTablasRalveTia());
             }
             finally
             {

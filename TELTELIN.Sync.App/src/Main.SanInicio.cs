@@ -472,7 +472,7 @@ namespace TELTELIN.Sync.App
                     this.sistema.RalveTiaConnString, 
                     this.sistema.IdSucursal.Value, 
                     this.sistema.IdAplicacion.Value,
-                    6,21,
+                    (int)SqlSync.ApplicationType.PuntoVenta, (int)SqlSync.ApplicationFunctionalAreaFlag.PuntoVenta,
                     false, false, false, false ,
                     false, false, false, false,
                     false, false, false, false,

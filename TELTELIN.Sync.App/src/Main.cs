@@ -445,18 +445,18 @@ namespace TELTELIN.Sync.App
 
                 // Splitting the connection string assumes "Data Source=" is the first key and
                 // "Password=" the last one. For "Data Source=TELTELIN01;Initial Catalog=Db;User
-                // ID=u;Password=p1", server becomes "TELTELIN01" and password becomes "p1". A
+                // ID=u;Password=p1", server becomes "TELTELIN01" and passwordSql becomes "p1". A
                 // string without ";" makes IndexOf return -1, and Substring then throws. That
                 // exception lands in the outer catch and stops the rest of the setup.
                 if (!string.IsNullOrEmpty(connString))
                 {
                     string server = string.Empty;
-                    string password = string.Empty;
+                    string passwordSql = string.Empty;
                     server = this.connString.Substring(0, this.connString.IndexOf(";")).Replace("Data Source=", "").Replace(";", "");
-                    password = this.connString.IndexOf("Password") >= 0 ? this.connString.Substring(this.connString.IndexOf("Password")).Replace("Password=", "") : string.Empty;
+                    passwordSql = this.connString.IndexOf("Password") >= 0 ? this.connString.Substring(this.connString.IndexOf("Password")).Replace("Password=", "") : string.Empty;
 
                     servidorLabel.Text = server;
-                    passwordLabel.Text = password;
+                    passwordLabel.Text = passwordSql;
                 }
 
                 #endregion

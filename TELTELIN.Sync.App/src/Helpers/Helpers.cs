@@ -30,8 +30,7 @@ namespace TELTELIN.Sync.App.Helpers
 	        FileInfo[] rgFiles = di.GetFiles(fileName);
 	        foreach (FileInfo fi in rgFiles)
 	        {
-	            FileInfo fileInfo = new FileInfo(fi.FullName);
-	            string script = fileInfo.OpenText().ReadToEnd();
+	            string script = fi.OpenText().ReadToEnd();
 	            // Placeholders are replaced as text before execution: the application id goes in
 	            // as a quoted string literal, the branch id as a bare number.
 	            script = script.Replace("@IdAplicacion", "'" + appId.ToString() + "'")
@@ -116,18 +115,18 @@ namespace TELTELIN.Sync.App.Helpers
         }
 
         /// <summary>
-        /// smptTuple is host, port, user and password. emailInfoTuple is from, to, comma-separated
+        /// smtpTuple is host, port, user and password. emailInfoTuple is from, to, comma-separated
         /// CC, subject, HTML body and attachment file name.
         /// </summary>
-        public static bool SendEmailWithAttachment(string sb, Tuple<string, int, string, string> smptTuple, Tuple<string,string,string,string, string, string> emailInfoTuple)
+        public static bool SendEmailWithAttachment(string contenidoCsv, Tuple<string, int, string, string> smtpTuple, Tuple<string,string,string,string, string, string> emailInfoTuple)
         {
             bool result = false;
             try
             {
-                var host = smptTuple.Item1;
-                var port = smptTuple.Item2;
-                var username = smptTuple.Item3;
-                var password = smptTuple.Item4;
+                var host = smtpTuple.Item1;
+                var port = smtpTuple.Item2;
+                var username = smtpTuple.Item3;
+                var password = smtpTuple.Item4;
                 var from = emailInfoTuple.Item1;
                 var to = emailInfoTuple.Item2;
                 var cc = emailInfoTuple.Item3;
@@ -136,7 +135,7 @@ namespace TELTELIN.Sync.App.Helpers
                 var namefile = emailInfoTuple.Item6;
 
                 // The attachment reads from this stream, so Send must finish inside this block.
-                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(sb.ToString())))
+                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(contenidoCsv)))
                 {
                     MailMessage messageObj = new MailMessage();
                     MailAddress toAddress = new MailAddress(to);
