@@ -227,7 +227,6 @@ namespace TELTELIN.Client.Api
 
                 if (response.IsSuccessStatusCode)
                 {
-                    result = new SaldoBLLResult();
                     result = await response.Content.ReadAsAsync<SaldoBLLResult>();
                 }
                 else

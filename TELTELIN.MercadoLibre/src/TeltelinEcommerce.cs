@@ -865,7 +865,7 @@ namespace TELTELIN.MercadoLibre
         /// local products. Unlike the other methods, it loads the platforms and builds fresh
         /// clients in locals that shadow the static fields, so it does not depend on Initialize.
         /// </summary>
-        public static async Task<string> SinronizarExistenciasPlataformas(int[] productoTeltelinIds, int ecommerceOrigenId, int[] ecommerceDestino, string teltelinConnectionString)
+        public static async Task<string> SincronizarExistenciasPlataformas(int[] productoTeltelinIds, int ecommerceOrigenId, int[] ecommerceDestino, string teltelinConnectionString)
         {
             StringBuilder result = new StringBuilder();
             try

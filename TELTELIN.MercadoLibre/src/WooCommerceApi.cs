@@ -19,11 +19,11 @@ namespace TELTELIN.MercadoLibre
 		private readonly string consumerKey = string.Empty;
 		private string endpoint = "/wc-auth/v1/authorize";
 		private string redirectUri = "http://localhost:28787/";
-		public WooCommerceApi(string url, string cs, string ck)
+		public WooCommerceApi(string url, string consumerSecret, string consumerKey)
 		{
 			this.url = url;
-			consumerSecret = cs;
-			consumerKey = ck;
+			this.consumerSecret = consumerSecret;
+			this.consumerKey = consumerKey;
 
 			_client = new HttpClient();
 			_client.BaseAddress = new Uri(url);

@@ -101,10 +101,10 @@ namespace TELTELIN.eCommerce
 
                 request.Append("]}");
 
-                var httpContent = new StringContent(request.ToString(), UnicodeEncoding.UTF8, "application/json");
+                var httpContent = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
 
                 string requestUrl = string.Empty;
-                requestUrl = string.Format(@"products/batch");
+                requestUrl = @"products/batch";
                 HttpClient httpClient = new HttpClient();
                 httpClient.BaseAddress = new Uri(url);
                 httpClient.DefaultRequestHeaders.Accept.Clear();

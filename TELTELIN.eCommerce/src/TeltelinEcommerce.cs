@@ -1011,7 +1011,7 @@ namespace TELTELIN.eCommerce
         /// not depend on Initialize. Only Mercado Libre as the source fills any update lists; any
         /// other source finds nothing to send.
         /// </summary>
-        public static async Task<string> SinronizarExistenciasPlataformas(int[] productoTeltelinIds, int ecommerceOrigenId, int[] ecommerceDestino, string teltelinConnectionString)
+        public static async Task<string> SincronizarExistenciasPlataformas(int[] productoTeltelinIds, int ecommerceOrigenId, int[] ecommerceDestino, string teltelinConnectionString)
         {
             StringBuilder result = new StringBuilder();
             try

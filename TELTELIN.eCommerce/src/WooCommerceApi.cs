@@ -34,11 +34,11 @@ namespace TELTELIN.eCommerce
         /// url becomes the base address for every relative request path. It must be an absolute
         /// URI, or the Uri constructor throws.
         /// </summary>
-        public WooCommerceApi(string url, string cs, string ck)
+        public WooCommerceApi(string url, string consumerSecret, string consumerKey)
         {
             this.url = url;
-            consumerSecret = cs;
-            consumerKey = ck;
+            this.consumerSecret = consumerSecret;
+            this.consumerKey = consumerKey;
 
             _client = new HttpClient();
             _client.BaseAddress = new Uri(url);
@@ -72,9 +72,9 @@ namespace TELTELIN.eCommerce
                 HttpListenerContext context = await myListener.GetContextAsync();
                 HttpListenerResponse response = context.Response;
                 // The reply page redirects the browser after 10 seconds.
-                string responseString = string.Format("<html><head><meta http-equiv='refresh' content='10;url=https://www.tienda.example'></head><body>Por favor regresa a la app</body></html>", new object[0]);
+                string responseString = "<html><head><meta http-equiv='refresh' content='10;url=https://www.tienda.example'></head><body>Por favor regresa a la app</body></html>";
                 byte[] buffer = Encoding.UTF8.GetBytes(responseString);
-                response.ContentLength64 = (long)buffer.Length;
+                response.ContentLength64 = buffer.Length;
                 System.IO.Stream responseOutput = response.OutputStream;
                 // The listener is stopped only after the reply is written, so the browser receives
                 // the page before the port closes.
@@ -129,7 +129,7 @@ namespace TELTELIN.eCommerce
                     result = JsonConvert.DeserializeObject<WooProduct>(json);
                     // Count with an always-true predicate just tests for at least one image. The
                     // first image's src becomes picture_url.
-                    if (result.images != null && result.images.Count((WooImage i) => true) > 0)
+                    if (result.images != null && result.images.Length > 0)
                     {
                         result.picture_url = result.images[0].src;
                     }
@@ -379,7 +379,7 @@ namespace TELTELIN.eCommerce
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 // timeout is read as minutes, not seconds. A value of 0 makes every request fail
                 // immediately.
-                httpClient.Timeout = TimeSpan.FromMinutes((double)timeout);
+                httpClient.Timeout = TimeSpan.FromMinutes(timeout);
                 var response = await httpClient.PostAsync(requestUrl, httpContent);
                 if (response.IsSuccessStatusCode)
                 {
@@ -446,7 +446,7 @@ namespace TELTELIN.eCommerce
                             WooProduct item = result[i];
                             // Each result gets picture_url from its first image, when there is
                             // one.
-                            if (item.images != null && item.images.Count((WooImage img) => true) > 0)
+                            if (item.images != null && item.images.Length > 0)
                             {
                                 item.picture_url = item.images[0].src;
                             }
@@ -633,7 +633,7 @@ namespace TELTELIN.eCommerce
                 httpClient.DefaultRequestHeaders.Accept.Clear();
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 // httpTimeout is in minutes, as in the other batch methods.
-                httpClient.Timeout = TimeSpan.FromMinutes((double)httpTimeout);
+                httpClient.Timeout = TimeSpan.FromMinutes(httpTimeout);
                 HttpResponseMessage response = await httpClient.PostAsync(requestUrl, httpContent);
                 if (response.IsSuccessStatusCode)
                 {
@@ -686,7 +686,7 @@ namespace TELTELIN.eCommerce
                 httpClient.BaseAddress = new Uri(url);
                 httpClient.DefaultRequestHeaders.Accept.Clear();
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                httpClient.Timeout = TimeSpan.FromMinutes((double)timeout);
+                httpClient.Timeout = TimeSpan.FromMinutes(timeout);
                 HttpResponseMessage response = await httpClient.PostAsync(requestUrl, httpContent);
                 if (response.IsSuccessStatusCode)
                 {
@@ -741,7 +741,7 @@ namespace TELTELIN.eCommerce
                 httpClient.BaseAddress = new Uri(url);
                 httpClient.DefaultRequestHeaders.Accept.Clear();
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                httpClient.Timeout = TimeSpan.FromMinutes((double)timeout);
+                httpClient.Timeout = TimeSpan.FromMinutes(timeout);
                 HttpResponseMessage response = await httpClient.PostAsync(requestUrl, httpContent);
                 if (response.IsSuccessStatusCode)
                 {
@@ -1200,7 +1200,7 @@ namespace TELTELIN.eCommerce
                 httpClient.BaseAddress = new Uri(url);
                 httpClient.DefaultRequestHeaders.Accept.Clear();
                 httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                httpClient.Timeout = TimeSpan.FromMinutes((double)httpTimeout);
+                httpClient.Timeout = TimeSpan.FromMinutes(httpTimeout);
                 HttpResponseMessage response = await httpClient.PostAsync(requestUrl, httpContent);
                 if (response.IsSuccessStatusCode)
                 {

@@ -27,7 +27,7 @@ namespace TELTELIN.eCommerce.MercadoLibre
         public MeliOrderBuyer buyer { get; set; }
         public MeliSeller seller { get; set; }
         public MeliPayment[] payments { get; set; }
-        public MeliFeeback feedback { get; set; }
+        public MeliFeedback feedback { get; set; }
         public MeliShipping shipping { get; set; }
         public string[] tags { get; set; }
     }
@@ -46,7 +46,7 @@ namespace TELTELIN.eCommerce.MercadoLibre
         public string doc_number { get; set; }
     }
 
-    public class MeliFeeback
+    public class MeliFeedback
     {
         public string purchase { get; set; }
         public string sale { get; set; }
