@@ -600,7 +600,7 @@ namespace SqlServerStub
         }
 
         static int Tres(LectorTds r) { var b = r.Bytes(3); return b[0] | (b[1] << 8) | (b[2] << 16); }
-        static long Cinco(LectorTds r, int n) { long v = 0; var b = r.Bytes(n); for (int i = n - 1; i >= 0; i--) v = (v << 8) | b[i]; return v; }
+        static long EnteroLE(LectorTds r, int n) { long v = 0; var b = r.Bytes(n); for (int i = n - 1; i >= 0; i--) v = (v << 8) | b[i]; return v; }
 
         static byte[] LeerPlp(LectorTds r)
         {
@@ -623,7 +623,7 @@ namespace SqlServerStub
                     {
                         n = r.Byte(); if (n == 0) return null;
                         int lt = p.Esc <= 2 ? 3 : p.Esc <= 4 ? 4 : 5;
-                        long tic = Cinco(r, lt) * (long)Math.Pow(10, 7 - p.Esc);
+                        long tic = EnteroLE(r, lt) * (long)Math.Pow(10, 7 - p.Esc);
                         if (p.Codigo == 0x29) return new DateTime(tic).ToString("HH:mm:ss.fff", Funciones.Inv);
                         var f = DateTime.MinValue.AddDays(Tres(r)).AddTicks(tic);
                         if (p.Codigo == 0x2B) f = f.AddMinutes((short)r.U16());

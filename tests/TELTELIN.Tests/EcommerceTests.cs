@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using TELTELIN.CapaDatos.ProviderSql;
+using TELTELIN.eCommerce.Models;
 using Xunit;
 
 namespace TELTELIN.Tests
@@ -43,7 +44,7 @@ namespace TELTELIN.Tests
             {
                 JToken enTienda = ProductoDeLaTienda(sku);
                 Assert.NotNull(enTienda);
-                var enlace = ProductoEcommerceSql.GetByProductoIdAndEcommerceId(id, 2, cs).Single();
+                var enlace = ProductoEcommerceSql.GetByProductoIdAndEcommerceId(id, (int)eCommerceType.woocommerce, cs).Single();
                 Assert.Equal((string)enTienda["id"], enlace.IDPUBLICACION);
             }
             Assert.Equal("9.50", (string)ProductoDeLaTienda("1001")["regular_price"]);

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using TELTELIN.CapaDatos.ProviderSql;
+using TELTELIN.eCommerce.Models;
 using Xunit;
 
 namespace TELTELIN.Tests
@@ -37,7 +38,7 @@ namespace TELTELIN.Tests
         {
             // A listing with one variation of 6 units on Mercado Libre, and the same product on
             // Linio (sku) and Claro Shop (size), both still at 0.
-            string token = EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN;
+            string token = EcommerceConectadoSql.GetByPlataformaId((int)eCommerceType.mercadolibre, cs).ACCESS_TOKEN;
             string item = Enviar("meli/items", "{\"title\":\"Playera\",\"price\":100,\"variations\":[{\"available_quantity\":6}]}",
                 "application/json", c => c.Headers[HttpRequestHeader.Authorization] = "Bearer " + token);
             string publicacion = Regex.Match(item, "\"id\":\"(MLM\\d+)\"").Groups[1].Value;
@@ -69,7 +70,7 @@ namespace TELTELIN.Tests
             Assert.Contains($"\"{sku}\":{{\"SellerSku\":\"{sku}\",\"Quantity\":6}}", programa.Web.Get("_admin/state/linio"));
 
             // Mercado Libre refusing the whole request (a wrong token) is reported too.
-            token = EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN;
+            token = EcommerceConectadoSql.GetByPlataformaId((int)eCommerceType.mercadolibre, cs).ACCESS_TOKEN;
             programa.Ejecutar("UPDATE TBAECOMMERCECONECTADO SET ACCESS_TOKEN = 'APP_USR-otro' WHERE IDECOMMERCE = 1");
             try
             {
@@ -82,14 +83,14 @@ namespace TELTELIN.Tests
         [Fact]
         public void RenovarTokenGuardaElNuevoOInformaElRechazo()
         {
-            string anterior = EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN;
+            string anterior = EcommerceConectadoSql.GetByPlataformaId((int)eCommerceType.mercadolibre, cs).ACCESS_TOKEN;
             programa.Asignar("esHabilitarSincronizacionPlataformas", true);
 
             // The button forces the renewal although the token is still valid.
             programa.Responder("btnrenovartokenmercadolibre_Click");
             Programa.Esperar(() => programa.Eventos().Contains("El token de Mercado Libre ha sido renovado éxitosamente")
-                && EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN != anterior, "the token was not renewed");
-            var guardado = EcommerceConectadoSql.GetByPlataformaId(1, cs);
+                && EcommerceConectadoSql.GetByPlataformaId((int)eCommerceType.mercadolibre, cs).ACCESS_TOKEN != anterior, "the token was not renewed");
+            var guardado = EcommerceConectadoSql.GetByPlataformaId((int)eCommerceType.mercadolibre, cs);
             string estado = programa.Web.Get("_admin/state/meli");
             Assert.Contains("\"" + guardado.ACCESS_TOKEN + "\":", estado);
             Assert.Contains("\"" + guardado.REFRESHTOKEN + "\":", estado);
@@ -102,7 +103,7 @@ namespace TELTELIN.Tests
             {
                 programa.Responder("btnrenovartokenmercadolibre_Click");
                 Programa.Esperar(() => programa.Eventos().Exists(e => e.Contains("Error al renovar token de Mercado Libre Error:400invalid_grant")), "the refusal was not reported");
-                Assert.Equal(guardado.ACCESS_TOKEN, EcommerceConectadoSql.GetByPlataformaId(1, cs).ACCESS_TOKEN);
+                Assert.Equal(guardado.ACCESS_TOKEN, EcommerceConectadoSql.GetByPlataformaId((int)eCommerceType.mercadolibre, cs).ACCESS_TOKEN);
             }
             finally { programa.Ejecutar($"UPDATE TBAECOMMERCECONECTADO SET REFRESHTOKEN = '{guardado.REFRESHTOKEN}' WHERE IDECOMMERCE = 1"); }
         }
