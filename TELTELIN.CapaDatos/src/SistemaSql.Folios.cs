@@ -15,7 +15,7 @@ namespace TELTELIN.CapaDatos
         /// new values along with the number of rows the UPDATE changed. If the table has no rows,
         /// both folio values stay at their defaults and RegistrosAfectados is 0.
         /// </summary>
-        public static SistemaResult UpdateSelectFolio(TipoFolioEnum tipoMov, string connString)
+        public static SistemaResult UpdateSelectFolio(TipoFolioEnum tipoFolio, string connString)
         {
             try
             {
@@ -33,7 +33,7 @@ namespace TELTELIN.CapaDatos
                     // Each case appends a full SET clause and the final SELECT. If the value has
                     // no case, the text ends at "SET " and running it throws a SQL syntax error,
                     // which reaches the caller.
-                    switch (tipoMov)
+                    switch (tipoFolio)
                     {
                         case TipoFolioEnum.FOLIOABONOS:
                             // OUTPUT reports the value before and after the update in the same

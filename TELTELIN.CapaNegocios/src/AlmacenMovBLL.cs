@@ -13,7 +13,7 @@ namespace TELTELIN.CapaNegocios
 		/// an Error with zero affected records instead of throwing.
 		/// </summary>
 		public static Results.AlmacenMovResult SalidaProduccionMasa(
-			int idProducto, decimal cantidadSalida, TipoFolioEnum tipoMov,
+			int idProducto, decimal cantidadSalida, TipoFolioEnum tipoFolio,
 			bool esSuma, int idUsuario, int? idLote, int? antibiotico,
 			int? idMedico, int? retenida, string noReceta, string observaciones,
 			string connString, bool ralveTiaEsActivo, int? idSucursal,
@@ -33,7 +33,7 @@ namespace TELTELIN.CapaNegocios
 						cantidadSalida, esSuma, connString, ralveTiaEsActivo, idSucursal);
 
 					//Actualizar la serie de la tabla folio
-					SistemaSql.SistemaResult resulFolioA = SistemaSql.UpdateSelectFolio(tipoMov, connString);
+					SistemaSql.SistemaResult resulFolioA = SistemaSql.UpdateSelectFolio(tipoFolio, connString);
 
 					SistemaSql sistema = new SistemaSql(connString);
 					sistema.Get(1);
@@ -44,7 +44,7 @@ namespace TELTELIN.CapaNegocios
 
 					AlmacenMovimiento entityAlmMov = new AlmacenMovimiento()
 					{
-						IDTIPOMOV = 2,
+						IDTIPOMOV = (int)TipoMovEnum.Salida,
 						FECHA = DateTime.Now,
 						FOLIO = folioConsecutivo.ToString(),
 						SUBTOTAL = 0M,

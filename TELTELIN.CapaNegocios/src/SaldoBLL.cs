@@ -22,7 +22,7 @@ namespace TELTELIN.CapaNegocios
         {
             SaldoBLLResult result = null;
             SaldoMov saldoMov = null;
-            SaldoSql.SaldoResult sql = null;
+            SaldoSql.SaldoResult saldoResult = null;
             
             try
             {
@@ -85,7 +85,7 @@ namespace TELTELIN.CapaNegocios
 
                     // Passing false subtracts the amount. The before and after balances recorded
                     // in the log come from this call, not from saldoGet.
-                    sql = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, false, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
+                    saldoResult = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, false, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
                     saldo.PROCESANDO = false;
                     res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
 
@@ -98,9 +98,9 @@ namespace TELTELIN.CapaNegocios
                         IDSUCURSAL = idSucursal,
                         USUARIOIDAPP = saldo.USUARIOIDAPP,
                         IDAPLICACION = idAplicacion,
-                        SALDOINICIAL = sql.SaldoInicial,
+                        SALDOINICIAL = saldoResult.SaldoInicial,
                         IMPORTE = (Math.Abs(importe) * (-1)),
-                        SALDOFINAL = sql.SaldoFinal,
+                        SALDOFINAL = saldoResult.SaldoFinal,
                         IDUSUARIOELABORO = idUsuarioElaboro,
                         USUARIOIDAPPELABORO = usuarioIdAppElaboro
                     };
@@ -122,7 +122,7 @@ namespace TELTELIN.CapaNegocios
                     int res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
 
                     // Passing true adds the amount. Credits skip any balance check.
-                    sql = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, true, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
+                    saldoResult = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, true, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
                     saldo.PROCESANDO = false;
                     res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
 
@@ -135,9 +135,9 @@ namespace TELTELIN.CapaNegocios
                         IDSUCURSAL = idSucursal,
                         USUARIOIDAPP = saldo.USUARIOIDAPP,
                         IDAPLICACION = idAplicacion,
-                        SALDOINICIAL = sql.SaldoInicial,
+                        SALDOINICIAL = saldoResult.SaldoInicial,
                         IMPORTE = Math.Abs(importe),
-                        SALDOFINAL = sql.SaldoFinal,
+                        SALDOFINAL = saldoResult.SaldoFinal,
                         IDUSUARIOELABORO = idUsuarioElaboro,
                         USUARIOIDAPPELABORO = usuarioIdAppElaboro
                     };

@@ -12,10 +12,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
     public class ProductoSucursalSql
     {
         /// <summary>
-        /// The id argument is the product and id2 is the branch, in that order, as the two
-        /// parameters below show.
+        /// The product comes first and the branch second.
         /// </summary>
-        public static ProductoSucursal Get(int id, int id2, string connString)
+        public static ProductoSucursal Get(int idProducto, int idSucursal, string connString)
         {
             ProductoSucursal resultado = null;
             try
@@ -26,8 +25,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     query = "SELECT IDPRODUCTO, IDSUCURSAL, ACTIVO FROM TBAPRODUCTOSUCURSAL WHERE IDPRODUCTO = @IDPRODUCTO AND IDSUCURSAL=@IDSUCURSAL";
 
                     SqlCommand comm = new SqlCommand(query, conn);
-                    comm.Parameters.AddWithValue("@IDPRODUCTO", id);
-                    comm.Parameters.AddWithValue("@IDSUCURSAL", id2);
+                    comm.Parameters.AddWithValue("@IDPRODUCTO", idProducto);
+                    comm.Parameters.AddWithValue("@IDSUCURSAL", idSucursal);
 
                     conn.Open();
                     SqlDataReader reader = comm.ExecuteReader();

@@ -148,7 +148,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             DataTable dt = new DataTable();
             // The total counts transfer headers with a non-null FOLIO, not lines. Two transfers of
             // three lines each give TraspasosTotales = 2 but six rows in dt.
-            int Total_Ventas_Tickets = 0;
+            int totalTraspasos = 0;
             try
             {
                 #region Contador
@@ -176,9 +176,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // guards against a changed query.
                         if (leer["TRASPASOS"] == DBNull.Value)
                         {
-                            Total_Ventas_Tickets = 0;
+                            totalTraspasos = 0;
                         }
-                        else Total_Ventas_Tickets = int.Parse(leer["TRASPASOS"].ToString());
+                        else totalTraspasos = int.Parse(leer["TRASPASOS"].ToString());
                     }
                 }
                 #endregion
@@ -237,7 +237,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             // table.
             ReporteVentaDetallado RV = new ReporteVentaDetallado()
             {
-                TraspasosTotales = Total_Ventas_Tickets,
+                TraspasosTotales = totalTraspasos,
                 dt = dt
             };
             return RV;
@@ -250,7 +250,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         public static ReporteVentaDetallado GetTraspasosRecibidosDetallados(int? IdSucursal, DateTime FechaInicio, DateTime FechaFin, string connString)
         {
             DataTable dt = new DataTable();
-            int Total_Ventas_Tickets = 0;
+            int totalTraspasos = 0;
             try
             {
                 #region Contador
@@ -275,9 +275,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (leer["TRASPASOS"] == DBNull.Value)
                         {
-                            Total_Ventas_Tickets = 0;
+                            totalTraspasos = 0;
                         }
-                        else Total_Ventas_Tickets = int.Parse(leer["TRASPASOS"].ToString());
+                        else totalTraspasos = int.Parse(leer["TRASPASOS"].ToString());
                     }
                 }
                 #endregion
@@ -325,7 +325,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             }
             ReporteVentaDetallado RV = new ReporteVentaDetallado()
             {
-                TraspasosTotales = Total_Ventas_Tickets,
+                TraspasosTotales = totalTraspasos,
                 dt = dt
             };
             return RV;

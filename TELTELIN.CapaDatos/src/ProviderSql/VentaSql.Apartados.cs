@@ -24,30 +24,30 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd = "SELECT IDVENTA, convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA, FOLIO, SUBTOTAL, TOTALIVA, TOTALIESPS, TOTAL, CANCELADO, HORADEVENTA FROM TBAVENTA " +
                               "WHERE(IDTIPODOC = @TIPODOC) AND(IDCAJERO = @IDCAJERO) AND (USUARIOIDAPP = @IDAPLICACION) AND(FOLIO IS NOT NULL) AND(convert(datetime, convert(varchar, FECHADEVENTA, 103), 103)) BETWEEN @desde AND @hasta AND(CONDPAGO = 'AC') ORDER BY CONVERT(INT, FOLIO)";
 
-                        SqlCommand xfb = new SqlCommand(cmd, connection);
+                        SqlCommand comando = new SqlCommand(cmd, connection);
 
-                        xfb.Parameters.AddWithValue("@desde", fechaInicioDt);
-                        xfb.Parameters.AddWithValue("@hasta", fechaFinDt);
-                        xfb.Parameters.AddWithValue("@TIPODOC", "1");
-                        xfb.Parameters.AddWithValue("@IDCAJERO", cajeroId);
-                        xfb.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        comando.Parameters.AddWithValue("@desde", fechaInicioDt);
+                        comando.Parameters.AddWithValue("@hasta", fechaFinDt);
+                        comando.Parameters.AddWithValue("@TIPODOC", "1");
+                        comando.Parameters.AddWithValue("@IDCAJERO", cajeroId);
+                        comando.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
 
-                        SqlDataAdapter xdata = new SqlDataAdapter(xfb);
-                        xdata.Fill(data);
+                        SqlDataAdapter adaptador = new SqlDataAdapter(comando);
+                        adaptador.Fill(data);
                     }
                     else
                     {
                         cmd = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,CANCELADO,HORADEVENTA FROM TBAVENTA " +
                               "WHERE (IDTIPODOC = @TIPODOC) AND (FOLIO IS NOT NULL) AND (convert(datetime, convert(varchar, FECHADEVENTA, 103), 103)) BETWEEN @desde AND @hasta AND (CONDPAGO = 'AC') ORDER BY CONVERT(INT, FOLIO)";
 
-                        SqlCommand xfb = new SqlCommand(cmd, connection);
+                        SqlCommand comando = new SqlCommand(cmd, connection);
 
-                        xfb.Parameters.AddWithValue("@desde", fechaInicioDt);
-                        xfb.Parameters.AddWithValue("@hasta", fechaFinDt);
-                        xfb.Parameters.AddWithValue("@TIPODOC", "1");
+                        comando.Parameters.AddWithValue("@desde", fechaInicioDt);
+                        comando.Parameters.AddWithValue("@hasta", fechaFinDt);
+                        comando.Parameters.AddWithValue("@TIPODOC", "1");
 
-                        SqlDataAdapter xdata = new SqlDataAdapter(xfb);
-                        xdata.Fill(data);
+                        SqlDataAdapter adaptador = new SqlDataAdapter(comando);
+                        adaptador.Fill(data);
                     }
                 }
             }

@@ -62,7 +62,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static bool ExistsByFolio(string folio, string connString)
         {
-            var z = false;
+            var existe = false;
             using (SqlConnection conn = new SqlConnection(connString))
             {
                 SqlCommand cmd = new SqlCommand("SELECT IDVENTA FROM TBAVENTA WHERE FOLIO = @FOLIO", conn);
@@ -75,10 +75,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // The result comes from the last row read and is true only when that IDVENTA
                     // is greater than zero. Identity values from the table are expected to be
                     // positive.
-                    z = (dr.GetInt32(0) > 0);
+                    existe = (dr.GetInt32(0) > 0);
                 }
             }
-            return z;
+            return existe;
         }
         /// <summary>
         /// Reads every sale, newest FECHADEVENTA first. Sales with the same date are returned in no

@@ -342,9 +342,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 // CONSULTA DE TOTAL EN ARTICULOS VENTAS A CREDITO
 
-                double _uPrecioCompra = 0;
-                double _fUtilidad = 0;
-                double _fCalcSvr = 0;
+                double TotalCostoCredito = 0;
+                double UtilidadCredito = 0;
+                double razonCredito = 0;
 
                 // Same totals as the cash block, but limited to CONDPAGO = 'CR'. The results fill
                 // the credit fields of the report.
@@ -451,22 +451,22 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             if (rd["COSTO"] == DBNull.Value)
                             {
-                                _uPrecioCompra = 0;
+                                TotalCostoCredito = 0;
                             }
                             else
                             {
-                                _uPrecioCompra = Double.Parse(rd["COSTO"].ToString());
+                                TotalCostoCredito = Double.Parse(rd["COSTO"].ToString());
                             }
                         }
                         else
                         {
                             if (rd["COSTOCALC"] == DBNull.Value)
                             {
-                                _uPrecioCompra = 0;
+                                TotalCostoCredito = 0;
                             }
                             else
                             {
-                                _uPrecioCompra = Double.Parse(rd["COSTOCALC"].ToString());
+                                TotalCostoCredito = Double.Parse(rd["COSTOCALC"].ToString());
                             }
                         }
 
@@ -475,20 +475,20 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         if (glbUtilidad == 1 && glbUtilidad != null)
                         {
                             // COMO EL PRECIO DE VENTA TIENE INCLUIDO EL COSTO, SE LE RESTA Y YA NOS DEJA LA UTILIDAD EXACTA
-                            _fUtilidad = TotalVentasCr - _uPrecioCompra;
-                            _fCalcSvr = TotalVentasCr / _uPrecioCompra;
+                            UtilidadCredito = TotalVentasCr - TotalCostoCredito;
+                            razonCredito = TotalVentasCr / TotalCostoCredito;
 
-                            _utilidad = _fCalcSvr - 1;
+                            _utilidad = razonCredito - 1;
                             UtilidadPorCredito = _utilidad;
                         }
                         else
                         {
                             // COMO EL COSTO ES EL PRECIO DE VENTA MENOS LA UTILIDAD SE PUEDE RESTAR TAMBIEN
-                            _fUtilidad = TotalVentasCr - _uPrecioCompra;
+                            UtilidadCredito = TotalVentasCr - TotalCostoCredito;
                             // Margin on price for credit sales: (200 - 160) / 200 = 0.2.
-                            _fCalcSvr = _fUtilidad / TotalVentasCr;
+                            razonCredito = UtilidadCredito / TotalVentasCr;
 
-                            UtilidadPorCredito = _fCalcSvr;
+                            UtilidadPorCredito = razonCredito;
                         }
 
                     }

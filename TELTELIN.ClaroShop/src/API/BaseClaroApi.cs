@@ -81,8 +81,7 @@ namespace TELTELIN.ClaroShop.API
             string timeStamp = GetTimeStamp();
             // The signature covers only keys and timestamp, not the method, path or body.
             string signature = ComputeSha256Hash(timeStamp);
-            string fullUrl = url + publicKey + "/" + signature + "/" + timeStamp + "/" + action;
-            return fullUrl;
+            return url + publicKey + "/" + signature + "/" + timeStamp + "/" + action;
         }
 
         private string ComputeSha256Hash(string timeStamp)
@@ -107,17 +106,17 @@ namespace TELTELIN.ClaroShop.API
         {
             DateTime utcTime = DateTime.UtcNow;
             // ZONA HORARIA EN MEXICO
-            TimeZoneInfo mst;
+            TimeZoneInfo zonaMexico;
             try
             {
-                mst = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
+                zonaMexico = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time (Mexico)");
             }
             catch (TimeZoneNotFoundException)
             {
                 // Systems with IANA zones (Mono on Linux)
-                mst = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
+                zonaMexico = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
             }
-            DateTime mexTime = TimeZoneInfo.ConvertTimeFromUtc(utcTime, mst);
+            DateTime mexTime = TimeZoneInfo.ConvertTimeFromUtc(utcTime, zonaMexico);
 
             // Seconds precision with no offset; the server must read it as Mexico local time.
             return mexTime.ToString("yyyy-MM-ddTHH:mm:ss");
@@ -128,9 +127,8 @@ namespace TELTELIN.ClaroShop.API
             results = new List<ValidationResult>();
             // The true argument validates all properties, not only Required ones; nested objects
             // are not validated.
-            bool validationResult = Validator.TryValidateObject
+            return Validator.TryValidateObject
                 (obj, new ValidationContext(obj), results, true);
-            return validationResult;
         }
     }
 }
