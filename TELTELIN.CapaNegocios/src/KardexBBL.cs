@@ -10,9 +10,7 @@ namespace TELTELIN.CapaNegocios
         /// </summary>
         public static int fnKardex(int idProducto, decimal cantidad, int idLote, int idventa, int antibiotico, int tipomov)
         {
-            int ok = 0;
-
-            return ok; 
+            return 0;
         }
     }
 }

@@ -100,9 +100,8 @@ namespace Valvatro.San.DataAccess
         /// </summary>
         public static int Insert(ReciboMciaArt reciboMciaArt, string connString)
         {
-            // Never changed, so this method always returns 0 without touching the database.
-            var insert = 0;
-            return insert;
+            // This method always returns 0 without touching the database.
+            return 0;
         }
     }
 }

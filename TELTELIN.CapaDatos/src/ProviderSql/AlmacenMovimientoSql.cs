@@ -83,7 +83,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         /// <param name="connString"></param>
         /// <returns></returns>
-        public static List<AlmacenMovimiento> GetAllByIdTipoMov(string connString, int sucursalId, int tipoMovimientoTraspasoId = 6)
+        public static List<AlmacenMovimiento> GetAllByIdTipoMov(string connString, int sucursalId, int tipoMovimientoTraspasoId = (int)TipoMovEnum.SalidaTraspaso)
         {
             var list = new List<AlmacenMovimiento>();
 
@@ -123,7 +123,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// <param name="sucursalDestinoId">la sucursal destino es a la que se tiene que cargar los traspasos</param>
         /// <param name="tipoMovimientoTraspasoId"></param>
         /// <returns></returns>
-        public static async Task<List<AlmacenMovimiento>> GetAllBySucursalDestinoAsync(int sucursalDestinoId, string connString, int tipoMovimientoTraspasoId = 6, int tipoMovimientoDevolucionId = 21)
+        public static async Task<List<AlmacenMovimiento>> GetAllBySucursalDestinoAsync(int sucursalDestinoId, string connString, int tipoMovimientoTraspasoId = (int)TipoMovEnum.SalidaTraspaso, int tipoMovimientoDevolucionId = (int)TipoMovEnum.DevolucionSobreTraspaso)
         {
             var result = new List<AlmacenMovimiento>();
 

@@ -79,7 +79,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// cloud layout, so it only works against the cloud schema. It has no try/catch, so errors
         /// reach the caller.
         /// </summary>
-        public static List<AlmacenMovimiento> GetAllByIdTipoMov(string connString, int sucursalId, int tipoMovimientoTraspasoId = 6)
+        public static List<AlmacenMovimiento> GetAllByIdTipoMov(string connString, int sucursalId, int tipoMovimientoTraspasoId = (int)TipoMovEnum.SalidaTraspaso)
         {
             List<AlmacenMovimiento> result = new List<AlmacenMovimiento>();
             using (SqlConnection conn = new SqlConnection(connString))
@@ -109,7 +109,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// transfers (default type 6) and returns (default type 21), each with its line items.
         /// There is no AFECTO filter here, unlike GetAllByIdTipoMov.
         /// </summary>
-        public static async Task<List<AlmacenMovimiento>> GetAllBySucursalDestinoAsync(int sucursalDestinoId, string connString, int tipoMovimientoTraspasoId = 6, int tipoMovimientoDevolucionId = 21)
+        public static async Task<List<AlmacenMovimiento>> GetAllBySucursalDestinoAsync(int sucursalDestinoId, string connString, int tipoMovimientoTraspasoId = (int)TipoMovEnum.SalidaTraspaso, int tipoMovimientoDevolucionId = (int)TipoMovEnum.DevolucionSobreTraspaso)
         {
             List<AlmacenMovimiento> result = new List<AlmacenMovimiento>();
             try

@@ -317,9 +317,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static Imagen ToEntityTimagen(SqlDataReader reader)
         {
-          Imagen item = new Imagen();
-
-          return item;
+          return new Imagen();
         }
       }
 }

@@ -26,7 +26,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // Surrounding whitespace is removed first, then single quotes, so both 5 and '5'
                 // bind the value "5". Every value is bound as a string, and SQL Server converts it
                 // when comparing with the column.
-                parametros.Add(new SqlParameter(nombres[i], (object)valores[i].Trim().Trim('\'')));
+                parametros.Add(new SqlParameter(nombres[i], valores[i].Trim().Trim('\'')));
             }
             return String.Join(",", nombres);
         }

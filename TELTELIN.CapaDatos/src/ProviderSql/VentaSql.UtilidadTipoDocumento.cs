@@ -22,24 +22,24 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             #region Total Ventas
 
-            double total = (double)0.0;
-            double totalCosto = (double)0.0;
-            double totalCostoCalc = (double)0.0;
-            double LC_Utilidad = (double)0.0;
-            double LC_UtilidaPorc = (double)0.0;
-            double LC_UtilidadPorc = (double)0.0;
-            double totalContado = (double)0.0;
-            double totalCostoContado = (double)0.0;
-            double totalCostoCalcContado = (double)0.0;
-            double UtilidadContado = (double)0.0;
-            double LC_UtilidaPorcContado = (double)0.0;
-            double UtilidadPorcentajeContado = (double)0.0;
-            double totalCredito = (double)0.0;
-            double totalCostoCredito = (double)0.0;
-            double totalCostoCalcCredito = (double)0.0;
-            double UtilidadCredito = (double)0.0;
-            double LC_UtilidaPorcCredito = (double)0.0;
-            double UtilidadPorcentajeCredito = (double)0.0;
+            double total = 0.0;
+            double totalCosto = 0.0;
+            double totalCostoCalc = 0.0;
+            double LC_Utilidad = 0.0;
+            double LC_UtilidaPorc = 0.0;
+            double LC_UtilidadPorc = 0.0;
+            double totalContado = 0.0;
+            double totalCostoContado = 0.0;
+            double totalCostoCalcContado = 0.0;
+            double UtilidadContado = 0.0;
+            double LC_UtilidaPorcContado = 0.0;
+            double UtilidadPorcentajeContado = 0.0;
+            double totalCredito = 0.0;
+            double totalCostoCredito = 0.0;
+            double totalCostoCalcCredito = 0.0;
+            double UtilidadCredito = 0.0;
+            double LC_UtilidaPorcCredito = 0.0;
+            double UtilidadPorcentajeCredito = 0.0;
 
             try
             {

@@ -175,8 +175,7 @@ namespace TELTELIN.ClaroShop.API
                                 JObject error = JsonConvert.DeserializeObject<JObject>(json);
                                 // Throws if any of the three fields is missing, since ToString is
                                 // called on each index result.
-                                string message = error["estatus"].ToString() + ":" + error["mensaje"].ToString() + ":" + error["info"].ToString();
-                                return message;
+                                return error["estatus"].ToString() + ":" + error["mensaje"].ToString() + ":" + error["info"].ToString();
                             }
                             catch (Exception exJson)
                             {
