@@ -103,10 +103,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // This check runs on its own connection before the insert. A new item normally
                     // carries IDAVAL 0, which passes only if no row has id 0.
-                    Entities.Aval cltTmp = Get(item.IDAVAL, connString);
+                    Entities.Aval avalExistente = Get(item.IDAVAL, connString);
                     // When a row with this IDAVAL already exists, nothing is inserted and the
                     // method returns 0.
-                    if (cltTmp == null)
+                    if (avalExistente == null)
                     {
                         // IDAVAL is not in the column list, so the database assigns it. The
                         // returned value is that new id.
@@ -134,8 +134,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // The existence check opens a separate connection. The update runs only when
                     // the id is found; otherwise the result stays 0.
-                    Entities.Aval cltTmp = Get(item.IDAVAL, connString);
-                    if (cltTmp != null)
+                    Entities.Aval avalExistente = Get(item.IDAVAL, connString);
+                    if (avalExistente != null)
                     {
                         SqlCommand qry = new SqlCommand("UPDATE TBAAVAL SET IDCLIENTE=@IDCLIENTE, IDCOLONIA=@IDCOLONIA, IDPOBLACION=@IDPOBLACION, IDMUNICIPIO=@IDMUNICIPIO, IDESTADO=@IDESTADO, NOMBRE=@NOMBRE, DOMICILIO=@DOMICILIO, CP=@CP, RFC=@RFC, CURP=@CURP,CONTACTO=@CONTACTO,TELEFONO1=@TELEFONO1, TELEFONO2=@TELEFONO2, FAX=@FAX, CELULAR=@CELULAR, EMAIL=@EMAIL, PAGINAWEB=@PAGINAWEB, OBSERVACIONES=@OBSERVACIONES, NOEXTERIOR=@NOEXTERIOR, NOINTERIOR=@NOINTERIOR WHERE IDAVAL=@IDAVAL; ", cnn);
                         // The WHERE key is added separately because ToSql does not set @IDAVAL.

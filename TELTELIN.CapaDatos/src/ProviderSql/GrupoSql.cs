@@ -147,8 +147,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection cn = new SqlConnection(connString))
                 {
-                    Grupo getRec = Get(item.IDGRUPO, connString);
-                    if (getRec == null)
+                    Grupo grupoExistente = Get(item.IDGRUPO, connString);
+                    if (grupoExistente == null)
                     {
                         SqlCommand qry = new SqlCommand("INSERT TBAGRUPO(DESCRIPCION,COMISION, IDAREAIMPRESION, ORDEN, TIPOGRUPO, ULTACT, ACTIVO, IDSRVECOMMERCE) VALUES(@DESCRIPCION, @COMISION, @IDAREAIMPRESION, @ORDEN, @TIPOGRUPO, @ULTACT, @ACTIVO, @IDSRVECOMMERCE); SELECT SCOPE_IDENTITY()", cn);
                         ToSql(item, ref qry);
@@ -174,8 +174,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection cn = new SqlConnection(connString))
                 {
-                    Grupo getRec = Get(item.IDGRUPO, connString);
-                    if (getRec != null)
+                    Grupo grupoExistente = Get(item.IDGRUPO, connString);
+                    if (grupoExistente != null)
                     {
                         SqlCommand qry = new SqlCommand("UPDATE TBAGRUPO SET DESCRIPCION = @DESCRIPCION, COMISION=@COMISION, IDAREAIMPRESION=@IDAREAIMPRESION, ORDEN=@ORDEN, TIPOGRUPO=@TIPOGRUPO,ULTACT = @ULTACT, IDSRVECOMMERCE=@IDSRVECOMMERCE WHERE IDGRUPO=@IDGRUPO; ", cn);
                         qry.Parameters.AddWithValue("@IDGRUPO", item.IDGRUPO);

@@ -64,8 +64,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // Get opens a second, separate connection; this check and the INSERT are not
                     // one transaction.
-                    Presentacion xItem = PresentacionSql.Get(item.IDPRESENTACIONPROD, connString);
-                    if (xItem == null)
+                    Presentacion presentacionExistente = PresentacionSql.Get(item.IDPRESENTACIONPROD, connString);
+                    if (presentacionExistente == null)
                     {
                         // SCOPE_IDENTITY returns the identity generated in this batch only, so
                         // triggers on the table cannot change the value read back.
@@ -94,8 +94,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (var conn = new SqlConnection(connString))
                 {
-                    Presentacion xItem = PresentacionSql.Get(item.IDPRESENTACIONPROD, connString);
-                    if (xItem != null)
+                    Presentacion presentacionExistente = PresentacionSql.Get(item.IDPRESENTACIONPROD, connString);
+                    if (presentacionExistente != null)
                     {
                         // ACTIVO is not in the SET list, so Update never changes it even though
                         // ToSql binds @ACTIVO.

@@ -117,12 +117,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     #endregion TOTALES
                 }
 
-                SqlConnection sqlConnEmpresa = new SqlConnection(connString);
-                sqlConnEmpresa.Open();
+                SqlConnection sqlConnAbonos = new SqlConnection(connString);
+                sqlConnAbonos.Open();
 
-                string cmdTxtEmpresa;
+                string cmdTxtAbonos;
 
-                SqlCommand cmdEmpresa;
+                SqlCommand cmdAbonos;
 
                 if (RalveTiaEsActivo)
                 {
@@ -133,45 +133,45 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // is dropped from the list even though it was counted in the totals. The
                         // LEFT JOINs keep payments whose document type or client is missing, with
                         // those columns left NULL.
-                        cmdTxtEmpresa = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
+                        cmdTxtAbonos = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                                         "INNER JOIN TBAVENTA ON TBAABONO.IDVENTA = TBAVENTA.IDVENTA WHERE TBAABONO.IDESTATUS = '2' AND TBAABONO.IDTIPODOC <> '3' AND convert(datetime, convert(varchar, TBAABONO.FECHA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
                             // ORDER BY has to be the last clause, so it is appended together with
                             // the branch filter, or on its own when there is no filter.
-                            cmdTxtEmpresa += " AND TBAABONO.IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
+                            cmdTxtAbonos += " AND TBAABONO.IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
                         }
                         else
                         {
-                            cmdTxtEmpresa += " ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
+                            cmdTxtAbonos += " ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
                         }
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtEmpresa = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
+                        cmdTxtAbonos = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                                         "INNER JOIN TBAVENTA ON TBAABONO.IDVENTA = TBAVENTA.IDVENTA WHERE TBAABONO.IDESTATUS = '2' AND TBAABONO.IDTIPODOC <> '3' AND TBAABONO.IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, TBAABONO.FECHA, 103), 103) BETWEEN @desde AND @hasta";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdTxtEmpresa += " AND TBAABONO.IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
+                            cmdTxtAbonos += " AND TBAABONO.IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
                         }
                         else
                         {
-                            cmdTxtEmpresa += " ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
+                            cmdTxtAbonos += " ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
                         }
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
-                        cmdEmpresa.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        cmdEmpresa.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmdAbonos.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
                     }
                 }
                 else
@@ -180,36 +180,36 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // else is appended.
                     if (IdCajero == null)
                     {
-                        cmdTxtEmpresa = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
+                        cmdTxtAbonos = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                                         "INNER JOIN TBAVENTA ON TBAABONO.IDVENTA = TBAVENTA.IDVENTA WHERE TBAABONO.IDESTATUS = '2' AND TBAABONO.IDTIPODOC <> '3' AND convert(datetime, convert(varchar, TBAABONO.FECHA, 103), 103) BETWEEN @desde AND @hasta ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtEmpresa = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
+                        cmdTxtAbonos = "SELECT FOLIOABONO,TBAABONO.FECHA,convert(datetime, convert(varchar, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHAVENTA,FOLIODOC,TBACLIENTE.NOMBRE,TBAVENTA.TOTAL,TBAABONO.IMPORTE,TBAVENTA.SALDO,TBATIPODOC.DESCRIPCION FROM TBAABONO LEFT JOIN TBATIPODOC ON TBAABONO.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAABONO.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                                         "INNER JOIN TBAVENTA ON TBAABONO.IDVENTA = TBAVENTA.IDVENTA WHERE TBAABONO.IDESTATUS = '2' AND TBAABONO.IDTIPODOC <> '3' AND TBAABONO.IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, TBAABONO.FECHA, 103), 103) BETWEEN @desde AND @hasta ORDER BY TBATIPODOC.DESCRIPCION,TBAABONO.IDABONO";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
-                        cmdEmpresa.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
                     }
                 }
 
                 // Same condition as the one that wrote the branch placeholders into the text.
                 if (RalveTiaEsActivo && !string.IsNullOrEmpty(IdSucursal))
                 {
-                    AgregarParametrosLista(cmdEmpresa, "SUC", IdSucursal);
+                    AgregarParametrosLista(cmdAbonos, "SUC", IdSucursal);
                 }
 
                 // Load reads the whole result into the table before the connection is closed.
-                dt.Load(cmdEmpresa.ExecuteReader());
-                sqlConnEmpresa.Close();
+                dt.Load(cmdAbonos.ExecuteReader());
+                sqlConnAbonos.Close();
             }
             catch (Exception ex)
             {
@@ -227,10 +227,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             try
             {
-                SqlConnection sqlConnEmpresa = new SqlConnection(connString);
-                sqlConnEmpresa.Open();
-                string cmdTxtEmpresa;
-                SqlCommand cmdEmpresa;
+                SqlConnection sqlConnAbonos = new SqlConnection(connString);
+                sqlConnAbonos.Open();
+                string cmdTxtAbonos;
+                SqlCommand cmdAbonos;
 
                 if (RalveTiaEsActivo)
                 {
@@ -241,7 +241,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // sort by real date and time. Only sales with estatus 3 or 4 and with a
                         // FOLIO are listed, and a sale with an unknown document type is dropped by
                         // the INNER JOIN.
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
@@ -250,36 +250,36 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             // The branch filter has to come before ORDER BY, which is why the two
                             // are appended together.
-                            cmdTxtEmpresa += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtEmpresa += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdTxtEmpresa += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtEmpresa += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
-                        cmdEmpresa.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        cmdEmpresa.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmdAbonos.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
                     }
                 }
                 else
@@ -288,43 +288,43 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // while the mode-off query with a cashier keeps the 3-or-4 estatus filter.
                     if (IdCajero == null)
                     {
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
-                        cmdEmpresa.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
                     }
                 }
 
                 // The document-type placeholders are bound in every branch, because every query
                 // text contains them. The branch placeholders are bound only when they were
                 // written into the text.
-                AgregarParametrosLista(cmdEmpresa, "TIPODOC", IdTipoDocumento);
+                AgregarParametrosLista(cmdAbonos, "TIPODOC", IdTipoDocumento);
                 if (RalveTiaEsActivo && !string.IsNullOrEmpty(IdSucursal))
                 {
-                    AgregarParametrosLista(cmdEmpresa, "SUC", IdSucursal);
+                    AgregarParametrosLista(cmdAbonos, "SUC", IdSucursal);
                 }
 
-                dt.Load(cmdEmpresa.ExecuteReader());
-                sqlConnEmpresa.Close();
+                dt.Load(cmdAbonos.ExecuteReader());
+                sqlConnAbonos.Close();
                 return dt;
             }
             catch (Exception ex)
@@ -342,10 +342,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             try
             {
-                SqlConnection sqlConnEmpresa = new SqlConnection(connString);
-                sqlConnEmpresa.Open();
-                string cmdTxtEmpresa;
-                SqlCommand cmdEmpresa;
+                SqlConnection sqlConnAbonos = new SqlConnection(connString);
+                sqlConnAbonos.Open();
+                string cmdTxtAbonos;
+                SqlCommand cmdAbonos;
 
                 if (RalveTiaEsActivo)
                 {
@@ -355,43 +355,43 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // TBAFPAGO drops any sale whose IDFPAGO has no matching payment-method
                         // row, so this list can hold fewer rows than the one without payment
                         // method.
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdTxtEmpresa += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtEmpresa += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdTxtEmpresa += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtEmpresa += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
-                        cmdEmpresa.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        cmdEmpresa.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmdAbonos.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
                     }
                 }
                 else
@@ -400,42 +400,42 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         // As in GetFacturasEmitidas, this mode-off query without a cashier has no
                         // estatus filter, unlike the mode-off query with a cashier below it.
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ")  AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtEmpresa = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdEmpresa = new SqlCommand(cmdTxtEmpresa, sqlConnEmpresa);
-                        cmdEmpresa.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdEmpresa.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdEmpresa.Parameters.AddWithValue("@VC", "-1");
-                        cmdEmpresa.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
+                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
                     }
                 }
 
                 // The document-type list must be the same string that built the IN text above, so
                 // that the numbered names match.
-                AgregarParametrosLista(cmdEmpresa, "TIPODOC", IdTipoDocumento);
+                AgregarParametrosLista(cmdAbonos, "TIPODOC", IdTipoDocumento);
                 if (RalveTiaEsActivo && !string.IsNullOrEmpty(IdSucursal))
                 {
-                    AgregarParametrosLista(cmdEmpresa, "SUC", IdSucursal);
+                    AgregarParametrosLista(cmdAbonos, "SUC", IdSucursal);
                 }
 
-                dt.Load(cmdEmpresa.ExecuteReader());
-                sqlConnEmpresa.Close();
+                dt.Load(cmdAbonos.ExecuteReader());
+                sqlConnAbonos.Close();
                 return dt;
             }
             catch (Exception ex)

@@ -92,9 +92,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     // Get opens its own separate connection, so this check and the insert do not
                     // run in one transaction.
-                    Zona oldEditor = Get(item.IDZONA, connString);
+                    Zona zonaExistente = Get(item.IDZONA, connString);
 
-                    if (oldEditor == null)
+                    if (zonaExistente == null)
                     {
                         SqlCommand qry = new SqlCommand("INSERT TBAZONA(DESCRIPCION) " +
                            "VALUES(@DESCRIPCION); SELECT SCOPE_IDENTITY()", conn);
@@ -127,9 +127,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
-                    Zona editor = Get(item.IDZONA, connString);
+                    Zona zonaExistente = Get(item.IDZONA, connString);
 
-                    if (editor != null)
+                    if (zonaExistente != null)
                     {
                         SqlCommand qry = new SqlCommand("UPDATE TBAZONA SET DESCRIPCION = @DESCRIPCION " +
                             "WHERE IDZONA=@IDZONA; ", conn);
