@@ -43,9 +43,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     oConn.Open();
 
-                    // A null idCorte is not equal to "", so it also enters this branch and is
-                    // bound as the @IDCORTE value.
-                    if (idCorte != "")
+                    // A null idCorte is treated like "" and falls through to the end-of-day or
+                    // date filters below.
+                    if (!string.IsNullOrEmpty(idCorte))
                     {
                         // Only non-cancelled payments with status 2 count. Sales must be affected
                         // (-1); unaffected sales (0) count only if they are layaway ('AP').
