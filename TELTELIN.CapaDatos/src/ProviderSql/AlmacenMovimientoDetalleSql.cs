@@ -172,10 +172,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     string qry = string.Empty;
 
-                    // This query has no application filter and never selects IDAPLICACION, so it
-                    // returns lines of every application for the product.
+                    // This query has no application filter, so it returns lines of every
+                    // application for the product. IDAPLICACION is selected only in cloud mode.
                     qry = "SELECT "
-                          + "IDALMMOVDET, IDALMMOV, IDPRODUCTO, CANTIDAD, COSTO, IMPORTE, SUBTOTALU, IVAU, SUBTOTAL, TOTALIVA, IVA, LOTE, FECHACAD, IDLOTE, ANTIBIOTICO, UMEDIDA, KIT, EXISTENCIA, FALTANTE, SOBRANTE "
+                          + "IDALMMOVDET, IDALMMOV, IDPRODUCTO, CANTIDAD, COSTO, IMPORTE, SUBTOTALU, IVAU, SUBTOTAL, TOTALIVA, IVA, LOTE, FECHACAD, IDLOTE, ANTIBIOTICO, UMEDIDA, KIT, EXISTENCIA, FALTANTE, SOBRANTE"
+                          + (esRalveTiaHabilitado ? ", IDAPLICACION " : " ")
                           + "FROM TBAALMMOVDET "
                           + "WHERE IDPRODUCTO = @IDPRODUCTO";
                     SqlCommand sqlCmd = new SqlCommand(qry, conn);
