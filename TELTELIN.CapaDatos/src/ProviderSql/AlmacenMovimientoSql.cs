@@ -25,8 +25,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static AlmacenMovimiento Get(int id, string connString, bool esRalveTiaHabilitado = false, Guid? aplicacionId = null)
         {
-            // Stays null when no row matches or any error occurs, so callers cannot tell "not
-            // found" from a failure.
+            // Stays null when no row matches; errors are logged and rethrown.
             AlmacenMovimiento item = null;
             try
             {
@@ -39,8 +38,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // another application is not returned.
                     if (esRalveTiaHabilitado)
                     {
-                        // This exception is thrown inside the try, so the catch below swallows it
-                        // and the method returns null instead of failing.
+                        // This exception is thrown inside the try; the catch below logs and
+                        // rethrows it.
                         if (aplicacionId == null)
                             throw new NullReferenceException("La AplicacionId no puede ser nula cuando se activa el párametro TELTELIN Cloud");
 
@@ -74,6 +73,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return item;
         }
