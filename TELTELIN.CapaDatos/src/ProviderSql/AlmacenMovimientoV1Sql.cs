@@ -135,10 +135,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
             }
             catch (Exception ex)
             {
-                // Errors are swallowed, so the caller may get an empty list or only the movements
-                // read before the failure. It cannot tell either case apart from "nothing
-                // pending".
+                // The message is written to the console and the error is rethrown, so the caller
+                // never mistakes a failure or a partial list for "nothing pending".
                 Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
