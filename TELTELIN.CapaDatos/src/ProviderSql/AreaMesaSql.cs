@@ -90,7 +90,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
-                    SqlCommand qry = new SqlCommand("INSERT TBAAREAMESA(CODIGO, DESCRIPCION, ACTIVO) VALUES(@CODIGO, @DESCRIPCION, @ACTIVO); SELECT SCOPE_IDENTITY()", conn);
+                    SqlCommand qry = new SqlCommand("INSERT TBAAREAMESA(CODIGO, DESCRIPCION, IMAGEN, ACTIVO) VALUES(@CODIGO, @DESCRIPCION, @IMAGEN, @ACTIVO); SELECT SCOPE_IDENTITY()", conn);
 
                     ToSql(item, ref qry);
 
