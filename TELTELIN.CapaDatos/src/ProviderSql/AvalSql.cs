@@ -5,9 +5,9 @@ using System.Data.SqlClient;
 namespace TELTELIN.CapaDatos.ProviderSql
 {
     /// <summary>
-    /// Data access for TBAAVAL, the guarantors linked to a client through IDCLIENTE. In GetAll,
-    /// Insert and Update, errors are written to the console and not thrown. Callers then see an
-    /// empty list or a result of 0 rather than an exception.
+    /// Data access for TBAAVAL, the guarantors linked to a client through IDCLIENTE. In Insert,
+    /// errors are written to the console and not thrown, so callers see a result of 0 rather than
+    /// an exception. GetAll and Update write errors to the console and then rethrow them.
     /// </summary>
     public class AvalSql
     {
@@ -25,8 +25,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     string qry = string.Empty;
                     // SELECT * is used, so ToEntity needs every column it reads by name to exist
-                    // in TBAAVAL. Otherwise the indexer throws and GetAll returns the rows read so
-                    // far.
+                    // in TBAAVAL. Otherwise the indexer throws and the error reaches the caller.
                     qry = "SELECT * FROM TBAAVAL";
                     SqlCommand cmd = new SqlCommand(qry, cnn);
                     cnn.Open();
@@ -41,6 +40,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return item;
         }
@@ -152,6 +152,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
