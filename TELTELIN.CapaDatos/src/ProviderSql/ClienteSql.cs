@@ -10,7 +10,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         /// <summary>
         /// Returns every customer ordered by NOMBRE. Any exception is written to the console and
-        /// swallowed, so a failure mid-read returns the rows read so far, possibly an empty list.
+        /// rethrown to the caller.
         /// </summary>
         public static List<Cliente> GetAll(string connString)
         {
@@ -33,6 +33,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             return items;
@@ -118,7 +119,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Returns the new identity, or 0 when the id already exists or anything fails.
+        /// Returns the new identity, or 0 when the id already exists; errors are rethrown.
         /// </summary>
         public static int Insert(Cliente item, string connString)
         {
@@ -128,9 +129,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
                     // Get opens its own connection and, unlike this method, lets exceptions
-                    // escape; those are caught below and turn into a return of 0. An IDCLIENTE
-                    // that already exists also yields 0, so 0 cannot tell "duplicate" from
-                    // "error".
+                    // escape; those are written to the console below and rethrown. An IDCLIENTE
+                    // that already exists yields 0.
                     Cliente entity = Get(item.IDCLIENTE, connString);
                     if (entity == null)
                     {
@@ -140,7 +140,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         SqlCommand qry = new SqlCommand("INSERT TBACLIENTE(IDCOLONIA,IDPOBLACION, IDMUNICIPIO, IDESTADO, CODIGO, NOMBRE, DOMICILIO, CP, RFC, CURP,CONTACTO,TELEFONO1, TELEFONO2, FAX, CELULAR, EMAIL, PAGINAWEB, OBSERVACIONES, CREDITOSALDO, APARTADOSALDO, NOEXTERIOR,NOINTERIOR, PAIS, TIPODEPRECIO, FPAGO, NOCUENTA, ACTIVO, IDLISTAPRECIOS, IDCATEGORIA, IDZONA, DIASCREDITO, CREDITO, RETENCIONIVA,RETENCIONISR, IMPCEDULAR, CUENTAPREDIAL, TARJETADESCUENTOS, PUNTOSSALDO, PAGARE, FECHAPAGARE, IMPORTEPAGARE, EXHIBICIONES, PERDIOEXHIBICIONES, IMPORTEEXHIBICIONES, FECHAINICIOPAGOS, COMPLEMENTOINE, ACUMULAPUNTOS, COMPLEMENTODETALLISTA, TARJETAPUNTOS, IDUSOCFDI, IDMETODOPAGO, RETIVAPORC, IDCUENTACLIENTEBANCODEFECTO, CONEXION, RALVETIAPROVISIONADO, RALVETIAACTIVO, SRVNUBECLIENTEID) VALUES(@IDCOLONIA, @IDPOBLACION, @IDMUNICIPIO, @IDESTADO, @CODIGO, @NOMBRE, @DOMICILIO, @CP, @RFC, @CURP, @CONTACTO, @TELEFONO1, @TELEFONO2, @FAX, @CELULAR, @EMAIL, @PAGINAWEB, @OBSERVACIONES, @CREDITOSALDO, @APARTADOSALDO, @NOEXTERIOR, @NOINTERIOR, @PAIS, @TIPODEPRECIO, @FPAGO, @NOCUENTA, @ACTIVO, @IDLISTAPRECIOS, @IDCATEGORIA, @IDZONA, @DIASCREDITO, @CREDITO, @RETENCIONIVA, @RETENCIONISR, @IMPCEDULAR, @CUENTAPREDIAL, @TARJETADESCUENTOS, @PUNTOSSALDO, @PAGARE, @FECHAPAGARE, @IMPORTEPAGARE, @EXHIBICIONES, @PERDIOEXHIBICIONES, @IMPORTEEXHIBICIONES, @FECHAINICIOPAGOS, @COMPLEMENTOINE, @ACUMULAPUNTOS, @COMPLEMENTODETALLISTA, @TARJETAPUNTOS, @IDUSOCFDI, @IDMETODOPAGO, @RETIVAPORC, @IDCUENTACLIENTEBANCODEFECTO, @CONEXION, @RALVETIAPROVISIONADO, @RALVETIAACTIVO, @SRVNUBECLIENTEID); SELECT SCOPE_IDENTITY()", conn);
                         // ToSql must add exactly one parameter for every @name in the statement;
                         // adding a column to the SQL without adding it to ToSql makes the command
-                        // fail and this method return 0.
+                        // fail.
                         ToSql(item, ref qry);
                         conn.Open();
                         newId = Convert.ToInt32(qry.ExecuteScalar());
@@ -150,6 +150,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             return newId;
