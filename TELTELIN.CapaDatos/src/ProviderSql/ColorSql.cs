@@ -113,9 +113,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     if (itemFound != null)
                     {
-                        // ToSql also adds @ACTIVO, which this statement never references, so
-                        // updating cannot change a colour's active flag.
-                        SqlCommand qry = new SqlCommand("UPDATE TBACOLOR SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT WHERE IDCOLOR=@IDCOLOR; ", conn);
+                        // ToSql also adds @ACTIVO; the active flag is written only when the caller
+                        // sets it, so an unset flag leaves the stored value as it is.
+                        SqlCommand qry = new SqlCommand("UPDATE TBACOLOR SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT" + (item.ACTIVO.HasValue ? ", ACTIVO = @ACTIVO" : "") + " WHERE IDCOLOR=@IDCOLOR; ", conn);
                         qry.Parameters.AddWithValue("@IDCOLOR", item.IDCOLOR);
                         ToSql(item, ref qry);
                         conn.Open();

@@ -80,9 +80,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
                 else
                 {
-                    // ACTIVO is not in the SET list, so an update never changes whether a group is
-                    // active.
-                    SqlCommand qry = new SqlCommand("UPDATE TBAGRUPO SET DESCRIPCION = @DESCRIPCION, COMISION=@COMISION, IDAREAIMPRESION=@IDAREAIMPRESION, ORDEN=@ORDEN, TIPOGRUPO=@TIPOGRUPO ,ULTACT = @ULTACT, IDSRVECOMMERCE = @IDSRVECOMMERCE WHERE IDGRUPO=@IDGRUPO;", conn);
+                    // The active flag is written only when the caller sets it, so an unset flag
+                    // leaves the stored value as it is.
+                    SqlCommand qry = new SqlCommand("UPDATE TBAGRUPO SET DESCRIPCION = @DESCRIPCION, COMISION=@COMISION, IDAREAIMPRESION=@IDAREAIMPRESION, ORDEN=@ORDEN, TIPOGRUPO=@TIPOGRUPO ,ULTACT = @ULTACT, IDSRVECOMMERCE = @IDSRVECOMMERCE" + (item.ACTIVO.HasValue ? ", ACTIVO = @ACTIVO" : "") + " WHERE IDGRUPO=@IDGRUPO;", conn);
                     qry.Parameters.AddWithValue("@IDGRUPO", item.IDGRUPO);
                     ToSql(item, ref qry);
                     conn.Open();
