@@ -312,7 +312,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                  "GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO, FECHA,TBAPROVEEDOR.NOMBRE,TIPODOC,NODOC,FECHADOC,COSTO,TBAPRODUCTO.IDPRODUCTO,TBACOMPRA.IDPROVEEDOR "+
                                  "ORDER BY TBAPRODUCTO.NOMBRE";
                     SqlCommand cmd = new SqlCommand(qry, conn);
-                    cmd.Parameters.AddWithValue("@IDPRODUCTO",IdProducto);
+                    cmd.Parameters.AddWithValue("@IDPRODUCTO", (object)IdProducto ?? DBNull.Value);
                     conn.Open();
                     SqlDataReader dr = cmd.ExecuteReader();
                     while (dr.Read())
