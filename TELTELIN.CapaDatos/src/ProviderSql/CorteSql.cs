@@ -95,11 +95,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         qry = new SqlCommand(sQuery, conn);
 
                         
-                        // The nullable ids are passed exactly as received. The cloud branch relies
-                        // on the caller supplying them.
-                        qry.Parameters.AddWithValue("@IDSUCURSAL", idSucursal);
-                        qry.Parameters.AddWithValue("@USUARIOIDAPP", usuarioIdApp);
-                        qry.Parameters.AddWithValue("@IDAPLICACION", idAplicacion);
+                        // The nullable ids are passed as received, with a missing id written as
+                        // NULL.
+                        qry.Parameters.AddWithValue("@IDSUCURSAL", (object)idSucursal ?? DBNull.Value);
+                        qry.Parameters.AddWithValue("@USUARIOIDAPP", (object)usuarioIdApp ?? DBNull.Value);
+                        qry.Parameters.AddWithValue("@IDAPLICACION", (object)idAplicacion ?? DBNull.Value);
                     }
                     else
                     {
