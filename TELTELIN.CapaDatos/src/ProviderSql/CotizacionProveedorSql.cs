@@ -169,8 +169,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Writes status and both dates. FECHAVENCIMIENTO is added directly, not mapped to
-        /// DBNull.Value like FECHACOTIZADO, so the null handling differs between the two dates.
+        /// Writes status and both dates. A missing date of either kind is written as
+        /// DBNull.Value.
         /// </summary>
         public async static System.Threading.Tasks.Task<int> UpdateAsync(CotizacionProveedor item, string connString)
         {
@@ -180,7 +180,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 SqlCommand qry = new SqlCommand("UPDATE TBACOTIZACIONPROVEEDOR SET IDESTATUS = @IDESTATUS, FECHAVENCIMIENTO = @FECHAVENCIMIENTO, FECHACOTIZADO = @FECHACOTIZADO WHERE IDCOTIZACIONPROVEEDOR = @IDCOTIZACIONPROVEEDOR", conn);
                 qry.Parameters.AddWithValue("@IDCOTIZACIONPROVEEDOR", item.IDCOTIZACIONPROVEEDOR);
                 qry.Parameters.AddWithValue("@IDESTATUS", item.IDESTATUS);
-                qry.Parameters.AddWithValue("@FECHAVENCIMIENTO", item.FECHAVENCIMIENTO);
+                if (item.FECHAVENCIMIENTO.HasValue) qry.Parameters.AddWithValue("@FECHAVENCIMIENTO", item.FECHAVENCIMIENTO); else qry.Parameters.AddWithValue("@FECHAVENCIMIENTO", DBNull.Value);
                 if (item.FECHACOTIZADO.HasValue) qry.Parameters.AddWithValue("@FECHACOTIZADO", item.FECHACOTIZADO); else qry.Parameters.AddWithValue("@FECHACOTIZADO", DBNull.Value);
                 conn.Open();
 
@@ -202,7 +202,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 SqlCommand qry = new SqlCommand("UPDATE TBACOTIZACIONPROVEEDOR SET IDESTATUS = @IDESTATUS, FECHAVENCIMIENTO = @FECHAVENCIMIENTO, FECHACOTIZADO = @FECHACOTIZADO WHERE IDCOTIZACIONPROVEEDOR = @IDCOTIZACIONPROVEEDOR", conn);
                 qry.Parameters.AddWithValue("@IDCOTIZACIONPROVEEDOR", item.IDCOTIZACIONPROVEEDOR);
                 qry.Parameters.AddWithValue("@IDESTATUS", item.IDESTATUS);
-                qry.Parameters.AddWithValue("@FECHAVENCIMIENTO", item.FECHAVENCIMIENTO);
+                if (item.FECHAVENCIMIENTO.HasValue) qry.Parameters.AddWithValue("@FECHAVENCIMIENTO", item.FECHAVENCIMIENTO); else qry.Parameters.AddWithValue("@FECHAVENCIMIENTO", DBNull.Value);
                 if (item.FECHACOTIZADO.HasValue) qry.Parameters.AddWithValue("@FECHACOTIZADO", item.FECHACOTIZADO); else qry.Parameters.AddWithValue("@FECHACOTIZADO", DBNull.Value);
                 conn.Open();
 
