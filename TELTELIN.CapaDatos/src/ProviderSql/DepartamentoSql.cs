@@ -120,9 +120,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
                 else
                 {
-                    // ACTIVO is not in the SET list, so saving never changes whether a department
-                    // is active.
-                    SqlCommand qry = new SqlCommand("UPDATE TBADEPARTAMENTO SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT, IDSRVECOMMERCE = @IDSRVECOMMERCE WHERE IDDEPARTAMENTO=@IDDEPARTAMENTO;", conn);
+                    // The active flag is written only when the caller sets it, so an unset flag
+                    // leaves the stored value as it is.
+                    SqlCommand qry = new SqlCommand("UPDATE TBADEPARTAMENTO SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT, IDSRVECOMMERCE = @IDSRVECOMMERCE" + (item.ACTIVO.HasValue ? ", ACTIVO = @ACTIVO" : "") + " WHERE IDDEPARTAMENTO=@IDDEPARTAMENTO;", conn);
                     qry.Parameters.AddWithValue("@IDDEPARTAMENTO", item.IDDEPARTAMENTO);
                     ToSql(item, ref qry);
                     conn.Open();
@@ -182,8 +182,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Returns 0 without inserting when a row with the item's id already exists, and also when
-        /// an error is swallowed.
+        /// Returns 0 without inserting when a row with the item's id already exists. Errors are
+        /// written to the console and rethrown.
         /// </summary>
         public static int Insert(Departamento item, string connString)
         {
@@ -207,13 +207,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return _result;
         }
 
         /// <summary>
-        /// Returns the number of affected rows. It is 0 when the id does not exist or when an error
-        /// is swallowed.
+        /// Returns the number of affected rows. It is 0 when the id does not exist. Errors are
+        /// written to the console and rethrown.
         /// </summary>
         public static int Update(Departamento item, string connString)
         {
@@ -232,6 +233,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return _result;
         }
