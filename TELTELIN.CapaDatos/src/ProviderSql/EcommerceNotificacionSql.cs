@@ -6,8 +6,8 @@ using TELTELIN.CapaDatos.Entities;
 namespace TELTELIN.CapaDatos.ProviderSql
 {
     /// <summary>
-    /// Data access for e-commerce webhook notifications; Insert and Update target
-    /// TBAECOMMERCENOTIF.
+    /// Data access for e-commerce webhook notifications; GetAllByEcommerceId, Insert and Update
+    /// use TBAECOMMERCENOTIF.
     /// </summary>
     public class EcommerceNotificacionSql
     {
@@ -26,8 +26,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     string qryStr = string.Empty;
                     qryStr = "SELECT IDECOMMERCENOTIF, IDECOMMERCE, FECHAENVIADA, FECHARECIBIDA, TIPONOTIFICACION, RECURSO, NUMEROINTENTOS, BODY, SIGNATURE, PROCESADA, FECHAPROCESADA " +
-                             "FROM TBAWEBHOOK " + 
-                             "WHERE IDCOMMERCE = @IDCOMMERCE AND PROCESADA =  @PROCESADA";
+                             "FROM TBAECOMMERCENOTIF " + 
+                             "WHERE IDECOMMERCE = @IDCOMMERCE AND PROCESADA =  @PROCESADA";
                     SqlCommand qry = new SqlCommand(qryStr, conn);
                     qry.Parameters.AddWithValue("@IDCOMMERCE", ecommerceId);
                     // The bool is sent as a bit parameter: false is 0 and true is 1.
@@ -91,10 +91,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                                     "WHERE IDECOMMERCENOTIF=@IDECOMMERCENOTIF; ", conn);
 
                     qry.Parameters.AddWithValue("@IDECOMMERCENOTIF", item.IDECOMMERCENOTIF);
-                    // These are passed as they are; a null nullable value becomes a parameter with
-                    // no value rather than DBNull, unlike the conversions in ToSql.
-                    qry.Parameters.AddWithValue("@PROCESADA", item.PROCESADA);
-                    qry.Parameters.AddWithValue("@FECHAPROCESADA", item.FECHAPROCESADA);
+                    // A null nullable value is sent as DBNull, as in the conversions in ToSql.
+                    qry.Parameters.AddWithValue("@PROCESADA", (object)item.PROCESADA ?? System.DBNull.Value);
+                    qry.Parameters.AddWithValue("@FECHAPROCESADA", (object)item.FECHAPROCESADA ?? System.DBNull.Value);
                     conn.Open();
                     res = qry.ExecuteNonQuery();
                 }
