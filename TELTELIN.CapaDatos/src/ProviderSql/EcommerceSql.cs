@@ -11,8 +11,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
     public class EcommerceSql
     {
         /// <summary>
-        /// Any failure is only written to the console, so callers get an empty or partly filled
-        /// list and cannot tell it from a table with fewer rows.
+        /// Any failure is written to the console and then rethrown to the caller.
         /// </summary>
         public static List<Ecommerce> GetAll(string connString)
         {
@@ -41,12 +40,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return ecommerceList;
         }
 
         /// <summary>
-        /// Returns null when no row matches. Unlike the other methods, connection and query errors
+        /// Returns null when no row matches. Unlike Insert, connection and query errors
         /// propagate to the caller.
         /// </summary>
         public static Ecommerce Get(int id, string connString)
@@ -102,8 +102,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Returns the number of rows changed. 0 means either no row with that id or a swallowed
-        /// error.
+        /// Returns the number of rows changed. 0 means no row with that id; errors propagate to
+        /// the caller.
         /// </summary>
         public static int Update(Ecommerce item, string connString)
         {
@@ -127,6 +127,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return rowsAffected;
         }
