@@ -25,7 +25,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (SqlConnection sqlConn = new SqlConnection(connString))
                 {
                     string sql = string.Empty;
-                    // IDVENTA is selected here, but ToEntity never copies it. Keep this list and
+                    // IDVENTA is selected here, and ToEntity copies it. Keep this list and
                     // ToEntity in step when columns change.
                     sql = "SELECT IDESTADOCUENTA, IDVENTA, IDABONO, IDCLIENTE, IDFPAGO, IDCAJERO, IDTIPODOC, IDTIPOMOVCRED, IDESTATUS, FECHA, FOLIODOC, FOLIOABONO, SALDOANTES, IMPORTE, SALDODESPUES, IDSUCURSAL, IDAPLICACION, USUARIOIDAPP FROM TBAESTADOCUENTA WHERE IDESTADOCUENTA = @IDESTADOCUENTA";
                     SqlCommand qry = new SqlCommand(sql, sqlConn);
@@ -164,6 +164,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             //Llenado
             if (Helpers.HasColumn(reader, "IDESTADOCUENTA") && reader["IDESTADOCUENTA"] != DBNull.Value)
                 entity.IDESTADOCUENTA = int.Parse(reader["IDESTADOCUENTA"].ToString());
+            if (Helpers.HasColumn(reader, "IDVENTA") && reader["IDVENTA"] != DBNull.Value)
+                entity.IDVENTA = int.Parse(reader["IDVENTA"].ToString());
             if (Helpers.HasColumn(reader, "IDABONO") && reader["IDABONO"] != DBNull.Value)
                 entity.IDABONO = int.Parse(reader["IDABONO"].ToString());
             if (Helpers.HasColumn(reader, "IDCLIENTE") && reader["IDCLIENTE"] != DBNull.Value)
