@@ -117,6 +117,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             return result;
@@ -125,8 +126,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
        
         /// <summary>
         /// Matches by substring, so "Cli" also matches a longer name that contains it. When several
-        /// rows match, the loop overwrites the result, so the last row read wins. With no match, or
-        /// on error, it returns an empty FRM rather than null.
+        /// rows match, the loop overwrites the result, so the last row read wins. With no match it
+        /// returns an empty FRM rather than null; on error it writes the message and rethrows.
         /// </summary>
         public static FRM GetFrmIdByFrmName(string frmName, string connString)
         {
@@ -150,6 +151,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return result;
 
