@@ -103,7 +103,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         /// <summary>
         /// Skips the insert and returns 0 when a row with this id already exists. Other errors are
-        /// written to the console and also give 0.
+        /// written to the console and then rethrown.
         /// </summary>
         public static int Insert(Fpago item, string connString)
         {
@@ -126,6 +126,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return _result;
         }
