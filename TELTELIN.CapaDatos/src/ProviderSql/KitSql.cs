@@ -13,8 +13,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
 	public class KitSql
 	{
 		/// <summary>
-		/// On any failure the error is written to the console and the rows read so far are
-		/// returned, so a partial or empty list does not prove the table is empty.
+		/// On any failure the error is written to the console and rethrown, so a returned list
+		/// holds the complete table contents.
 		/// </summary>
 		public static List<Kit> GetAll(string connString)
 		{
@@ -42,6 +42,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			catch (Exception ex)
 			{
 				Console.Write(ex.Message);
+				throw;
 			}
 
 			return items;
@@ -149,7 +150,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
 		}
 
 		/// <summary>
-		/// Returns the number of rows changed: 0 when no row has that IDKIT or the update fails.
+		/// Returns the number of rows changed: 0 when no row has that IDKIT. A failed update is
+		/// written to the console and rethrown.
 		/// </summary>
 		public static int Update(Kit item, string connString)
 		{
@@ -172,6 +174,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			catch (Exception ex)
 			{
 				Console.Write(ex.Message);
+				throw;
 			}
 
 			return result;
@@ -206,7 +209,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 		}
 
 		/// <summary>
-		/// Unlike the list methods, errors are rethrown, so the caller sees failures. Rows come
+		/// Unlike GetAllByIDPRODUCTOKIT, errors are rethrown, so the caller sees failures. Rows come
 		/// ordered by IDKIT.
 		/// </summary>
 		public static DataView GetByIdProductoKit(int idProducto, string connString)
