@@ -12,8 +12,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
     public class LoteSql
     {
         /// <summary>
-        /// Finds a batch by its LOTE value. Returns null if nothing matches or the query throws,
-        /// because the error is only written to the console.
+        /// Finds a batch by its LOTE value. Returns null if nothing matches. A query error is
+        /// written to the console and rethrown.
         /// </summary>
         public static Lote GetByLoteNumero(string lote, int productoId, string connString, bool esRalveTiaHabilitado = false)
         {
@@ -57,6 +57,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
 
             return item;
@@ -94,7 +95,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         /// <summary>
         /// Looks up one batch by id. The product check applies only when the flag is set. Returns
-        /// null when the row is missing or the query fails.
+        /// null when the row is missing. A query failure is rethrown.
         /// </summary>
         public static Lote Get(int loteId, int productoId, string connString, bool esRalveTiaHabilitado = false)
         {
@@ -132,6 +133,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
 
             return item;
