@@ -126,15 +126,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection connection = new SqlConnection(connString))
                 {
-                    // 0 is returned both when the row does not exist and when an exception
-                    // occurred.
+                    // 0 is returned when the row does not exist.
                     var entity = Get(item.IDMODELO, connString);
                     if (entity != null)
                     {
-                        SqlCommand qry = new SqlCommand("UPDATE TBAMODELO SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT WHERE IDMODELO=@IDMODELO; ", connection);
+                        SqlCommand qry = new SqlCommand("UPDATE TBAMODELO SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT" + (item.ACTIVO.HasValue ? ", ACTIVO = @ACTIVO" : "") + " WHERE IDMODELO=@IDMODELO; ", connection);
                         qry.Parameters.AddWithValue("@IDMODELO", item.IDMODELO);
-                        // ToSql also adds @ACTIVO, which this UPDATE does not use, so the active
-                        // flag is never changed here.
+                        // ToSql also adds @ACTIVO; the active flag is written only when the caller
+                        // sets it, so an unset flag leaves the stored value as it is.
                         ToSql(item, ref qry);
                         connection.Open();
                         result = qry.ExecuteNonQuery();
@@ -144,6 +143,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (System.Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
@@ -171,6 +171,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (SqlException ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
