@@ -85,7 +85,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Insert(MotivoMovimiento item, string connString)
         {
-            // 0 signals not inserted: the id exists already, or an error was swallowed.
+            // 0 signals not inserted because the id exists already; errors are rethrown.
             var result = 0;
             try
             {
@@ -108,6 +108,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (System.Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
@@ -117,7 +118,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(MotivoMovimiento item, string connString)
         {
-            // 0 is returned for both a missing row and a swallowed error; otherwise rows affected.
+            // 0 is returned for a missing row; otherwise rows affected. Errors are rethrown.
             var result = 0;
             try
             {
@@ -137,6 +138,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (System.Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
