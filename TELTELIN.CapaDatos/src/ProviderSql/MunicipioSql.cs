@@ -84,7 +84,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Insert(Municipio item, string connString)
         {
-            // Returns the new identity, or 0 when the id already exists or an error was swallowed.
+            // Returns the new identity, or 0 when the id already exists; errors are written and rethrown.
             var result = 0;
             try
             {
@@ -107,6 +107,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (System.Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
@@ -116,7 +117,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(Municipio item, string connString)
         {
-            // 0 is returned for a missing row and for a swallowed error alike; otherwise rows
+            // 0 is returned for a missing row; errors are written and rethrown; otherwise rows
             // affected.
             var result = 0;
             try
@@ -137,6 +138,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (System.Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
