@@ -103,9 +103,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                                    "INNER JOIN TBAVENTA ON TBAKARDEX.IDVENTA = TBAVENTA.IDVENTA " +
                                                    "INNER JOIN TBAUSUARIO ON TBAKARDEX.IDUSUARIO = TBAUSUARIO.IDUSUARIO AND TBAKARDEX.USUARIOIDAPP = TBAUSUARIO.IdAplicacion " +
                                                    "INNER JOIN TBASUCURSAL ON TBAKARDEX.IDAPLICACION = TBASUCURSAL.IDAPLICACION " +
-                                                   "WHERE IDKARDEX = @IDKARDEX", con);
+                                                   "WHERE IDKARDEX = @IDKARDEX AND (@IDAPLICACION IS NULL OR TBAKARDEX.IDAPLICACION = @IDAPLICACION)", con);
 
                     qry.Parameters.AddWithValue("@IDKARDEX", idKardex);
+                    qry.Parameters.AddWithValue("@IDAPLICACION", idAplicacion.HasValue ? (object)idAplicacion.Value : DBNull.Value);
 
                     con.Open();
                     SqlDataReader reader = qry.ExecuteReader();
