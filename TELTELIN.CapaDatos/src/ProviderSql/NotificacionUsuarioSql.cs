@@ -198,11 +198,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection con = new SqlConnection(connString))
                 {
-                    // The message is matched on NOTIFICACIONIDAPP against @IDAPLICACION. The
-                    // parent notification becomes 'terminada' only when no row anywhere in the
-                    // table still has ENTREGADA = 0.
-                    SqlCommand qry = new SqlCommand("UPDATE TBANOTIFICACIONUSUARIO SET ENTREGADA = 1, FECHAENTREGA = GETDATE() WHERE IDTBANOTIFICACIONUSUARIO = @IDTBANOTIFICACIONUSUARIO AND NOTIFICACIONIDAPP = @IDAPLICACION " +
-                    "IF(SELECT COUNT(IDTBANOTIFICACIONUSUARIO) FROM TBANOTIFICACIONUSUARIO WHERE ENTREGADA = 0) = 0 BEGIN UPDATE TBANOTIFICACION SET ESTATUS = 'terminada' WHERE IDNOTIFICACION = @IDNOTIFICACION AND IDAPLICACION = @IDAPLICACION END", con);
+                    // The message is matched on IDAPLICACION against @IDAPLICACION. The
+                    // parent notification becomes 'terminada' only when none of its own rows
+                    // still has ENTREGADA = 0.
+                    SqlCommand qry = new SqlCommand("UPDATE TBANOTIFICACIONUSUARIO SET ENTREGADA = 1, FECHAENTREGA = GETDATE() WHERE IDTBANOTIFICACIONUSUARIO = @IDTBANOTIFICACIONUSUARIO AND IDAPLICACION = @IDAPLICACION " +
+                    "IF(SELECT COUNT(IDTBANOTIFICACIONUSUARIO) FROM TBANOTIFICACIONUSUARIO WHERE ENTREGADA = 0 AND IDNOTIFICACION = @IDNOTIFICACION) = 0 BEGIN UPDATE TBANOTIFICACION SET ESTATUS = 'terminada' WHERE IDNOTIFICACION = @IDNOTIFICACION AND IDAPLICACION = @IDAPLICACION END", con);
                     qry.Parameters.AddWithValue("@IDTBANOTIFICACIONUSUARIO", IDTBANOTIFICACIONUSUARIO);
                     qry.Parameters.AddWithValue("@IDAPLICACION", IDAPLICACION);
                     qry.Parameters.AddWithValue("@IDNOTIFICACION", IDNOTIFICACION);
@@ -258,6 +258,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             if (Helpers.HasColumn(reader, "IDUSUARIODISPOSITIVO") && reader["IDUSUARIODISPOSITIVO"] != DBNull.Value) item.IDUSUARIODISPOSITIVO = int.Parse(reader["IDUSUARIODISPOSITIVO"].ToString());
             if (Helpers.HasColumn(reader, "TITULO") && reader["TITULO"] != DBNull.Value) item.TITULO = reader["TITULO"].ToString();
             if (Helpers.HasColumn(reader, "MENSAJE") && reader["MENSAJE"] != DBNull.Value) item.MENSAJE = reader["MENSAJE"].ToString();
+            if (Helpers.HasColumn(reader, "ADDITIONALDATA") && reader["ADDITIONALDATA"] != DBNull.Value) item.ADDITIONALDATA = reader["ADDITIONALDATA"].ToString();
             if (Helpers.HasColumn(reader, "PLAYERID") && reader["PLAYERID"] != DBNull.Value) item.PLAYERID = reader["PLAYERID"].ToString();
             if (Helpers.HasColumn(reader, "IDTIPONOTIFICACION") && reader["IDTIPONOTIFICACION"] != DBNull.Value) item.IDTIPONOTIFICACION = int.Parse(reader["IDTIPONOTIFICACION"].ToString());
             if (Helpers.HasColumn(reader, "LARGEICON") && reader["LARGEICON"] != DBNull.Value) item.LARGEICON = reader["LARGEICON"].ToString();
