@@ -100,6 +100,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
@@ -130,6 +131,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
