@@ -53,7 +53,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         /// <summary>
         /// Returns the new identity, or 0 when a row with the same IDPRESENTACIONPROD already
-        /// exists or any exception is written to the console instead of thrown.
+        /// exists; any exception is written to the console and then rethrown.
         /// </summary>
         public static int Insert(Presentacion item, string connString)
         {
@@ -79,13 +79,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             return result;
         }
 
         /// <summary>
-        /// Returns the affected row count, or 0 when the row does not exist or the command fails.
+        /// Returns the affected row count, or 0 when the row does not exist; a failing command throws.
         /// </summary>
         public static int Update(Presentacion item, string connString)
         {
@@ -97,9 +98,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     Presentacion presentacionExistente = PresentacionSql.Get(item.IDPRESENTACIONPROD, connString);
                     if (presentacionExistente != null)
                     {
-                        // ACTIVO is not in the SET list, so Update never changes it even though
-                        // ToSql binds @ACTIVO.
-                        SqlCommand qry = new SqlCommand(@"UPDATE TBAPRESENTACIONPROD SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT WHERE IDPRESENTACIONPROD=@IDPRESENTACIONPROD; ", conn);
+                        // ToSql binds @ACTIVO; the active flag is written only when the caller
+                        // sets it, so an unset flag leaves the stored value as it is.
+                        SqlCommand qry = new SqlCommand(@"UPDATE TBAPRESENTACIONPROD SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT" + (item.ACTIVO.HasValue ? ", ACTIVO = @ACTIVO" : "") + " WHERE IDPRESENTACIONPROD=@IDPRESENTACIONPROD; ", conn);
                         qry.Parameters.AddWithValue(@"@IDPRESENTACIONPROD", item.IDPRESENTACIONPROD);
                         PresentacionSql.ToSql(item, ref qry);
                         conn.Open();
@@ -110,14 +111,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             return result;
         }
 
         /// <summary>
-        /// Only SqlException is caught here; other exceptions reach the caller, unlike Insert and
-        /// Update.
+        /// Only SqlException is caught here and it is not rethrown, unlike Insert and Update;
+        /// other exceptions reach the caller.
         /// </summary>
         public static int Delete(int id, string connString)
         {
