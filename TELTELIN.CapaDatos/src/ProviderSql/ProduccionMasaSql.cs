@@ -178,9 +178,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     if (esRalveTiaHabilitado)
                     {
                         qry = new SqlCommand("UPDATE TBAPRODUCCIONMASA SET IDCORTE = @IDCORTE, EXISTENCIAINSUMO = @EXISTENCIAINSUMO, KGVENDIDOS = @KGVENDIDOS WHERE IDPRODUCCIONMASA = @IDPRODUCCIONMASA AND IDSUCURSAL = @IDSUCURSAL;", cn);
-                        // A null idSucursal is passed through as is, not converted to
-                        // DBNull.Value.
-                        qry.Parameters.AddWithValue("@IDSUCURSAL", idSucursal);
+                        // A null idSucursal is sent as DBNull.Value.
+                        qry.Parameters.AddWithValue("@IDSUCURSAL", (object)idSucursal ?? DBNull.Value);
                     }
                     else
                     {
