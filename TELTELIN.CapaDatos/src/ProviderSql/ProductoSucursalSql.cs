@@ -80,15 +80,17 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
-                    // Only ACTIVO is sent, so IDPRODUCTO and IDSUCURSAL take whatever the table
-                    // supplies. The return value is whatever SCOPE_IDENTITY() yields for this
-                    // table, converted to int.
-                    SqlCommand qry = new SqlCommand("INSERT TBAPRODUCTOSUCURSAL(ACTIVO) VALUES(@ACTIVO); SELECT SCOPE_IDENTITY()", conn);
+                    // IDPRODUCTO, IDSUCURSAL and ACTIVO are sent. The return value is the number
+                    // of rows inserted.
+                    SqlCommand qry = new SqlCommand("INSERT TBAPRODUCTOSUCURSAL(IDPRODUCTO, IDSUCURSAL, ACTIVO) VALUES(@IDPRODUCTO, @IDSUCURSAL, @ACTIVO); ", conn);
+
+                    qry.Parameters.AddWithValue("@IDPRODUCTO", item.IDPRODUCTO);
+                    qry.Parameters.AddWithValue("@IDSUCURSAL", item.IDSUCURSAL);
 
                     ToSql(item, ref qry);
 
                     conn.Open();
-                    resultado = Convert.ToInt32(qry.ExecuteScalar());
+                    resultado = qry.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
@@ -133,7 +135,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         #region Private
 
         /// <summary>
-        /// Only ACTIVO is added here. The key parameters are set by Update itself.
+        /// Only ACTIVO is added here. The key parameters are set by Insert and Update themselves.
         /// </summary>
         private static void ToSql(ProductoSucursal item, ref SqlCommand qry)
         {
