@@ -46,11 +46,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
         public static DataTable GetListaPrecios(string IdSucursal, string IdMarca, string IdGrupo, string IdDepartamento, string connString, bool RalveTiaEsActivo = true)
         {
             DataTable dtRetorno = new DataTable();
+            SqlConnection connection = new SqlConnection(connString);
             try
             {
                 String queryString;
 
-                SqlConnection connection = new SqlConnection(connString);
                 connection.Open();
 
                 SqlCommand cmd;
@@ -175,8 +175,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // DataTable.Load reads the whole result set. Columns come out in SELECT order, so
                 // callers that index by position depend on that order.
                 dtRetorno.Load(cmd.ExecuteReader());
-                // The connection is closed only on success. If an exception is thrown before this
-                // line, it propagates and this call does not close the connection.
+                // The connection is closed here on success. If an exception is thrown before this
+                // line, it propagates and the finally block closes the connection.
                 connection.Close();
 
             }
@@ -185,6 +185,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // The exception is rethrown unchanged to the caller, so no empty table is returned
                 // on failure.
                 throw ex;
+            }
+            finally
+            {
+                connection.Close();
             }
 
             return dtRetorno;
@@ -197,11 +201,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
         public static DataTable GetListaPreciosCosto(string IdSucursal, string IdMarca, string IdGrupo, string IdDepartamento, string connString, bool RalveTiaEsActivo = true)
         {
             DataTable dtRetorno = new DataTable();
+            SqlConnection connection = new SqlConnection(connString);
             try
             {
                 String queryString;
 
-                SqlConnection connection = new SqlConnection(connString);
                 connection.Open();
 
                 SqlCommand cmd;
@@ -313,13 +317,17 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // Attaches every placeholder produced while building the text, one per list entry.
                 cmd.Parameters.AddRange(parametros.ToArray());
                 dtRetorno.Load(cmd.ExecuteReader());
-                // The connection is closed only on success, as in GetListaPrecios.
+                // The connection is closed here on success and in the finally block otherwise, as in GetListaPrecios.
                 connection.Close();
 
             }
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                connection.Close();
             }
 
             return dtRetorno;
