@@ -225,6 +225,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // The filter parameters are added only after the command text is complete. Every
                 // @Prefijo_n name used in sql has exactly one matching entry here, and none is
                 // left over.
+                cmd.Parameters["@OrdenarPor"].Value = (object)OrdenarPor ?? DBNull.Value;
                 cmd.Parameters.AddRange(parametros.ToArray());
 
                 // DataTable.Load reads the reader to the end, so the results are available once
