@@ -22,13 +22,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
         {
             // Returned even when no rows match, in which case it holds the columns and no rows.
             DataTable dt = new DataTable();
+            SqlConnection cnn = null;
             try
             {
                 string Query;
                 List<SqlParameter> parametros = new List<SqlParameter>();
-                // The connection is closed only after a successful read. If Open or the query
-                // throws, it is not closed here.
-                SqlConnection cnn = new SqlConnection(connString);
+                // The connection is closed after a successful read. If Open or the query
+                // throws, it is disposed in the catch below.
+                cnn = new SqlConnection(connString);
                 cnn.Open();
                 SqlCommand myCommand = default(SqlCommand);
                  // With no department, the branches below are picked by which of brand and group
@@ -216,6 +217,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
             }
             catch (Exception ex)
             {
+                if (cnn != null)
+                {
+                    cnn.Dispose();
+                }
                 // Rethrowing with "throw ex" resets the exception's stack trace to this method.
                 throw ex;
             }
