@@ -261,6 +261,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // Unused parameters are also sent, for example department parameters are not
                 // referenced in the branch without a department. SQL Server accepts parameters the
                 // text does not use.
+                cmd.Parameters["@OrdenarPor"].Value = (object)OrdenarPor ?? DBNull.Value;
                 cmd.Parameters.AddRange(parametros.ToArray());
 
                 // DataTable.Load takes its columns from the reader, so column names come from the
@@ -355,9 +356,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     else
                     {
                         // This text returns the raw group description column, named DESCRIPCION,
-                        // and unsummed EXISTENCIA, and it applies no NULL/'No Especificado'
+                        // and summed EXISTENCIA, and it applies no NULL/'No Especificado'
                         // labelling, so its column names differ from the other three queries.
-                        sCadena = "SELECT TBAGRUPO.DESCRIPCION,TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,TBAEXISTENCIA.EXISTENCIA,TBAMARCA.DESCRIPCION AS MARCA FROM TBAPRODUCTO " +
+                        sCadena = "SELECT TBAGRUPO.DESCRIPCION,TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA,TBAMARCA.DESCRIPCION AS MARCA FROM TBAPRODUCTO " +
                             "LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO " +
                             "LEFT JOIN TBAGRUPO ON TBAPRODUCTO.IDGRUPO = TBAGRUPO.IDGRUPO " +
                             "LEFT JOIN TBAMARCA ON TBAPRODUCTO.IDMARCA = TBAMARCA.IDMARCA " +
