@@ -229,19 +229,18 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
                         else
                         {
-                            // Department only. Here the department is compared with one equality
-                            // parameter instead of the expanded IN list, so only a single
-                            // department ID matches. The @IDDEPTO parameters are still added to
-                            // the command but are not referenced.
+                            // Department only. Here the department is compared with the expanded
+                            // IN list, so several department IDs can match. The @IDDEPARTAMENTO
+                            // parameter is still added to the command but is not referenced.
                             if (String.IsNullOrEmpty(IdMarca) && String.IsNullOrEmpty(IdGrupo))
                             {
                                 if (RalveTiaEsActivo)
                                 {
-                                    Statement = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,TBAEXISTENCIA.EXISTENCIA, TBASUCURSAL.NOMBRE AS SUCURSAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBAEXISTENCIA.IdSucursal = TBASUCURSAL.IDSUCURSAL WHERE TBAPRODUCTO.IDDEPARTAMENTO=@IDDEPARTAMENTO AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAEXISTENCIA.IDSUCURSAL IN (" + IdSucursal + ")";
+                                    Statement = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,TBAEXISTENCIA.EXISTENCIA, TBASUCURSAL.NOMBRE AS SUCURSAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBAEXISTENCIA.IdSucursal = TBASUCURSAL.IDSUCURSAL WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + IdDepartamento + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAEXISTENCIA.IDSUCURSAL IN (" + IdSucursal + ")";
                                 }
                                 else
                                 {
-                                    Statement = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,TBAEXISTENCIA.EXISTENCIA, TBASUCURSAL.NOMBRE AS SUCURSAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBAEXISTENCIA.IdSucursal = TBASUCURSAL.IDSUCURSAL WHERE TBAPRODUCTO.IDDEPARTAMENTO=@IDDEPARTAMENTO AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1'";
+                                    Statement = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,TBAEXISTENCIA.EXISTENCIA, TBASUCURSAL.NOMBRE AS SUCURSAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBAEXISTENCIA.IdSucursal = TBASUCURSAL.IDSUCURSAL WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + IdDepartamento + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1'";
                                 }                                
 
                                 if (String.IsNullOrEmpty(IdProducto))
