@@ -196,7 +196,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             SQL += " AND TBAALMMOV.IDSUCURSALDESTINO = @IDSUCURSAL";
                         }
-                        SQL += " ORDER BY FECHA";
+                        SQL += " ORDER BY TBAALMMOV.FECHA";
                         SqlCommand cmd = new SqlCommand(SQL, cnx);
                         if (IdSucursal.HasValue)
                         {
@@ -216,7 +216,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             SQL += " AND TBAALMMOV.IDSUCURSALORIGEN = @IDSUCURSAL";
                         }
-                        SQL += " ORDER BY FECHA";
+                        SQL += " ORDER BY TBAALMMOV.FECHA";
                         SqlCommand cmd = new SqlCommand(SQL, cnx);
                         if (IdSucursal.HasValue)
                         {
