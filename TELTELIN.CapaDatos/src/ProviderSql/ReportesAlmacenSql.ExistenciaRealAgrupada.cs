@@ -103,7 +103,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     }
                     else if (string.IsNullOrEmpty(IdMarca) && string.IsNullOrEmpty(IdGrupo))
                     {
-                        if(RalveTiaEsActivo)
+                        if(RalveTiaEsActivo && !string.IsNullOrEmpty(IdSucursal))
                         {
                            strQuery = "SELECT CASE WHEN TBAGRUPO.DESCRIPCION IS NULL THEN 'Sin Grupo' WHEN TBAGRUPO.DESCRIPCION='No Especificado' THEN 'Sin Grupo' ELSE TBAGRUPO.DESCRIPCION END AS GRUPO,TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA " +
                               "FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO " +
