@@ -183,49 +183,51 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
                 #endregion
                 string query2 = string.Empty;
-                SqlConnection conn = new SqlConnection(connString);
-                conn.Open();
-                // Selects only the line ids. It uses the same filters as the count, with an INNER
-                // JOIN so that only headers that have lines contribute. This query has no ORDER
-                // BY, so the order of the ids, and therefore of the report rows, is not fixed.
-                query2 = "SELECT TBAALMMOVDET.IDALMMOVDET FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND convert(datetime, convert(varchar, TBAALMMOV.FECHA, 103), 103) BETWEEN @desde AND @hasta";
-                if (IdSucursal != null)
-                    query2 += " AND IDSUCURSALORIGEN = @IDSUCURSAL";
-                SqlCommand cmd22 = new SqlCommand(query2, conn);
-
-                if (IdSucursal != null)
-                    cmd22.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
-                cmd22.Parameters.AddWithValue("@desde", FechaInicio);
-                cmd22.Parameters.AddWithValue("@hasta", FechaFin);
-                cmd22.Parameters.AddWithValue("@VC", "-1");
-                SqlDataAdapter da = new SqlDataAdapter(cmd22);
-                DataTable Detalles = new DataTable("Detalles");
-                da.Fill(Detalles);
-
-                if (Detalles.Rows.Count == 0)
+                using (SqlConnection conn = new SqlConnection(connString))
                 {
-                }
-                else
-                {
-                    // Runs one query per transfer line on the same open connection. Each dt.Load
-                    // reads its reader to the end and closes it before the next ExecuteReader,
-                    // because a connection without multiple active result sets allows only one
-                    // open reader.
-                    foreach (DataRow Resultado in Detalles.Rows)
+                    conn.Open();
+                    // Selects only the line ids. It uses the same filters as the count, with an INNER
+                    // JOIN so that only headers that have lines contribute. This query has no ORDER
+                    // BY, so the order of the ids, and therefore of the report rows, is not fixed.
+                    query2 = "SELECT TBAALMMOVDET.IDALMMOVDET FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND convert(datetime, convert(varchar, TBAALMMOV.FECHA, 103), 103) BETWEEN @desde AND @hasta";
+                    if (IdSucursal != null)
+                        query2 += " AND IDSUCURSALORIGEN = @IDSUCURSAL";
+                    SqlCommand cmd22 = new SqlCommand(query2, conn);
+
+                    if (IdSucursal != null)
+                        cmd22.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
+                    cmd22.Parameters.AddWithValue("@desde", FechaInicio);
+                    cmd22.Parameters.AddWithValue("@hasta", FechaFin);
+                    cmd22.Parameters.AddWithValue("@VC", "-1");
+                    SqlDataAdapter da = new SqlDataAdapter(cmd22);
+                    DataTable Detalles = new DataTable("Detalles");
+                    da.Fill(Detalles);
+
+                    if (Detalles.Rows.Count == 0)
                     {
-                        object ID_DETALLE = Resultado[0];
-                        string query3 = string.Empty;
-                        // Fetches a single line by its id. The header filters are repeated here,
-                        // so a line whose header changed status after the id list was read returns
-                        // no row. ORDER BY acts within this one row only. FECHA comes back as a
-                        // dd/mm/yyyy string, not a date.
-                        query3 = "SELECT TBAALMMOVDET.IDALMMOV, TBAPRODUCTO.CODIGO,TBAPRODUCTO.NOMBRE, CANTIDAD,TBAALMMOVDET.COSTO,IMPORTE,TBAALMMOVDET.SUBTOTAL,TBAALMMOVDET.IVA,convert(varchar, convert(datetime, TBAALMMOV.FECHA, 103), 103) AS FECHA, IDSUCURSALDESTINO,TBASUCURSAL.NOMBRE AS SUCURSALDESTINO, IDSUCURSALORIGEN,  TBASUCURSALORIGEN.NOMBRE AS SUCURSALORIGEN, FOLIO FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV INNER JOIN TBAPRODUCTO ON TBAALMMOVDET.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAALMMOV.IDSUCURSALDESTINO LEFT JOIN TBASUCURSAL AS TBASUCURSALORIGEN ON TBASUCURSALORIGEN.IDSUCURSAL = TBAALMMOV.IDSUCURSALORIGEN WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND TBAALMMOVDET.IDALMMOVDET = @IDALMMOV ORDER BY FECHA";
+                    }
+                    else
+                    {
+                        // Runs one query per transfer line on the same open connection. Each dt.Load
+                        // reads its reader to the end and closes it before the next ExecuteReader,
+                        // because a connection without multiple active result sets allows only one
+                        // open reader.
+                        foreach (DataRow Resultado in Detalles.Rows)
+                        {
+                            object ID_DETALLE = Resultado[0];
+                            string query3 = string.Empty;
+                            // Fetches a single line by its id. The header filters are repeated here,
+                            // so a line whose header changed status after the id list was read returns
+                            // no row. ORDER BY acts within this one row only. FECHA comes back as a
+                            // dd/mm/yyyy string, not a date.
+                            query3 = "SELECT TBAALMMOVDET.IDALMMOV, TBAPRODUCTO.CODIGO,TBAPRODUCTO.NOMBRE, CANTIDAD,TBAALMMOVDET.COSTO,IMPORTE,TBAALMMOVDET.SUBTOTAL,TBAALMMOVDET.IVA,convert(varchar, convert(datetime, TBAALMMOV.FECHA, 103), 103) AS FECHA, IDSUCURSALDESTINO,TBASUCURSAL.NOMBRE AS SUCURSALDESTINO, IDSUCURSALORIGEN,  TBASUCURSALORIGEN.NOMBRE AS SUCURSALORIGEN, FOLIO FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV INNER JOIN TBAPRODUCTO ON TBAALMMOVDET.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAALMMOV.IDSUCURSALDESTINO LEFT JOIN TBASUCURSAL AS TBASUCURSALORIGEN ON TBASUCURSALORIGEN.IDSUCURSAL = TBAALMMOV.IDSUCURSALORIGEN WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND TBAALMMOVDET.IDALMMOVDET = @IDALMMOV ORDER BY FECHA";
 
-                        SqlCommand cmd3 = new SqlCommand(query3, conn);
-                        cmd3.Parameters.AddWithValue("@IDALMMOV", ID_DETALLE);
-                        // The first Load defines the columns of dt, and later loads append rows
-                        // with the same schema. If no lines are found, dt stays without columns.
-                        dt.Load(cmd3.ExecuteReader());
+                            SqlCommand cmd3 = new SqlCommand(query3, conn);
+                            cmd3.Parameters.AddWithValue("@IDALMMOV", ID_DETALLE);
+                            // The first Load defines the columns of dt, and later loads append rows
+                            // with the same schema. If no lines are found, dt stays without columns.
+                            dt.Load(cmd3.ExecuteReader());
+                        }
                     }
                 }
             }
@@ -282,40 +284,42 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
                 #endregion
                 string query2 = string.Empty;
-                SqlConnection conn = new SqlConnection(connString);
-                conn.Open();
-                // Same line-id selection as the sent report, but restricted by IDSUCURSALDESTINO
-                // when a branch is given.
-                query2 = "SELECT TBAALMMOVDET.IDALMMOVDET FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND convert(datetime, convert(varchar, TBAALMMOV.FECHA, 103), 103) BETWEEN @desde AND @hasta";
-                if (IdSucursal != null)
-                    query2 += " AND IDSUCURSALDESTINO = @IDSUCURSAL";
-                SqlCommand cmd22 = new SqlCommand(query2, conn);
-
-                if (IdSucursal != null)
-                    cmd22.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
-                cmd22.Parameters.AddWithValue("@desde", FechaInicio);
-                cmd22.Parameters.AddWithValue("@hasta", FechaFin);
-                cmd22.Parameters.AddWithValue("@VC", "-1");
-                SqlDataAdapter da = new SqlDataAdapter(cmd22);
-                DataTable Detalles = new DataTable("Detalles");
-                da.Fill(Detalles);
-
-                if (Detalles.Rows.Count == 0)
+                using (SqlConnection conn = new SqlConnection(connString))
                 {
-                }
-                else
-                {
-                    foreach (DataRow Resultado in Detalles.Rows)
+                    conn.Open();
+                    // Same line-id selection as the sent report, but restricted by IDSUCURSALDESTINO
+                    // when a branch is given.
+                    query2 = "SELECT TBAALMMOVDET.IDALMMOVDET FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND convert(datetime, convert(varchar, TBAALMMOV.FECHA, 103), 103) BETWEEN @desde AND @hasta";
+                    if (IdSucursal != null)
+                        query2 += " AND IDSUCURSALDESTINO = @IDSUCURSAL";
+                    SqlCommand cmd22 = new SqlCommand(query2, conn);
+
+                    if (IdSucursal != null)
+                        cmd22.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
+                    cmd22.Parameters.AddWithValue("@desde", FechaInicio);
+                    cmd22.Parameters.AddWithValue("@hasta", FechaFin);
+                    cmd22.Parameters.AddWithValue("@VC", "-1");
+                    SqlDataAdapter da = new SqlDataAdapter(cmd22);
+                    DataTable Detalles = new DataTable("Detalles");
+                    da.Fill(Detalles);
+
+                    if (Detalles.Rows.Count == 0)
                     {
-                        object ID_DETALLE = Resultado[0];
-                        string query3 = string.Empty;
-                        // One query per received line on the shared connection. This relies on
-                        // each reader being closed by dt.Load before the next one opens.
-                        query3 = "SELECT TBAALMMOVDET.IDALMMOV, TBAPRODUCTO.CODIGO,TBAPRODUCTO.NOMBRE, CANTIDAD,TBAALMMOVDET.COSTO,IMPORTE,TBAALMMOVDET.SUBTOTAL,TBAALMMOVDET.IVA,convert(varchar, convert(datetime, TBAALMMOV.FECHA, 103), 103) AS FECHA, IDSUCURSALDESTINO,TBASUCURSAL.NOMBRE AS SUCURSALDESTINO, IDSUCURSALORIGEN,  TBASUCURSALORIGEN.NOMBRE AS SUCURSALORIGEN, FOLIO FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV INNER JOIN TBAPRODUCTO ON TBAALMMOVDET.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAALMMOV.IDSUCURSALDESTINO LEFT JOIN TBASUCURSAL AS TBASUCURSALORIGEN ON TBASUCURSALORIGEN.IDSUCURSAL = TBAALMMOV.IDSUCURSALORIGEN WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND TBAALMMOVDET.IDALMMOVDET = @IDALMMOV ORDER BY FECHA";
+                    }
+                    else
+                    {
+                        foreach (DataRow Resultado in Detalles.Rows)
+                        {
+                            object ID_DETALLE = Resultado[0];
+                            string query3 = string.Empty;
+                            // One query per received line on the shared connection. This relies on
+                            // each reader being closed by dt.Load before the next one opens.
+                            query3 = "SELECT TBAALMMOVDET.IDALMMOV, TBAPRODUCTO.CODIGO,TBAPRODUCTO.NOMBRE, CANTIDAD,TBAALMMOVDET.COSTO,IMPORTE,TBAALMMOVDET.SUBTOTAL,TBAALMMOVDET.IVA,convert(varchar, convert(datetime, TBAALMMOV.FECHA, 103), 103) AS FECHA, IDSUCURSALDESTINO,TBASUCURSAL.NOMBRE AS SUCURSALDESTINO, IDSUCURSALORIGEN,  TBASUCURSALORIGEN.NOMBRE AS SUCURSALORIGEN, FOLIO FROM TBAALMMOVDET INNER JOIN TBAALMMOV ON TBAALMMOVDET.IDALMMOV = TBAALMMOV.IDALMMOV INNER JOIN TBAPRODUCTO ON TBAALMMOVDET.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO LEFT JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAALMMOV.IDSUCURSALDESTINO LEFT JOIN TBASUCURSAL AS TBASUCURSALORIGEN ON TBASUCURSALORIGEN.IDSUCURSAL = TBAALMMOV.IDSUCURSALORIGEN WHERE IDTIPOMOV = 6 AND AFECTO = -1 AND IDESTATUS = 2 AND TBAALMMOVDET.IDALMMOVDET = @IDALMMOV ORDER BY FECHA";
 
-                        SqlCommand cmd3 = new SqlCommand(query3, conn);
-                        cmd3.Parameters.AddWithValue("@IDALMMOV", ID_DETALLE);
-                        dt.Load(cmd3.ExecuteReader());
+                            SqlCommand cmd3 = new SqlCommand(query3, conn);
+                            cmd3.Parameters.AddWithValue("@IDALMMOV", ID_DETALLE);
+                            dt.Load(cmd3.ExecuteReader());
+                        }
                     }
                 }
             }
