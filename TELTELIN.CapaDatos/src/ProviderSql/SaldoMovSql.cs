@@ -106,13 +106,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (SqlConnection cn = new SqlConnection(connString))
                 {
                     cn.Open();
-                    // The row is located by IDUSUARIO and USUARIOIDAPP, not by IDSALDOMOV, so
-                    // every movement of that user is rewritten with the values in item. The same
-                    // two values are also written back in SET, so the match does not change.
-                    updateStmt = @"UPDATE TBASALDOMOV SET IDVENTA = @IDVENTA, IDTIPOMOV = @IDTIPOMOV, IDUSUARIO = @IDUSUARIO, IDSUCURSAL = @IDSUCURSAL, USUARIOIDAPP = @USUARIOIDAPP, IDAPLICACION = @IDAPLICACION, SALDOINICIAL = @SALDOINICIAL, IMPORTE = @IMPORTE, SALDOFINAL = @SALDOFINAL, FECHA = @FECHA, IDUSUARIOELABORO = @IDUSUARIOELABORO, USUARIOIDAPPELABORO = @USUARIOIDAPPELABORO OUTPUT INSERTED.IDSALDOMOV WHERE IDUSUARIO = @IDUSUARIO AND USUARIOIDAPP = @USUARIOIDAPP";
+                    // The row is located by IDSALDOMOV, so only that movement is rewritten with
+                    // the values in item.
+                    updateStmt = @"UPDATE TBASALDOMOV SET IDVENTA = @IDVENTA, IDTIPOMOV = @IDTIPOMOV, IDUSUARIO = @IDUSUARIO, IDSUCURSAL = @IDSUCURSAL, USUARIOIDAPP = @USUARIOIDAPP, IDAPLICACION = @IDAPLICACION, SALDOINICIAL = @SALDOINICIAL, IMPORTE = @IMPORTE, SALDOFINAL = @SALDOFINAL, FECHA = @FECHA, IDUSUARIOELABORO = @IDUSUARIOELABORO, USUARIOIDAPPELABORO = @USUARIOIDAPPELABORO OUTPUT INSERTED.IDSALDOMOV WHERE IDSALDOMOV = @IDSALDOMOV";
 
                     SqlCommand sqlCmd = new SqlCommand(updateStmt, cn);
                     ToSql(item, ref sqlCmd);
+                    sqlCmd.Parameters.AddWithValue("@IDSALDOMOV", item.IDSALDOMOV);
                     // ExecuteNonQuery returns the number of rows affected. The IDSALDOMOV values
                     // produced by OUTPUT are not read.
                     result = sqlCmd.ExecuteNonQuery();
@@ -185,7 +185,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // inclusive. A movement at 18:30 on fechaFin still matches because @FECHAFIN
                     // is sent as that date at midnight.
                     selectStmt = @"SELECT IDSALDOMOV,IDVENTA,FECHA,TBASALDOMOV.IDTIPOMOV,TBATIPOMOV.DESCRIPCION AS TIPOMOV, TBASALDOMOV.IDUSUARIO,TBASALDOMOV.IDSUCURSAL,TBASUCURSAL.NOMBRE AS SUCURSAL,USUARIOIDAPP,TBASALDOMOV.IDAPLICACION,SALDOINICIAL,IMPORTE,SALDOFINAL,IDUSUARIOELABORO,USUARIOIDAPPELABORO,(SELECT NOMBRE FROM TBAUSUARIO WHERE IDUSUARIO = IDUSUARIOELABORO AND IDAPLICACION = USUARIOIDAPPELABORO) AS USUARIOELABORO FROM TBASALDOMOV " +
-                        "LEFT JOIN TBATIPOMOV ON TBASALDOMOV.IDTIPOMOV = TBATIPOMOV.IDTIPOMOV LEFT JOIN TBAUSUARIO ON TBASALDOMOV.IDUSUARIO = TBAUSUARIO.IDUSUARIO " +
+                        "LEFT JOIN TBATIPOMOV ON TBASALDOMOV.IDTIPOMOV = TBATIPOMOV.IDTIPOMOV LEFT JOIN TBAUSUARIO ON TBASALDOMOV.IDUSUARIO = TBAUSUARIO.IDUSUARIO AND TBASALDOMOV.USUARIOIDAPP = TBAUSUARIO.IDAPLICACION " +
                         "LEFT JOIN TBASUCURSAL ON TBASALDOMOV.IDSUCURSAL = TBASUCURSAL.IDSUCURSAL " +
                         "WHERE TBASALDOMOV.IDUSUARIO = @IDUSUARIO AND USUARIOIDAPP = @USUARIOIDAPP AND CONVERT(DATETIME, CONVERT(VARCHAR, FECHA, 103), 103) BETWEEN @FECHAINICIO AND @FECHAFIN";
                     // A null idTipoMov or idSucursal compares false with "> 0", so null, zero and
@@ -505,10 +505,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (!IdCajero.HasValue)
                         {
-                            // Without a cashier there is no WHERE clause, and only the first row
-                            // returned is read. The @desde and @hasta parameters are bound but not
+                            // Without a cashier there is no WHERE clause, and SALDO is summed over
+                            // all users. The @desde and @hasta parameters are bound but not
                             // referenced by this statement.
-                            selectStmt = "SELECT SALDO FROM TBASALDO";
+                            selectStmt = "SELECT SUM(SALDO) AS SALDO FROM TBASALDO";
                             sqlCmd = new SqlCommand(selectStmt, con);
                             sqlCmd.Parameters.AddWithValue("@desde", FechaInicio);
                             sqlCmd.Parameters.AddWithValue("@hasta", FechaFin);
@@ -529,7 +529,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (!IdCajero.HasValue)
                         {
-                            selectStmt = "SELECT SALDO FROM TBASALDO";
+                            selectStmt = "SELECT SUM(SALDO) AS SALDO FROM TBASALDO";
                             sqlCmd = new SqlCommand(selectStmt, con);
                             sqlCmd.Parameters.AddWithValue("@desde", FechaInicio);
                             sqlCmd.Parameters.AddWithValue("@hasta", FechaFin);
