@@ -79,7 +79,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         qryStr += " AND USUARIOIDAPP = @USUARIOIDAPP";
                         cmd = new SqlCommand(qryStr, conn);
                         cmd.Parameters.AddWithValue("@IDUSUARIO", idUsuaro);
-                        cmd.Parameters.AddWithValue("@USUARIOIDAPP", usuarioIdAplicacion);
+                        cmd.Parameters.AddWithValue("@USUARIOIDAPP", (object)usuarioIdAplicacion ?? DBNull.Value);
                     }
                     else
                     {
