@@ -24,14 +24,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
-                    // The cloud query selects IDAPLICACION and ESSUCURSALPROVISIONADA but not
-                    // COTIZACIONES, so a branch read here keeps COTIZACIONES unset even when the
-                    // column holds a value.
+                    // The cloud query selects IDAPLICACION, ESSUCURSALPROVISIONADA and
+                    // COTIZACIONES, so a branch read here carries every cloud column.
                     String qry = String.Empty;
 
                     if (esRalveTiaHabilitado == true)
                     {
-                        qry = "SELECT IDSUCURSAL, NOMBRE, DOMICILIO, TELEFONO, OBSERVACIONES, SERVIDOR, CONTRASENIA, CONEXION, IDLISTAPRECIOS, EsServidor, IDAPLICACION, ESSUCURSALPROVISIONADA FROM TBASUCURSAL " +
+                        qry = "SELECT IDSUCURSAL, NOMBRE, DOMICILIO, TELEFONO, OBSERVACIONES, SERVIDOR, CONTRASENIA, CONEXION, IDLISTAPRECIOS, EsServidor, IDAPLICACION, ESSUCURSALPROVISIONADA, COTIZACIONES FROM TBASUCURSAL " +
                                      "WHERE IDSUCURSAL = @IDSUCURSAL";
                     }
                     else
@@ -78,7 +77,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 String qry = String.Empty;
 
-                // The cloud query here also selects COTIZACIONES, so it returns more fields than
+                // The cloud query here also selects COTIZACIONES, so it returns the same fields as
                 // GetAsync does.
                 if(esRalveTiaHabilitado==true)
                 {
@@ -389,8 +388,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             if (reader["IDLISTAPRECIOS"] != DBNull.Value)
                 result.IDLISTAPRECIOS = int.Parse(reader["IDLISTAPRECIOS"].ToString());
 
-            // HasColumn guards each cloud field because the cloud SELECT lists differ, and
-            // COTIZACIONES is missing from GetAsync.
+            // HasColumn guards each cloud field in case a cloud SELECT list omits one of
+            // them.
             if (esRalveTiaHabilitado == true)
             { 
                 if (Helpers.HasColumn(reader, "EsServidor"))
