@@ -43,6 +43,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
@@ -124,9 +125,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // Si existe Actualizamos
                     if (Talla != null)
                     {
-                        // ACTIVO is not in the SET list, so an update never changes whether a size
-                        // is active, even though ToSql binds @ACTIVO.
-                        SqlCommand sqlCmd = new SqlCommand("UPDATE TBATALLA SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT " +
+                        // ToSql binds @ACTIVO; the active flag is written only when the caller
+                        // sets it, so an unset flag leaves the stored value as it is.
+                        SqlCommand sqlCmd = new SqlCommand("UPDATE TBATALLA SET DESCRIPCION = @DESCRIPCION, ULTACT = @ULTACT" + (item.ACTIVO.HasValue ? ", ACTIVO = @ACTIVO " : " ") +
                                                            "WHERE IDTALLA=@IDTALLA; ", conn);
 
                         sqlCmd.Parameters.AddWithValue("@IDTALLA", item.IDTALLA);
