@@ -21,7 +21,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             // Both calls append to the same parametrosIn list. The prefixes differ so that names
             // never collide; for example, @IDASIGNADO0 and @IDUSUARIOAPP0 can coexist in one
             // command.
-            string idAsignados = ToInParametros(parametrosFiltrado.IdAsignados, "@IDASIGNADO", parametrosIn, false);
+            string idAsignados = ToInParametros(parametrosFiltrado.IdAsignados, "@IDASIGNADO", parametrosIn, false) ?? "";
             // The user-app ids are parsed as Guids. They are paired with idAsignados only in the
             // assignment-type 2 branches, where both lists filter TBATAREADET.
             string idUsuariosApp = ToInParametros(parametrosFiltrado.IdUsuariosApp, "@IDUSUARIOAPP", parametrosIn, true);
@@ -404,7 +404,7 @@ ISNULL(STUFF((SELECT ', ' + TBAPUESTO.DESCRIPCION FROM TBAPUESTO INNER JOIN TBAT
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
                     string qrys = string.Empty;
-                    qrys = "SELECT IDTAREA, NOMBRE, DESCRIPCION, FECHAINICIO, FECHAFIN, TIEMPOESTIMADO, IDTAREAPERIODO, IDTAREAPERIODO, DIA1, DIA2, DIA3, DIA4, DIA5, DIA6, DIA7, EVIDENCIAREQUERIDA FROM TBATAREA WHERE IDUSUARIO = @IDUSUARIO";
+                    qrys = "SELECT IDTAREA, NOMBRE, DESCRIPCION, FECHAINICIO, FECHAFIN, TIEMPOESTIMADO, IDTAREAPERIODO, IDTIPOASIGNACION, DIA1, DIA2, DIA3, DIA4, DIA5, DIA6, DIA7, EVIDENCIAREQUERIDA FROM TBATAREA WHERE IDUSUARIO = @IDUSUARIO";
                     SqlCommand qry = new SqlCommand(qrys, conn);
                     qry.Parameters.AddWithValue("@IDUSUARIO", idUsuario);
                     conn.Open();
