@@ -17,12 +17,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
         public static DataTable GetDevolucionesPorProducto(int? IdCajero, string IdAplicacion, string IdSucursal, int? IdDepartamento, int? IdGrupo, int? IdProducto, int? OrdenarPor, DateTime FechaInicio, DateTime FechaFin, TimeSpan HoraInicio, TimeSpan HoraFin, string connString)
         {
             DataTable tblGrafico = new DataTable();
+            SqlConnection SqlConn = null;
             try
             {
                 string SqlCmd;
                 // The connection is opened before the query text is chosen and is used by
                 // whichever of the sixteen commands is built.
-                SqlConnection SqlConn = new SqlConnection(connString);
+                SqlConn = new SqlConnection(connString);
                 SqlConn.Open();
                 SqlCommand SqlCmm;
                 // Four filters (cashier, department, group, branches) select one of sixteen
@@ -586,12 +587,22 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // Load reads the reader to the end, so the connection must stay open until it
                 // returns. Because of GROUP BY, a window with no matching rows yields a table with
                 // zero rows rather than one row of NULL sums.
-                tblGrafico.Load(SqlCmm.ExecuteReader());
+                using (SqlDataReader lector = SqlCmm.ExecuteReader())
+                {
+                    tblGrafico.Load(lector);
+                }
                 SqlConn.Close();
             }
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (SqlConn != null)
+                {
+                    SqlConn.Dispose();
+                }
             }
             return tblGrafico;
         }
