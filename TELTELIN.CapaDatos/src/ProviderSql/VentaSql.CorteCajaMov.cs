@@ -186,9 +186,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                                 if (!string.IsNullOrEmpty(IdSucursal))
                                 {
-                                    // Uses "=" rather than IN, so this lookup expects a single
-                                    // branch id.
-                                    sqlQuery = sqlQuery + " AND TBACORTE.IDSUCURSAL =" + IdSucursal;
+                                    // Uses IN, so this lookup accepts the normalised branch-id
+                                    // list.
+                                    sqlQuery = sqlQuery + " AND TBACORTE.IDSUCURSAL IN (" + IdSucursal + ")";
                                 }
 
                                 cmd = new SqlCommand(sqlQuery, cnn);
@@ -203,7 +203,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                                 if (!string.IsNullOrEmpty(IdSucursal))
                                 {
-                                    sqlQuery = sqlQuery + " AND TBACORTE.IDSUCURSAL =" + IdSucursal;
+                                    sqlQuery = sqlQuery + " AND TBACORTE.IDSUCURSAL IN (" + IdSucursal + ")";
                                 }
 
                                 cmd = new SqlCommand(sqlQuery, cnn);
@@ -1988,9 +1988,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                // In this query the branch id is compared with "=", so this clause
-                                // expects IdSucursal to hold a single id.
-                                sqlquery4 = sqlquery4 + " AND TBAVENTA.IDSUCURSAL =" + IdSucursal;
+                                // In this query the branch ids are matched with IN, like the
+                                // other date-range queries.
+                                sqlquery4 = sqlquery4 + " AND TBAVENTA.IDSUCURSAL IN (" + IdSucursal + ")";
                             }
 
                             comd4 = new SqlCommand(sqlquery4, cn3);
@@ -2010,7 +2010,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                sqlquery4 = sqlquery4 + " AND TBAVENTA.IDSUCURSAL =" + IdSucursal;
+                                sqlquery4 = sqlquery4 + " AND TBAVENTA.IDSUCURSAL IN (" + IdSucursal + ")";
                             }
 
                             comd4 = new SqlCommand(sqlquery4, cn3);
@@ -2050,10 +2050,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                // Only this branch binds the branch id as a parameter. @IDSUCURSAL
-                                // must be added below under the same IsNullOrEmpty condition, or
-                                // the command fails for a missing parameter.
-                                sqlquery4 = sqlquery4 + " AND IDSUCURSAL = @IDSUCURSAL ";
+                                // The branch list is matched with IN, through one parameter per
+                                // branch that AgregarParametrosSucursalImpuesto binds below.
+                                sqlquery4 = sqlquery4 + " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ") ";
                             }
 
                             comd4 = new SqlCommand(sqlquery4, cn3);
@@ -2063,10 +2062,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             comd4.Parameters.AddWithValue("@hasta", fechaFinDt);
                             comd4.Parameters.AddWithValue("@IDCAJERO", cajeroId);
 
-                            if (!string.IsNullOrEmpty(IdSucursal))
-                            {
-                                comd4.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
-                            }
+                            AgregarParametrosSucursalImpuesto(comd4, IdSucursal);
                         }
                     }
                 }
