@@ -98,7 +98,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 _sql = "SELECT TBACORTE.IDCORTE, TBACORTE.FOLIO, TBACORTE.IDSUCURSAL, TBACORTE.IDAPLICACION FROM TBACORTE WHERE TBACORTE.FOLIO = @FOLIO";
                                 if (!string.IsNullOrEmpty(IdSucursal))
                                 {
-                                    _sql += " AND TBACORTE.IDSUCURSAL =" + sucursalParams;
+                                    _sql += " AND TBACORTE.IDSUCURSAL IN (" + sucursalParams + ")";
                                 }
 
                                 _cmd = new SqlCommand(_sql, connection);
@@ -110,7 +110,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 _sql = "SELECT TBACORTE.IDCORTE, TBACORTE.FOLIO, TBACORTE.IDSUCURSAL, TBACORTE.IDAPLICACION FROM TBACORTE WHERE TBACORTE.FOLIO = @FOLIO AND IDUSUARIO = @IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP";
                                 if (!string.IsNullOrEmpty(IdSucursal))
                                 {
-                                    _sql += " AND TBACORTE.IDSUCURSAL =" + sucursalParams;
+                                    _sql += " AND TBACORTE.IDSUCURSAL IN (" + sucursalParams + ")";
                                 }
 
                                 _cmd = new SqlCommand(_sql, connection);
@@ -1291,12 +1291,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         if (RalveTiaEsActivo)
                         {
-                            // This sums payments with IDFPAGO '2' on valid sales. The date-range
-                            // forms restrict to CONDPAGO 'AC', but the closing forms carry no
-                            // CONDPAGO condition. Only the TOTAL column is read, and it becomes
+                            // This sums payments with IDFPAGO '2' on valid sales. Both the
+                            // date-range and the closing forms restrict to CONDPAGO 'AC'.
+                            // Only the TOTAL column is read, and it becomes
                             // TarjetaCredito, which is subtracted from cash sales below.
                             _sql =
-                                "SELECT SUM(TBAVENTAPAGO.CAMBIO)AS CAMBIO,SUM(TBAVENTAPAGO.IMPORTE)AS TOTAL,SUM(TBAVENTAPAGO.IMPORTEMONEDA) AS IMPORTEMONEDA FROM TBAVENTAPAGO INNER JOIN TBAVENTA ON TBAVENTAPAGO.IDVENTA = TBAVENTA.IDVENTA WHERE (TBAVENTAPAGO.IDFPAGO = @FPAGO) AND CANCELADO <> @VC AND AFECTO = @VC AND IDTIPODOC = @TIPODOC AND IDSUCURSAL = @IDSUCURSAL AND TBAVENTA.IDAPLICACION = @IDAPLICACION AND IDCORTE =" +
+                                "SELECT SUM(TBAVENTAPAGO.CAMBIO)AS CAMBIO,SUM(TBAVENTAPAGO.IMPORTE)AS TOTAL,SUM(TBAVENTAPAGO.IMPORTEMONEDA) AS IMPORTEMONEDA FROM TBAVENTAPAGO INNER JOIN TBAVENTA ON TBAVENTAPAGO.IDVENTA = TBAVENTA.IDVENTA WHERE (TBAVENTAPAGO.IDFPAGO = @FPAGO) AND CANCELADO <> @VC AND AFECTO = @VC AND IDTIPODOC = @TIPODOC AND CONDPAGO = 'AC' AND IDSUCURSAL = @IDSUCURSAL AND TBAVENTA.IDAPLICACION = @IDAPLICACION AND IDCORTE =" +
                                 IdCajaCorte;
                             _cmd = new SqlCommand(_sql, connection);
                             _cmd.Parameters.AddWithValue("@FPAGO", "2");
@@ -1308,7 +1308,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else
                         {
                             _sql =
-                                "SELECT SUM(TBAVENTAPAGO.CAMBIO)AS CAMBIO,SUM(TBAVENTAPAGO.IMPORTE)AS TOTAL,SUM(TBAVENTAPAGO.IMPORTEMONEDA) AS IMPORTEMONEDA FROM TBAVENTAPAGO INNER JOIN TBAVENTA ON TBAVENTAPAGO.IDVENTA = TBAVENTA.IDVENTA WHERE (TBAVENTAPAGO.IDFPAGO = @FPAGO) AND CANCELADO <> @VC AND AFECTO = @VC AND IDTIPODOC = @TIPODOC AND IDCORTE =" +
+                                "SELECT SUM(TBAVENTAPAGO.CAMBIO)AS CAMBIO,SUM(TBAVENTAPAGO.IMPORTE)AS TOTAL,SUM(TBAVENTAPAGO.IMPORTEMONEDA) AS IMPORTEMONEDA FROM TBAVENTAPAGO INNER JOIN TBAVENTA ON TBAVENTAPAGO.IDVENTA = TBAVENTA.IDVENTA WHERE (TBAVENTAPAGO.IDFPAGO = @FPAGO) AND CANCELADO <> @VC AND AFECTO = @VC AND IDTIPODOC = @TIPODOC AND CONDPAGO = 'AC' AND IDCORTE =" +
                                 IdCajaCorte;
                             _cmd = new SqlCommand(_sql, connection);
                             _cmd.Parameters.AddWithValue("@FPAGO", "2");
@@ -1514,8 +1514,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
 
 
-                // A second connection is needed because the reader opened on it for the totals is
-                // never closed. Reusing sqlCon for the listing would need two active readers on
+                // A second connection is used for the totals reader, which is closed once its
+                // row is read. Reusing sqlCon for the listing would need two active readers on
                 // one connection.
                 SqlConnection sqlCon2 = new SqlConnection(connString);
 
@@ -1566,7 +1566,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 // The branch condition here is built from the same @IDSUC
                                 // placeholders. The parameters are bound right after, in
                                 // AgregarParametrosSucursal.
-                                sql2 += " AND TBAVENTA.IDSUCURSAL =" + sucursalParams;
+                                sql2 += " AND TBAVENTA.IDSUCURSAL IN (" + sucursalParams + ")";
                             }
 
                             cmd2 = new SqlCommand(sql2, sqlCon2);
@@ -1584,7 +1584,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                sql2 += " AND TBAVENTA.IDSUCURSAL =" + sucursalParams;
+                                sql2 += " AND TBAVENTA.IDSUCURSAL IN (" + sucursalParams + ")";
                             }
 
                             cmd2 = new SqlCommand(sql2, sqlCon2);
@@ -1617,11 +1617,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "SELECT SUM(SUBTOTAL) AS SUBTOTAL,SUM(TOTALIVA) AS TOTALIVA,SUM(TOTALIESPS) AS TOTALIESPS,SUM(TOTAL) AS TOTAL FROM TBAVENTA WHERE (IDTIPODOC = @TIPODOC) AND (IDCAJERO=@IDCAJERO) AND (CONDPAGO = 'AC') AND (FOLIO IS NOT NULL) AND (convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta) AND CANCELADO <> -1";
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                // In non-cloud cashier mode the branch filter uses a single
-                                // @IDSUCURSAL parameter. It is bound a few lines below, under the
-                                // same IdSucursal condition, so the SQL and the parameter are
+                                // In non-cloud cashier mode the branch filter uses the @IDSUC
+                                // placeholders. They are bound a few lines below, under the
+                                // same IdSucursal condition, so the SQL and the parameters are
                                 // added or left out together.
-                                sql2 += " AND IDSUCURSAL = @IDSUCURSAL ";
+                                sql2 += " AND IDSUCURSAL IN (" + sucursalParams + ")";
                             }
 
                             cmd2 = new SqlCommand(sql2, sqlCon2);
@@ -1633,7 +1633,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             cmd2.Parameters.AddWithValue("@IDCAJERO", cajeroId);
                             if (!string.IsNullOrEmpty(IdSucursal))
                             {
-                                cmd2.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
+                                AgregarParametrosSucursal(cmd2, sucursalIds);
                             }
                         }
                     }
@@ -1666,6 +1666,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         TotalVentaC = double.Parse(dr["TOTAL"].ToString());
                     }
                 }
+                dr.Close();
+                sqlCon2.Close();
 
                 // Cash in sales is total cash-condition sales minus card payments. For example,
                 // totalVenta 1000 and TarjetaCredito 300 give Efectivo 700.
