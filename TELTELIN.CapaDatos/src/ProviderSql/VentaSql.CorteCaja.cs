@@ -60,12 +60,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             cmd.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
                         }
 
-                        // In this branch the dates are passed as text from ToShortDateString,
-                        // which follows the thread culture. The server then converts that text for
-                        // the BETWEEN. The other branch passes DateTime values instead, so the two
-                        // branches can behave differently under another culture.
-                        cmd.Parameters.AddWithValue("@desde", fechaInicioDt.ToShortDateString());
-                        cmd.Parameters.AddWithValue("@hasta", fechaFinDt.ToShortDateString());
+                        // In this branch the dates are passed as DateTime values with the time part
+                        // dropped, so the thread culture does not change how the server reads them
+                        // for the BETWEEN.
+                        cmd.Parameters.AddWithValue("@desde", fechaInicioDt.Date);
+                        cmd.Parameters.AddWithValue("@hasta", fechaFinDt.Date);
                         // AddWithValue infers the SQL type from the CLR value. Because cajeroId is
                         // non-null here, it binds as an int.
                         cmd.Parameters.AddWithValue("@IDCAJERO", cajeroId);
