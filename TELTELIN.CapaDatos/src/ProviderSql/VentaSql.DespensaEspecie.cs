@@ -135,12 +135,16 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 else
                 {
                     // One detail query per sale key. A LEFT JOIN to TBASALDOMOV with several rows
-                    // for a sale can return that sale's key more than once in dt, and its items
-                    // are then loaded again.
+                    // for a sale can return that sale's key more than once in dt; repeated keys
+                    // are skipped so its items are loaded only once.
+                    HashSet<string> clavesVistas = new HashSet<string>();
                     foreach (DataRow dt1 in dt.Rows)
                     {
                         object IDMIN = dt1[0];
                         object IDAPLICACION = dt1[1];
+                        string clave = RalveTiaEsActivo ? Convert.ToString(IDMIN) + "|" + Convert.ToString(IDAPLICACION) : Convert.ToString(IDMIN);
+                        if (!clavesVistas.Add(clave))
+                            continue;
                         string sqlup;
                         SqlCommand cmd2;
                         if (RalveTiaEsActivo)
