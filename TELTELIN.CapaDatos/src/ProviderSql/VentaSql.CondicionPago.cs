@@ -129,8 +129,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 // Loading the reader fills the table with the rows sorted by document type
                 // description, payment terms and sale id.
-                data.Load(cmd.ExecuteReader());
-                dbCon.Close();
+                try
+                {
+                    data.Load(cmd.ExecuteReader());
+                }
+                finally
+                {
+                    dbCon.Close();
+                }
             }
             catch (Exception e)
             {
