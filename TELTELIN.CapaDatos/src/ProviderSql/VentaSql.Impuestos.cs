@@ -135,7 +135,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                 " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
-                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -181,7 +181,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -255,7 +255,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC'" +
                                 " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP " +
-                                "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -293,7 +293,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -363,7 +363,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                  "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                  "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
-                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -401,7 +401,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -470,7 +470,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                 " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
-                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -508,7 +508,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -574,7 +574,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP " +
-                               "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                               "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -612,7 +612,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -680,7 +680,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                 " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
-                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -718,7 +718,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -784,7 +784,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                 " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
-                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -822,7 +822,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IVA = @TASAIVA AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -887,7 +887,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                  "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                  "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
-                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -925,7 +925,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -991,7 +991,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
                                 " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
-                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                               " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -1029,7 +1029,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "INNER JOIN TBAVENTAART " +
                                 "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
-                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -1056,6 +1056,110 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             SUBTOTALNIEPS7 = double.Parse(reader["SUBTOTAL"].ToString());
                         if (reader["TOTALIESPS"] != DBNull.Value)
                             TOTALIEPSNIEPS7 = double.Parse(reader["TOTALIESPS"].ToString());
+                    }
+                }
+                #endregion
+                //Notas IESPS 0
+                #region "Notas IESPS 0"
+                using (SqlConnection sqlConnection1 = new SqlConnection(connString))
+                {
+                    string consulta = string.Empty;
+                    SqlCommand cmd;
+                    if (RalveTiaEsActivo)
+                    {
+                        if (IdCajero == null)
+                        {
+                            // This is IEPS 0 for document type 1; it mirrors the Ventas IESPS 0
+                            // block.
+                            consulta = "SELECT SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS " +
+                            "FROM TBAVENTA " +
+                            "INNER JOIN TBAVENTAART " +
+                            "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
+                            "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+
+                            if (!string.IsNullOrEmpty(IdSucursal))
+                                consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
+
+                            cmd = new SqlCommand(consulta, sqlConnection1);
+                            AgregarParametrosSucursalImpuesto(cmd, IdSucursal);
+                            cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmd.Parameters.AddWithValue("@TIPODOC", "1");
+                            cmd.Parameters.AddWithValue("@IESPS", "0.0");
+                        }
+                        else
+                        {
+                            consulta = "SELECT SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS " +
+                                "FROM TBAVENTA " +
+                                "INNER JOIN TBAVENTAART " +
+                                "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IdAplicacion = TBAVENTAART.IDAPLICACION " +
+                                "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
+                                " AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP" +
+                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
+
+                            if (!string.IsNullOrEmpty(IdSucursal))
+                                consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
+
+                            cmd = new SqlCommand(consulta, sqlConnection1);
+                            AgregarParametrosSucursalImpuesto(cmd, IdSucursal);
+                            cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmd.Parameters.AddWithValue("@TIPODOC", "1");
+                            cmd.Parameters.AddWithValue("@IESPS", "0.0");
+                            cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                            cmd.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
+                        }
+                    }
+                    else
+                    {
+                        if (IdCajero == null)
+                        {
+                            consulta = "SELECT SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS " +
+                            "FROM TBAVENTA " +
+                            "INNER JOIN TBAVENTAART " +
+                            "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
+                            "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL";
+
+                            cmd = new SqlCommand(consulta, sqlConnection1);
+                            cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmd.Parameters.AddWithValue("@TIPODOC", "1");
+                            cmd.Parameters.AddWithValue("@IESPS", "0.0");
+                        }
+                        else
+                        {
+                            consulta = "SELECT SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS " +
+                                "FROM TBAVENTA " +
+                                "INNER JOIN TBAVENTAART " +
+                                "ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
+                                "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND CONDPAGO = 'AC' " +
+                                " AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTAART.IESPS = @IESPS AND IDTIPODOC = @TIPODOC";
+
+                            cmd = new SqlCommand(consulta, sqlConnection1);
+                            cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmd.Parameters.AddWithValue("@TIPODOC", "1");
+                            cmd.Parameters.AddWithValue("@IESPS", "0.0");
+                            cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        }
+                    }
+
+
+                    sqlConnection1.Open();
+                    var reader = cmd.ExecuteReader();
+                    // If nothing matched, the NIEPS0 fields stay at 0.
+                    if (reader.Read())
+                    {
+                        if (reader["TOTAL"] != DBNull.Value)
+                            TOTALNIEPS0 = double.Parse(reader["TOTAL"].ToString());
+
+                        if (reader["TOTALIVA"] != DBNull.Value)
+                            TOTALIVANIEPS0 = double.Parse(reader["TOTALIVA"].ToString());
+
+                        if (reader["SUBTOTAL"] != DBNull.Value)
+                            SUBTOTALNIEPS0 = double.Parse(reader["SUBTOTAL"].ToString());
+                        if (reader["TOTALIESPS"] != DBNull.Value)
+                            TOTALIEPSNIEPS0 = double.Parse(reader["TOTALIESPS"].ToString());
                     }
                 }
                 #endregion
@@ -1092,7 +1196,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "FROM TBAVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND IDCAJERO=@IDCAJERO" +
                                 " AND USUARIOIDAPP = @USUARIOIDAPP" +
-                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
+                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -1123,7 +1227,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             consulta = "SELECT SUM(TBAVENTA.TOTAL) AS TOTAL,SUM(TBAVENTA.TOTALIVA) AS TOTALIVA,SUM(TBAVENTA.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTA.TOTALIESPS) AS TOTALIESPS " +
                                 "FROM TBAVENTA WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND IDCAJERO=@IDCAJERO" +
-                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
+                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -1185,7 +1289,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "FROM TBAVENTA " +
                                 "WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND IDCAJERO=@IDCAJERO" +
                                 " AND USUARIOIDAPP = @USUARIOIDAPP" +
-                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
+                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND IDTIPODOC = @TIPODOC";
 
                             if (!string.IsNullOrEmpty(IdSucursal))
                                 consulta += " AND IDSUCURSAL IN (" + ParametrosSucursalImpuesto(IdSucursal) + ")";
@@ -1217,7 +1321,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             consulta = "SELECT SUM(TBAVENTA.TOTAL) AS TOTAL,SUM(TBAVENTA.TOTALIVA) AS TOTALIVA,SUM(TBAVENTA.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTA.TOTALIESPS) AS TOTALIESPS " +
                                 "FROM TBAVENTA WHERE CANCELADO <> '-1' AND AFECTO = '-1' AND IDCAJERO=@IDCAJERO" +
-                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
+                                " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND IDTIPODOC = @TIPODOC";
 
                             cmd = new SqlCommand(consulta, sqlConnection1);
                             cmd.Parameters.AddWithValue("@desde", FechaInicio);
