@@ -176,7 +176,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             "FROM TBAVENTA INNER JOIN TBATIPODOC ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC " +
                             "LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS " +
-                            "WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista(parametros, "@TIPODOC", IdTipoDocumento) + ")  " +
+                            "WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista(parametros, "@TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4')  " +
                             "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         sqlCommand = new SqlCommand(cmdText, sqlConnection);
