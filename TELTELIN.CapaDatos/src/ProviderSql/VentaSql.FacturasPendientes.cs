@@ -138,8 +138,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
 
                 // DataTable.Load takes its column names from the aliases in the SELECT list.
-                tablaConsultaRemision.Load(command.ExecuteReader());
-                iConn.Close();
+                try
+                {
+                    tablaConsultaRemision.Load(command.ExecuteReader());
+                }
+                finally
+                {
+                    iConn.Close();
+                }
 
                 return tablaConsultaRemision;
             }
@@ -240,8 +246,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     command.Parameters.AddWithValue(parametro.Key, parametro.Value);
                 }
 
-                tablaConsultaRemision.Load(command.ExecuteReader());
-                iConn.Close();
+                try
+                {
+                    tablaConsultaRemision.Load(command.ExecuteReader());
+                }
+                finally
+                {
+                    iConn.Close();
+                }
 
                 return tablaConsultaRemision;
             }
