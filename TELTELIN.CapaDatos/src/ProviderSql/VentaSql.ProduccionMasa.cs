@@ -179,14 +179,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                             WHERE TBACORTE.FOLIO = @FOLIO";
                                 if (!string.IsNullOrEmpty(IdSucursal))
                                 {
-                                    // Here the branch filter is a single id compared with '=',
-                                    // unlike the comma-separated IN list used in the range queries
-                                    // below.
-                                    sql = sql + " AND TBACORTE.IDSUCURSAL = @IDSUCURSALFILTRO";
+                                    // Here the branch filter uses the same comma-separated IN
+                                    // list as the range queries below.
+                                    sql = sql + " AND TBACORTE.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                                 }
                                 cmdOper = new SqlCommand(sql, cnnOper);
                                 cmdOper.Parameters.AddWithValue("@FOLIO", Folio);
-                                if (!string.IsNullOrEmpty(IdSucursal)) cmdOper.Parameters.AddWithValue("@IDSUCURSALFILTRO", IdSucursal);
+                                AgregarParametrosSucursal(cmdOper, IdSucursal);
                             }
                             else
                             {
@@ -195,13 +194,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                             WHERE TBACORTE.FOLIO = @FOLIO AND IDCAJERO = @IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP";
                                 if (!string.IsNullOrEmpty(IdSucursal))
                                 {
-                                    sql = sql + " AND TBACORTE.IDSUCURSAL = @IDSUCURSALFILTRO";
+                                    sql = sql + " AND TBACORTE.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
                                 }
                                 cmdOper = new SqlCommand(sql, cnnOper);
                                 cmdOper.Parameters.AddWithValue("@FOLIO", Folio);
                                 cmdOper.Parameters.AddWithValue("@IDCAJERO", IdCajero);
                                 cmdOper.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
-                                if (!string.IsNullOrEmpty(IdSucursal)) cmdOper.Parameters.AddWithValue("@IDSUCURSALFILTRO", IdSucursal);
+                                AgregarParametrosSucursal(cmdOper, IdSucursal);
                             }
                         }
                         else
