@@ -89,7 +89,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             parametros.Add(new SqlParameter("@USUARIOIDAPP", (object)usuarioIdApp ?? DBNull.Value));
                             if (string.IsNullOrEmpty(idSucursal))
-                                sql += String.Format("AND IDCAJERO = {0} AND USUARIOIDAPP = @USUARIOIDAPP",
+                                sql += String.Format("AND IDCAJERO = {0} AND USUARIOIDAPP = @USUARIOIDAPP ",
                                     idCajero);
                             else
                                 sql += String.Format("AND IDCAJERO = {0} AND USUARIOIDAPP = @USUARIOIDAPP AND IDSUCURSAL IN ({1}) ",
