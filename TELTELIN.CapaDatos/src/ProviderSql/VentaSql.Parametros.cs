@@ -503,10 +503,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
             } catch(Exception ex)
             {
                 // Any failure is swallowed here, whether it is opening the connection, running the
-                // query or parsing a row. The method then returns whatever rows were read before
-                // the failure. Callers cannot tell an empty period from an error, so a parse
-                // failure halfway through yields a shortened list.
+                // query or parsing a row. The method then returns an empty list, discarding any
+                // rows read before the failure. Callers cannot tell an empty period from an error.
                 Console.Write(ex.Message);
+                lstVTE.Clear();
             }
             
 
