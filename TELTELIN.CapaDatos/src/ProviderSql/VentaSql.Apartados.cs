@@ -225,84 +225,86 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 string cmd = string.Empty;
 
-                SqlConnection conect = new SqlConnection(connString);
-                conect.Open();
-                SqlCommand command;
-
-                if (!string.IsNullOrEmpty(IdSucursal))
+                using (SqlConnection conect = new SqlConnection(connString))
                 {
-                    cmd = "SELECT CASE WHEN TBADEPARTAMENTO.DESCRIPCION IS NULL THEN 'Sin Departamento' ELSE TBADEPARTAMENTO.DESCRIPCION END AS DEPARTAMENTO " +
-                          ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
-                          "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
-                          "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
-                          "LEFT JOIN TBADEPARTAMENTO ON TBAPRODUCTO.IDDEPARTAMENTO=TBADEPARTAMENTO.IDDEPARTAMENTO " +
-                          "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
-                          "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
-                          "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL";
-                    if (IdCajero.HasValue == true)
+                    conect.Open();
+                    SqlCommand command;
+
+                    if (string.IsNullOrEmpty(IdSucursal))
                     {
-                        cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY " +
-                                      "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
+                        cmd = "SELECT CASE WHEN TBADEPARTAMENTO.DESCRIPCION IS NULL THEN 'Sin Departamento' ELSE TBADEPARTAMENTO.DESCRIPCION END AS DEPARTAMENTO " +
+                              ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
+                              "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
+                              "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
+                              "LEFT JOIN TBADEPARTAMENTO ON TBAPRODUCTO.IDDEPARTAMENTO=TBADEPARTAMENTO.IDDEPARTAMENTO " +
+                              "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
+                              "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
+                              "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL";
+                        if (IdCajero.HasValue == true)
+                        {
+                            cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY " +
+                                          "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
+                        }
+                        else
+                        {
+                            cmd = cmd + " GROUP BY " +
+                                          "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
+                        }
+
+
+
+                        command = new SqlCommand(cmd, conect);
+
+                        command.Parameters.AddWithValue("@desde", FechaInicio);
+                        command.Parameters.AddWithValue("@hasta", FechaFin);
+                        command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
+                        command.Parameters.AddWithValue("@HoraFin", HoraFin);
+
+                        if (IdCajero.HasValue == true)
+                        {
+                            command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                            command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        }
                     }
                     else
                     {
-                        cmd = cmd + " GROUP BY " +
-                                      "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
+                        cmd = "SELECT CASE WHEN TBADEPARTAMENTO.DESCRIPCION IS NULL THEN 'Sin Departamento' ELSE TBADEPARTAMENTO.DESCRIPCION END AS DEPARTAMENTO " +
+                              ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
+                              "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
+                              "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
+                              "LEFT JOIN TBADEPARTAMENTO ON TBAPRODUCTO.IDDEPARTAMENTO=TBADEPARTAMENTO.IDDEPARTAMENTO " +
+                              "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
+                              "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
+                              "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTA.IdSucursal IN (" + IdSucursal + ")";
+                        if (IdCajero.HasValue == true)
+                        {
+                            cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY " +
+                                          "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
+                        }
+                        else
+                        {
+                            cmd = cmd + " GROUP BY " +
+                                          "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
+                        }
+
+                        command = new SqlCommand(cmd, conect);
+
+                        command.Parameters.AddWithValue("@desde", FechaInicio);
+                        command.Parameters.AddWithValue("@hasta", FechaFin);
+                        command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
+                        command.Parameters.AddWithValue("@HoraFin", HoraFin);
+
+                        if (IdCajero.HasValue == true)
+                        {
+                            command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                            command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        }
                     }
 
 
-
-                    command = new SqlCommand(cmd, conect);
-
-                    command.Parameters.AddWithValue("@desde", FechaInicio);
-                    command.Parameters.AddWithValue("@hasta", FechaFin);
-                    command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
-                    command.Parameters.AddWithValue("@HoraFin", HoraFin);
-
-                    if (IdCajero.HasValue == true)
-                    {
-                        command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                    }
+                    ventaList.Load(command.ExecuteReader());
+                    conect.Close();
                 }
-                else
-                {
-                    cmd = "SELECT CASE WHEN TBADEPARTAMENTO.DESCRIPCION IS NULL THEN 'Sin Departamento' ELSE TBADEPARTAMENTO.DESCRIPCION END AS DEPARTAMENTO " +
-                          ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
-                          "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
-                          "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
-                          "LEFT JOIN TBADEPARTAMENTO ON TBAPRODUCTO.IDDEPARTAMENTO=TBADEPARTAMENTO.IDDEPARTAMENTO " +
-                          "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
-                          "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
-                          "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTA.IdSucursal IN (" + IdSucursal + ")";
-                    if (IdCajero.HasValue == true)
-                    {
-                        cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY " +
-                                      "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
-                    }
-                    else
-                    {
-                        cmd = cmd + " GROUP BY " +
-                                      "TBADEPARTAMENTO.DESCRIPCION ORDER BY DEPARTAMENTO";
-                    }
-
-                    command = new SqlCommand(cmd, conect);
-
-                    command.Parameters.AddWithValue("@desde", FechaInicio);
-                    command.Parameters.AddWithValue("@hasta", FechaFin);
-                    command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
-                    command.Parameters.AddWithValue("@HoraFin", HoraFin);
-
-                    if (IdCajero.HasValue == true)
-                    {
-                        command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                    }
-                }
-
-
-                ventaList.Load(command.ExecuteReader());
-                conect.Close();
             }
             catch (Exception ex)
             {
@@ -320,78 +322,80 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 string cmd = string.Empty;
 
-                SqlConnection conect = new SqlConnection(connString);
-                conect.Open();
-                SqlCommand command;
-
-                if (!string.IsNullOrEmpty(IdSucursal))
+                using (SqlConnection conect = new SqlConnection(connString))
                 {
-                    cmd = "SELECT CASE WHEN TBAMARCA.DESCRIPCION IS NULL THEN 'Sin Marca' ELSE TBAMARCA.DESCRIPCION END AS MARCA " +
-                          ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
-                          "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
-                          "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
-                          "LEFT JOIN TBAMARCA ON TBAPRODUCTO.IDMARCA=TBAMARCA.IDMARCA " +
-                          "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
-                          "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
-                          "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL ";
-                    if (IdCajero.HasValue == true)
+                    conect.Open();
+                    SqlCommand command;
+
+                    if (string.IsNullOrEmpty(IdSucursal))
                     {
-                        cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY TBAMARCA.DESCRIPCION " +
-                                    "ORDER BY MARCA";
+                        cmd = "SELECT CASE WHEN TBAMARCA.DESCRIPCION IS NULL THEN 'Sin Marca' ELSE TBAMARCA.DESCRIPCION END AS MARCA " +
+                              ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
+                              "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
+                              "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
+                              "LEFT JOIN TBAMARCA ON TBAPRODUCTO.IDMARCA=TBAMARCA.IDMARCA " +
+                              "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
+                              "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
+                              "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL ";
+                        if (IdCajero.HasValue == true)
+                        {
+                            cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY TBAMARCA.DESCRIPCION " +
+                                        "ORDER BY MARCA";
+                        }
+                        else
+                        {
+                            cmd = cmd + " GROUP BY TBAMARCA.DESCRIPCION ORDER BY MARCA";
+                        }
+
+                        command = new SqlCommand(cmd, conect);
+
+                        command.Parameters.AddWithValue("@desde", FechaInicio);
+                        command.Parameters.AddWithValue("@hasta", FechaFin);
+                        command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
+                        command.Parameters.AddWithValue("@HoraFin", HoraFin);
+
+                        if (IdCajero.HasValue == true)
+                        {
+                            command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                            command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        }
                     }
                     else
                     {
-                        cmd = cmd + " GROUP BY TBAMARCA.DESCRIPCION ORDER BY MARCA";
+                        cmd = "SELECT CASE WHEN TBAMARCA.DESCRIPCION IS NULL THEN 'Sin Marca' ELSE TBAMARCA.DESCRIPCION END AS MARCA " +
+                              ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
+                              "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
+                              "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
+                              "LEFT JOIN TBAMARCA ON TBAPRODUCTO.IDMARCA=TBAMARCA.IDMARCA " +
+                              "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
+                              "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
+                              "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTA.IdSucursal IN (" + IdSucursal + ")";
+                        if (IdCajero.HasValue == true)
+                        {
+                            cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY TBAMARCA.DESCRIPCION " +
+                                        "ORDER BY MARCA";
+                        }
+                        else
+                        {
+                            cmd = cmd + " GROUP BY TBAMARCA.DESCRIPCION ORDER BY MARCA";
+                        }
+
+                        command = new SqlCommand(cmd, conect);
+
+                        command.Parameters.AddWithValue("@desde", FechaInicio);
+                        command.Parameters.AddWithValue("@hasta", FechaFin);
+                        command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
+                        command.Parameters.AddWithValue("@HoraFin", HoraFin);
+
+                        if (IdCajero.HasValue == true)
+                        {
+                            command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                            command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        }
                     }
-
-                    command = new SqlCommand(cmd, conect);
-
-                    command.Parameters.AddWithValue("@desde", FechaInicio);
-                    command.Parameters.AddWithValue("@hasta", FechaFin);
-                    command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
-                    command.Parameters.AddWithValue("@HoraFin", HoraFin);
-
-                    if (IdCajero.HasValue == true)
-                    {
-                        command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                    }
+                    ventaList.Load(command.ExecuteReader());
+                    conect.Close();
                 }
-                else
-                {
-                    cmd = "SELECT CASE WHEN TBAMARCA.DESCRIPCION IS NULL THEN 'Sin Marca' ELSE TBAMARCA.DESCRIPCION END AS MARCA " +
-                          ",SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL,SUM(TBAVENTAART.TOTALIVA) AS TOTALIVA,SUM(TBAVENTAART.TOTALIESPS) AS TOTALIESPS FROM TBAPRODUCTO " +
-                          "INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO " +
-                          "INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
-                          "LEFT JOIN TBAMARCA ON TBAPRODUCTO.IDMARCA=TBAMARCA.IDMARCA " +
-                          "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND IDTIPODOC= '3' " +
-                          "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
-                          "BETWEEN @desde AND @hasta AND TBAVENTA.CANCELADO <> '-1' AND TBAVENTA.AFECTO='-1' AND TBAVENTAART.IDESTATUSART IS NULL AND TBAVENTA.IdSucursal IN (" + IdSucursal + ")";
-                    if (IdCajero.HasValue == true)
-                    {
-                        cmd = cmd + " AND TBAVENTA.IDCAJERO = @IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) GROUP BY TBAMARCA.DESCRIPCION " +
-                                    "ORDER BY MARCA";
-                    }
-                    else
-                    {
-                        cmd = cmd + " GROUP BY TBAMARCA.DESCRIPCION ORDER BY MARCA";
-                    }
-
-                    command = new SqlCommand(cmd, conect);
-
-                    command.Parameters.AddWithValue("@desde", FechaInicio);
-                    command.Parameters.AddWithValue("@hasta", FechaFin);
-                    command.Parameters.AddWithValue("@HoraInicio", HoraInicio);
-                    command.Parameters.AddWithValue("@HoraFin", HoraFin);
-
-                    if (IdCajero.HasValue == true)
-                    {
-                        command.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        command.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                    }
-                }
-                ventaList.Load(command.ExecuteReader());
-                conect.Close();
             }
             catch (Exception ex)
             {
