@@ -16,11 +16,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
         public static DataTable GetVentasGrupoMarcaConUtilidadImporteNetoPedidos(string IdSucursal, int? IdCajero, string IdAplicacion, DateTime FechaInicio, DateTime FechaFin, string CadenaConexion, bool RalveTiaEsActivo = true)
         {
             var response = new DataTable();
+            SqlConnection objConexion = null;
             try
             {
                 string sqlQuery;
                 var parametrosSucursal = new List<SqlParameter>();
-                SqlConnection objConexion = new SqlConnection(CadenaConexion);
+                objConexion = new SqlConnection(CadenaConexion);
                 objConexion.Open();
 
                 SqlCommand objComando;
@@ -106,6 +107,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (objConexion != null)
+                {
+                    objConexion.Close();
+                }
             }
 
             return response;
