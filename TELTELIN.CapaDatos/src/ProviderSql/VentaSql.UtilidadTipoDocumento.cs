@@ -167,12 +167,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     LC_Utilidad = total - totalCostoCalc;
                     LC_UtilidaPorc = total / totalCostoCalc;
-                    LC_UtilidadPorc = LC_UtilidaPorc - 1;
+                    LC_UtilidadPorc = totalCostoCalc != 0 ? LC_UtilidaPorc - 1 : 0;
                 }
                 else
                 {
                     LC_Utilidad = total - totalCosto;
-                    LC_UtilidadPorc = LC_Utilidad / total;
+                    LC_UtilidadPorc = total != 0 ? LC_Utilidad / total : 0;
                 }
 
                 #endregion
@@ -278,12 +278,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     UtilidadContado = totalContado - totalCostoCalcContado;
                     LC_UtilidaPorcContado = totalContado / totalCostoCalcContado;
-                    UtilidadPorcentajeContado = LC_UtilidaPorcContado - 1;
+                    UtilidadPorcentajeContado = totalCostoCalcContado != 0 ? LC_UtilidaPorcContado - 1 : 0;
                 }
                 else
                 {
                     UtilidadContado = totalContado - totalCostoContado;
-                    UtilidadPorcentajeContado = UtilidadContado / totalContado;
+                    UtilidadPorcentajeContado = totalContado != 0 ? UtilidadContado / totalContado : 0;
                 }
 
                 #endregion
@@ -389,12 +389,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     UtilidadCredito = totalCredito - totalCostoCalcCredito;
                     LC_UtilidaPorcCredito = totalCredito / totalCostoCalcCredito;
-                    UtilidadPorcentajeCredito = LC_UtilidaPorcCredito - 1;
+                    UtilidadPorcentajeCredito = totalCostoCalcCredito != 0 ? LC_UtilidaPorcCredito - 1 : 0;
                 }
                 else
                 {
                     UtilidadCredito = totalCredito - totalCostoCredito;
-                    UtilidadPorcentajeCredito = UtilidadCredito / totalCredito;
+                    UtilidadPorcentajeCredito = totalCredito != 0 ? UtilidadCredito / totalCredito : 0;
                 }
 
                 #endregion
