@@ -468,7 +468,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         " ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA" +
                         " INNER JOIN TBATIPODOC" +
                         " ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC" +
-                    " WHERE CANCELADO <> @VC AND AFECTO = @VC AND IDCAJERO=@IDCAJERO AND (USUARIOIDAPP = @IDAPLICACION) AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL AND TBAVENTAART.IDESTATUSART IS NULL";
+                    " WHERE CANCELADO <> @VC AND AFECTO = @VC AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL AND TBAVENTAART.IDESTATUSART IS NULL";
                         if (!string.IsNullOrEmpty(IdDocumento))
                         {
                             strSql = strSql + " AND TBAVENTA.IDTIPODOC IN (" + ParametrosLista("@DOC", documentos) + ") ORDER BY  TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.FOLIO";
@@ -483,7 +483,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         comando.Parameters.AddWithValue("@hasta", FechaFin);
                         comando.Parameters.AddWithValue("@VC", "-1");
                         comando.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        comando.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
                         comando.Parameters.AddWithValue("@TIPODOC", "1");
                         comando.Parameters.AddWithValue("@TIPODOCF", "2");
                         AgregarParametrosLista(comando, "@DOC", documentos);
