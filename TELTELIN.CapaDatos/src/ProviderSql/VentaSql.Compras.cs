@@ -169,11 +169,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // ORDER BY has to close the statement, so it is attached to whichever filter
                     // is appended last. The else branch adds it when there is no branch filter.
-                    SQL += " AND TBACOMPRA.IDSUCURSAL IN (" + ListaParametros("@suc", IdSucursal) + ")  ORDER BY FECHA";
+                    SQL += " AND TBACOMPRA.IDSUCURSAL IN (" + ListaParametros("@suc", IdSucursal) + ")  ORDER BY TBACOMPRA.FECHA";
                 }
                 else
                 {
-                    SQL += " ORDER BY FECHA";
+                    SQL += " ORDER BY TBACOMPRA.FECHA";
                 }
 
                 SqlCommand cmd;
@@ -344,11 +344,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 if (!string.IsNullOrEmpty(IdSucursal))
                 {
-                    SQL += " AND TBACOMPRA.IDSUCURSAL IN (" + ListaParametros("@suc", IdSucursal) + ")  ORDER BY FECHA";
+                    SQL += " AND TBACOMPRA.IDSUCURSAL IN (" + ListaParametros("@suc", IdSucursal) + ")  ORDER BY TBACOMPRA.FECHA";
                 }
                 else
                 {
-                    SQL += " ORDER BY FECHA";
+                    SQL += " ORDER BY TBACOMPRA.FECHA";
                 }
 
                 SqlCommand cmd;
