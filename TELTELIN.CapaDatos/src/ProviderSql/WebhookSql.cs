@@ -32,13 +32,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         consulta = "" +
                             "SELECT IDWEBHOOK, CONTENIDO, TOPIC, IDECOMMERCE, [SIGNATURE], ORIGEN, PROCESADA, RESOURCE, FECHARECIBIDA, FECHAPROCESADA " +
-                            "FROM TBAWEBHOOK WHERE IDCOMMERCE = @IDCOMMERCE AND PROCESADA =  1";
+                            "FROM TBAWEBHOOK WHERE IDECOMMERCE = @IDCOMMERCE AND PROCESADA =  1";
                     }
                     else
                     {
                         consulta = "" +
                             "SELECT IDWEBHOOK, CONTENIDO, TOPIC, IDECOMMERCE, [SIGNATURE], ORIGEN, PROCESADA, RESOURCE, FECHARECIBIDA, FECHAPROCESADA " +
-                            "FROM TBAWEBHOOK WHERE IDCOMMERCE = @IDCOMMERCE AND (PROCESADA IS NULL OR PROCESADA = 0)";
+                            "FROM TBAWEBHOOK WHERE IDECOMMERCE = @IDCOMMERCE AND (PROCESADA IS NULL OR PROCESADA = 0)";
                     }
                     SqlCommand qry = new SqlCommand(consulta, conn);
                     qry.Parameters.AddWithValue("@IDCOMMERCE", ecommerceId);
