@@ -303,7 +303,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                       "AND TBAVENTA.IdAplicacion = TBASALDOMOV.IDAPLICACION " +
                                       "LEFT JOIN TBAUSUARIO ON TBASALDOMOV.IDUSUARIO = TBAUSUARIO.IDUSUARIO AND TBAUSUARIO.IdAplicacion = TBASALDOMOV.USUARIOIDAPP " +
                                       "LEFT JOIN TBASUCURSAL " +
-                                      "ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal " +
+                                      "ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal AND TBASUCURSAL.IDAPLICACION = TBAVENTA.IdAplicacion " +
                                       "WHERE IDTIPODOC = @TIPODOC AND (TBAVENTA.CONDPAGO = 'AC') AND CANCELADO <> -1 AND AFECTO = -1 AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) " +
                                       "BETWEEN @desde AND @hasta";
                         }
@@ -315,7 +315,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                       "LEFT JOIN TBASALDOMOV ON TBASALDOMOV.IDVENTA = TBAVENTA.IDVENTA AND TBAVENTA.IdAplicacion = TBASALDOMOV.IDAPLICACION " +
                                       "LEFT JOIN TBAUSUARIO ON TBASALDOMOV.IDUSUARIO = TBAUSUARIO.IDUSUARIO AND TBAUSUARIO.IdAplicacion = TBASALDOMOV.USUARIOIDAPP " +
                                       "LEFT JOIN TBASUCURSAL " +
-                                      "ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal " +
+                                      "ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal AND TBASUCURSAL.IDAPLICACION = TBAVENTA.IdAplicacion " +
                                       "WHERE IDTIPODOC = @TIPODOC AND (TBAVENTA.CONDPAGO = 'AC') AND CANCELADO <> -1 AND AFECTO = -1 AND TBASALDOMOV.IDUSUARIO=@IDUSUARIO AND " +
                                       "TBASALDOMOV.USUARIOIDAPP = @USUARIOIDAPP " +
                                       "AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta";
