@@ -1777,9 +1777,9 @@ namespace TELTELIN.CapaDatos
 			    // The name used for this parameter must match the name the SQL text expects,
 			    // character for character.
 			    if (item.FOLIODEVOLUCIONVALES != null)
-				    sqlCmd.Parameters.AddWithValue("@FOLIODEVOLUCIONVALES ", item.FOLIODEVOLUCIONVALES);
+				    sqlCmd.Parameters.AddWithValue("@FOLIODEVOLUCIONVALES", item.FOLIODEVOLUCIONVALES);
 			else
-				sqlCmd.Parameters.AddWithValue("@FOLIODEVOLUCIONVALES ", DBNull.Value);
+				sqlCmd.Parameters.AddWithValue("@FOLIODEVOLUCIONVALES", DBNull.Value);
 			    if (item.IDPRODUCTOCOMISIONFPAGO != null)
 				    sqlCmd.Parameters.AddWithValue("@IDPRODUCTOCOMISIONFPAGO", item.IDPRODUCTOCOMISIONFPAGO);
 			else
