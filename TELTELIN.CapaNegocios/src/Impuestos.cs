@@ -66,6 +66,7 @@ namespace TELTELIN.CapaNegocios
             short? glbFACTRETENCIONIVA, short? glbFACTCARTAPORTE, short? glbFACT3RETYTRASLADOIVA, short? varCLIENTERETENCIONISR) 
         {
             var impuestos = new ImpuestosTotales();
+            impuestos.varIMPORTERETENCION3 = varIMPORTERETENCION3;
             try
             {
                 // This overload rounds midpoints to even, unlike the AwayFromZero calls below. For
