@@ -50,7 +50,7 @@ namespace TELTELIN.CapaNegocios
                     // and the parameter list stay in step.
                     if (ralveTiaEsActivo)
                     {
-                        cmdSQL.Parameters.AddWithValue("USUARIOIDAPP", usuarioIdApp);
+                        cmdSQL.Parameters.AddWithValue("USUARIOIDAPP", (object)usuarioIdApp ?? DBNull.Value);
                     }
 
                     SqlDataReader reader = cmdSQL.ExecuteReader();
