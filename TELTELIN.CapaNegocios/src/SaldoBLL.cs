@@ -79,15 +79,21 @@ namespace TELTELIN.CapaNegocios
                     }
                     // The busy flag is set on the caller's Saldo object and written before the
                     // balance change, then cleared afterwards. If ActualizarSaldo throws, the flag
-                    // stays stored as true and later calls are refused.
+                    // is still cleared before the exception propagates.
                     saldo.PROCESANDO = true;
                     int res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
 
                     // Passing false subtracts the amount. The before and after balances recorded
                     // in the log come from this call, not from saldoGet.
-                    saldoResult = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, false, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
-                    saldo.PROCESANDO = false;
-                    res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                    try
+                    {
+                        saldoResult = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, false, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
+                    }
+                    finally
+                    {
+                        saldo.PROCESANDO = false;
+                        res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                    }
 
                     saldoMov = new SaldoMov
                     {
@@ -122,9 +128,15 @@ namespace TELTELIN.CapaNegocios
                     int res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
 
                     // Passing true adds the amount. Credits skip any balance check.
-                    saldoResult = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, true, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
-                    saldo.PROCESANDO = false;
-                    res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                    try
+                    {
+                        saldoResult = SaldoSql.ActualizarSaldo(saldo.IDUSUARIO, importe, true, connString, esRalveTiaHabilitado, saldo.USUARIOIDAPP);
+                    }
+                    finally
+                    {
+                        saldo.PROCESANDO = false;
+                        res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                    }
 
                     saldoMov = new SaldoMov()
                     {
