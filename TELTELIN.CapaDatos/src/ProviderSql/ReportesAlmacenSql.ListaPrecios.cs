@@ -175,9 +175,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // DataTable.Load reads the whole result set. Columns come out in SELECT order, so
                 // callers that index by position depend on that order.
                 dtRetorno.Load(cmd.ExecuteReader());
-                // The connection is closed here on success. If an exception is thrown before this
-                // line, it propagates and the finally block closes the connection.
-                connection.Close();
 
             }
             catch (Exception ex)
@@ -317,8 +314,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // Attaches every placeholder produced while building the text, one per list entry.
                 cmd.Parameters.AddRange(parametros.ToArray());
                 dtRetorno.Load(cmd.ExecuteReader());
-                // The connection is closed here on success and in the finally block otherwise, as in GetListaPrecios.
-                connection.Close();
 
             }
             catch (Exception ex)

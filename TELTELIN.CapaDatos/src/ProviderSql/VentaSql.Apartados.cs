@@ -303,7 +303,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
 
                     ventaList.Load(command.ExecuteReader());
-                    conect.Close();
                 }
             }
             catch (Exception ex)
@@ -394,7 +393,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
                     }
                     ventaList.Load(command.ExecuteReader());
-                    conect.Close();
                 }
             }
             catch (Exception ex)

@@ -591,7 +591,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     tblGrafico.Load(lector);
                 }
-                SqlConn.Close();
             }
             catch (Exception ex)
             {

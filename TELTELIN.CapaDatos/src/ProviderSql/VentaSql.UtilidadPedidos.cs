@@ -102,7 +102,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // The DataTable is filled before the connection is closed, because the reader
                 // needs the connection to be open.
                 response.Load(objComando.ExecuteReader());
-                objConexion.Close();
             }
             catch (Exception ex)
             {
