@@ -187,7 +187,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(AlmacenMovimiento item, string connString, bool esRalveTiaHabilitado = false)
         {
-            int id = 0;
+            int filasAfectadas = 0;
             try
             {
                 using (SqlConnection conn = new SqlConnection(connString))
@@ -210,14 +210,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     qry.Parameters.AddWithValue("@IDALMMOV", item.IDALMMOV);
                     ToSql(item, ref qry, esRalveTiaHabilitado);
                     conn.Open();
-                    id = qry.ExecuteNonQuery();
+                    filasAfectadas = qry.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
             {
                 Trace.TraceError(ex.Message);
             }
-            return id;
+            return filasAfectadas;
         }
         /// <summary>
         /// Maps one reader row into an entity. Columns that may be NULL are checked against DBNull

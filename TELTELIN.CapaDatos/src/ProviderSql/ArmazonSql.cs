@@ -18,7 +18,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// <returns>Devuelve lista de armazones</returns>
         public static List<Entities.Armazon> GetAll(string connString, bool esActivo = true)
         {
-            List<Entities.Armazon> item = new List<Entities.Armazon>();
+            List<Entities.Armazon> list = new List<Entities.Armazon>();
             try
             {
                 using (SqlConnection cnn = new SqlConnection(connString))
@@ -36,7 +36,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         // ToEntity reads columns by name, so the SELECT list must keep IDARMAZON,
                         // DESCRIPCION and ACTIVO.
-                        item.Add(ToEntity(dr));
+                        list.Add(ToEntity(dr));
                     }
                 }
             }
@@ -44,7 +44,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            return item;
+            return list;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
     {
         public static List<Entities.Atributo> GetAll(string connString)
         {
-            List<Entities.Atributo> item = new List<Entities.Atributo>();
+            List<Entities.Atributo> list = new List<Entities.Atributo>();
             try
             {
                 using (SqlConnection cnn = new SqlConnection(connString))
@@ -26,7 +26,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     while (dr.Read())
                     {
-                        item.Add(ToEntity(dr));
+                        list.Add(ToEntity(dr));
                     }
                 }
             }
@@ -34,7 +34,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw;
             }
-            return item;
+            return list;
         }
 
         public static int Insert(Entities.Atributo item, string connString)

@@ -12,7 +12,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
     {
         public static List<Entities.AtributoValor> GetAll(string connString)
         {
-            List<Entities.AtributoValor> item = new List<Entities.AtributoValor>();
+            List<Entities.AtributoValor> list = new List<Entities.AtributoValor>();
             try
             {
                 using (SqlConnection cnn = new SqlConnection(connString))
@@ -26,7 +26,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     while (dr.Read())
                     {
-                        item.Add(ToEntity(dr));
+                        list.Add(ToEntity(dr));
                     }
                 }
             }
@@ -34,7 +34,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw;
             }
-            return item;
+            return list;
         }
 
         public static int Insert(Entities.AtributoValor item, string connString)

@@ -18,7 +18,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// <returns>Devuelve lista de avales</returns>
         public static List<Entities.Aval> GetAll(string connString)
         {
-            List<Entities.Aval> item = new List<Entities.Aval>();
+            List<Entities.Aval> list = new List<Entities.Aval>();
             try
             {
                 using (SqlConnection cnn = new SqlConnection(connString))
@@ -33,7 +33,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     while (dr.Read())
                     {
-                        item.Add(ToEntity(dr));
+                        list.Add(ToEntity(dr));
                     }
                 }
             }
@@ -42,7 +42,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 System.Console.Write(ex.Message);
                 throw;
             }
-            return item;
+            return list;
         }
 
         /// <summary>

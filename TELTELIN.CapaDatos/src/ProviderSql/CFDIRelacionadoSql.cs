@@ -111,7 +111,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(CFDIRelacionado item, string connString)
         {
-            int id = 0;
+            int filasAfectadas = 0;
 
             try
             {
@@ -123,7 +123,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     ToSql(item, ref qry);
                     conn.Open();
 
-                    id = qry.ExecuteNonQuery();
+                    filasAfectadas = qry.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
@@ -131,7 +131,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
 
-            return id;
+            return filasAfectadas;
         }
 
         /// <summary>

@@ -104,7 +104,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(Carrier item, string connString)
         {
-            int id = 0;
+            int filasAfectadas = 0;
 
             try
             {
@@ -116,7 +116,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     ToSql(item, ref qry);
                     conn.Open();
 
-                    id = qry.ExecuteNonQuery();
+                    filasAfectadas = qry.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
@@ -125,7 +125,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
 
-            return id;
+            return filasAfectadas;
         }
 
         static void ToSql(Carrier item, ref SqlCommand qry)

@@ -200,7 +200,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(CatalogoProductoServicio item, string connString)
         {
-            int id = 0;
+            int filasAfectadas = 0;
 
             try
             {
@@ -212,7 +212,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     ToSql(item, ref qry);
                     conn.Open();
 
-                    id = qry.ExecuteNonQuery();
+                    filasAfectadas = qry.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
@@ -221,7 +221,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
 
-            return id;
+            return filasAfectadas;
         }
 
         /// <summary>

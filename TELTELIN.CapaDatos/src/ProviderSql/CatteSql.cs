@@ -118,12 +118,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Despite the variable name, this returns the number of rows affected, not an id. A result
+        /// Returns the number of rows affected, not an id. A result
         /// of 0 means no row had that IDCATTE.
         /// </summary>
         public static int Update(Catte item, string connString)
         {
-            int id = 0;
+            int filasAfectadas = 0;
 
             try
             {
@@ -156,7 +156,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     ToSql(item, ref qry);
                     conn.Open();
 
-                    id = qry.ExecuteNonQuery();
+                    filasAfectadas = qry.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
@@ -164,7 +164,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
 
-            return id;
+            return filasAfectadas;
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
     {
         public static List<CorteCaja> GetAll(string connString)
         {
-            List<CorteCaja> qry = new List<CorteCaja>();
+            List<CorteCaja> list = new List<CorteCaja>();
 
             try
             {
@@ -31,7 +31,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     SqlDataReader dr = cmd.ExecuteReader();
                     while (dr.Read())
                     {
-                        qry.Add(ToEntity(dr));
+                        list.Add(ToEntity(dr));
                     }
 
 
@@ -42,12 +42,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // Rethrowing with "throw ex" resets the stack trace to this method.
                 throw ex;
             }
-            return qry;
+            return list;
         }
 
         public static List<CorteCaja> GetFecha(string connString, string FechaI, string FechaF)
         {
-            List<CorteCaja> qry = new List<CorteCaja>();
+            List<CorteCaja> list = new List<CorteCaja>();
 
 
 
@@ -69,7 +69,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     SqlDataReader dr = cmd.ExecuteReader();
                     while (dr.Read())
                     {
-                        qry.Add(ToEntity(dr));
+                        list.Add(ToEntity(dr));
                     }
                 }
             }
@@ -77,7 +77,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            return qry;
+            return list;
         }
 
 
@@ -122,15 +122,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         private static bool CheckIfColumnExists(string columnName, SqlDataReader dr)
         {
-            bool isThere = false;
-
             for (int i = 0; i < dr.FieldCount; i++)
             {
                 if (dr.GetName(i).Equals(columnName, StringComparison.InvariantCultureIgnoreCase))
                     return true;
             }
 
-            return isThere;
+            return false;
         }
     }
 }

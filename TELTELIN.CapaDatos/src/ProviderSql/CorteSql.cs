@@ -438,96 +438,96 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static Corte ToEntity(SqlDataReader reader, bool esRalveTiaHabilitado = false)
         {
-            var DefaultResponse = new Corte();
+            var entity = new Corte();
 
             if (reader["IDCORTE"] != DBNull.Value)
-                DefaultResponse.IDCORTE = int.Parse(reader["IDCORTE"].ToString());
+                entity.IDCORTE = int.Parse(reader["IDCORTE"].ToString());
 
             if (reader["IDUSUARIO"] != DBNull.Value)
-                DefaultResponse.IDUSUARIO = int.Parse(reader["IDUSUARIO"].ToString());
+                entity.IDUSUARIO = int.Parse(reader["IDUSUARIO"].ToString());
 
             if (reader["FOLIO"] != DBNull.Value)
-                DefaultResponse.FOLIO = int.Parse(reader["FOLIO"].ToString());
+                entity.FOLIO = int.Parse(reader["FOLIO"].ToString());
 
             if (reader["FECHAINICIO"] != DBNull.Value)
-                DefaultResponse.FECHAINICIO = DateTime.Parse(reader["FECHAINICIO"].ToString());
+                entity.FECHAINICIO = DateTime.Parse(reader["FECHAINICIO"].ToString());
 
             if (reader["FECHAFIN"] != DBNull.Value)
-                DefaultResponse.FECHAFIN = DateTime.Parse(reader["FECHAFIN"].ToString());
+                entity.FECHAFIN = DateTime.Parse(reader["FECHAFIN"].ToString());
 
             if (reader["IDESTATUS"] != DBNull.Value)
-                DefaultResponse.IDESTATUS = int.Parse(reader["IDESTATUS"].ToString());
+                entity.IDESTATUS = int.Parse(reader["IDESTATUS"].ToString());
 
             if (reader["IDSUCURSAL"] != DBNull.Value)
-                DefaultResponse.IDSUCURSAL = int.Parse(reader["IDSUCURSAL"].ToString());
+                entity.IDSUCURSAL = int.Parse(reader["IDSUCURSAL"].ToString());
 
             if (reader["IDTURNO"] != DBNull.Value)
-                DefaultResponse.IDTURNO = int.Parse(reader["IDTURNO"].ToString());
+                entity.IDTURNO = int.Parse(reader["IDTURNO"].ToString());
 
             if (reader["COMPRASEFECTIVO"] != DBNull.Value)
-                DefaultResponse.COMPRASEFECTIVO = decimal.Parse(reader["COMPRASEFECTIVO"].ToString());
+                entity.COMPRASEFECTIVO = decimal.Parse(reader["COMPRASEFECTIVO"].ToString());
 
             if (reader["EFECTIVO"] != DBNull.Value)
-                DefaultResponse.EFECTIVO = decimal.Parse(reader["EFECTIVO"].ToString());
+                entity.EFECTIVO = decimal.Parse(reader["EFECTIVO"].ToString());
 
             if (reader["VENTASNETAS"] != DBNull.Value)
-                DefaultResponse.VENTASNETAS = decimal.Parse(reader["VENTASNETAS"].ToString());
+                entity.VENTASNETAS = decimal.Parse(reader["VENTASNETAS"].ToString());
 
             if (reader["TOTALTARJETASBANCARIAS"] != DBNull.Value)
-                DefaultResponse.TOTALTARJETASBANCARIAS = decimal.Parse(reader["TOTALTARJETASBANCARIAS"].ToString());
+                entity.TOTALTARJETASBANCARIAS = decimal.Parse(reader["TOTALTARJETASBANCARIAS"].ToString());
 
             if (reader["LIQUIDACIONTOTAL"] != DBNull.Value)
-                DefaultResponse.LIQUIDACIONTOTAL = decimal.Parse(reader["LIQUIDACIONTOTAL"].ToString());
+                entity.LIQUIDACIONTOTAL = decimal.Parse(reader["LIQUIDACIONTOTAL"].ToString());
 
             if (reader["VENTASREPORTE"] != DBNull.Value)
-                DefaultResponse.VENTASREPORTE = decimal.Parse(reader["VENTASREPORTE"].ToString());
+                entity.VENTASREPORTE = decimal.Parse(reader["VENTASREPORTE"].ToString());
 
             if (reader["SALDONETO"] != DBNull.Value)
-                DefaultResponse.SALDONETO = decimal.Parse(reader["SALDONETO"].ToString());
+                entity.SALDONETO = decimal.Parse(reader["SALDONETO"].ToString());
 
             if (reader["VENTASEFECTIVO"] != DBNull.Value)
-                DefaultResponse.VENTASEFECTIVO = decimal.Parse(reader["VENTASEFECTIVO"].ToString());
+                entity.VENTASEFECTIVO = decimal.Parse(reader["VENTASEFECTIVO"].ToString());
 
             if (reader["CORTETPV"] != DBNull.Value)
-                DefaultResponse.CORTETPV = decimal.Parse(reader["CORTETPV"].ToString());
+                entity.CORTETPV = decimal.Parse(reader["CORTETPV"].ToString());
 
             if (reader["IMPORTERETIROS"] != DBNull.Value)
-                DefaultResponse.IMPORTERETIROS = decimal.Parse(reader["IMPORTERETIROS"].ToString());
+                entity.IMPORTERETIROS = decimal.Parse(reader["IMPORTERETIROS"].ToString());
 
             // Counts are read as int. A stored count with a fractional part would fail to parse
             // here.
             if (reader["NORETIROS"] != DBNull.Value)
-                DefaultResponse.NORETIROS = int.Parse(reader["NORETIROS"].ToString());
+                entity.NORETIROS = int.Parse(reader["NORETIROS"].ToString());
 
             if (reader["IMPORTECANCELACIONES"] != DBNull.Value)
-                DefaultResponse.IMPORTECANCELACIONES = decimal.Parse(reader["IMPORTECANCELACIONES"].ToString());
+                entity.IMPORTECANCELACIONES = decimal.Parse(reader["IMPORTECANCELACIONES"].ToString());
 
             if (reader["NOCANCELACIONES"] != DBNull.Value)
-                DefaultResponse.NOCANCELACIONES = int.Parse(reader["NOCANCELACIONES"].ToString());
+                entity.NOCANCELACIONES = int.Parse(reader["NOCANCELACIONES"].ToString());
 
             if (reader["IMPORTEDEVOLUCIONES"] != DBNull.Value)
-                DefaultResponse.IMPORTEDEVOLUCIONES = decimal.Parse(reader["IMPORTEDEVOLUCIONES"].ToString());
+                entity.IMPORTEDEVOLUCIONES = decimal.Parse(reader["IMPORTEDEVOLUCIONES"].ToString());
 
             if (reader["NODEVOLUCIONES"] != DBNull.Value)
-                DefaultResponse.NODEVOLUCIONES = int.Parse(reader["NODEVOLUCIONES"].ToString());
+                entity.NODEVOLUCIONES = int.Parse(reader["NODEVOLUCIONES"].ToString());
 
             // These columns are present in the select used by Get, but a reader from a query
             // without them would throw when the flag is set.
             if (esRalveTiaHabilitado)
             {
                 if (reader["IDSUCURSAL"] != DBNull.Value)
-                    DefaultResponse.IDSUCURSAL = int.Parse(reader["IDSUCURSAL"].ToString());
+                    entity.IDSUCURSAL = int.Parse(reader["IDSUCURSAL"].ToString());
 
                 // Guids are rebuilt from their string form, which any standard Guid text format
                 // satisfies.
                 if (reader["IDAPLICACION"] != DBNull.Value)
-                    DefaultResponse.IDAPLICACION = new Guid(reader["IDAPLICACION"].ToString());
+                    entity.IDAPLICACION = new Guid(reader["IDAPLICACION"].ToString());
 
                 if (reader["USUARIOIDAPP"] != DBNull.Value)
-                    DefaultResponse.USUARIOIDAPP = new Guid(reader["USUARIOIDAPP"].ToString());
+                    entity.USUARIOIDAPP = new Guid(reader["USUARIOIDAPP"].ToString());
             }
 
-            return DefaultResponse;
+            return entity;
         }
         #endregion
     }

@@ -60,11 +60,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 while (reader.Read())
                 {
-                    CotizacionProveedorDetalle dr = ToEntity(reader);
+                    CotizacionProveedorDetalle detalle = ToEntity(reader);
                     // One extra round trip per line, each on its own connection while this reader
                     // stays open. Lines without IDPRODUCTO keep PRODUCTO unset.
-                    if (dr.IDPRODUCTO.HasValue) dr.PRODUCTO = ProductoSql.Get(dr.IDPRODUCTO.Value, connString);   
-                    result.Add(dr);
+                    if (detalle.IDPRODUCTO.HasValue) detalle.PRODUCTO = ProductoSql.Get(detalle.IDPRODUCTO.Value, connString);   
+                    result.Add(detalle);
                 }
             }
 

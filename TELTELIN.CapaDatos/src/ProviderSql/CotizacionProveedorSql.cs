@@ -55,11 +55,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 while (reader.Read())
                 {
-                    CotizacionProveedor dr = ToEntity(reader);
-                    dr.Detalles = CotizacionProveedorDetalleSql.GetAllByCotizacionId(dr.IDCOTIZACIONPROVEEDOR, connString);
+                    CotizacionProveedor cotizacion = ToEntity(reader);
+                    cotizacion.Detalles = CotizacionProveedorDetalleSql.GetAllByCotizacionId(cotizacion.IDCOTIZACIONPROVEEDOR, connString);
 
-                    if (dr.IDPROVEEDOR.HasValue) dr.PROVEEDOR = ProveedorSql.Get(dr.IDPROVEEDOR.Value, connString);
-                    result.Add(dr);
+                    if (cotizacion.IDPROVEEDOR.HasValue) cotizacion.PROVEEDOR = ProveedorSql.Get(cotizacion.IDPROVEEDOR.Value, connString);
+                    result.Add(cotizacion);
                 }
             }
 

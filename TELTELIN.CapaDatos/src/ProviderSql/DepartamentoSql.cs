@@ -115,8 +115,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         "VALUES(@DESCRIPCION, @ULTACT, @ACTIVO, @IDSRVECOMMERCE); SELECT SCOPE_IDENTITY()", conn);
                     ToSql(item, ref qry);
                     conn.Open();
-                    object id = await qry.ExecuteScalarAsync();
-                    _result = Convert.ToInt32(id);
+                    _result = Convert.ToInt32(await qry.ExecuteScalarAsync());
                 }
                 else
                 {

@@ -109,7 +109,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(DescripcionArticulo item, string connString)
         {
-            int id = 0;
+            int filasAfectadas = 0;
 
             try
             {
@@ -121,7 +121,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     ToSql(item, ref qry);
                     conn.Open();
 
-                    id = qry.ExecuteNonQuery();
+                    filasAfectadas = qry.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
@@ -129,7 +129,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
 
-            return id;
+            return filasAfectadas;
         }
 
         /// <summary>

@@ -537,11 +537,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
             if (reader["IDPRODUCTO"] != DBNull.Value)
                 item.IDPRODUCTO = int.Parse(reader["IDPRODUCTO"].ToString());
             if (reader["EXISTENCIA"] != DBNull.Value)
-                item.EXISTENCIA = (double)float.Parse(reader["EXISTENCIA"].ToString());
+                item.EXISTENCIA = float.Parse(reader["EXISTENCIA"].ToString());
             if (reader["MINIMA"] != DBNull.Value)
-                item.MINIMA = (double)float.Parse(reader["MINIMA"].ToString());
+                item.MINIMA = float.Parse(reader["MINIMA"].ToString());
             if (reader["IDEAL"] != DBNull.Value)
-                item.IDEAL = (double)float.Parse(reader["IDEAL"].ToString());                                
+                item.IDEAL = float.Parse(reader["IDEAL"].ToString());                                
             if (reader["ULTIMACTUALIZACION"] != DBNull.Value)
                 item.ULTIMACTUALIZACION = DateTime.Parse(reader["ULTIMACTUALIZACION"].ToString());
             if (esRalveTiaHabilitado)

@@ -73,10 +73,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     SqlCommand qry = new SqlCommand("INSERT TBAGRUPO(DESCRIPCION,COMISION, IDAREAIMPRESION, ORDEN, TIPOGRUPO, ULTACT, ACTIVO, IDSRVECOMMERCE) VALUES(@DESCRIPCION, @COMISION, @IDAREAIMPRESION, @ORDEN, @TIPOGRUPO, @ULTACT, @ACTIVO, @IDSRVECOMMERCE); SELECT SCOPE_IDENTITY()", conn);
                     ToSql(item, ref qry);
                     conn.Open();
-                    var scalarResult = await qry.ExecuteScalarAsync();
                     // SCOPE_IDENTITY comes back as decimal; Convert.ToInt32 turns it into the new
                     // id.
-                    result = Convert.ToInt32(scalarResult);
+                    result = Convert.ToInt32(await qry.ExecuteScalarAsync());
                 }
                 else
                 {

@@ -112,7 +112,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         public static int Insert(ImagenPeriodo item, string connString)
         {
-            int affectedRows = 0;
+            int id = 0;
 
             try
             {
@@ -125,14 +125,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // The batch ends with SELECT SCOPE_IDENTITY(), so ExecuteScalar returns the
                     // identity generated for the new row in this scope, not a row count. The
                     // caller receives the new IDPERIODO, or 0 when any exception was caught.
-                    affectedRows = Convert.ToInt32(qry.ExecuteScalar());
+                    id = Convert.ToInt32(qry.ExecuteScalar());
                 }
             }
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
             }
-            return affectedRows;
+            return id;
         }
 
         /// <summary>

@@ -173,12 +173,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Returns the new IDIMAGEN from SCOPE_IDENTITY(), not a row count, despite the variable
-        /// name. Returns 0 on any error, so callers must treat 0 as a failed insert.
+        /// Returns the new IDIMAGEN from SCOPE_IDENTITY(), not a row count. Returns 0 on any error,
+        /// so callers must treat 0 as a failed insert.
         /// </summary>
         public static int Insert(Imagen item, string connString)
         {
-            int rowAfected = 0;
+            int id = 0;
             try
             {
                 using (SqlConnection cnx = new SqlConnection(connString))
@@ -188,7 +188,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     SqlCommand cmd = new SqlCommand(@"INSERT TBAIMAGEN(RUTA, IDSUCURSAL, ACTIVO, MENSAJE, IDTIPOIMAGEN, IDPRODUCTO, ORDEN, IMAGEKEY, RUTAREMOTA, IDSRVECOMMERCE) VALUES(@RUTA, @IDSUCURSAL, @ACTIVO, @MENSAJE, @IDTIPOIMAGEN, @IDPRODUCTO, @ORDEN, @IMAGEKEY, @RUTAREMOTA, @IDSRVECOMMERCE); SELECT SCOPE_IDENTITY()", cnx);
                     ToSql(item,ref cmd);
                     cnx.Open();
-                    rowAfected = Convert.ToInt32(cmd.ExecuteScalar());
+                    id = Convert.ToInt32(cmd.ExecuteScalar());
                 }
             }
             catch (Exception ex)
@@ -196,7 +196,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 Console.Write(ex.Message);
             }
 
-            return rowAfected;
+            return id;
         }
 
         /// <summary>

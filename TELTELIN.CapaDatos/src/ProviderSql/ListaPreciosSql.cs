@@ -84,9 +84,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (var conn = new SqlConnection(connString))
                 {
                     // Get opens its own connection, so this runs before conn is opened.
-                    var id = Get(item.IDLISTAPRECIOS, connString);
+                    var existente = Get(item.IDLISTAPRECIOS, connString);
 
-                    if (id == null)
+                    if (existente == null)
                     {
                         var cmd = new SqlCommand("INSERT TBALISTAPRECIOS(NOMBRE, " +
                                                    "OBSERVACIONES) " +

@@ -73,8 +73,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     SqlCommand qry = new SqlCommand("INSERT TBAMARCA(DESCRIPCION, ULTACT, ACTIVO, IDSRVECOMMERCE) VALUES(@DESCRIPCION, @ULTACT, @ACTIVO, @IDSRVECOMMERCE); SELECT SCOPE_IDENTITY()", conn);
                     ToSql(item, ref qry);
                     conn.Open();
-                    var id = await qry.ExecuteScalarAsync();
-                    result = Convert.ToInt32(id);
+                    result = Convert.ToInt32(await qry.ExecuteScalarAsync());
                 }
                 else
                 {

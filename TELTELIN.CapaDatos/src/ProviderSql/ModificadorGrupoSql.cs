@@ -66,7 +66,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
 		public static int Insert(ModificadorGrupo item, string connString)
 		{
-			int affectedRows = 0;
+			int id = 0;
 			try
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
@@ -78,14 +78,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
 					cn.Open();
 					// The scalar is the new key, not a row count; for example, a new row with
 					// identity 57 returns 57.
-					affectedRows = Convert.ToInt32(qry.ExecuteScalar());
+					id = Convert.ToInt32(qry.ExecuteScalar());
 				}
 			}
 			catch(Exception ex)
 			{
 				throw ex;
 			}
-			return affectedRows;
+			return id;
 		}
 
 		public static int Update(ModificadorGrupo item, string connString)

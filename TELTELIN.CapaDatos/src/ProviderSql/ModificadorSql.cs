@@ -64,7 +64,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
 		public static int Insert(Modificador item, string connString)
 		{
-			int affectedRows = 0;
+			int id = 0;
 			try
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
@@ -76,14 +76,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
 					cn.Open();
 					// SCOPE_IDENTITY comes back as a decimal, which Convert.ToInt32 narrows to the
 					// int key.
-					affectedRows = Convert.ToInt32(qry.ExecuteScalar());
+					id = Convert.ToInt32(qry.ExecuteScalar());
 				}
 			}
 			catch(Exception ex)
 			{
 				throw ex;
 			}
-			return affectedRows;
+			return id;
 		}
 
 		public static int Update(Modificador item, string connString)

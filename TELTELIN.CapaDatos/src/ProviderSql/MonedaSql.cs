@@ -64,7 +64,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
 		public static int Insert(Moneda item, string connString)
 		{
-			int affectedRows = 0;
+			int id = 0;
 			try
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
@@ -74,14 +74,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
 					cn.Open();
 					// The new key comes from SCOPE_IDENTITY in the same batch, converted from
 					// decimal to int.
-					affectedRows = Convert.ToInt32(qry.ExecuteScalar());
+					id = Convert.ToInt32(qry.ExecuteScalar());
 				}
 			}
 			catch(Exception ex)
 			{
 				throw ex;
 			}
-			return affectedRows;
+			return id;
 		}
 
 		public static int Update(Moneda item, string connString)

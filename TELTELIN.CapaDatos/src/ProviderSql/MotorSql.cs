@@ -64,7 +64,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
 		public static int Insert(Motor item, string connString)
 		{
-			int affectedRows = 0;
+			int id = 0;
 			try
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
@@ -74,14 +74,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
 					cn.Open();
 					// The second statement of the batch returns the identity, so the value
 					// returned is the new key and not a row count.
-					affectedRows = Convert.ToInt32(qry.ExecuteScalar());
+					id = Convert.ToInt32(qry.ExecuteScalar());
 				}
 			}
 			catch(Exception ex)
 			{
 				throw ex;
 			}
-			return affectedRows;
+			return id;
 		}
 
 		public static int Update(Motor item, string connString)

@@ -66,7 +66,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
 		public static int Insert(NoSerie item, string connString)
 		{
-			int affectedRows = 0;
+			int id = 0;
 			try
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
@@ -75,14 +75,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
 					ToSql(item, ref qry);
 					cn.Open();
 					// Returns the identity generated for the inserted serial row.
-					affectedRows = Convert.ToInt32(qry.ExecuteScalar());
+					id = Convert.ToInt32(qry.ExecuteScalar());
 				}
 			}
 			catch(Exception ex)
 			{
 				throw ex;
 			}
-			return affectedRows;
+			return id;
 		}
 
 		public static int Update(NoSerie item, string connString)

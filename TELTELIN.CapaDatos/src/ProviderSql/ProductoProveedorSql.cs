@@ -25,8 +25,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 SqlDataReader reader = qry.ExecuteReader();
                 while (reader.Read())
                 {
-                    ProductoProveedor item = ProductoProveedorSql.ToEntity(reader);
-                    list.Add(item);
+                    list.Add(ProductoProveedorSql.ToEntity(reader));
                 }
             }
             return list;

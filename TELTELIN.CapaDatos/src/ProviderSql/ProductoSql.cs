@@ -1822,13 +1822,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         private static bool CheckIfColumnExists(string columnName, SqlDataReader dr)
         {
-            bool found = false;
             for (int cnt = 0; cnt < dr.FieldCount; cnt++)
             {
                 if (dr.GetName(cnt).Equals(columnName, StringComparison.InvariantCultureIgnoreCase))
                     return true;
             }
-            return found;
+            return false;
         }
 
         /// <summary>

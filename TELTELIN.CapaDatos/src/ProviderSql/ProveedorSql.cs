@@ -126,9 +126,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
             var result = new List<TipoMov>();
             using (SqlConnection conn = new SqlConnection(connString))
             {
-                SqlCommand readerTipoMov = new SqlCommand("SELECT * FROM TBATIPOMOV", conn);
+                SqlCommand qry = new SqlCommand("SELECT * FROM TBATIPOMOV", conn);
                 conn.Open();
-                var reader = readerTipoMov.ExecuteReader();
+                var reader = qry.ExecuteReader();
 
                 while (reader.Read())
                 {

@@ -119,9 +119,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 foreach(PuestoInfo pi in listaPuestosInfo)
                 {
-                    // The result of found is not used. Each Get call still costs one extra query
+                    // The result of Get is not used. Each Get call still costs one extra query
                     // per item.
-                    var found = Get(pi.IDPUESTOINFO, connString);
+                    Get(pi.IDPUESTOINFO, connString);
 
                     using (var conn = new SqlConnection(connString))
                     {

@@ -654,7 +654,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // The result is built only after all six queries succeed. Any failure is rethrown from
             // the catch, and no partial report is returned.
-            ReporteVentaDetallado rst = new ReporteVentaDetallado()
+            return new ReporteVentaDetallado()
             {
                 TotalVentaCompras = TotalVentaCompras,
                 NumeroCompras = NumeroCompras,
@@ -667,8 +667,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 SaldoActual = SaldoActual,
                 MovimientosDespensa = dt
             };
-
-            return rst;
         }
 
         /// <summary>

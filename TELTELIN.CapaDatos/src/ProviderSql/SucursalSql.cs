@@ -237,9 +237,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                         // SCOPE_IDENTITY comes back as a decimal, and Convert.ToInt32 turns it
                         // into the int id.
-                        Object dr = await sqlCmd.ExecuteScalarAsync();
-
-                        result = Convert.ToInt32(dr);
+                        result = Convert.ToInt32(await sqlCmd.ExecuteScalarAsync());
                     }
                     // UPDATE
                     else

@@ -94,11 +94,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Despite the variable name, the return value is the count of rows affected, not an id.
+        /// The return value is the count of rows affected, not an id.
         /// </summary>
         public static int Update(TipoMica item, string connString)
         {
-            int id = 0;
+            int filasAfectadas = 0;
             try
             {
                 using (SqlConnection cn = new SqlConnection(connString))
@@ -107,14 +107,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     cmdUpdate.Parameters.AddWithValue("@IDTIPOMICA", item.IDTIPOMICA);
                     ToSql(item, ref cmdUpdate);
                     cn.Open();
-                    id = cmdUpdate.ExecuteNonQuery();
+                    filasAfectadas = cmdUpdate.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return id;
+            return filasAfectadas;
         }
         /// <summary>
         /// Both parameters are always added, so the insert and update statements can rely on them.

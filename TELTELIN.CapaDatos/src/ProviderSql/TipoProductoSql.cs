@@ -22,8 +22,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // The filter is translated to SQL, so rows whose ACTIVO is NULL are excluded
                     // for either value of esActivo.
-                    var @where = db.TipoProductos.Where(p => p.ACTIVO == esActivo);
-                    qry = await @where.ToListAsync();
+                    qry = await db.TipoProductos.Where(p => p.ACTIVO == esActivo).ToListAsync();
                 }
             }
             catch (Exception ex)

@@ -97,7 +97,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Update(Tratamiento item, string connString)
         {
-            int id = 0;
+            int filasAfectadas = 0;
             try
             {
                 using (SqlConnection cn = new SqlConnection(connString))
@@ -106,14 +106,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     cmdUpdate.Parameters.AddWithValue("@IDTRATAMIENTO", item.IDTRATAMIENTO);
                     ToSql(item, ref cmdUpdate);
                     cn.Open();
-                    id = cmdUpdate.ExecuteNonQuery();
+                    filasAfectadas = cmdUpdate.ExecuteNonQuery();
                 }
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return id;
+            return filasAfectadas;
         }
         /// <summary>
         /// An empty description becomes NULL. A null ACTIVO is written as NULL, not false.

@@ -221,8 +221,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     using (SqlConnection conn = new SqlConnection(connString))
                     {
                         string strSQL = string.Empty;
-                        var value = "@" + campo;
-                        strSQL = "SELECT IDUSUARIO FROM TBAUSUARIO WHERE " + campo + " = " + value;
+                        var nombreParametro = "@" + campo;
+                        strSQL = "SELECT IDUSUARIO FROM TBAUSUARIO WHERE " + campo + " = " + nombreParametro;
 
                         if (idUsuario != -1)
                         {
@@ -230,7 +230,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         SqlCommand cmd = new SqlCommand(strSQL, conn);
-                        cmd.Parameters.AddWithValue(value, valor);
+                        cmd.Parameters.AddWithValue(nombreParametro, valor);
 
                         if (idUsuario != -1)
                         {

@@ -315,10 +315,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // passed here must match the query chosen above.
                     ToSql(item, ref sqlCmd, esRalveTiaHabilitado);
                     conn.Open();
-                    object resultItem = await sqlCmd.ExecuteScalarAsync();
                     // SCOPE_IDENTITY comes back as a numeric value, and Convert.ToInt32 turns it
                     // into the int id returned to the caller.
-                    result = Convert.ToInt32(resultItem);
+                    result = Convert.ToInt32(await sqlCmd.ExecuteScalarAsync());
                 }
                 else
                 {
@@ -423,8 +422,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // exactly when the cloud insert uses it.
                     ToSql(item, ref sqlCmd,esRalveTiaHabilitado);
                     conn.Open();
-                    object resultItem = sqlCmd.ExecuteScalar();
-                    result = Convert.ToInt32(resultItem);
+                    result = Convert.ToInt32(sqlCmd.ExecuteScalar());
                 }
                 else
                 {
