@@ -25,7 +25,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 oConn.Open();
 
                 // Every supplied filter is turned into parameters before any SQL text is built, so
-                // the placeholder names used in the strings below match what is added at line 243.
+                // the placeholder names used in the strings below match what is added after the branches.
                 List<SqlParameter> parametros = new List<SqlParameter>();
                 string sSucursales = ListaParametros(parametros, "@IdSucursal", IdSucursal);
                 string sDepartamentos = ListaParametros(parametros, "@IdDepartamento", IdDepartamento);
@@ -371,7 +371,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
 
                 // Branch parameters are added even when the chosen text does not reference them.
-                // This is accepted in the same way as at line 243.
+                // This is accepted in the same way as in GetProductosExistencia0.
                 cmd.Parameters.AddRange(parametros.ToArray());
 
                 dtResult.Load(cmd.ExecuteReader());

@@ -17,7 +17,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static DataTable GetProductosExistencia(string IdSucursal, string IdDepartamento, string IdMarca, string IdGrupo, int? OrdenarPor, string connString, bool RalveTiaEsActivo = true)
         {
-            var lector = new DataTable();
+            var dt = new DataTable();
             try
             {
                 string sql;
@@ -230,7 +230,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 // DataTable.Load reads the reader to the end, so the results are available once
                 // the connection is closed.
-                lector.Load(cmd.ExecuteReader());
+                dt.Load(cmd.ExecuteReader());
 
                 cn.Close();
             }
@@ -243,7 +243,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // When no product meets the filters, this is an empty table that still has the four
             // columns.
-            return lector;
+            return dt;
         }
 
         private static string ListaParametrosExistencia(List<SqlParameter> parametros, string prefijo, string valores)

@@ -38,8 +38,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 string SQL;
                 List<SqlParameter> parametros = new List<SqlParameter>();
-                SqlConnection dr = new SqlConnection(connString);
-                dr.Open();
+                SqlConnection conn = new SqlConnection(connString);
+                conn.Open();
                 // When the cloud flag is off, no branch filter is applied and stock is summed
                 // across every branch.
                 if (RalveTiaEsActivo)
@@ -88,13 +88,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     }
                     SQL = SQL + " GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE, TBAPRODUCTO.PRECIO1,TBAPRODUCTO.PRECIO2,TBAPRODUCTO.PRECIO3,TBAPRODUCTO.PRECIO4,TBAPRODUCTO.PRECIO5,TBAPRODUCTO.PRECIO6 ORDER BY TBAPRODUCTO.NOMBRE";
                 }
-                SqlCommand cmd = new SqlCommand(SQL, dr);
+                SqlCommand cmd = new SqlCommand(SQL, conn);
                 // The parameters collected while the SQL was built are attached only now, after
                 // the text is final. Every placeholder in the SQL must have a matching entry in
                 // this list.
                 cmd.Parameters.AddRange(parametros.ToArray());
                 dt.Load(cmd.ExecuteReader());
-                dr.Close();
+                conn.Close();
             }
             catch (Exception ex)
             {
@@ -114,8 +114,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 string SQL;
                 List<SqlParameter> parametros = new List<SqlParameter>();
-                SqlConnection dr = new SqlConnection(connString);
-                dr.Open();
+                SqlConnection conn = new SqlConnection(connString);
+                conn.Open();
                 if (RalveTiaEsActivo)
                 {
                     string sucursales = ParametrosLista(parametros, "IDSUCURSAL", IdSucursal);
@@ -158,10 +158,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     }
                     SQL = SQL + " GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE, TBAPRODUCTO.PRECIO1,TBAPRODUCTO.PRECIO2,TBAPRODUCTO.PRECIO3,TBAPRODUCTO.PRECIO4,TBAPRODUCTO.PRECIO5,TBAPRODUCTO.PRECIO6 ORDER BY TBAPRODUCTO.NOMBRE";
                 }
-                SqlCommand cmd = new SqlCommand(SQL, dr);
+                SqlCommand cmd = new SqlCommand(SQL, conn);
                 cmd.Parameters.AddRange(parametros.ToArray());
                 dt.Load(cmd.ExecuteReader());
-                dr.Close();
+                conn.Close();
             }
             catch (Exception ex)
             {
@@ -257,8 +257,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 string departamentos = String.IsNullOrEmpty(IdDepartamento) ? null : ParametrosLista(parametros, "IDDEPARTAMENTO", IdDepartamento);
                 string grupos = String.IsNullOrEmpty(IdGrupo) ? null : ParametrosLista(parametros, "IDGRUPO", IdGrupo);
                 string marcas = String.IsNullOrEmpty(IdMarca) ? null : ParametrosLista(parametros, "IDMARCA", IdMarca);
-                SqlConnection dr = new SqlConnection(connString);
-                dr.Open();
+                SqlConnection conn = new SqlConnection(connString);
+                conn.Open();
                 SqlCommand cmd;
                 // The branches cover every combination of department, group and brand being
                 // present or absent, and each one inlines only the placeholders for the filters in
@@ -274,7 +274,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAPRODUCTO.IDGRUPO IN (" + grupos + ") GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                     else if (!String.IsNullOrEmpty(IdMarca) && String.IsNullOrEmpty(IdGrupo))
                     {
@@ -285,7 +285,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAPRODUCTO.IDMARCA IN (" + marcas + ") GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                     else if (String.IsNullOrEmpty(IdMarca) && String.IsNullOrEmpty(IdGrupo))
                     {
@@ -296,7 +296,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                     else
                     {
@@ -307,7 +307,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAPRODUCTO.IDGRUPO IN (" + grupos + ") AND TBAPRODUCTO.IDMARCA IN (" + marcas + ") GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                 }
                 else
@@ -321,7 +321,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + departamentos + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAPRODUCTO.IDGRUPO IN (" + grupos + ") GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                     else if (!String.IsNullOrEmpty(IdMarca) && String.IsNullOrEmpty(IdGrupo))
                     {
@@ -332,7 +332,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + departamentos + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAPRODUCTO.IDMARCA IN (" + marcas + ") GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                     else if (String.IsNullOrEmpty(IdMarca) && String.IsNullOrEmpty(IdGrupo))
                     {
@@ -343,7 +343,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + departamentos + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                     else
                     {
@@ -354,7 +354,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         else {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + departamentos + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' AND TBAPRODUCTO.IDGRUPO IN (" + grupos + ") AND TBAPRODUCTO.IDMARCA IN (" + marcas + ") GROUP BY TBAPRODUCTO.CODIGO, TBAPRODUCTO.CODIGO2, TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        cmd = new SqlCommand(SQL, dr);
+                        cmd = new SqlCommand(SQL, conn);
                     }
                 }
                 // The parameter collection already holds every list expanded above, in the same
@@ -362,7 +362,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // assigned cmd.
                 cmd.Parameters.AddRange(parametros.ToArray());
                 dt.Load(cmd.ExecuteReader());
-                dr.Close();
+                conn.Close();
             }
             catch (Exception ex)
             {

@@ -31,7 +31,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 string grupos = ListaParametros(prms, "@LGRU", IdGrupo);
                 string departamentos = ListaParametros(prms, "@LDEP", IdDepartamento);
 
-                SqlCommand dr;
+                SqlCommand cmd;
                 if (string.IsNullOrEmpty(IdDepartamento))
                 {
                     if (string.IsNullOrEmpty(IdGrupo))
@@ -52,7 +52,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             // product.
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA,SUM(TBAEXISTENCIA.IDEAL) AS IDEAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<> '-1' GROUP BY TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        dr = new SqlCommand(SQL, oCnn);
+                        cmd = new SqlCommand(SQL, oCnn);
                     }
                     else
                     {
@@ -64,7 +64,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA,SUM(TBAEXISTENCIA.IDEAL) AS IDEAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDGRUPO IN (" + grupos + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' GROUP BY TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        dr = new SqlCommand(SQL, oCnn);
+                        cmd = new SqlCommand(SQL, oCnn);
                     }
                 }
                 else
@@ -80,7 +80,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA,SUM(TBAEXISTENCIA.IDEAL) AS IDEAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + departamentos + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' GROUP BY TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        dr = new SqlCommand(SQL, oCnn);
+                        cmd = new SqlCommand(SQL, oCnn);
                     }
                     else
                     {
@@ -92,14 +92,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             SQL = "SELECT TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE,SUM(TBAEXISTENCIA.EXISTENCIA) AS EXISTENCIA,SUM(TBAEXISTENCIA.IDEAL) AS IDEAL FROM TBAPRODUCTO LEFT JOIN TBAEXISTENCIA ON TBAPRODUCTO.IDPRODUCTO = TBAEXISTENCIA.IDPRODUCTO WHERE TBAPRODUCTO.IDDEPARTAMENTO IN (" + departamentos + ") AND TBAPRODUCTO.IDGRUPO IN (" + grupos + ") AND TBAPRODUCTO.ACTIVO = '-1' AND INGREDIENTE<>'-1' GROUP BY TBAPRODUCTO.CODIGO,TBAPRODUCTO.CODIGO2,TBAPRODUCTO.NOMBRE ORDER BY TBAPRODUCTO.NOMBRE";
                         }
-                        dr = new SqlCommand(SQL, oCnn);
+                        cmd = new SqlCommand(SQL, oCnn);
                     }
                 }
 
                 // Parameters for lists not used in the chosen text are still attached; SQL Server
                 // accepts declared parameters that the statement never references.
-                dr.Parameters.AddRange(prms.ToArray());
-                dt.Load(dr.ExecuteReader());
+                cmd.Parameters.AddRange(prms.ToArray());
+                dt.Load(cmd.ExecuteReader());
                 oCnn.Close();
             }
             catch (Exception ex)
@@ -132,7 +132,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // cloud queries filter on IDSUCURSALORIGEN.
                 string sucursales = RalveTiaEsActivo ? ListaParametros(prms, "@LSUC", IdSucursal) : string.Empty;
 
-                SqlCommand dr;
+                SqlCommand cmd;
                 if (RalveTiaEsActivo)
                 {
                     if (!IdCajero.HasValue)
@@ -160,15 +160,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         movs += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(movs, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd = new SqlCommand(movs, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
                         // @VC is added but not referenced by this statement.
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
-                        dr.Parameters.AddRange(prms.ToArray());
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd.Parameters.AddRange(prms.ToArray());
 
-                        dt.Load(dr.ExecuteReader());
+                        dt.Load(cmd.ExecuteReader());
                     }
                     else
                     {
@@ -192,16 +192,16 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         movs += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(movs, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
-                        dr.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        dr.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                        dr.Parameters.AddRange(prms.ToArray());
+                        cmd = new SqlCommand(movs, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        cmd.Parameters.AddRange(prms.ToArray());
 
-                        dt.Load(dr.ExecuteReader());
+                        dt.Load(cmd.ExecuteReader());
                     }
                 }
                 else 
@@ -224,14 +224,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         movs += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(movs, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
-                        dr.Parameters.AddRange(prms.ToArray());
+                        cmd = new SqlCommand(movs, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd.Parameters.AddRange(prms.ToArray());
 
-                        dt.Load(dr.ExecuteReader());
+                        dt.Load(cmd.ExecuteReader());
                     }
                     else
                     {
@@ -250,16 +250,16 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         movs += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(movs, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
-                        dr.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        dr.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                        dr.Parameters.AddRange(prms.ToArray());
+                        cmd = new SqlCommand(movs, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        cmd.Parameters.AddRange(prms.ToArray());
 
-                        dt.Load(dr.ExecuteReader());
+                        dt.Load(cmd.ExecuteReader());
                     }
                 }
                 oCnn.Close();
@@ -283,7 +283,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             try
             {
-                SqlCommand dr;
+                SqlCommand cmd;
                 // This first connection is never opened here; SqlDataAdapter.Fill opens and closes
                 // it by itself for the id query.
                 SqlConnection oCnn = new SqlConnection(connString);
@@ -317,11 +317,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // The order of ids sets the order in which detail blocks are appended, so
                         // the result follows movement date and folio.
                         query += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(query, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd = new SqlCommand(query, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
                     }
                     else
                     {
@@ -343,13 +343,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         query += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(query, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
-                        dr.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        dr.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        cmd = new SqlCommand(query, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
                     }
                 }
                 else 
@@ -369,11 +369,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         query += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(query, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd = new SqlCommand(query, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
                     }
                     else
                     {
@@ -390,34 +390,34 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         }
 
                         query += " ORDER BY TBAALMMOV.FECHA, TBAALMMOV.FOLIO";
-                        dr = new SqlCommand(query, oCnn);
-                        dr.Parameters.AddWithValue("@desde", FechaInicio);
-                        dr.Parameters.AddWithValue("@hasta", FechaFin);
-                        dr.Parameters.AddWithValue("@VC", "-1");
-                        dr.Parameters.AddWithValue("@ESTATUS", "1");
-                        dr.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        dr.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
+                        cmd = new SqlCommand(query, oCnn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@ESTATUS", "1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
                     }
                 }
-                dr.Parameters.AddRange(prms.ToArray());
+                cmd.Parameters.AddRange(prms.ToArray());
                 
-                SqlDataAdapter prmdr = new SqlDataAdapter(dr);
-                DataTable prmdt = new DataTable("Citas");
-                prmdr.Fill(prmdt);
+                SqlDataAdapter adaptador = new SqlDataAdapter(cmd);
+                DataTable movimientos = new DataTable("Citas");
+                adaptador.Fill(movimientos);
                 // A new connection is opened for the per-movement queries; every detail command
                 // reuses it.
                 oCnn = new SqlConnection(connString);
                 oCnn.Open();
 
                 // With no matching movements, dt stays empty with no columns.
-                if (prmdt.Rows.Count == 0)
+                if (movimientos.Rows.Count == 0)
                 {
                 }
                 else
                 {
                     string qry;
                     SqlCommand movCmd;
-                    foreach (DataRow row in prmdt.Rows)
+                    foreach (DataRow row in movimientos.Rows)
                     {
                         // Columns are read by position: 0 is IDALMMOV and 1 is IDAPLICACION, as
                         // listed in the id query.

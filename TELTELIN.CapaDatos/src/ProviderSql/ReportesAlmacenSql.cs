@@ -237,12 +237,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
             }
             // The result is built even when there are no transfers: a zero count and an empty
             // table.
-            ReporteVentaDetallado RV = new ReporteVentaDetallado()
+            return new ReporteVentaDetallado()
             {
                 TraspasosTotales = totalTraspasos,
                 dt = dt
             };
-            return RV;
         }
         /// <summary>
         /// Mirrors GetTraspasosEnviadosDetallados, but the branch filter applies to the destination
@@ -327,12 +326,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            ReporteVentaDetallado RV = new ReporteVentaDetallado()
+            return new ReporteVentaDetallado()
             {
                 TraspasosTotales = totalTraspasos,
                 dt = dt
             };
-            return RV;
         }
     }
 }

@@ -193,7 +193,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // Totals are 0 when nothing matched, and dt is then an empty table with the query's
             // columns.
-            ReporteVentaDetallado objResult = new ReporteVentaDetallado
+            return new ReporteVentaDetallado
             {
                 TotalVenta = TotalVenta,
                 TotalIva = TotalIva,
@@ -202,8 +202,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 TotalCompras = TotalCompras,
                 dt = dt
             };
-
-            return objResult;
         }
         /// <summary>
         /// Same three-step report as GetComprasTipoDocumentoDetallado. The detail query here
@@ -366,7 +364,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
 
-            ReporteVentaDetallado objResult = new ReporteVentaDetallado
+            return new ReporteVentaDetallado
             {
                 TotalVenta = TotalVenta,
                 TotalIva = TotalIva,
@@ -375,8 +373,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 TotalCompras = TotalCompras,
                 dt = dt
             };
-
-            return objResult;
         }
 
         /// <summary>
@@ -434,7 +430,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 throw ex;
             }
 
-            ReporteVentaDetallado objResult = new ReporteVentaDetallado
+            return new ReporteVentaDetallado
             {
                 TotalVenta = TotalVenta,
                 TotalIva = TotalIva,
@@ -442,8 +438,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 Totalieps = Totalieps,
                 dt = dt
             };
-
-            return objResult;
         }
 
         /// <summary>

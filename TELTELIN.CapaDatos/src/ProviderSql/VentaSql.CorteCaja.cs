@@ -72,10 +72,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd.Parameters.AddWithValue("@HoraInicio", HoraInicio);
                         cmd.Parameters.AddWithValue("@HoraFin", HoraFin);
 
-                        SqlDataAdapter dtRdoBusqueda = new SqlDataAdapter(cmd);
+                        SqlDataAdapter adaptador = new SqlDataAdapter(cmd);
                         // The connection is never opened explicitly. Fill opens and closes it, and
                         // the using block disposes it.
-                        dtRdoBusqueda.Fill(data);
+                        adaptador.Fill(data);
                     }
                     else
                     {
@@ -109,8 +109,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd.Parameters.AddWithValue("@HoraInicio", HoraInicio);
                         cmd.Parameters.AddWithValue("@HoraFin", HoraFin);
 
-                        SqlDataAdapter dtRdoBusqueda = new SqlDataAdapter(cmd);
-                        dtRdoBusqueda.Fill(data);
+                        SqlDataAdapter adaptador = new SqlDataAdapter(cmd);
+                        adaptador.Fill(data);
                     }
                 }
             }
@@ -184,10 +184,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
                     }
 
-                    SqlDataAdapter dtRdoBusqueda = new SqlDataAdapter(cmd);
+                    SqlDataAdapter adaptador = new SqlDataAdapter(cmd);
                     // Fill leaves the connection open because it was already open when Fill was
                     // called.
-                    dtRdoBusqueda.Fill(data);
+                    adaptador.Fill(data);
 
                     // This executes the same query a second time, into dt2. Only data is returned.
                     dt2.Load(cmd.ExecuteReader());
@@ -228,8 +228,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd.Parameters.AddWithValue("@IDSUCURSAL", IdSucursal);
                     }
 
-                    SqlDataAdapter dtRdoBusqueda = new SqlDataAdapter(cmd);
-                    dtRdoBusqueda.Fill(data);
+                    SqlDataAdapter adaptador = new SqlDataAdapter(cmd);
+                    adaptador.Fill(data);
 
                     dt2.Load(cmd.ExecuteReader());
 

@@ -41,8 +41,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 SqlConnection Conexion = new SqlConnection(connString);
 
-                Conexion = new SqlConnection(connString);
-
                 Conexion.Open();
                 string sql = string.Empty;
                 SqlCommand MiSqlComm;
@@ -139,8 +137,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
             try
             {
                 SqlConnection Conexion = new SqlConnection(connString);
-
-                Conexion = new SqlConnection(connString);
 
                 Conexion.Open();
                 string sql = string.Empty;

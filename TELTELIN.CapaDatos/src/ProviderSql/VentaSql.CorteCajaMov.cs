@@ -787,16 +787,16 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 #region Nuevo Anticipos
 
-                List<Anticipo> lstAntisCredito = new List<Anticipo>();
+                List<Anticipo> anticipos = new List<Anticipo>();
 
                 // GetAnticipos returns advance totals grouped by payment condition and
                 // payment-form id. The passed IdSucursal is the normalised list from above.
-                lstAntisCredito = GetAnticipos(idCorte, cajeroId, fechaInicioDt, fechaFinDt, connString, RalveTiaEsActivo, IdSucursal, IdAplicacion, false, glbAFECTARPEDIDOS);
+                anticipos = GetAnticipos(idCorte, cajeroId, fechaInicioDt, fechaFinDt, connString, RalveTiaEsActivo, IdSucursal, IdAplicacion, false, glbAFECTARPEDIDOS);
 
                 // Each matching item overwrites its target rather than adding to it. If two items
                 // share the same CONDPAGO and IDFPAGOANTICIPO, only the last one survives. Items
                 // with other conditions or form ids are ignored.
-                foreach (var item in lstAntisCredito)
+                foreach (var item in anticipos)
                 {
                     // CONDPAGO "CR" items are advances on credit sales. Form ids 1, 2, 4, 5, 7, 9,
                     // 12 and 13 each fill their own total and count.
@@ -2129,7 +2129,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // The report is assembled outside the try block. It is reached only when every query
             // succeeded, so no partial totals are ever returned.
-            ReporteVentaDetallado Detalle = new ReporteVentaDetallado()
+            // The returned object carries both the totals and the detail DataTable loaded from
+            // comd3.
+            return new ReporteVentaDetallado()
             {
                 TotalVenta = totalVenta,
                 NumeroTotalVenta = numeroTotalVenta,
@@ -2184,10 +2186,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
             };
 
             #endregion
-
-            // The returned object carries both the totals and the detail DataTable loaded from
-            // comd3.
-            return Detalle;
         }
     }
 }

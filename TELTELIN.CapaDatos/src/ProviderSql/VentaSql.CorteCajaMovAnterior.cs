@@ -1695,7 +1695,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // The report pairs each total with its count. dt holds the cash-sale rows, and the
             // Venta C fields hold their column totals.
-            ReporteVentaDetallado rVentaDetallado = new ReporteVentaDetallado
+            return new ReporteVentaDetallado
             {
                 TotalVenta = totalVenta,
                 NumeroTotalVenta = noVentas,
@@ -1728,9 +1728,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 TotalVentaC = TotalVentaC,
                 dt = dt
             };
-
-
-            return rVentaDetallado;
         }
 
         private static void AgregarParametrosSucursal(SqlCommand cmd, string[] sucursalIds)

@@ -119,10 +119,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     }
                 }
 
-                SqlDataAdapter dr = new SqlDataAdapter(cmd);
+                SqlDataAdapter adaptador = new SqlDataAdapter(cmd);
                 DataTable dt = new DataTable("Citas");
                 // Fill opens and closes the connection itself when it is not already open.
-                dr.Fill(dt);
+                adaptador.Fill(dt);
 
                 // A new connection is created and opened for the per-sale detail reads, which run
                 // one after another on it.
@@ -138,21 +138,21 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // for a sale can return that sale's key more than once in dt; repeated keys
                     // are skipped so its items are loaded only once.
                     HashSet<string> clavesVistas = new HashSet<string>();
-                    foreach (DataRow dt1 in dt.Rows)
+                    foreach (DataRow row in dt.Rows)
                     {
-                        object IDMIN = dt1[0];
-                        object IDAPLICACION = dt1[1];
-                        string clave = RalveTiaEsActivo ? Convert.ToString(IDMIN) + "|" + Convert.ToString(IDAPLICACION) : Convert.ToString(IDMIN);
+                        object idVenta = row[0];
+                        object idAplicacion = row[1];
+                        string clave = RalveTiaEsActivo ? Convert.ToString(idVenta) + "|" + Convert.ToString(idAplicacion) : Convert.ToString(idVenta);
                         if (!clavesVistas.Add(clave))
                             continue;
-                        string sqlup;
+                        string sqlDetalle;
                         SqlCommand cmd2;
                         if (RalveTiaEsActivo)
                         {
                             // Both sides are filtered by IDAPLICACION, so only the items of the
                             // sale under that application are returned, not those of a sale with
                             // the same IDVENTA under another application.
-                            sqlup = "SELECT TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,convert(varchar, convert(datetime, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.IDESTATUSART,TBAUSUARIO.NOMBRE AS CAJERO,TBASUCURSAL.NOMBRE AS SUCURSAL " +
+                            sqlDetalle = "SELECT TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,convert(varchar, convert(datetime, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.IDESTATUSART,TBAUSUARIO.NOMBRE AS CAJERO,TBASUCURSAL.NOMBRE AS SUCURSAL " +
                                 "FROM TBAPRODUCTO " +
                                 "INNER JOIN TBAVENTAART ON TBAVENTAART.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO " +
                                 "INNER JOIN TBAVENTA ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
@@ -161,9 +161,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "LEFT JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal " +
                                 "WHERE TBAVENTAART.IDVENTA = @IDMIN AND TBAVENTAART.IDAPLICACION = @IDAPLICACION AND TBAVENTA.IDAPLICACION = @IDAPLICACION";
 
-                            cmd2 = new SqlCommand(sqlup, con);
-                            cmd2.Parameters.AddWithValue("@IDMIN", IDMIN);
-                            cmd2.Parameters.AddWithValue("@IDAPLICACION", IDAPLICACION);
+                            cmd2 = new SqlCommand(sqlDetalle, con);
+                            cmd2.Parameters.AddWithValue("@IDMIN", idVenta);
+                            cmd2.Parameters.AddWithValue("@IDAPLICACION", idAplicacion);
                             // Load builds the columns from the first reader and appends rows from
                             // later readers. The column lists of both detail queries must stay
                             // identical.
@@ -173,7 +173,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             // Matches on IDVENTA alone, which suits a single-site database where
                             // each id appears once.
-                            sqlup = "SELECT TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,convert(varchar, convert(datetime, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.IDESTATUSART,TBAUSUARIO.NOMBRE AS CAJERO,TBASUCURSAL.NOMBRE AS SUCURSAL " +
+                            sqlDetalle = "SELECT TBAVENTA.IDVENTA, TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.PRECIO1,CANTIDAD,TBAVENTA.FOLIO,TBAVENTAART.IMPORTENETO,TBAVENTAART.OFERTAPORC,TBAVENTAART.PRECIOU,convert(varchar, convert(datetime, TBAVENTA.FECHADEVENTA, 103), 103) AS FECHADEVENTA,TBAVENTA.HORADEVENTA,TBAVENTAART.IDESTATUSART,TBAUSUARIO.NOMBRE AS CAJERO,TBASUCURSAL.NOMBRE AS SUCURSAL " +
                                 "FROM TBAPRODUCTO " +
                                 "INNER JOIN TBAVENTAART ON TBAVENTAART.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO " +
                                 "INNER JOIN TBAVENTA ON TBAVENTA.IDVENTA = TBAVENTAART.IDVENTA " +
@@ -182,8 +182,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 "LEFT JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAVENTA.IdSucursal " +
                                 "WHERE TBAVENTAART.IDVENTA = @IDMIN";
 
-                            cmd2 = new SqlCommand(sqlup, con);
-                            cmd2.Parameters.AddWithValue("@IDMIN", IDMIN);
+                            cmd2 = new SqlCommand(sqlDetalle, con);
+                            cmd2.Parameters.AddWithValue("@IDMIN", idVenta);
                             dt_detalle_ventas.Load(cmd2.ExecuteReader());
                         }
                                

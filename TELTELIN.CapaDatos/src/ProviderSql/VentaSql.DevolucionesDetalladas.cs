@@ -194,15 +194,15 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
                 
                 SqlDataAdapter sqlAdapter = new SqlDataAdapter(cmd1);
-                DataTable dtCredito = new DataTable("Citas");
-                sqlAdapter.Fill(dtCredito);
+                DataTable dtDevoluciones = new DataTable("Citas");
+                sqlAdapter.Fill(dtDevoluciones);
 
                 // A new connection is opened for the detail loop and kept open for all iterations;
                 // it is closed only at the end, so an exception in between leaves it unclosed.
                 con = new SqlConnection(connString);
                 con.Open();
                 // With no returns in range, dt is returned with no columns and no rows.
-                if (dtCredito.Rows.Count == 0)
+                if (dtDevoluciones.Rows.Count == 0)
                 {
                     // No row on DataTable
                 }
@@ -212,13 +212,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // call appends that return's line items to dt, so the overall order follows
                     // the FOLIO order of the id query, and within each return the order comes from
                     // the detail query.
-                    foreach(DataRow _dataRow in dtCredito.Rows)
+                    foreach(DataRow _dataRow in dtDevoluciones.Rows)
                     {
-                        // Column 0 is IDVENTA and column 1 is IDAPLICACION in the query above, so
-                        // idAppVenta holds the sale id and idVenta holds the application id; the
-                        // names are swapped relative to their contents.
-                        object idAppVenta = _dataRow[0];
-                        object idVenta = _dataRow[1];
+                        // Column 0 is IDVENTA and column 1 is IDAPLICACION in the query above.
+                        object idVenta = _dataRow[0];
+                        object idAplicacion = _dataRow[1];
 
                             if(RalveTiaEsActivo)
                             {
@@ -236,8 +234,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 // @IDMIN receives column 0 (IDVENTA) and @IDAPLICACION receives
                                 // column 1 (IDAPLICACION); keep the select-list order of the id
                                 // query in step with these indexes.
-                                cmd.Parameters.AddWithValue("@IDMIN", idAppVenta);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", idVenta);
+                                cmd.Parameters.AddWithValue("@IDMIN", idVenta);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", idAplicacion);
                                 // dt.Load reads the reader to its end, which frees the connection
                                 // for the next iteration's command; a reader left open would block
                                 // the next ExecuteReader on the same connection.
@@ -254,7 +252,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                            " WHERE TBAVENTAART.IDVENTA = @IDMIN ORDER BY CONVERT(INT, TBAVENTA.FOLIO)";
 
                                 SqlCommand cmd = new SqlCommand(cmdText1, con);
-                                cmd.Parameters.AddWithValue("@IDMIN", idAppVenta);
+                                cmd.Parameters.AddWithValue("@IDMIN", idVenta);
                                 dt.Load(cmd.ExecuteReader());
                             }
                     }
@@ -285,8 +283,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
                     string cmdText = string.Empty;
-                    // This string is not used below; the user filter binds IdUsuario directly.
-                    string IdUsuarioString = Convert.ToString(IdUsuario);
                     conn.Open();
 
                     if (RalveTiaEsActivo)
@@ -398,11 +394,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
             }
             // The table is wrapped in ReporteVentaDetallado; an empty result returns an empty
             // table, never null.
-            ReporteVentaDetallado _return = new ReporteVentaDetallado()
+            return new ReporteVentaDetallado()
             {
                 dt = dt
             };
-            return _return;
         }
         #endregion
 

@@ -227,10 +227,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             try
             {
-                SqlConnection sqlConnAbonos = new SqlConnection(connString);
-                sqlConnAbonos.Open();
-                string cmdTxtAbonos;
-                SqlCommand cmdAbonos;
+                SqlConnection sqlConn = new SqlConnection(connString);
+                sqlConn.Open();
+                string cmdText;
+                SqlCommand cmd;
 
                 if (RalveTiaEsActivo)
                 {
@@ -241,7 +241,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // sort by real date and time. Only sales with estatus 3 or 4 and with a
                         // FOLIO are listed, and a sale with an unknown document type is dropped by
                         // the INNER JOIN.
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
@@ -250,36 +250,36 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             // The branch filter has to come before ORDER BY, which is why the two
                             // are appended together.
-                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
-                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        cmdAbonos.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
                     }
                 }
                 else
@@ -288,43 +288,43 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // while the mode-off query with a cashier keeps the 3-or-4 estatus filter.
                     if (IdCajero == null)
                     {
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
-                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
                     }
                 }
 
                 // The document-type placeholders are bound in every branch, because every query
                 // text contains them. The branch placeholders are bound only when they were
                 // written into the text.
-                AgregarParametrosLista(cmdAbonos, "TIPODOC", IdTipoDocumento);
+                AgregarParametrosLista(cmd, "TIPODOC", IdTipoDocumento);
                 if (RalveTiaEsActivo && !string.IsNullOrEmpty(IdSucursal))
                 {
-                    AgregarParametrosLista(cmdAbonos, "SUC", IdSucursal);
+                    AgregarParametrosLista(cmd, "SUC", IdSucursal);
                 }
 
-                dt.Load(cmdAbonos.ExecuteReader());
-                sqlConnAbonos.Close();
+                dt.Load(cmd.ExecuteReader());
+                sqlConn.Close();
                 return dt;
             }
             catch (Exception ex)
@@ -342,10 +342,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             try
             {
-                SqlConnection sqlConnAbonos = new SqlConnection(connString);
-                sqlConnAbonos.Open();
-                string cmdTxtAbonos;
-                SqlCommand cmdAbonos;
+                SqlConnection sqlConn = new SqlConnection(connString);
+                sqlConn.Open();
+                string cmdText;
+                SqlCommand cmd;
 
                 if (RalveTiaEsActivo)
                 {
@@ -355,43 +355,43 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         // TBAFPAGO drops any sale whose IDFPAGO has no matching payment-method
                         // row, so this list can hold fewer rows than the one without payment
                         // method.
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             " AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL";
 
                         if (!string.IsNullOrEmpty(IdSucursal))
                         {
-                            cmdTxtAbonos += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ") ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
                         }
                         else
-                            cmdTxtAbonos += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
+                            cmdText += " ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
-                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                        cmdAbonos.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
                     }
                 }
                 else
@@ -400,42 +400,42 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         // As in GetFacturasEmitidas, this mode-off query without a cashier has no
                         // estatus filter, unlike the mode-off query with a cashier below it.
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ")  AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
                     }
                     else
                     {
-                        cmdTxtAbonos = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
+                        cmdText = "SELECT IDVENTA,convert(varchar, convert(datetime, FECHADEVENTA, 103), 103) AS FECHADEVENTA,FOLIO,SUBTOTAL,TOTALIVA,TOTALIESPS,TOTAL,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBACLIENTE.NOMBRE,SERIE,CANCELADO,TBAVENTA.IDTIPODOC, TBAESTATUS.DESCRIPCION AS ESTATUS, CLAVESAT FROM TBAVENTA INNER JOIN TBATIPODOC " +
                             "ON TBAVENTA.IDTIPODOC = TBATIPODOC.IDTIPODOC LEFT JOIN TBACLIENTE ON TBAVENTA.IDCLIENTE = TBACLIENTE.IDCLIENTE " +
                             "LEFT JOIN TBAESTATUS ON TBAVENTA.IDESTATUS = TBAESTATUS.IDESTATUS INNER JOIN TBAFPAGO ON TBAVENTA.IDFPAGO = TBAFPAGO.IDFPAGO WHERE TBAVENTA.IDTIPODOC IN (" + ParametrosLista("TIPODOC", IdTipoDocumento) + ") AND (TBAVENTA.IDESTATUS='3' OR TBAVENTA.IDESTATUS='4') " +
                             "AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.FOLIO IS NOT NULL " +
                             "ORDER BY TBAVENTA.FECHADEVENTA,TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.IDVENTA";
 
-                        cmdAbonos = new SqlCommand(cmdTxtAbonos, sqlConnAbonos);
-                        cmdAbonos.Parameters.AddWithValue("@desde", FechaInicio);
-                        cmdAbonos.Parameters.AddWithValue("@hasta", FechaFin);
-                        cmdAbonos.Parameters.AddWithValue("@VC", "-1");
-                        cmdAbonos.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                        cmd = new SqlCommand(cmdText, sqlConn);
+                        cmd.Parameters.AddWithValue("@desde", FechaInicio);
+                        cmd.Parameters.AddWithValue("@hasta", FechaFin);
+                        cmd.Parameters.AddWithValue("@VC", "-1");
+                        cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
                     }
                 }
 
                 // The document-type list must be the same string that built the IN text above, so
                 // that the numbered names match.
-                AgregarParametrosLista(cmdAbonos, "TIPODOC", IdTipoDocumento);
+                AgregarParametrosLista(cmd, "TIPODOC", IdTipoDocumento);
                 if (RalveTiaEsActivo && !string.IsNullOrEmpty(IdSucursal))
                 {
-                    AgregarParametrosLista(cmdAbonos, "SUC", IdSucursal);
+                    AgregarParametrosLista(cmd, "SUC", IdSucursal);
                 }
 
-                dt.Load(cmdAbonos.ExecuteReader());
-                sqlConnAbonos.Close();
+                dt.Load(cmd.ExecuteReader());
+                sqlConn.Close();
                 return dt;
             }
             catch (Exception ex)

@@ -1442,7 +1442,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             }
             // A range with no sales returns every double at 0 and dt with one row of DBNull
             // values.
-            var reporte = new ReporteVentaDetallado
+            return new ReporteVentaDetallado
             {
                 TOTALFTASA16 = TOTALFTASA16,
                 TOTALIVAFTASA16 = TOTALIVAFTASA16,
@@ -1494,7 +1494,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 TOTALIEPSNOTAS = TOTALIEPSNOTAS,
                 dt = tablaReporte
             };
-            return reporte;
         }
 
         private static string ParametrosSucursalImpuesto(string IdSucursal)

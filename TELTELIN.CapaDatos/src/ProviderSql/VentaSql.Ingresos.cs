@@ -23,7 +23,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
             // Each total stays 0 when its query returns no row or a NULL sum, which is what SUM
             // gives over an empty set.
             double Abonos = 0, apartados = 0, contado = 0, factura = 0, notas = 0, credito = 0, total = 0;
-            ReporteVentaDetallado reporte;
             try
             {
                 string sql;
@@ -475,7 +474,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // The report is only built when every query succeeded; any failure leaves through the
             // catch above.
-            reporte = new ReporteVentaDetallado()
+            return new ReporteVentaDetallado()
             {
                 TotalAbonos = Abonos,
                 TotalApartados = apartados,
@@ -486,8 +485,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 TotalSuma = total,
                 dt = dataTable
             };
-
-            return reporte;
         }
     }
 }

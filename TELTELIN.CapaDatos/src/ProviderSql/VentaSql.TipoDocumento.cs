@@ -109,8 +109,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static ReporteVentaDetallado GetVentasDetalladasTipoDocumento(string IdDocumento, int? IdCajero, string IdAplicacion, int? IdSucursal, DateTime FechaInicio, DateTime FechaFin, string connString, bool RalveTiaEsActivo = true)
         {
-            ReporteVentaDetallado reporteVentaDetallado;
-
             DataTable dt = new DataTable();
 
             double TOTALFACTURADO = 0.00;
@@ -323,12 +321,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 #region CONTADO       
 
                 SqlConnection con = new SqlConnection(connString);
-                SqlConnection cmd = new SqlConnection(connString);
-                cmd.Open();
+                con.Open();
 
                 SqlCommand comando;
-                // Only the connection named cmd is opened and closed; every branch below builds
-                // its command on cmd, so a new command must use cmd and not con.
+                // Every branch below builds its command on the connection.
                 string strSql;
                 // An empty or null IdDocumento gives no list parameters, and the query below falls
                 // back to types 1 and 2.
@@ -367,7 +363,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             strSql += " AND TBAVENTA.IDTIPODOC IN (1,2) ORDER BY TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.FOLIO";
                         }
 
-                        comando = new SqlCommand(strSql, cmd);
+                        comando = new SqlCommand(strSql, con);
                         comando.Parameters.AddWithValue("@desde", FechaInicio);
                         comando.Parameters.AddWithValue("@hasta", FechaFin);
                         // @VC drives both "CANCELADO <> @VC" and "AFECTO = @VC", so it excludes
@@ -409,7 +405,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             strSql += " AND TBAVENTA.IDTIPODOC IN (1,2) ORDER BY TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.FOLIO";
                         }
-                        comando = new SqlCommand(strSql, cmd);
+                        comando = new SqlCommand(strSql, con);
                         comando.Parameters.AddWithValue("@desde", FechaInicio);
                         comando.Parameters.AddWithValue("@hasta", FechaFin);
                         comando.Parameters.AddWithValue("@VC", "-1");
@@ -448,7 +444,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             strSql += " AND TBAVENTA.IDTIPODOC IN (1,2) ORDER BY TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.FOLIO";
                         }
-                        comando = new SqlCommand(strSql, cmd);
+                        comando = new SqlCommand(strSql, con);
                         comando.Parameters.AddWithValue("@desde", FechaInicio);
                         comando.Parameters.AddWithValue("@hasta", FechaFin);
                         comando.Parameters.AddWithValue("@VC", "-1");
@@ -478,7 +474,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             strSql += " AND TBAVENTA.IDTIPODOC IN (1,2) ORDER BY TBAVENTA.CONDPAGO,TBATIPODOC.DESCRIPCION,TBAVENTA.FOLIO";
                         }
 
-                        comando = new SqlCommand(strSql, cmd);
+                        comando = new SqlCommand(strSql, con);
                         comando.Parameters.AddWithValue("@desde", FechaInicio);
                         comando.Parameters.AddWithValue("@hasta", FechaFin);
                         comando.Parameters.AddWithValue("@VC", "-1");
@@ -490,9 +486,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     }
                 }
 
-                // cmd is closed only when every step succeeds. An exception skips this line and
-                // leaves the connection open.
-                cmd.Close();
+                // The connection is closed only when every step succeeds. An exception skips this
+                // line and leaves the connection open.
+                con.Close();
 
                 #endregion
             }
@@ -505,15 +501,13 @@ namespace TELTELIN.CapaDatos.ProviderSql
             // Only the first count query's results reach the report: TotalContado and
             // NoVentasContado take the TOTAL and VENTAS of that query, and the IVA and subtotal
             // figures are read but never returned.
-            reporteVentaDetallado = new ReporteVentaDetallado
+            return new ReporteVentaDetallado
             {
                 TotalContado = TOTALFACTURADO,
                 NoVentasContado = VENTASFACTURADO,
                 dt = dt
 
             };
-
-            return reporteVentaDetallado;
         }
 
     }

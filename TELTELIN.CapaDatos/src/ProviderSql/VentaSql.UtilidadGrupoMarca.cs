@@ -177,7 +177,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
 
                 // Fill opens and closes the connection itself when it is closed. The connection
-                // made at 105 is replaced at 165 by a new one that stays open for the detail loop.
+                // made above is replaced below by a new one that stays open for the detail loop.
                 SqlDataAdapter adapter = new SqlDataAdapter(myCommand);
 
                 DataTable tabla = new DataTable("Citas");
@@ -337,7 +337,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
 
                
-                // ExecuteReader runs on the connection opened at 225, and Load reads it completely
+                // ExecuteReader runs on the connection opened above, and Load reads it completely
                 // before the connection is closed.
                 table.Load(myCommand.ExecuteReader());
                 myConnection.Close();

@@ -403,7 +403,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                 SqlConnection cn = new SqlConnection(CadenaConexion);
 
-                cn = new SqlConnection(CadenaConexion);
                 // The detail query runs on this connection. It must be open before ExecuteReader.
                 cn.Open();
 
@@ -499,7 +498,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // The entity is built only when every query succeeded, because any exception is
             // rethrown from the catch. Totals whose query matched nothing stay 0.
-            ReporteVentaDetallado entidad = new ReporteVentaDetallado()
+            return new ReporteVentaDetallado()
             {
                 ImporteTotal = total,
                 CostoTotal = totalCosto,
@@ -518,8 +517,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 UtilidadPorcentajeCredito = UtilidadPorcentajeCredito,
                 dt = dt
             };
-
-            return entidad;
 
             #endregion
         }

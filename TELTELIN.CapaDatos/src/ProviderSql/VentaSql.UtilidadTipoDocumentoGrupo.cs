@@ -27,7 +27,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
             double TotalVContado = 0, UtilidadPorContado = 0, UtilidadPorCredito = 0;
             int VCantidadC = 0, NoVentasCredito = 0, NoVentasContado = 0, VCantidadCr = 0;
             double TotalVentasCr = 0, UtilidadContado = 0;
-            double _utilidad;
 
             try
             {
@@ -323,8 +322,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             // COMO EL PRECIO DE VENTA TIENE INCLUIDO EL COSTO, SE LE RESTA Y YA NOS DEJA LA CANTIDAD EXACTA DE LA UTILIDAD
                             UtilidadContado = TotalVContado - TotalCosto;
                             UtilidadPorcContado = TotalVContado / TotalCosto;
-                            _utilidad = TotalCosto != 0 ? UtilidadPorcContado - 1 : 0;
-                            UtilidadPorContado = _utilidad;
+                            UtilidadPorContado = TotalCosto != 0 ? UtilidadPorcContado - 1 : 0;
                         }
                         else
                         {
@@ -333,8 +331,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             UtilidadContado = TotalVContado - TotalCosto;
                             // Margin on price: (150 - 100) / 150 gives about 0.333. A zero cash
                             // total gives 0.
-                            _utilidad = TotalVContado != 0 ? UtilidadContado / TotalVContado : 0;
-                            UtilidadPorContado = _utilidad;
+                            UtilidadPorContado = TotalVContado != 0 ? UtilidadContado / TotalVContado : 0;
                         }
 
                     }
@@ -478,8 +475,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             UtilidadCredito = TotalVentasCr - TotalCostoCredito;
                             razonCredito = TotalVentasCr / TotalCostoCredito;
 
-                            _utilidad = TotalCostoCredito != 0 ? razonCredito - 1 : 0;
-                            UtilidadPorCredito = _utilidad;
+                            UtilidadPorCredito = TotalCostoCredito != 0 ? razonCredito - 1 : 0;
                         }
                         else
                         {
@@ -498,7 +494,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 //========= COSULTA LAS VENTAS CON TIPO DE DOC 1 Y 2 ==========//
 
                 SqlConnection CNT;
-                CNT = new SqlConnection(CadenaConexion);
                 CNT = new SqlConnection(CadenaConexion);
                 // This connection is opened by hand rather than inside a using block.
                 CNT.Open();
@@ -615,7 +610,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
             // Only the values from the cash block, the credit block and the detail table reach the
             // report.
-            ReporteVentaDetallado rv = new ReporteVentaDetallado()
+            return new ReporteVentaDetallado()
             {
                 TotalContado = TotalVContado,
                 CantidadArtContado = VCantidadC,
@@ -628,8 +623,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 dt = dt,
                
             };
-
-            return rv;
         }
 
         private static string ParametrosSucursal(string IdSucursal)
