@@ -87,20 +87,20 @@ namespace TELTELIN.CapaNegocios
 						LOTE = null,
 						FECHACAD = null,
 						IDLOTE = null,
-						ANTIBIOTICO = (short)0,
+						ANTIBIOTICO = 0,
 						UMEDIDA = "",
-						KIT = (short)0,
+						KIT = 0,
 						EXISTENCIA = Double.Parse(resultEx.ExistenciaFinal.ToString()),
 						FALTANTE = 0,
 						SOBRANTE = 0,
 						IDAPLICACION = idAplicacion
 					};
 
-					int idAlmMovDet = AlmacenMovimientoDetalleSql.Insert(entityAMDet, connString, ralveTiaEsActivo);
+					AlmacenMovimientoDetalleSql.Insert(entityAMDet, connString, ralveTiaEsActivo);
 
 					// Initial and final stock come from the stock update at the top, so the ledger
 					// records the balance change made by this same call.
-					int idKardex = KardexSql.FnKardex(idUsuario, idProducto, idAlmMov, resultEx.ExistenciaInicial,
+					KardexSql.FnKardex(idUsuario, idProducto, idAlmMov, resultEx.ExistenciaInicial,
 						resultEx.ExistenciaFinal, cantidadSalida, idLote,
 						0, antibiotico, TipoMovEnum.Salida, resulFolioA.FolioAnterior.ToString(),
 						connString, idMedico, retenida, noReceta, ralveTiaEsActivo, idSucursal, usuarioIdApp, idAplicacion);

@@ -81,7 +81,7 @@ namespace TELTELIN.CapaNegocios
                     // balance change, then cleared afterwards. If ActualizarSaldo throws, the flag
                     // is still cleared before the exception propagates.
                     saldo.PROCESANDO = true;
-                    int res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                    SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
 
                     // Passing false subtracts the amount. The before and after balances recorded
                     // in the log come from this call, not from saldoGet.
@@ -92,7 +92,7 @@ namespace TELTELIN.CapaNegocios
                     finally
                     {
                         saldo.PROCESANDO = false;
-                        res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                        SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
                     }
 
                     saldoMov = new SaldoMov
@@ -125,7 +125,7 @@ namespace TELTELIN.CapaNegocios
                     || tipoMov == TipoMovEnum.ABONO)
                 {
                     saldo.PROCESANDO = true;
-                    int res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                    SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
 
                     // Passing true adds the amount. Credits skip any balance check.
                     try
@@ -135,7 +135,7 @@ namespace TELTELIN.CapaNegocios
                     finally
                     {
                         saldo.PROCESANDO = false;
-                        res = SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
+                        SaldoSql.UpdateProcesando(saldo, connString, esRalveTiaHabilitado);
                     }
 
                     saldoMov = new SaldoMov()

@@ -34,7 +34,6 @@ namespace TELTELIN.CapaNegocios
         public static bool? ChecarValidacion(int idUsuario, string connString, Validaciones validacion, bool esRalveTiaHabilitado, Guid IDAPLICACION = default(Guid))
         {
             bool? result = false;
-            string errorFecha = string.Empty;
             Usuario user = new Usuario();
 
             // In cloud mode the user is looked up by id together with the application id. The

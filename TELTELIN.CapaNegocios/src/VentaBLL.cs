@@ -218,7 +218,7 @@ namespace TELTELIN.CapaNegocios
                 // returned by this call.
                 ExistenciaResult resultActualizacionExistencia = TELTELIN.CapaDatos.ProviderSql.ExistenciaSql.ActualizarExistencia(item.IDPRODUCTO.Value, item.CANTIDAD.Value, true, connString,
                     esRalveTiaHabilitado, idSucursal);
-                int resultKardex = TELTELIN.CapaDatos.ProviderSql.KardexSql.FnKardex(idUsuario, (int)item.IDPRODUCTO, null,
+                TELTELIN.CapaDatos.ProviderSql.KardexSql.FnKardex(idUsuario, (int)item.IDPRODUCTO, null,
                     resultActualizacionExistencia.ExistenciaInicial,
                     resultActualizacionExistencia.ExistenciaFinal,
                     item.CANTIDAD,
@@ -233,14 +233,14 @@ namespace TELTELIN.CapaNegocios
 
                 // Status 9 is the returned marker that the null check in Devolucion relies on to
                 // refuse a second return of the same line.
-                int resultUpdateEstatusDev = TELTELIN.CapaDatos.ProviderSql.VentaArticuloSql.UpdateIdEstatusArt(item.IDVENTAART, 9, connString,
+                TELTELIN.CapaDatos.ProviderSql.VentaArticuloSql.UpdateIdEstatusArt(item.IDVENTAART, 9, connString,
                     esRalveTiaHabilitado,
                     idAplicacion);
                 // Only lines sold from a lot, meaning a lot id greater than zero, put the quantity
                 // back into that lot.
                 if (item.IDLOTE != null && item.IDLOTE > 0)
                 {
-                    int resultLote = TELTELIN.CapaDatos.ProviderSql.LoteSql.ActualizaCantidadLote((int)item.IDLOTE, item.CANTIDAD.Value, true, connString);
+                    TELTELIN.CapaDatos.ProviderSql.LoteSql.ActualizaCantidadLote((int)item.IDLOTE, item.CANTIDAD.Value, true, connString);
                 }
 
             }
@@ -251,14 +251,14 @@ namespace TELTELIN.CapaNegocios
                 // Both balances are lowered by the total returned. With CREDITOSALDO 500, SALDO
                 // 200 and 150 returned, the results are 350 and 50. Nothing limits the result at
                 // zero, so returning 250 against a SALDO of 200 gives -50.
-                decimal SaldoVentaCliente = ventaResult.CREDITOSALDO.Value - result.ImporteDevolucion;
+                decimal SaldoCliente = ventaResult.CREDITOSALDO.Value - result.ImporteDevolucion;
                 decimal saldoVenta = ventaResult.SALDO.Value - result.ImporteDevolucion;
                 // Balances are written only when the sale has a client. Without one, a credit sale
                 // changes only stock.
                 if (ventaResult.IDCLIENTE != null)
                 {
-                    int resultClienteCredito = TELTELIN.CapaDatos.ProviderSql.ClienteSql.AjustarSaldo((int)ventaResult.IDCLIENTE, SaldoVentaCliente, connString);;
-                    int resultVentaSaldo = TELTELIN.CapaDatos.ProviderSql.VentaSql.AjustarSaldo(ventaResult.IDVENTA, saldoVenta, connString,
+                    TELTELIN.CapaDatos.ProviderSql.ClienteSql.AjustarSaldo((int)ventaResult.IDCLIENTE, SaldoCliente, connString);;
+                    TELTELIN.CapaDatos.ProviderSql.VentaSql.AjustarSaldo(ventaResult.IDVENTA, saldoVenta, connString,
                         esRalveTiaHabilitado: esRalveTiaHabilitado,
                         idSucursal: idSucursal,
                         idAplicacion: idAplicacion);
@@ -469,7 +469,7 @@ namespace TELTELIN.CapaNegocios
                                 // matched sale line during validation.
                                 ExistenciaResult resultActualizacionExistencia = TELTELIN.CapaDatos.ProviderSql.ExistenciaSql.ActualizarExistencia(item.IdProducto, item.Cantidad, true, connString,
                                     esRalveTiaHabilitado, idSucursal);
-                                int resultKardex = TELTELIN.CapaDatos.ProviderSql.KardexSql.FnKardex(idUsuario, item.IdProducto, null,
+                                TELTELIN.CapaDatos.ProviderSql.KardexSql.FnKardex(idUsuario, item.IdProducto, null,
                                     resultActualizacionExistencia.ExistenciaInicial,
                                     resultActualizacionExistencia.ExistenciaFinal,
                                     item.Cantidad,
@@ -480,12 +480,12 @@ namespace TELTELIN.CapaNegocios
                                     idSucursal,
                                     usuarioIdApp,
                                     idAplicacion);
-                                int resultUpdateEstatusDev = TELTELIN.CapaDatos.ProviderSql.VentaArticuloSql.UpdateIdEstatusArt(item.IdVentaArt, 9, connString,
+                                TELTELIN.CapaDatos.ProviderSql.VentaArticuloSql.UpdateIdEstatusArt(item.IdVentaArt, 9, connString,
                                     esRalveTiaHabilitado,
                                     idAplicacion);
                                 if (item.IdLote > 0)
                                 {
-                                    int resultLote = TELTELIN.CapaDatos.ProviderSql.LoteSql.ActualizaCantidadLote(item.IdLote, item.Cantidad, true, connString);
+                                    TELTELIN.CapaDatos.ProviderSql.LoteSql.ActualizaCantidadLote(item.IdLote, item.Cantidad, true, connString);
                                 };
 
                             }
@@ -498,8 +498,8 @@ namespace TELTELIN.CapaNegocios
                                 decimal saldoVenta = ventaResult.SALDO.Value - importeDevolucion.Value;
                                 if (ventaResult.IDCLIENTE != null)
                                 {
-                                    int resultCliente = TELTELIN.CapaDatos.ProviderSql.ClienteSql.AjustarSaldo((int)ventaResult.IDCLIENTE, SaldoCliente, connString);
-                                    int resultVenta = TELTELIN.CapaDatos.ProviderSql.VentaSql.AjustarSaldo(ventaResult.IDVENTA, saldoVenta, connString,
+                                    TELTELIN.CapaDatos.ProviderSql.ClienteSql.AjustarSaldo((int)ventaResult.IDCLIENTE, SaldoCliente, connString);
+                                    TELTELIN.CapaDatos.ProviderSql.VentaSql.AjustarSaldo(ventaResult.IDVENTA, saldoVenta, connString,
                                         esRalveTiaHabilitado:esRalveTiaHabilitado,
                                         idSucursal:idSucursal, 
                                         idAplicacion: idAplicacion);
@@ -635,7 +635,7 @@ namespace TELTELIN.CapaNegocios
                             {
                                 ExistenciaResult resultActualizacionExistencia = TELTELIN.CapaDatos.ProviderSql.ExistenciaSql.ActualizarExistencia(item.IdProducto, item.Cantidad, true, connString,
                                     esRalveTiaHabilitado, idSucursal);
-                                int resultKardex = TELTELIN.CapaDatos.ProviderSql.KardexSql.FnKardex(idUsuario, item.IdProducto, null,
+                                TELTELIN.CapaDatos.ProviderSql.KardexSql.FnKardex(idUsuario, item.IdProducto, null,
                                     resultActualizacionExistencia.ExistenciaInicial,
                                     resultActualizacionExistencia.ExistenciaFinal,
                                     item.Cantidad,
@@ -646,12 +646,12 @@ namespace TELTELIN.CapaNegocios
                                     idSucursal,
                                     usuarioIdApp,
                                     idAplicacion);
-                                int resultUpdateEstatusDev = TELTELIN.CapaDatos.ProviderSql.VentaArticuloSql.UpdateIdEstatusArt(item.IdVentaArt, 9, connString,
+                                TELTELIN.CapaDatos.ProviderSql.VentaArticuloSql.UpdateIdEstatusArt(item.IdVentaArt, 9, connString,
                                     esRalveTiaHabilitado,
                                     idAplicacion);
                                 if (item.IdLote > 0)
                                 {
-                                    int resultLote = TELTELIN.CapaDatos.ProviderSql.LoteSql.ActualizaCantidadLote(item.IdLote, item.Cantidad, true, connString);
+                                    TELTELIN.CapaDatos.ProviderSql.LoteSql.ActualizaCantidadLote(item.IdLote, item.Cantidad, true, connString);
                                 };
 
                             }
@@ -662,10 +662,10 @@ namespace TELTELIN.CapaNegocios
                                 decimal saldoVenta = ventaResult.SALDO.Value - importeDevolucion.Value;
                                 if (ventaResult.IDCLIENTE != null)
                                 {
-                                    int resultCliente = TELTELIN.CapaDatos.ProviderSql.ClienteSql.AjustarSaldo((int)ventaResult.IDCLIENTE, SaldoCliente, connString);
+                                    TELTELIN.CapaDatos.ProviderSql.ClienteSql.AjustarSaldo((int)ventaResult.IDCLIENTE, SaldoCliente, connString);
                                     // Here the optional arguments are passed by position, in the
                                     // order esRalveTiaHabilitado, idSucursal, idAplicacion.
-                                    int resultVenta = TELTELIN.CapaDatos.ProviderSql.VentaSql.AjustarSaldo(ventaResult.IDVENTA, saldoVenta, connString,
+                                    TELTELIN.CapaDatos.ProviderSql.VentaSql.AjustarSaldo(ventaResult.IDVENTA, saldoVenta, connString,
                                           esRalveTiaHabilitado,
                                 idSucursal,
                                  idAplicacion);

@@ -159,9 +159,7 @@ namespace Valvatro.San.DataAccess
         /// </summary>
         public static int Insert(ReciboMcia reciboMcia, string connString)
         {
-            // Never changed, so this method always returns 0 whether or not the table was created.
-            var insert = 0;
-
+            // This method always returns 0 whether or not the table was created.
             using (OdbcConnection con = new OdbcConnection(connString))
             {
                 // Creates a table from the record layout and takes no data from the argument. If
@@ -169,7 +167,7 @@ namespace Valvatro.San.DataAccess
                 OdbcCommand cmd = new OdbcCommand("CREATE TABLE [ReciboMciaTemp] (Tienda INTEGER, DocNo DOUBLE, Terminal INTEGER, Factura DOUBLE, Fecha TIMESTAMP, Proveedor INTEGER, EmpNo INTEGER, Referencia VARCHAR(20));", con);
                 // The index is created only after the table exists. It rejects a second row with
                 // the same Tienda and DocNo.
-                OdbcCommand cmd1 = new OdbcCommand("CREATE UNIQUE INDEX Z ON ReciboMciaTemp (Tienda, DocNo)", con);
+                OdbcCommand cmdIndice = new OdbcCommand("CREATE UNIQUE INDEX Z ON ReciboMciaTemp (Tienda, DocNo)", con);
                 try
                 {
                     // 1.1. open the SQL connection
@@ -177,7 +175,7 @@ namespace Valvatro.San.DataAccess
 
                     // 1.2. create the table and its index
                     cmd.ExecuteNonQuery();
-                    cmd1.ExecuteNonQuery();
+                    cmdIndice.ExecuteNonQuery();
 
                     // 1.3. close the SQL connection
                     con.Close();
@@ -193,7 +191,7 @@ namespace Valvatro.San.DataAccess
             }
 
             // 3. return the result
-            return insert;
+            return 0;
         }
     }
 }
