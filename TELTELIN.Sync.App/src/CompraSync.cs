@@ -65,7 +65,7 @@ namespace TELTELIN.Sync.App
                                     cloud.IDCOMPRADETLOCAL = cloud.IDCOMPRADET;
                                     cloud.IDSUCURSAL = compra.IDSUCURSAL;
 
-                                    var detalleRecordId = CompraDetalleSql.Insert(cloud, localConnString, false);
+                                    CompraDetalleSql.Insert(cloud, localConnString, false);
                                 }
                             }
                         }

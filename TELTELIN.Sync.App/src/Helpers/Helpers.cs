@@ -109,8 +109,7 @@ namespace TELTELIN.Sync.App.Helpers
                 // Buffered text reaches the memory stream only after the flush, so it must come
                 // before ToArray.
                 streamWriter.Flush();
-                string csvString = Encoding.UTF8.GetString(memoryStream.ToArray());
-                return csvString;
+                return Encoding.UTF8.GetString(memoryStream.ToArray());
             }
         }
 
@@ -182,9 +181,9 @@ namespace TELTELIN.Sync.App.Helpers
             int result = 0;
             try
             {
-                string scriptDir = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-                scriptDir = scriptDir + @"\" + fileName;
-                File.WriteAllText(scriptDir, content);
+                string rutaArchivo = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                rutaArchivo = rutaArchivo + @"\" + fileName;
+                File.WriteAllText(rutaArchivo, content);
                 result = 1;
             } catch (Exception ex)
             {
