@@ -97,8 +97,8 @@ namespace SqlServerStub
             Cn = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = ruta, DefaultTimeout = 60, Pooling = false }.ToString());
             Cn.Open();
             // "x" is never a string literal, so a wrong column name is an error as on SQL Server
-            SQLitePCL.raw.sqlite3_db_config(Cn.Handle, 1013, 0, out int _);
-            SQLitePCL.raw.sqlite3_db_config(Cn.Handle, 1014, 0, out int _);
+            SQLitePCL.raw.sqlite3_db_config(Cn.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DML, 0, out int _);
+            SQLitePCL.raw.sqlite3_db_config(Cn.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DDL, 0, out int _);
             Funciones.Registrar(Cn, this);
             Sql("PRAGMA busy_timeout = 60000");
             if (nuevo)
@@ -227,7 +227,7 @@ CREATE TEMP VIEW information_schema_key_column_usage AS SELECT db_name() AS CONS
             if (m.StartsWith("UNIQUE constraint failed:"))
             {
                 var tc = Resto("UNIQUE constraint failed:").Split(',')[0].Trim().Split('.');
-                return new ErrorSql(2627, $"Violation of PRIMARY KEY or UNIQUE KEY constraint on '{string.Join(", ", Resto("UNIQUE constraint failed:"))}'. Cannot insert duplicate key in object 'dbo.{tc[0]}'.", 14);
+                return new ErrorSql(2627, $"Violation of PRIMARY KEY or UNIQUE KEY constraint on '{Resto("UNIQUE constraint failed:")}'. Cannot insert duplicate key in object 'dbo.{tc[0]}'.", 14);
             }
             if (m.StartsWith("NOT NULL constraint failed:"))
             {

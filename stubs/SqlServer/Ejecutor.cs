@@ -213,7 +213,7 @@ namespace SqlServerStub
         /// <summary>Type of a column known only from its values.</summary>
         static TipoSql TipoDeValores(ResultSet rs, int i)
         {
-            bool texto = false, real = false, bin = false, grande = false, alguno = false; int escala = 0;
+            bool texto = false, real = false, bin = false, grande = false; int escala = 0;
             foreach (var f in rs.Filas)
             {
                 var v = f[i];
@@ -230,7 +230,6 @@ namespace SqlServerStub
                         break;
                     case long l: if (l > int.MaxValue || l < int.MinValue) grande = true; break;
                 }
-                alguno = true;
             }
             if (texto) return new TipoSql("nvarchar", 4000);
             if (bin) return new TipoSql("varbinary", 8000);

@@ -198,7 +198,7 @@ namespace SqlServerStub
                     return (double)Math.Round(Decimal(v), t.EscalaEfectiva, MidpointRounding.AwayFromZero);
                 case "float": case "real":
                     var n = Numero(v);
-                    if (n == null) throw new ErrorSql(8114, $"Error converting data type nvarchar to float.");
+                    if (n == null) throw new ErrorSql(8114, "Error converting data type nvarchar to float.");
                     return Convert.ToDouble(n, Inv);
                 case "datetime": case "datetime2": case "smalldatetime": case "datetimeoffset":
                     return TextoFecha(Fecha(v, estilo));
@@ -303,7 +303,7 @@ namespace SqlServerStub
                 case "week": return (long)((y.Date.AddDays(-(int)y.DayOfWeek) - x.Date.AddDays(-(int)x.DayOfWeek)).TotalDays / 7);
                 case "hour": return (long)((new DateTime(y.Year, y.Month, y.Day, y.Hour, 0, 0) - new DateTime(x.Year, x.Month, x.Day, x.Hour, 0, 0)).TotalHours);
                 case "minute": return (long)Math.Floor((y - x).TotalMinutes + (x.Second + x.Millisecond / 1000.0) / 60 - (y.Second + y.Millisecond / 1000.0) / 60 + 1e-9);
-                case "second": return (long)((y.Ticks / TimeSpan.TicksPerSecond) - (x.Ticks / TimeSpan.TicksPerSecond));
+                case "second": return (y.Ticks / TimeSpan.TicksPerSecond) - (x.Ticks / TimeSpan.TicksPerSecond);
                 case "millisecond": return (long)(y - x).TotalMilliseconds;
                 default: return (long)(y.Date - x.Date).TotalDays;
             }

@@ -237,7 +237,7 @@ namespace SqlServerStub
                         break;
                     }
                 case 0x6D:
-                    var n = Funciones.Numero(v) ?? throw new ErrorSql(8114, $"Error converting data type nvarchar to float.");
+                    var n = Funciones.Numero(v) ?? throw new ErrorSql(8114, "Error converting data type nvarchar to float.");
                     b.Write(largo);
                     if (largo == 8) b.Write(Convert.ToDouble(n, Funciones.Inv)); else b.Write(Convert.ToSingle(n, Funciones.Inv));
                     break;

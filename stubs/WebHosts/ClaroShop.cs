@@ -25,14 +25,14 @@ namespace WebHosts
                 return Results.Ok();
             });
 
-            var g = app.MapGroup("/claro/{llave}/{firma}/{marca}/tallas");
+            var g = app.MapGroup("/claro/{llave}/{firma}/{marcaTiempo}/tallas");
             g.AddEndpointFilter(async (ctx, next) =>
             {
                 var r = ctx.HttpContext.Request.RouteValues;
-                string llave = (string)r["llave"], marca = (string)r["marca"];
+                string llave = (string)r["llave"], marcaTiempo = (string)r["marcaTiempo"];
                 lock (Datos.Candado)
                 {
-                    if (Llaves[llave] is not JsonNode privada || Firma(llave + marca + (string)privada) != (string)r["firma"])
+                    if (Llaves[llave] is not JsonNode privada || Firma(llave + marcaTiempo + (string)privada) != (string)r["firma"])
                         return Error(401, "Firma invalida");
                 }
                 return await next(ctx);

@@ -70,9 +70,9 @@ namespace WebHosts
                 var fila = Fila(r, null);
                 if (sqlDetalle != null)
                 {
-                    object app = Columna(r, "IDAPLICACION");
+                    object idAplicacion = Columna(r, "IDAPLICACION");
                     fila[propiedadDetalle] = new JsonArray();
-                    using var cmdDet = Comando(cn, sqlDetalle, new() { ["@" + llave] = r[llave], ["@IDAPLICACION"] = app });
+                    using var cmdDet = Comando(cn, sqlDetalle, new() { ["@" + llave] = r[llave], ["@IDAPLICACION"] = idAplicacion });
                     using var rd = cmdDet.ExecuteReader();
                     while (rd.Read()) fila[propiedadDetalle].AsArray().Add(Fila(rd, renombrar));
                 }

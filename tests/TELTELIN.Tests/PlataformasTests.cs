@@ -45,11 +45,11 @@ namespace TELTELIN.Tests
             string variacion = Regex.Match(item, "\"variations\":\\[\\{\"id\":(\\d+)").Groups[1].Value;
             string sku = "SKU-" + variacion;
             programa.Web.Post("_admin/linio/products?UserID=linio@tienda.example", "[{\"SellerSku\":\"" + sku + "\",\"Quantity\":0}]");
-            string marca = "2024-01-01T00:00:00";
+            string marcaTiempo = "2024-01-01T00:00:00";
             string firma;
             using (var sha = SHA256.Create())
-                firma = string.Concat(sha.ComputeHash(Encoding.UTF8.GetBytes("claro-public-key" + marca + "claro-private-key")).Select(b => b.ToString("x2")));
-            string talla = Regex.Match(Enviar($"claro/claro-public-key/{firma}/{marca}/tallas", "idcolor=1&estatus=activo&sku=" + sku + "&stock=0",
+                firma = string.Concat(sha.ComputeHash(Encoding.UTF8.GetBytes("claro-public-key" + marcaTiempo + "claro-private-key")).Select(b => b.ToString("x2")));
+            string talla = Regex.Match(Enviar($"claro/claro-public-key/{firma}/{marcaTiempo}/tallas", "idcolor=1&estatus=activo&sku=" + sku + "&stock=0",
                 "application/x-www-form-urlencoded"), "\"transactionid\":(\\d+)").Groups[1].Value;
             // A product id of its own, so the catalogue jobs leave these links alone.
             int producto = 900000 + int.Parse(talla);

@@ -51,7 +51,7 @@ namespace Microsoft.Synchronization.Data.SqlServer
         /// </summary>
         public void PopulateFromTemplate(string scopeName, string templateName)
         {
-            var desc = ScopeInfo.Leer(connection, templateName, true, out string parametro, out string valor);
+            var desc = ScopeInfo.Leer(connection, templateName, true, out string parametro, out _);
             if (desc == null)
                 throw new InvalidOperationException(string.Format("The template '{0}' is not provisioned in database '{1}'.", templateName, connection.Database));
             scope = new DbSyncScopeDescription(scopeName);
