@@ -247,7 +247,7 @@ namespace TELTELIN.eCommerce
                                                             // Adopted products are linked but not added to
                                                             // noProductosCreados, so the final count covers only
                                                             // new ones.
-                                                            int productoRelacionado = InsertProductoTeltelinEcommerce(producto, wooProduct);
+                                                            InsertProductoTeltelinEcommerce(producto, wooProduct);
                                                         }
                                                     }
                                                 }
@@ -353,7 +353,7 @@ namespace TELTELIN.eCommerce
                     // items failed. Those failed items are not picked up by a later lastChanges
                     // run unless they change again. No mark is set when the list was empty or an
                     // exception was thrown.
-                    int updateLastSyncResult = SyncEcommerceSql.UpdateLastSync("TBAPRODUCTO", teltelinConnectionString);
+                    SyncEcommerceSql.UpdateLastSync("TBAPRODUCTO", teltelinConnectionString);
                 }
             }
             catch (Exception ex)
@@ -974,7 +974,6 @@ namespace TELTELIN.eCommerce
                     return false;
                 }
                 
-                var linioRequest = new List<LinioProductStock>();
                 List<MeliProducto> publicaciones = new List<MeliProducto>();
 
                 for (int i = 0; i < ids.Length; i++)
@@ -1021,8 +1020,6 @@ namespace TELTELIN.eCommerce
                 WooCommerceApi wooApi = null;
                 LinioApi linioApi = null;
                 TELTELIN.ClaroShop.API.ClaroTallaApi claroTallaApi = null;
-                string wooConsumerSecret = string.Empty;
-                string wooConsumerKey = string.Empty;
 
                 // These locals hide the static fields of the same names, so clients made here are
                 // not kept after the call.
@@ -1251,7 +1248,6 @@ namespace TELTELIN.eCommerce
                             {
                                 result.AppendLine(string.Format("Claro: ID Talla:{0} sin respuesta", item.transactionid));
                             }
-                            claroUpdateResult = null;
                         }
                     }
                     //Linio
@@ -1268,20 +1264,20 @@ namespace TELTELIN.eCommerce
                             }
                             else
                             {
-                                result.AppendLine (string.Format("Linio Error al obtener el RequestId"));
+                                result.AppendLine ("Linio Error al obtener el RequestId");
                             }
                         }
                         else if(linioResult != null && linioResult.SuccessResponse != null && linioResult.SuccessResponse.Head == null)
                         {
-                            result.AppendLine(string.Format("Linio Error: SuccessResponse NULL"));
+                            result.AppendLine("Linio Error: SuccessResponse NULL");
                             if(linioResult.SuccessResponse.Body != null)
                             {
-                                result.AppendLine(string.Format("Linio Error: SuccessResponse NULL"));
+                                result.AppendLine("Linio Error: SuccessResponse NULL");
                             }
                         }
                         else if (linioResult != null && linioResult.SuccessResponse == null)
                         {
-                            result.AppendLine(string.Format("Linio Error"));
+                            result.AppendLine("Linio Error");
                         }
                         else if (linioResult.Error != null)
                         {
@@ -1289,7 +1285,7 @@ namespace TELTELIN.eCommerce
                         }
                         else
                         {
-                            result.AppendLine(string.Format("Linio Error"));
+                            result.AppendLine("Linio Error");
                         }
                     }
                 }

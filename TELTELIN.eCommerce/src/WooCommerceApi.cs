@@ -127,8 +127,7 @@ namespace TELTELIN.eCommerce
                 {
                     string json = await response.Content.ReadAsStringAsync();
                     result = JsonConvert.DeserializeObject<WooProduct>(json);
-                    // Count with an always-true predicate just tests for at least one image. The
-                    // first image's src becomes picture_url.
+                    // When there is at least one image, the first image's src becomes picture_url.
                     if (result.images != null && result.images.Length > 0)
                     {
                         result.picture_url = result.images[0].src;

@@ -60,7 +60,7 @@ namespace TELTELIN.ClaroShop.API
                         error = new ClaroError() { mensaje = json };
                     else
                     {
-                        error = JsonConvert.DeserializeObject<ClaroError>(json.ToString());
+                        error = JsonConvert.DeserializeObject<ClaroError>(json);
                     }
                 }
                 else

@@ -109,7 +109,7 @@ namespace TELTELIN.ClaroShop.API
                         {
                             try
                             {
-                                result.Error = JsonConvert.DeserializeObject<ClaroError>(json.ToString());
+                                result.Error = JsonConvert.DeserializeObject<ClaroError>(json);
                             }
                             catch (Exception exJson)
                             {

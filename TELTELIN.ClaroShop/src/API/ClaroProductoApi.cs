@@ -210,7 +210,6 @@ namespace TELTELIN.ClaroShop.API
             try
             {
                 string actionUrl = GetBaseActionUrl() + "/" + idProducto;
-                string estatus = String.Empty;
                 // The floats are formatted with the invariant culture, so the decimal separator is
                 // always "." whatever the current culture.
                 string request = "preciopublicobase=" + precioPublico.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&preciopublicooferta=" + precioOferta.ToString(System.Globalization.CultureInfo.InvariantCulture);

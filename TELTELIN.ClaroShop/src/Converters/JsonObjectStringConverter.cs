@@ -27,7 +27,7 @@ namespace TELTELIN.ClaroShop.Converters
                 propValue = new List<string>();
                 foreach (var item in obj)
                 {
-                    (propValue as List<string>).Add(item.Key.ToString() + ":" + item.Value.ToString());
+                    (propValue as List<string>).Add(item.Key + ":" + item.Value.ToString());
                 }
             }
             else if (reader.TokenType == JsonToken.StartArray)
