@@ -92,7 +92,7 @@ namespace TELTELIN.MercadoLibre
                 StringContent httpContent = new StringContent(request.ToString(), Encoding.UTF8, "application/json");
 
                 string requestUrl = string.Empty;
-                requestUrl = string.Format("products/batch");
+                requestUrl = "products/batch";
 
                 // A separate client is built per call so this call's timeout applies without
                 // touching _client.

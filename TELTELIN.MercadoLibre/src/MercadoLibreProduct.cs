@@ -55,8 +55,7 @@ namespace TELTELIN.MercadoLibre
 
                 // A fresh JWT token is requested before every delete.
                 await RequestToken();
-                bool resultRequest = await _client.Media.Delete(id);
-                result = resultRequest;
+                result = await _client.Media.Delete(id);
             }catch(Exception ex)
             {
                 // Rethrowing with "throw ex" resets the stack trace to this method.

@@ -258,7 +258,7 @@ namespace TELTELIN.MercadoLibre
                                                     Producto producto = newProductsList.FirstOrDefault(p => ObtenerCodigo(p, numeroCodigo)?.Equals(wooProduct.sku, StringComparison.OrdinalIgnoreCase) == true);
                                                     if (producto != null)
                                                     {
-                                                        int productoRelacionado = InsertProductoTeltelinEcommerce(producto, wooProduct);
+                                                        InsertProductoTeltelinEcommerce(producto, wooProduct);
                                                     }
                                                 }
 
@@ -365,7 +365,7 @@ namespace TELTELIN.MercadoLibre
                     // The last-sync mark for the product table is stamped once all batches have
                     // been sent, whatever their per-item errors. Failed items are therefore not
                     // picked up by the next lastChanges run unless they change again.
-                    int updateLastSyncResult = SyncEcommerceSql.UpdateLastSync("TBAPRODUCTO", teltelinConnectionString);
+                    SyncEcommerceSql.UpdateLastSync("TBAPRODUCTO", teltelinConnectionString);
                 }
             }
             catch (Exception ex)
@@ -711,7 +711,7 @@ namespace TELTELIN.MercadoLibre
                     // OFERTAPORC is a fraction of the regular price, for example 200 with 0.15
                     // gives 200 - 30 = 170.00. The result is rounded to two decimals regardless of
                     // numeroDecimales.
-                    wooProduct.sale_price = Math.Round(regular_price - (regular_price * (decimal)producto.OFERTAPORC.Value),2).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    wooProduct.sale_price = Math.Round(regular_price - (regular_price * producto.OFERTAPORC.Value),2).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     wooProduct.date_on_sale_from = producto.OFERTAINICIOF.Value.ToString("yyyy-MM-dd");
                     wooProduct.date_on_sale_to = producto.OFERTAFINF.Value.ToString("yyyy-MM-dd");
                 }
@@ -828,7 +828,6 @@ namespace TELTELIN.MercadoLibre
                     return false;
                 }
 
-                List<LinioProductStock> linioRequest = new List<LinioProductStock>();
                 List<MLProducto> publicaciones = new List<MLProducto>();
 
                 for (int i = 0; i < ids.Length; i++)

@@ -39,7 +39,7 @@ namespace TELTELIN.MercadoLibre
 			MercadoLibreUserInfo login_data = null;
 			try
 			{
-				var url = string.Format("{0}{1}" +
+				var loginUrl = string.Format("{0}{1}" +
 				"?app_name=TELTELIN" +
 				"&scope=read_write" +
 				"&user_id=123" +
@@ -49,10 +49,10 @@ namespace TELTELIN.MercadoLibre
 				http.Prefixes.Add("http://localhost:28787/");
 				http.Prefixes.Add("https://localhost:28788/");
 				http.Start();
-				Process.Start(url);
+				Process.Start(loginUrl);
 				var context = await http.GetContextAsync();
 				var response = context.Response;
-				string responseString = string.Format("<html><head><meta http-equiv='refresh' content='10;url=https://teltelin.com.mx'></head><body>Por favor regresa a la app</body></html>");
+				string responseString = "<html><head><meta http-equiv='refresh' content='10;url=https://teltelin.com.mx'></head><body>Por favor regresa a la app</body></html>";
 				var buffer = System.Text.Encoding.UTF8.GetBytes(responseString);
 				response.ContentLength64 = buffer.Length;
 				var responseOutput = response.OutputStream;
