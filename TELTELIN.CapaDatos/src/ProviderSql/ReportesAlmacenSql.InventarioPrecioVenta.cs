@@ -176,7 +176,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static DataSet GetTraspasosEnviados(int? IdSucursal, DateTime FechaInicio, DateTime FechaFin, int IdTipoDoc, string connString)
         {
-            DataSet dtResult = new DataSet();
+            DataSet ds = new DataSet();
             try
             {
                 using (SqlConnection cnx = new SqlConnection(connString))
@@ -207,7 +207,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
                         cmd.Parameters.AddWithValue("@hasta", FechaFin);
                         SqlDataAdapter da = new SqlDataAdapter(cmd);
-                        da.Fill(dtResult);
+                        da.Fill(ds);
                     }
                     else
                     {
@@ -225,7 +225,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
                         cmd.Parameters.AddWithValue("@hasta", FechaFin);
                         SqlDataAdapter da = new SqlDataAdapter(cmd);
-                        da.Fill(dtResult);
+                        da.Fill(ds);
                     }
                 }
             }
@@ -233,7 +233,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            return dtResult;
+            return ds;
         }
         /// <summary>
         /// Lists active, non-ingredient products with their stock summed per product, ordered by

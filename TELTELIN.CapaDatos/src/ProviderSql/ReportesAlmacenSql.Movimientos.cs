@@ -421,7 +421,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         // Columns are read by position: 0 is IDALMMOV and 1 is IDAPLICACION, as
                         // listed in the id query.
-                        object IdMin = row[0];
+                        object IdAlmMov = row[0];
                         object IdApp = row[1];
 
                         if(RalveTiaEsActivo){
@@ -432,7 +432,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             qry = "SELECT TBAMOTIVOMOV.DESCRIPCION AS MOTMOV,TBASUCURSAL.NOMBRE AS SUCURSAL,TBAUSUARIO.NOMBRE AS USUARIO,TBAALMMOV.IDALMMOV,TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.COSTO AS COSTOPRO,TBAALMMOVDET.CANTIDAD,TBAALMMOV.FOLIO,TBAALMMOVDET.IMPORTE,TBAALMMOVDET.COSTO AS COSTODET,convert(varchar, convert(datetime, FECHA, 103), 103) AS FECHA, TBAALMMOV.CANCELADO FROM TBAPRODUCTO INNER JOIN TBAALMMOVDET ON TBAALMMOVDET.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO INNER JOIN TBAALMMOV ON TBAALMMOV.IDALMMOV = TBAALMMOVDET.IDALMMOV AND TBAALMMOV.IdAplicacion = TBAALMMOVDET.IdAplicacion INNER JOIN TBAUSUARIO ON TBAUSUARIO.IDUSUARIO = TBAALMMOV.IDUSUARIO LEFT JOIN TBASUCURSAL ON TBASUCURSAL.IDSUCURSAL = TBAALMMOV.IDSUCURSALORIGEN LEFT JOIN TBAMOTIVOMOV ON TBAALMMOV.IDMOTIVOMOV = TBAMOTIVOMOV.IDMOTIVOMOV  WHERE TBAALMMOVDET.IDALMMOV = @IDMIN AND TBAALMMOV.IDAPLICACION = @IDAPLICACION AND TBAALMMOVDET.IDAPLICACION = @IDAPLICACION ORDER BY TBAALMMOV.FOLIO";
 
                             movCmd = new SqlCommand(qry, oCnn);
-                            movCmd.Parameters.AddWithValue("@IDMIN", IdMin);
+                            movCmd.Parameters.AddWithValue("@IDMIN", IdAlmMov);
                             movCmd.Parameters.AddWithValue("@IDAPLICACION", IdApp);
                             // DataTable.Load merges each reader into dt, adding rows after earlier
                             // ones and creating columns on the first load.
@@ -444,7 +444,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             // column set than the cloud branch produces.
                             qry = "SELECT TBAMOTIVOMOV.DESCRIPCION AS MOTMOV,TBAUSUARIO.NOMBRE AS USUARIO,TBAALMMOV.IDALMMOV,TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,TBAPRODUCTO.COSTO AS COSTOPRO,TBAALMMOVDET.CANTIDAD,TBAALMMOV.FOLIO,TBAALMMOVDET.IMPORTE,TBAALMMOVDET.COSTO AS COSTODET,convert(varchar, convert(datetime, FECHA, 103), 103) AS FECHA,TBAALMMOV.CANCELADO FROM TBAPRODUCTO INNER JOIN TBAALMMOVDET ON TBAALMMOVDET.IDPRODUCTO = TBAPRODUCTO.IDPRODUCTO INNER JOIN TBAALMMOV ON TBAALMMOV.IDALMMOV = TBAALMMOVDET.IDALMMOV INNER JOIN TBAUSUARIO ON TBAUSUARIO.IDUSUARIO = TBAALMMOV.IDUSUARIO LEFT JOIN TBAMOTIVOMOV ON TBAALMMOV.IDMOTIVOMOV = TBAMOTIVOMOV.IDMOTIVOMOV WHERE TBAALMMOVDET.IDALMMOV = @IDMIN";
                             movCmd = new SqlCommand(qry, oCnn);
-                            movCmd.Parameters.AddWithValue("@IDMIN", IdMin);
+                            movCmd.Parameters.AddWithValue("@IDMIN", IdAlmMov);
                             dt.Load(movCmd.ExecuteReader());
                         }
                     } 

@@ -255,7 +255,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             DataTable dt2 = new DataTable();
             try
             {
-                double Anticipos = 0;
+                double totalVenta = 0;
                 // con2 is scoped to the aggregate query only. Its reader is closed when the using
                 // block disposes the connection.
                 using (SqlConnection con2 = new SqlConnection(connString))
@@ -352,10 +352,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     {
                         // SUM returns NULL when no rows match, so the DBNull check keeps the total
                         // at 0 in that case. The value read is TOTALVENTA, and it is stored in
-                        // Anticipos, which is not used afterwards.
+                        // totalVenta, which is not used afterwards.
                         if (r["TOTALVENTA"] != DBNull.Value)
                         {
-                            Anticipos = double.Parse(r["TOTALVENTA"].ToString());
+                            totalVenta = double.Parse(r["TOTALVENTA"].ToString());
                         }
                     }
                 }

@@ -107,8 +107,6 @@ namespace TELTELIN.CapaDatos.ProviderSql
             int CantidadvalesDespensaA = 0;
             int CantidadtarjetaDebitoA = 0;
 
-            double anticiposApartados = 0.00;
-            int numeroAnticiposApartados = 0;
             double subtotalVentaC = 0.00;
             double totalIvaVentaC = 0.00;
             double totalIESPSVentaC = 0.00;

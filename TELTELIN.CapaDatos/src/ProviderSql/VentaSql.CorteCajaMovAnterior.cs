@@ -1480,7 +1480,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             AgregarParametrosSucursal(cmd, sucursalIds);
                             cmd.Parameters.AddWithValue("@desde", fechaInicioDt);
                             cmd.Parameters.AddWithValue("@hasta", fechaFinDt);
-                            cmd.Parameters.AddWithValue("@TIPODOC", 1);
+                            cmd.Parameters.AddWithValue("@TIPODOC", (int)TipoDocEnum.Nota);
                             cmd.Parameters.AddWithValue("@IDCAJERO", cajeroId);
                             cmd.Parameters.AddWithValue("@VC", "-1");
                             cmd.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
@@ -1506,7 +1506,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                             cmd = new SqlCommand(sql, sqlCon);
                             cmd.Parameters.AddWithValue("@desde", fechaInicioDt);
                             cmd.Parameters.AddWithValue("@hasta", fechaFinDt);
-                            cmd.Parameters.AddWithValue("@TIPODOC", 1);
+                            cmd.Parameters.AddWithValue("@TIPODOC", (int)TipoDocEnum.Nota);
                             cmd.Parameters.AddWithValue("@IDCAJERO", cajeroId);
                             cmd.Parameters.AddWithValue("@VC", "-1");
                         }

@@ -23,7 +23,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     #region TOTALES
                     string RowsQuery = string.Empty;
 
-                    SqlCommand _rows;
+                    SqlCommand cmdTotales;
 
                     if (RalveTiaEsActivo)
                     {
@@ -43,9 +43,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 RowsQuery += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ")";
                             }
 
-                            _rows = new SqlCommand(RowsQuery, con);
-                            _rows.Parameters.AddWithValue("@desde", FechaInicio);
-                            _rows.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmdTotales = new SqlCommand(RowsQuery, con);
+                            cmdTotales.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmdTotales.Parameters.AddWithValue("@hasta", FechaFin);
                         }
                         else
                         {
@@ -58,11 +58,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 RowsQuery += " AND IDSUCURSAL IN (" + ParametrosLista("SUC", IdSucursal) + ")";
                             }
 
-                            _rows = new SqlCommand(RowsQuery, con);
-                            _rows.Parameters.AddWithValue("@desde", FechaInicio);
-                            _rows.Parameters.AddWithValue("@hasta", FechaFin);
-                            _rows.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                            _rows.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
+                            cmdTotales = new SqlCommand(RowsQuery, con);
+                            cmdTotales.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmdTotales.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmdTotales.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                            cmdTotales.Parameters.AddWithValue("@USUARIOIDAPP", IdAplicacion);
                         }
                     }
                     else
@@ -73,18 +73,18 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             RowsQuery = "SELECT SUM(IMPORTE) AS TOTALABONOS,COUNT(IDABONO)AS ABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND TBAABONO.IDTIPODOC <> '3' AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
 
-                            _rows = new SqlCommand(RowsQuery, con);
-                            _rows.Parameters.AddWithValue("@desde", FechaInicio);
-                            _rows.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmdTotales = new SqlCommand(RowsQuery, con);
+                            cmdTotales.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmdTotales.Parameters.AddWithValue("@hasta", FechaFin);
                         }
                         else
                         {
                             RowsQuery = "SELECT SUM(IMPORTE) AS TOTALABONOS,COUNT(IDABONO)AS ABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND TBAABONO.IDTIPODOC <> '3' AND IDCAJERO=@IDCAJERO AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
 
-                            _rows = new SqlCommand(RowsQuery, con);
-                            _rows.Parameters.AddWithValue("@desde", FechaInicio);
-                            _rows.Parameters.AddWithValue("@hasta", FechaFin);
-                            _rows.Parameters.AddWithValue("@IDCAJERO", IdCajero);
+                            cmdTotales = new SqlCommand(RowsQuery, con);
+                            cmdTotales.Parameters.AddWithValue("@desde", FechaInicio);
+                            cmdTotales.Parameters.AddWithValue("@hasta", FechaFin);
+                            cmdTotales.Parameters.AddWithValue("@IDCAJERO", IdCajero);
                         }
                     }
 
@@ -93,11 +93,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // would be sent.
                     if (RalveTiaEsActivo && !string.IsNullOrEmpty(IdSucursal))
                     {
-                        AgregarParametrosLista(_rows, "SUC", IdSucursal);
+                        AgregarParametrosLista(cmdTotales, "SUC", IdSucursal);
                     }
 
                     con.Open();
-                    SqlDataReader rdr = _rows.ExecuteReader();
+                    SqlDataReader rdr = cmdTotales.ExecuteReader();
 
                     // The aggregate query always returns one row. SUM gives NULL when nothing
                     // matches, so the total stays 0 in that case. COUNT gives 0.
