@@ -34,12 +34,10 @@ namespace TELTELIN.CapaDatos
             // The password part runs from "Password=" to the end of connString. For example, "Data
             // Source=S1;Initial Catalog=D1;User ID=u;Password=p;" gives "Data Source=S1", "Initial
             // Catalog=D1" and "Password=p;".
-            string strConn = Convert.ToString(ConfigurationManager.ConnectionStrings["teltelinPOSEntities1"])
+            return Convert.ToString(ConfigurationManager.ConnectionStrings["teltelinPOSEntities1"])
                 .Replace("data source=ServerName", strServer.Substring(0, strServer.IndexOf(";")))
                 .Replace("initial catalog=DbName", strDb.Substring(0, strDb.IndexOf(";")))
                 .Replace("password=PASSWORD", strPass);
-
-            return strConn;
         }
     }
 }

@@ -77,8 +77,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (var conn = new SqlConnection(connString))
                 {
                     // Get uses its own connection; this one is opened only if the insert proceeds.
-                    var item2 = Get(item.IDAREAIMPRESION, connString); //verificar que no este repetido
-                    if (item2 == null)
+                    var existente = Get(item.IDAREAIMPRESION, connString); //verificar que no este repetido
+                    if (existente == null)
                     {
                         var qryStr = "INSERT TBAAREAIMPRESION(DESCRIPCION, IMPRESORA) VALUES(@DESCRIPCION, @IMPRESORA); SELECT SCOPE_IDENTITY()";
                         var qry = new SqlCommand(qryStr, conn);
@@ -111,8 +111,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (var conn = new SqlConnection(connString))
                 {
                         //verificar que exista el registro
-                        var item2 = Get(item.IDAREAIMPRESION, connString);
-                        if (item2 != null)
+                        var existente = Get(item.IDAREAIMPRESION, connString);
+                        if (existente != null)
                         {
                             //actualiza el registro
                             var qryStr = "UPDATE TBAAREAIMPRESION SET DESCRIPCION = @DESCRIPCION, IMPRESORA = @IMPRESORA WHERE IDAREAIMPRESION=@IDAREAIMPRESION; ";

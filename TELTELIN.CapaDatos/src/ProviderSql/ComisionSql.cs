@@ -119,9 +119,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // Because Get returns null on error as well, a failed lookup still lets the
                     // insert go ahead.
-                    Comision itemF = Get(item.IDCOMISION, connString);
+                    Comision existente = Get(item.IDCOMISION, connString);
 
-                    if (itemF == null)
+                    if (existente == null)
                     {
                         // The identity comes from SCOPE_IDENTITY in the same batch, so a trigger's
                         // insert into another table cannot be returned instead.

@@ -19,7 +19,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// <returns></returns>
         public static List<EcommerceNotificacion> GetAllByEcommerceId(int ecommerceId, string connString, bool procesada = false)
         {
-            List<EcommerceNotificacion> lo = new List<EcommerceNotificacion>();
+            List<EcommerceNotificacion> lista = new List<EcommerceNotificacion>();
             try
             {
                 using (SqlConnection conn = new SqlConnection(connString))
@@ -37,7 +37,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     while (reader.Read())
                     {
-                        lo.Add(ToEntity(reader));
+                        lista.Add(ToEntity(reader));
                     }
                 }
             }
@@ -45,7 +45,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            return lo;
+            return lista;
         }
 
 
@@ -110,34 +110,34 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         public static EcommerceNotificacion ToEntity(SqlDataReader reader)
         {
-            EcommerceNotificacion lo = new EcommerceNotificacion();
+            EcommerceNotificacion notificacion = new EcommerceNotificacion();
 
             if (reader["IDECOMMERCENOTIF"] != System.DBNull.Value)
-                lo.IDECOMMERCENOTIF = int.Parse(reader["IDECOMMERCENOTIF"].ToString());
+                notificacion.IDECOMMERCENOTIF = int.Parse(reader["IDECOMMERCENOTIF"].ToString());
             if (reader["IDECOMMERCE"] != System.DBNull.Value)
-                lo.IDECOMMERCE = int.Parse(reader["IDECOMMERCE"].ToString());
+                notificacion.IDECOMMERCE = int.Parse(reader["IDECOMMERCE"].ToString());
             if (reader["FECHAENVIADA"] != System.DBNull.Value)
-                lo.FECHAENVIADA = DateTime.Parse(reader["FECHAENVIADA"].ToString());
+                notificacion.FECHAENVIADA = DateTime.Parse(reader["FECHAENVIADA"].ToString());
             if (reader["FECHARECIBIDA"] != System.DBNull.Value)
-                lo.FECHARECIBIDA = DateTime.Parse(reader["FECHARECIBIDA"].ToString());
+                notificacion.FECHARECIBIDA = DateTime.Parse(reader["FECHARECIBIDA"].ToString());
             // For a DB null, ToString gives an empty string, so null and empty text both leave the
             // property null.
             if (!string.IsNullOrEmpty(reader["TIPONOTIFICACION"].ToString()))
-                lo.TIPONOTIFICACION = reader["TIPONOTIFICACION"].ToString();
+                notificacion.TIPONOTIFICACION = reader["TIPONOTIFICACION"].ToString();
             if (!string.IsNullOrEmpty(reader["RECURSO"].ToString()))
-                lo.RECURSO = reader["RECURSO"].ToString();
+                notificacion.RECURSO = reader["RECURSO"].ToString();
             if (reader["NUMEROINTENTOS"] != System.DBNull.Value)
-                lo.NUMEROINTENTOS = int.Parse(reader["NUMEROINTENTOS"].ToString());
+                notificacion.NUMEROINTENTOS = int.Parse(reader["NUMEROINTENTOS"].ToString());
             if (!string.IsNullOrEmpty(reader["BODY"].ToString()))
-                lo.BODY = reader["BODY"].ToString();
+                notificacion.BODY = reader["BODY"].ToString();
             if (!string.IsNullOrEmpty(reader["SIGNATURE"].ToString()))
-                lo.SIGNATURE = reader["SIGNATURE"].ToString();
+                notificacion.SIGNATURE = reader["SIGNATURE"].ToString();
             if (reader["PROCESADA"] != System.DBNull.Value)
-                lo.PROCESADA = bool.Parse(reader["PROCESADA"].ToString());
+                notificacion.PROCESADA = bool.Parse(reader["PROCESADA"].ToString());
             if (reader["FECHAPROCESADA"] != System.DBNull.Value)
-                lo.FECHAPROCESADA = DateTime.Parse(reader["FECHAPROCESADA"].ToString());
+                notificacion.FECHAPROCESADA = DateTime.Parse(reader["FECHAPROCESADA"].ToString());
 
-            return lo;
+            return notificacion;
         }
         /// <summary>
         /// Metodo para Insertar o Actualizar un registro del web hook en la tabla tbaecommercenotif

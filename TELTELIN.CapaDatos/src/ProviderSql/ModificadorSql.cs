@@ -17,9 +17,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
 				{
-					string c = string.Empty;
-					c = "SELECT IDMODIFICADOR, DESCRIPCION FROM TBAMODIFICADOR WHERE IDMODIFICADOR = @IDMODIFICADOR";
-					SqlCommand cmd = new SqlCommand(c, cn);
+					string consulta = string.Empty;
+					consulta = "SELECT IDMODIFICADOR, DESCRIPCION FROM TBAMODIFICADOR WHERE IDMODIFICADOR = @IDMODIFICADOR";
+					SqlCommand cmd = new SqlCommand(consulta, cn);
 					cmd.Parameters.AddWithValue("@IDMODIFICADOR", id);
 					cn.Open();
 					SqlDataReader dr = cmd.ExecuteReader();
@@ -44,9 +44,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
 				{
-					string c = string.Empty;
-					c = "SELECT IDMODIFICADOR, DESCRIPCION FROM TBAMODIFICADOR ";
-					SqlCommand cmd = new SqlCommand(c, cn);
+					string consulta = string.Empty;
+					consulta = "SELECT IDMODIFICADOR, DESCRIPCION FROM TBAMODIFICADOR ";
+					SqlCommand cmd = new SqlCommand(consulta, cn);
 					cn.Open();
 					SqlDataReader dr = cmd.ExecuteReader();
 					while (dr.Read())

@@ -17,9 +17,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
 				{
-					string c = string.Empty;
-					c = "SELECT IDMONEDA, DESCRIPCION, TIPOCAMBIO FROM TBAMONEDA WHERE IDMONEDA = @IDMONEDA";
-					SqlCommand cmd = new SqlCommand(c, cn);
+					string consulta = string.Empty;
+					consulta = "SELECT IDMONEDA, DESCRIPCION, TIPOCAMBIO FROM TBAMONEDA WHERE IDMONEDA = @IDMONEDA";
+					SqlCommand cmd = new SqlCommand(consulta, cn);
 					cmd.Parameters.AddWithValue("@IDMONEDA", id);
 					cn.Open();
 					SqlDataReader dr = cmd.ExecuteReader();
@@ -44,9 +44,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
 				{
-					string c = string.Empty;
-					c = "SELECT IDMONEDA, DESCRIPCION, TIPOCAMBIO FROM TBAMONEDA ";
-					SqlCommand cmd = new SqlCommand(c, cn);
+					string consulta = string.Empty;
+					consulta = "SELECT IDMONEDA, DESCRIPCION, TIPOCAMBIO FROM TBAMONEDA ";
+					SqlCommand cmd = new SqlCommand(consulta, cn);
 					cn.Open();
 					SqlDataReader dr = cmd.ExecuteReader();
 					while (dr.Read())

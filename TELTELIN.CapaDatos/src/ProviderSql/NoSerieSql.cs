@@ -18,9 +18,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
 				{
-					string c = string.Empty;
-					c = "SELECT IDNOSERIE, IDPRODUCTO, NOSERIE, ESTATUS FROM TBANOSERIE WHERE IDNOSERIE = @IDNOSERIE";
-					SqlCommand cmd = new SqlCommand(c, cn);
+					string consulta = string.Empty;
+					consulta = "SELECT IDNOSERIE, IDPRODUCTO, NOSERIE, ESTATUS FROM TBANOSERIE WHERE IDNOSERIE = @IDNOSERIE";
+					SqlCommand cmd = new SqlCommand(consulta, cn);
 					cmd.Parameters.AddWithValue("@IDNOSERIE", id);
 					cn.Open();
 					SqlDataReader dr = cmd.ExecuteReader();
@@ -46,9 +46,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			{
 				using (SqlConnection cn = new SqlConnection(connString))
 				{
-					string c = string.Empty;
-					c = "SELECT IDNOSERIE, IDPRODUCTO, NOSERIE, ESTATUS FROM TBANOSERIE";
-					SqlCommand cmd = new SqlCommand(c, cn);
+					string consulta = string.Empty;
+					consulta = "SELECT IDNOSERIE, IDPRODUCTO, NOSERIE, ESTATUS FROM TBANOSERIE";
+					SqlCommand cmd = new SqlCommand(consulta, cn);
 					cn.Open();
 					SqlDataReader dr = cmd.ExecuteReader();
 					while (dr.Read())

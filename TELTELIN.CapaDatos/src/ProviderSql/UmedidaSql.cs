@@ -66,10 +66,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // This existence check opens its own second connection and runs before sqlCON
                     // is opened.
-                    var exists = Get(item.IDUMEDIDA, connString);
+                    var existente = Get(item.IDUMEDIDA, connString);
                     // With IDUMEDIDA of 0 (a new entity) no row normally matches, so the insert
                     // proceeds; a matching id makes the method return 0 without inserting.
-                    if (exists == null)
+                    if (existente == null)
                     {
                         SqlCommand sqlCmd = new SqlCommand("INSERT TBAUMEDIDA(DESCRIPCION, CLAVESAT) VALUES(@DESCRIPCION, @CLAVESAT); SELECT SCOPE_IDENTITY()", sqlCON);
                         // Parameters are added before Open; the order does not matter as long as
@@ -93,8 +93,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // A missing row returns 0 without running the UPDATE, same as an UPDATE
                     // matching nothing.
-                    var exists = Get(item.IDUMEDIDA, connString);
-                    if (exists != null)
+                    var existente = Get(item.IDUMEDIDA, connString);
+                    if (existente != null)
                     {
                         SqlCommand sqlCmd = new SqlCommand("UPDATE TBAUMEDIDA SET DESCRIPCION = @DESCRIPCION, CLAVESAT = @CLAVESAT WHERE IDUMEDIDA=@IDUMEDIDA; ", sqlCON);
                         // @IDUMEDIDA is added here because ToSql for this table only sets

@@ -75,8 +75,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 {
                     // The existence check runs on a separate connection before sqlCON opens; an
                     // existing id makes Insert return 0.
-                    var exists = Get(item.IDUSOCFDI, connString);
-                    if (exists == null)
+                    var existente = Get(item.IDUSOCFDI, connString);
+                    if (existente == null)
                     {
                         SqlCommand sqlCmd = new SqlCommand("INSERT TBAUSOCFDI(DESCRIPCION, CLAVEUSOCFDI) VALUES(@DESCRIPCION, @CLAVEUSOCFDI); SELECT SCOPE_IDENTITY()", sqlCON);
                         ToSql(item, ref sqlCmd);
@@ -98,8 +98,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 using (SqlConnection sqlCON = new SqlConnection(connString))
                 {
-                    var exists = Get(item.IDUSOCFDI, connString);
-                    if (exists != null)
+                    var existente = Get(item.IDUSOCFDI, connString);
+                    if (existente != null)
                     {
                         SqlCommand sqlCmd = new SqlCommand("UPDATE TBAUSOCFDI SET DESCRIPCION = @DESCRIPCION, CLAVEUSOCFDI=@CLAVEUSOCFDI WHERE IDUSOCFDI=@IDUSOCFDI; ", sqlCON);
                         // The id parameter is set here because ToSql only supplies DESCRIPCION and

@@ -17,7 +17,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static Vehiculo Get(int id, string connString)
         {
-            Vehiculo lo = null;
+            Vehiculo vehiculo = null;
             try
             {
                 // The using block closes the connection on both the success and exception paths.
@@ -36,7 +36,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     // keeps the final row.
                     while (reader.Read())
                     {
-                        lo = ToEntity(reader);
+                        vehiculo = ToEntity(reader);
                     }
                 }
             }
@@ -46,7 +46,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 // or parse error directly.
                 throw ex;
             }
-            return lo;
+            return vehiculo;
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static List<Vehiculo> GetAll(string connString)
         {
-            List<Vehiculo> lo = new List<Vehiculo>();
+            List<Vehiculo> lista = new List<Vehiculo>();
             try
             {
                 using (SqlConnection conn = new SqlConnection(connString))
@@ -69,7 +69,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     while (reader.Read())
                     {
-                        lo.Add(ToEntity(reader));
+                        lista.Add(ToEntity(reader));
                     }
                 }
             }
@@ -77,7 +77,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            return lo;
+            return lista;
         }
 
 
@@ -219,35 +219,35 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         private static Vehiculo ToEntity(SqlDataReader reader)
         {
-            Vehiculo lo = new Vehiculo();
+            Vehiculo vehiculo = new Vehiculo();
             if (Helpers.HasColumn(reader, "IDVEHICULO") && reader["IDVEHICULO"] != System.DBNull.Value)
-                lo.IDVEHICULO = int.Parse(reader["IDVEHICULO"].ToString());
+                vehiculo.IDVEHICULO = int.Parse(reader["IDVEHICULO"].ToString());
             if (Helpers.HasColumn(reader, "IDCLIENTE") && reader["IDCLIENTE"] != System.DBNull.Value)
-                lo.IDCLIENTE = int.Parse(reader["IDCLIENTE"].ToString());
+                vehiculo.IDCLIENTE = int.Parse(reader["IDCLIENTE"].ToString());
             if (Helpers.HasColumn(reader, "IDMARCA") && reader["IDMARCA"] != System.DBNull.Value)
-                lo.IDMARCA = int.Parse(reader["IDMARCA"].ToString());
+                vehiculo.IDMARCA = int.Parse(reader["IDMARCA"].ToString());
             if (Helpers.HasColumn(reader, "IDMODELO") && reader["IDMODELO"] != System.DBNull.Value)
-                lo.IDMODELO = int.Parse(reader["IDMODELO"].ToString());
+                vehiculo.IDMODELO = int.Parse(reader["IDMODELO"].ToString());
             if (Helpers.HasColumn(reader, "IDCOLOR") && reader["IDCOLOR"] != System.DBNull.Value)
-                lo.IDCOLOR = int.Parse(reader["IDCOLOR"].ToString());
+                vehiculo.IDCOLOR = int.Parse(reader["IDCOLOR"].ToString());
             if (Helpers.HasColumn(reader, "CODIGO") && reader["CODIGO"] != System.DBNull.Value)
-                lo.CODIGO = reader["CODIGO"].ToString();
+                vehiculo.CODIGO = reader["CODIGO"].ToString();
             if (Helpers.HasColumn(reader, "PLACAS") && reader["PLACAS"] != System.DBNull.Value)
-                lo.PLACAS = reader["PLACAS"].ToString();
+                vehiculo.PLACAS = reader["PLACAS"].ToString();
             if (Helpers.HasColumn(reader, "NOSERIE") && reader["NOSERIE"] != System.DBNull.Value)
-                lo.NOSERIE = reader["NOSERIE"].ToString();
+                vehiculo.NOSERIE = reader["NOSERIE"].ToString();
             if (Helpers.HasColumn(reader, "NOECONOMICO") && reader["NOECONOMICO"] != System.DBNull.Value)
-                lo.NOECONOMICO = reader["NOECONOMICO"].ToString();
+                vehiculo.NOECONOMICO = reader["NOECONOMICO"].ToString();
             // ANIO is kept as text, so values such as "2015" are not range-checked here.
             if (Helpers.HasColumn(reader, "ANIO") && reader["ANIO"] != System.DBNull.Value)
-                lo.ANIO = reader["ANIO"].ToString();
+                vehiculo.ANIO = reader["ANIO"].ToString();
             if (Helpers.HasColumn(reader, "OBSERVACIONES") && reader["OBSERVACIONES"] != System.DBNull.Value)
-                lo.OBSERVACIONES = reader["OBSERVACIONES"].ToString();
+                vehiculo.OBSERVACIONES = reader["OBSERVACIONES"].ToString();
             if (Helpers.HasColumn(reader, "NOSERIEMOTOR") && reader["NOSERIEMOTOR"] != System.DBNull.Value)
-                lo.NOSERIEMOTOR = reader["NOSERIEMOTOR"].ToString();
+                vehiculo.NOSERIEMOTOR = reader["NOSERIEMOTOR"].ToString();
             if (Helpers.HasColumn(reader, "TIPO") && reader["TIPO"] != System.DBNull.Value)
-                lo.TIPO = reader["TIPO"].ToString();
-            return lo;
+                vehiculo.TIPO = reader["TIPO"].ToString();
+            return vehiculo;
         }
     }
 }

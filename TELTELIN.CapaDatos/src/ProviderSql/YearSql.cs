@@ -15,7 +15,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static Year Get(int id, string connString)
         {
-            Year lo = null;
+            Year anio = null;
             try
             {
                 using (SqlConnection conn = new SqlConnection(connString))
@@ -31,7 +31,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     while (reader.Read())
                     {
-                        lo = ToEntity(reader);
+                        anio = ToEntity(reader);
                     }
                 }
             }
@@ -39,7 +39,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            return lo;
+            return anio;
         }
 
 
@@ -48,7 +48,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static List<Year> GetAll(string connString)
         {
-            List<Year> lo = new List<Year>();
+            List<Year> lista = new List<Year>();
             try
             {
                 using (SqlConnection conn = new SqlConnection(connString))
@@ -62,7 +62,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                     while (reader.Read())
                     {
-                        lo.Add(ToEntity(reader));
+                        lista.Add(ToEntity(reader));
                     }
                 }
             }
@@ -70,7 +70,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             {
                 throw ex;
             }
-            return lo;
+            return lista;
         }
 
 
@@ -146,12 +146,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         private static Year ToEntity(SqlDataReader reader)
         {
-            Year lo = new Year();
+            Year anio = new Year();
             if (Helpers.HasColumn(reader, "IDYEAR") && reader["IDYEAR"] != System.DBNull.Value)
-                lo.IDYEAR = int.Parse(reader["IDYEAR"].ToString());
+                anio.IDYEAR = int.Parse(reader["IDYEAR"].ToString());
             if (Helpers.HasColumn(reader, "DESCRIPCION") && reader["DESCRIPCION"] != System.DBNull.Value)
-                lo.DESCRIPCION = reader["DESCRIPCION"].ToString();
-            return lo;
+                anio.DESCRIPCION = reader["DESCRIPCION"].ToString();
+            return anio;
         }
     }
 }
