@@ -277,7 +277,7 @@ namespace TELTELIN.CapaNegocios
                 impuestos.varIESPSUTOTAL = Math.Round(impuestos.varIESPSUTOTAL, varNODECIMALES);
 
                 // SOLO SI EL cliente maneja la retencion si es factura
-                if (tipoDoc == 2 || tipoDoc == 6)
+                if (tipoDoc == (int)TipoDocEnum.Factura || tipoDoc == (int)TipoDocEnum.Facturar_Documento)
                 {
                     // Only the first enabled mode in this chain sets the VAT withholding, so the
                     // order of the checks decides which rule wins. Here the full transferred VAT

@@ -133,9 +133,9 @@ namespace Valvatro.San.DataAccess
 
             // The duplicate check and the insert use separate connections, so two callers can both
             // pass the check.
-            var _trans = Get(trans.NoTrans, trans.TiendaO, trans.TiendaD, connString);
+            var transExistente = Get(trans.NoTrans, trans.TiendaO, trans.TiendaD, connString);
 
-            if (_trans != null)
+            if (transExistente != null)
             {
                 return 0;
             }
