@@ -88,11 +88,11 @@ namespace TELTELIN.Sync.App
                 }
             }
 
-            string compras = await CompraSync.DownloadAsync(sucursalId, clienteId, connString, _compraService);
+            string mensajeCompras = await CompraSync.DownloadAsync(sucursalId, clienteId, connString, _compraService);
             Invoke((Action)(() =>
             {
                 eventosGridView.Rows.Add(DateTime.Now, $"Se han descargado {traspasosDescargados} traspasos");
-                eventosGridView.Rows.Add(DateTime.Now, compras);
+                eventosGridView.Rows.Add(DateTime.Now, mensajeCompras);
             }));
             return true;
         }
