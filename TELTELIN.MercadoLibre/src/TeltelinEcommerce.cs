@@ -56,14 +56,14 @@ namespace TELTELIN.MercadoLibre
                         // platforms are not set up.
                         switch (ecommerce.IDECOMMERCE.Value)
                         {
-                            case 1:
+                            case (int)PlataformasEcommerce.MercadoLibre:
                                 if (mercadoLibreApi == null)
                                 {
                                     mercadoLibreApi = new MercadoLibreApi();
                                 }
                                 result.AppendLine(await ValidarTokenMercadoLibre(ecommerce, teltelinConnectionString));
                                 break;
-                            case 2:
+                            case (int)PlataformasEcommerce.WooCommerce:
                                 // Clients are created only while still null. A second call to
                                 // Initialize keeps the first credentials, and if several active
                                 // rows share an id, only the first one is used.
@@ -72,13 +72,13 @@ namespace TELTELIN.MercadoLibre
                                     wooApi = new WooCommerceApi(ecommerce.CLIENT_ID, ecommerce.CONSUMER_SECRET, ecommerce.CONSUMER_KEY);
                                 }
                                 break;
-                            case 3:
+                            case (int)PlataformasEcommerce.Linio:
                                 if (linioApi == null)
                                 {
                                     linioApi = new LinioApi(ecommerce.USUARIO,ecommerce.ACCESS_TOKEN);
                                 }
                                 break;
-                            case 4:
+                            case (int)PlataformasEcommerce.ClaroShop:
                                 if (claroApi == null)
                                 {
                                     claroApi = new ClaroShopApi(ecommerce.CONSUMER_KEY, ecommerce.CONSUMER_SECRET);
@@ -155,7 +155,7 @@ namespace TELTELIN.MercadoLibre
             try
             {
                 // Platform id 2 is the web shop throughout this class.
-                List<Producto> newProductsList = ProductoSql.GetAllNotInEcommerceId(teltelinConnectionString, 2, sucursalId, true);
+                List<Producto> newProductsList = ProductoSql.GetAllNotInEcommerceId(teltelinConnectionString, (int)PlataformasEcommerce.WooCommerce, sucursalId, true);
 
                 List<WooProduct> wooSimpleProductsList = new List<WooProduct>();
 
@@ -301,11 +301,11 @@ namespace TELTELIN.MercadoLibre
                 List<Producto> teltelinProductosList;
                 if (lastChanges)
                 {
-                    teltelinProductosList = ProductoSql.GetAllInEcommerceId(teltelinConnectionString, 2, sucursalId, true, true);
+                    teltelinProductosList = ProductoSql.GetAllInEcommerceId(teltelinConnectionString, (int)PlataformasEcommerce.WooCommerce, sucursalId, true, true);
                 }
                 else
                 {
-                    teltelinProductosList = ProductoSql.GetAllInEcommerceId(teltelinConnectionString, 2, sucursalId, true, false);
+                    teltelinProductosList = ProductoSql.GetAllInEcommerceId(teltelinConnectionString, (int)PlataformasEcommerce.WooCommerce, sucursalId, true, false);
                 }
 
                 List<WooProduct> wooProductsList = new List<WooProduct>();
@@ -468,7 +468,7 @@ namespace TELTELIN.MercadoLibre
             int noProductoConErrores = 0;
             try
             {
-                List<Existencia> teltelinExistenciasList = ExistenciaSql.GetAllInSRVeCommerce(lastChanges, 2, sucursalId, teltelinConnectionString);
+                List<Existencia> teltelinExistenciasList = ExistenciaSql.GetAllInSRVeCommerce(lastChanges, (int)PlataformasEcommerce.WooCommerce, sucursalId, teltelinConnectionString);
 
                 List<WooUpdateStockBulk> wooStocksList = new List<WooUpdateStockBulk>();
 
@@ -594,13 +594,13 @@ namespace TELTELIN.MercadoLibre
         static int InsertProductoTeltelinEcommerce(Producto producto, WooProduct wooProduct)
         {
             int result = 0;
-            List<ProductoEcommerce> prodList = ProductoEcommerceSql.GetByProductoIdAndEcommerceId(producto.IDPRODUCTO, 2, teltelinConnectionString);
+            List<ProductoEcommerce> prodList = ProductoEcommerceSql.GetByProductoIdAndEcommerceId(producto.IDPRODUCTO, (int)PlataformasEcommerce.WooCommerce, teltelinConnectionString);
             if (prodList.Count == 0)
             {
                 ProductoEcommerce prod = new ProductoEcommerce();
                 prod.IDPUBLICACION = wooProduct.id.ToString();
                 prod.NOMBRE = wooProduct.name;
-                prod.IDECOMMERCE = 2;
+                prod.IDECOMMERCE = (int)PlataformasEcommerce.WooCommerce;
                 prod.IDPRODUCTO = producto.IDPRODUCTO;
                 // New links start with status 10.
                 prod.IDESTATUS = 10;
@@ -834,15 +834,15 @@ namespace TELTELIN.MercadoLibre
                 {
                     switch (plataformaOrigen.IDECOMMERCE.Value)
                     {
-                        case 1:
+                        case (int)PlataformasEcommerce.MercadoLibre:
                             // Uses the static mercadoLibreApi field, which Initialize assigns.
                             publicaciones = await mercadoLibreApi.GetItemsByPublicacionId(ids, plataformaOrigen.USUARIO, plataformaOrigen.ACCESS_TOKEN);
                             break;
-                        case 2:
+                        case (int)PlataformasEcommerce.WooCommerce:
                             break;
-                        case 3:
+                        case (int)PlataformasEcommerce.Linio:
                             break;
-                        case 4:
+                        case (int)PlataformasEcommerce.ClaroShop:
                             break;
                     }
                     foreach (MLProducto item in publicaciones)
@@ -885,20 +885,20 @@ namespace TELTELIN.MercadoLibre
                     {
                         switch (ecommerce.IDECOMMERCE.Value)
                         {
-                            case 1:
+                            case (int)PlataformasEcommerce.MercadoLibre:
                                 mercadoLibreApi = new MercadoLibreApi();
                                 // Token renewal happens here so the ACCESS_TOKEN read below from
                                 // the same row object is current.
                                 result.AppendLine(await ValidarTokenMercadoLibre(ecommerce, teltelinConnectionString));
                                 break;
-                            case 2:
+                            case (int)PlataformasEcommerce.WooCommerce:
                                 wooApi = new WooCommerceApi(ecommerce.CLIENT_ID, ecommerce.CONSUMER_SECRET, ecommerce.CONSUMER_KEY);
                                 
                                 break;
-                            case 3:
+                            case (int)PlataformasEcommerce.Linio:
                                 linioApi = new LinioApi(ecommerce.USUARIO, ecommerce.ACCESS_TOKEN);
                                 break;
-                            case 4:
+                            case (int)PlataformasEcommerce.ClaroShop:
                                 claroApi = new ClaroShopApi(ecommerce.CONSUMER_KEY, ecommerce.CONSUMER_SECRET);
                                 break;
                         }
@@ -918,12 +918,12 @@ namespace TELTELIN.MercadoLibre
                 List<ProductoEcommerce> productosEcommerce = ProductoEcommerceSql.GetAllByProductoIds(productoTeltelinIds, teltelinConnectionString);
                 switch (plataformaOrigen.IDECOMMERCE.Value)
                 {
-                    case 1:
+                    case (int)PlataformasEcommerce.MercadoLibre:
                         List<string> mlIds = new List<string>();
 
                         // Grouping by publication id keeps one id per listing even when several
                         // local rows, one per variation, point to the same listing.
-                        var mlProductos = productosEcommerce.Where(p => p.IDECOMMERCE == 1).GroupBy(x => x.IDPUBLICACION);
+                        var mlProductos = productosEcommerce.Where(p => p.IDECOMMERCE == (int)PlataformasEcommerce.MercadoLibre).GroupBy(x => x.IDPUBLICACION);
                         
                         if (mlProductos != null && mlProductos.Count() > 0)
                         {
@@ -962,13 +962,13 @@ namespace TELTELIN.MercadoLibre
                                             IEnumerable<ProductoEcommerce> productos = null;
                                             if (producto != null)
                                             {
-                                                productos = productosEcommerce.Where(p => p.IDPRODUCTO == producto.IDPRODUCTO && p.IDECOMMERCE != 1);
+                                                productos = productosEcommerce.Where(p => p.IDPRODUCTO == producto.IDPRODUCTO && p.IDECOMMERCE != (int)PlataformasEcommerce.MercadoLibre);
                                             }
                                             if (productos != null)
                                             {
                                                 foreach (ProductoEcommerce item in productos)
                                                 {
-                                                    if (item.IDECOMMERCE == 4)
+                                                    if (item.IDECOMMERCE == (int)PlataformasEcommerce.ClaroShop)
                                                     {
                                                         if (!string.IsNullOrEmpty(item.IDPUBLICACION))
                                                         {
@@ -993,7 +993,7 @@ namespace TELTELIN.MercadoLibre
                                                             }
                                                         }
                                                     }
-                                                    else if (item.IDECOMMERCE == 2)
+                                                    else if (item.IDECOMMERCE == (int)PlataformasEcommerce.WooCommerce)
                                                     {
                                                         if (!string.IsNullOrEmpty(item.IDPUBLICACION))
                                                         {
@@ -1031,7 +1031,7 @@ namespace TELTELIN.MercadoLibre
                                                             }
                                                         }
                                                     }
-                                                    else if (item.IDECOMMERCE == 3)
+                                                    else if (item.IDECOMMERCE == (int)PlataformasEcommerce.Linio)
                                                     {
                                                         if (!string.IsNullOrEmpty(item.IDPUBLICACION))
                                                         {
@@ -1047,10 +1047,10 @@ namespace TELTELIN.MercadoLibre
                             }
                         }
                         break;
-                    case 2:
+                    case (int)PlataformasEcommerce.WooCommerce:
 
                         break;
-                    case 3:
+                    case (int)PlataformasEcommerce.Linio:
 
                         break;
                 }
@@ -1061,7 +1061,7 @@ namespace TELTELIN.MercadoLibre
                 for (int i = 0; i < ecommerceDestino.Length; i++)
                 {
                     int ecommerce = ecommerceDestino[i];
-                    if (ecommerce == 2 && wooProductos.Count > 0) // woocommerce
+                    if (ecommerce == (int)PlataformasEcommerce.WooCommerce && wooProductos.Count > 0) // woocommerce
                     {
                         foreach (WooUpdateStockBulk item in wooProductos)
                         {
@@ -1107,7 +1107,7 @@ namespace TELTELIN.MercadoLibre
 
                     }
 
-                    if (ecommerce == 4 && claroProducts.Count > 0)
+                    if (ecommerce == (int)PlataformasEcommerce.ClaroShop && claroProducts.Count > 0)
                     {
                         foreach (ClaroProduct item in claroProducts)
                         {
@@ -1128,7 +1128,7 @@ namespace TELTELIN.MercadoLibre
                         }
                     }
 
-                    if (ecommerce == 3 && linioRequest.Count > 0)
+                    if (ecommerce == (int)PlataformasEcommerce.Linio && linioRequest.Count > 0)
                     {
                         // Linio receives all items in one request keyed by seller sku. The report
                         // shows only the request id, not per-item results.

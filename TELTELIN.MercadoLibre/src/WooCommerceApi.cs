@@ -164,7 +164,7 @@ namespace TELTELIN.MercadoLibre
 					}
 					else
 					{
-						string json = await response.Content.ReadAsStringAsync();
+						await response.Content.ReadAsStringAsync();
 						break;
 					}
 				} while (categories.Count > 0);
@@ -494,7 +494,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 			catch (Exception)
@@ -525,7 +525,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 					result.Error = new WooError();
 					result.Error.code = response.StatusCode.ToString();
 					result.Error.message = await response.Content.ReadAsStringAsync();
@@ -884,7 +884,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 			catch (Exception)
@@ -915,7 +915,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 			catch (Exception)
@@ -953,7 +953,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 			catch (Exception)
@@ -995,7 +995,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 			catch (Exception)
@@ -1047,7 +1047,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 			catch (Exception)
@@ -1167,7 +1167,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 			catch (Exception)
@@ -1202,7 +1202,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 
@@ -1257,7 +1257,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 
@@ -1297,7 +1297,7 @@ namespace TELTELIN.MercadoLibre
 				}
 				else
 				{
-					string json = await response.Content.ReadAsStringAsync();
+					await response.Content.ReadAsStringAsync();
 				}
 			}
 

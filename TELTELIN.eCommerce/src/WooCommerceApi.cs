@@ -190,7 +190,7 @@ namespace TELTELIN.eCommerce
                     {
                         // A failed page ends paging. The categories gathered so far are returned
                         // without any error indication.
-                        string json = await response.Content.ReadAsStringAsync();
+                        await response.Content.ReadAsStringAsync();
                         break;
                     }
                 }
@@ -560,7 +560,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -590,7 +590,7 @@ namespace TELTELIN.eCommerce
                 {
                     // The body is read twice here. The value used for the error message is the
                     // second read.
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                     result.Error = new WooError();
                     result.Error.code = response.StatusCode.ToString();
                     result.Error.message = await response.Content.ReadAsStringAsync();
@@ -989,7 +989,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1019,7 +1019,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1054,7 +1054,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1094,7 +1094,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1141,7 +1141,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1263,7 +1263,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1294,7 +1294,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1359,7 +1359,7 @@ namespace TELTELIN.eCommerce
                 {
                     // A non-success response leaves an empty list, so it looks the same as a batch
                     // that created nothing.
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
@@ -1393,7 +1393,7 @@ namespace TELTELIN.eCommerce
                 }
                 else
                 {
-                    string json = await response.Content.ReadAsStringAsync();
+                    await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception ex)
