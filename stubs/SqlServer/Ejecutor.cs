@@ -350,8 +350,7 @@ namespace SqlServerStub
             var salida = oc?.SelectColumns ?? oic?.SelectColumns;
             if (salida == null)
             {
-                var n = Sql(sql, t, cx);
-                Done(cx, cmd, n);
+                Done(cx, cmd, Sql(sql, t, cx));
                 return;
             }
 

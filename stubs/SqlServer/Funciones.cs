@@ -190,7 +190,7 @@ namespace SqlServerStub
                     if (v is string s0 && TryFecha(s0, out var f0) && s0.Contains('-') && !Regex.IsMatch(s0.Trim(), @"^-?\d+$"))
                         return (long)(f0 - Base1900).TotalDays;
                     var e = Entero(v, t.Nombre);
-                    long lim = t.Nombre == "int" ? int.MaxValue : t.Nombre == "smallint" ? short.MaxValue : t.Nombre == "tinyint" ? 255 : long.MaxValue;
+                    long lim = t.Nombre == "int" ? int.MaxValue : t.Nombre == "smallint" ? short.MaxValue : t.Nombre == "tinyint" ? byte.MaxValue : long.MaxValue;
                     if (e > lim || e < (t.Nombre == "tinyint" ? 0 : -lim - 1)) throw new ErrorSql(8115, $"Arithmetic overflow error converting expression to data type {t.Nombre}.");
                     return e;
                 case "bit": return Entero(v, "bit") != 0 ? 1L : 0L;
@@ -385,7 +385,7 @@ namespace SqlServerStub
         }
 
         /// <summary>Last rowversion given: microseconds since year 1 at the start, so it keeps growing across runs.</summary>
-        static long versionFila = DateTime.UtcNow.Ticks / 10;
+        static long versionFila = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMicrosecond;
 
         /// <summary>Registers the T-SQL functions on a connection of the session.</summary>
         public static void Registrar(SqliteConnection cn, Sesion sesion)

@@ -324,8 +324,7 @@ namespace SqlServerStub
                 switch (r)
                 {
                     case NamedTableReference n:
-                        var nombre = NombreTabla(n.SchemaObject);
-                        d[n.Alias?.Value ?? n.SchemaObject.BaseIdentifier.Value] = nombre;
+                        d[n.Alias?.Value ?? n.SchemaObject.BaseIdentifier.Value] = NombreTabla(n.SchemaObject);
                         break;
                     case VariableTableReference v: d[v.Alias?.Value ?? v.Variable.Name] = NombreVariableTabla(v.Variable.Name); break;
                     case JoinTableReference j: Agregar(j.FirstTableReference); Agregar(j.SecondTableReference); break;
