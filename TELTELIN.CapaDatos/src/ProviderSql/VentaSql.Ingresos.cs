@@ -39,12 +39,12 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         if (!IdCajero.HasValue)
                             sql = "SELECT SUM(IMPORTE) AS TOTALABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
                         else
-                            sql = "SELECT SUM(IMPORTE) AS TOTALABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND TBAVENTA.IDCAJERO = @IDCAJERO AND TBAVENTA.USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
+                            sql = "SELECT SUM(IMPORTE) AS TOTALABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND TBAABONO.IDCAJERO = @IDCAJERO AND TBAABONO.USUARIOIDAPP = @USUARIOIDAPP AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
 
                         // The IN list holds only generated parameter names, never the ids
                         // themselves; the values are bound by AgregarParametrosSucursal.
                         if (!string.IsNullOrEmpty(IdSucursal))
-                            sql += " AND TBAVENTA.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
+                            sql += " AND TBAABONO.IDSUCURSAL IN (" + MarcadoresSucursal(IdSucursal) + ")";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
@@ -65,7 +65,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         if (!IdCajero.HasValue)
                             sql = "SELECT SUM(IMPORTE) AS TOTALABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
                         else
-                            sql = "SELECT SUM(IMPORTE) AS TOTALABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND TBAVENTA.IDCAJERO = @IDCAJERO AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
+                            sql = "SELECT SUM(IMPORTE) AS TOTALABONOS FROM TBAABONO WHERE IDESTATUS = '2' AND TBAABONO.IDCAJERO = @IDCAJERO AND convert(datetime, convert(varchar, FECHA, 103), 103) BETWEEN @desde AND @hasta";
 
                         cmd = new SqlCommand(sql, cnn);
                         cmd.Parameters.AddWithValue("@desde", FechaInicio);
