@@ -122,9 +122,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     cmd.Parameters.AddWithValue("@FECHAINI", FECHAINI);
                     cmd.Parameters.AddWithValue("@FECHAFIN", FECHAFIN);
                     // @IdSucursal is always added, even when the filter is empty or the SQL only
-                    // uses the numbered @IdSucursal_n names. In that case it goes unused, and a
-                    // null value here needs no matching placeholder in the text.
-                    cmd.Parameters.AddWithValue("@IdSucursal", IdSucursal);
+                    // uses the numbered @IdSucursal_n names. In that case it goes unused; a null
+                    // list is sent as DBNull, because a parameter with a null value counts as not
+                    // supplied.
+                    cmd.Parameters.AddWithValue("@IdSucursal", (object)IdSucursal ?? DBNull.Value);
                     // The numbered list parameters are added last. They were collected in the same
                     // order as their placeholders were written into the SQL text.
                     cmd.Parameters.AddRange(parametros.ToArray());
@@ -406,8 +407,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
                 else
                 {
-                    // This list has to stay identical to the one above except for IDAPLICACION,
-                    // because ToEntity reads the same columns in both cases.
+                    // This list has to stay identical to the one above except for IDSUCURSAL and
+                    // IDAPLICACION, which ToEntity reads only when esRalveTiaHabilitado is set.
                     sentenceSql = @"SELECT IDVENTA, FECHADEVENTA, HORADEVENTA, IDTIPODOC, IDESTATUS, IDCLIENTE, IDCAJERO, FOLIO, PORCDESC, IMPORTEDESC, SUBTOTAL, TOTALIVA, TOTAL, TOTALOFERTA, RECIBIDO, FECHAIMPRE, CANCELADO, FECHACANCELADO, CORTEZ, CONDPAGO, AFECTO, SERIE, ANTICIPO, SALDO, FECHACORTE, IDFOLIO, IDMONEDA, FECHAENTREGA, TOTAL1, TOTALRETENCION1, TOTALRETENCION2, TOTALRETENCION3, ETIQUETARETENCION1, ETIQUETARETENCION2, ETIQUETARETENCION3, IMPORTENOGRAVADO, IMPORTEGRAVADO, DIASCREDITO, FECHAVENCIMIENTO, NOTAALPIE1, NOTAALPIE2, NOTAALPIE3, IDVENDEDOR, EXPORTADA, FECHAAFECTO, TOTALISH, TIPODOC, IDFPAGO, TOTALRETENCION4, TOTALRETENCION5, ETIQUETARETENCION4, ETIQUETARETENCION5, ETIVENTAGUARDADA, TOTALIESPS, IDCLIENTEDESTINO, FACTADESTINATARIO, FACTURADO, TOTALRETENCION6, ETIQUETARETENCION6, TOTALRETENCIONIVA, IDVEHICULO, IDMECANICO, MANODEOBRA, KILOMETRAJE, FECHAPROXSERVICIO, IDMESA, IDMESERO, SUBTOTALANTSDESC, ENTREGADO, FECHAENTREGADO, ESTATUSORDEN, IDMEDICO, IDARTICULO, CONTRASENIA, IDFACTURO, TIPOPROCESO, TIPOCOMITE, INEIDCONTABILIDAD, METODOPAGO, IDUSOCFDI, IDTIPORELACIONCFDI,NIVELTABULADOR, IDCORTE, IDVENTARELACIONADA, IDECOMMERCE, FOLIOECOMMERCE FROM TBAVENTA WHERE IDVENTA = @IDVENTA";
                     cmd = new SqlCommand(sentenceSql, conn);
                 }
