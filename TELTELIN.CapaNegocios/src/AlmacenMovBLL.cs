@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Transactions;
 using TELTELIN.CapaDatos;
 using TELTELIN.CapaDatos.Entities;
 using TELTELIN.CapaDatos.ProviderSql;
@@ -21,6 +22,9 @@ namespace TELTELIN.CapaNegocios
 		{
 			decimal costoProducto = 5M;
 			Results.AlmacenMovResult operacion = new Results.AlmacenMovResult();
+			// Every data call below enlists in this scope, so a failure in a later step also
+			// undoes the stock and folio changes made before it.
+			TransactionScope transaccion = new TransactionScope();
 
 			try
 			{
@@ -104,6 +108,7 @@ namespace TELTELIN.CapaNegocios
 						resultEx.ExistenciaFinal, cantidadSalida, idLote,
 						0, antibiotico, TipoMovEnum.Salida, resulFolioA.FolioAnterior.ToString(),
 						connString, idMedico, retenida, noReceta, ralveTiaEsActivo, idSucursal, usuarioIdApp, idAplicacion);
+					transaccion.Complete();
 				}
 				else
 				{
@@ -124,9 +129,13 @@ namespace TELTELIN.CapaNegocios
 			}
 			catch (Exception ex)
 			{
-				// Any exception from the data calls is rethrown, so steps already saved stay
-				// saved.
+				// Any exception from the data calls is rethrown, and the scope, left without
+				// Complete, rolls back the steps already saved.
 				throw ex;
+			}
+			finally
+			{
+				transaccion.Dispose();
 			}
 
 			return operacion;
