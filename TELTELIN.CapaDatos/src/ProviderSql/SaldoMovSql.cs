@@ -129,7 +129,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// <summary>
         /// The caller supplies all three amounts; nothing here checks that saldoFinal equals
         /// saldoInicial plus importe. FECHA is always set to the local time on this machine, not
-        /// the database server time.
+        /// the database server time. Only the latest movement of the user and app is changed; the
+        /// earlier ones keep their history.
         /// </summary>
         public static int UpdateSaldo(decimal saldoInicial, decimal importe, decimal saldoFinal, int idUsuario, Guid usuarioIdApp, string connString)
         {
@@ -141,7 +142,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (SqlConnection cn = new SqlConnection(connString))
                 {
                     cn.Open();
-                    updateStmt = @"UPDATE TBASALDOMOV SET SALDOINICIAL = @SALDOINICIAL, IMPORTE = @IMPORTE, SALDOFINAL = @SALDOFINAL, FECHA = @FECHA OUTPUT INSERTED.IDSALDOMOV WHERE IDUSUARIO = @IDUSUARIO AND USUARIOIDAPP = @USUARIOIDAPP";
+                    updateStmt = @"UPDATE TBASALDOMOV SET SALDOINICIAL = @SALDOINICIAL, IMPORTE = @IMPORTE, SALDOFINAL = @SALDOFINAL, FECHA = @FECHA OUTPUT INSERTED.IDSALDOMOV WHERE IDSALDOMOV = (SELECT MAX(IDSALDOMOV) FROM TBASALDOMOV WHERE IDUSUARIO = @IDUSUARIO AND USUARIOIDAPP = @USUARIOIDAPP)";
 
                     SqlCommand sqlCmd = new SqlCommand(updateStmt, cn);
                     sqlCmd.Parameters.AddWithValue("@SALDOINICIAL", saldoInicial);
@@ -151,8 +152,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     sqlCmd.Parameters.AddWithValue("@USUARIOIDAPP", usuarioIdApp);
                     sqlCmd.Parameters.AddWithValue("@FECHA", DateTime.Now);
 
-                    // Returns the number of rows matched on IDUSUARIO and USUARIOIDAPP, which can
-                    // be zero or more than one.
+                    // Only the user's latest movement is rewritten, so the count is 1, or 0 when
+                    // the user has no movement.
                     result = sqlCmd.ExecuteNonQuery();
                 }
             }
