@@ -245,7 +245,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static SaldoResult ActualizarSaldo(int? idUsuario, decimal importe, bool esSuma, string connString, bool ralveTiaEsActivo = false, Guid? usuarioIdApp = null)
         {
-            SaldoResult saldoRes=null;
+            SaldoResult saldoRes=new SaldoResult();
             try
             {
                 using (var conn = new SqlConnection(connString))
@@ -312,7 +312,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     }
                     
                     // A null idUsuario is bound as a null parameter. No row then matches, the
-                    // reader yields nothing, and saldoRes stays null.
+                    // reader yields nothing, and saldoRes keeps no balances.
                     cmd.Parameters.AddWithValue("@IDUSUARIO", idUsuario);
                     cmd.Parameters.AddWithValue("@CANTIDAD", importe);
                     var dr=cmd.ExecuteReader();
@@ -325,9 +325,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         if (dr["SALDODESPUESMOV"] != DBNull.Value)
                             saldoRes.SaldoFinal = decimal.Parse(dr["SALDODESPUESMOV"].ToString());
                     }
-                    // When no row was updated, saldoRes is still null here and this line throws
-                    // NullReferenceException. Callers therefore never receive a result with zero
-                    // affected rows.
+                    // When no row was updated, saldoRes is the empty result made above, so the
+                    // caller receives zero affected rows and no balances.
                     saldoRes.RegistrosAfectados = dr.RecordsAffected;
 
                 }
