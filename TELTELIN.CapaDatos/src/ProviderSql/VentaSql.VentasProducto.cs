@@ -46,7 +46,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 // "10:30am", a form convert(time) accepts. BETWEEN includes both
                                 // ends. When HoraInicio is later than HoraFin, no row matches,
                                 // because the range does not wrap past midnight.
-                                sqlComand = "SELECT TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,SUM(CANTIDAD) AS CANTIDAD, SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIVA) AS IVA,SUM(TBAVENTAART.TOTALIESPS) AS IESPS, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL FROM TBAPRODUCTO INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO = TBAVENTAART.IDPRODUCTO INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA = TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION WHERE convert(time, REPLACE(REPLACE(HORADEVENTA, '.', ''), ' ', '')) BETWEEN @HoraInicio AND @HoraFin AND CONVERT(DATETIME, CONVERT(VARCHAR, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' ";
+                                sqlComand = "SELECT TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,SUM(CANTIDAD) AS CANTIDAD, SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIVA) AS IVA,SUM(TBAVENTAART.TOTALIESPS) AS IESPS, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL FROM TBAPRODUCTO INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO = TBAVENTAART.IDPRODUCTO INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA = TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION WHERE convert(time, REPLACE(REPLACE(HORADEVENTA, '.', ''), ' ', '')) BETWEEN @HoraInicio AND @HoraFin AND CONVERT(DATETIME, CONVERT(VARCHAR, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.AFECTO=@VC AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' ";
                                 if (!String.IsNullOrEmpty(IdDocumento))
                                 {
                                    // The document-type filter is appended after the base WHERE and
@@ -82,9 +82,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 // the range on the first and last day.
                                 commandExecute.Parameters.AddWithValue("@desde", FechaInicio);
                                 commandExecute.Parameters.AddWithValue("@hasta", FechaFin);
-                                // @VC is bound in every branch with the same value, whether or not
-                                // the text uses it, and SQL Server accepts a parameter the text
-                                // does not reference.
+                                // @VC is bound in every branch with the same value, the "-1" that
+                                // TBAVENTA.AFECTO must equal.
                                 commandExecute.Parameters.AddWithValue("@VC", "-1");
                                 commandExecute.Parameters.AddWithValue("@HoraInicio", HoraInicio);
                                 commandExecute.Parameters.AddWithValue("@HoraFin", HoraFin);
@@ -111,7 +110,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 // before any document-type list. As a result, branch parameters
                                 // always take the lower numbers and document types continue from
                                 // there.
-                                sqlComand = "SELECT TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,SUM(CANTIDAD) AS CANTIDAD, SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIVA) AS IVA,SUM(TBAVENTAART.TOTALIESPS) AS IESPS, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL FROM TBAPRODUCTO INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO = TBAVENTAART.IDPRODUCTO INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA = TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION WHERE convert(time, REPLACE(REPLACE(HORADEVENTA, '.', ''), ' ', '')) BETWEEN @HoraInicio AND @HoraFin AND CONVERT(DATETIME, CONVERT(VARCHAR, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' AND IdSucursal IN (" + ParametrosLista("@SUC", IdSucursal, parametrosLista) + ") ";
+                                sqlComand = "SELECT TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,SUM(CANTIDAD) AS CANTIDAD, SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIVA) AS IVA,SUM(TBAVENTAART.TOTALIESPS) AS IESPS, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL FROM TBAPRODUCTO INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO = TBAVENTAART.IDPRODUCTO INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA = TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION WHERE convert(time, REPLACE(REPLACE(HORADEVENTA, '.', ''), ' ', '')) BETWEEN @HoraInicio AND @HoraFin AND CONVERT(DATETIME, CONVERT(VARCHAR, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.AFECTO=@VC AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' AND IdSucursal IN (" + ParametrosLista("@SUC", IdSucursal, parametrosLista) + ") ";
                                 if (!String.IsNullOrEmpty(IdDocumento))
                                 {
                                     sqlComand += " AND IDTIPODOC IN (" + ParametrosLista("@DOC", IdDocumento, parametrosLista) + ") ";
@@ -148,7 +147,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
                             if (String.IsNullOrEmpty(IdSucursal)) //si no hay sucursales seleccionadas
                             {
-                                // From here on, the filters add TBAVENTA.AFECTO=@VC, and @VC is
+                                // As in every query here, TBAVENTA.AFECTO=@VC applies, and @VC is
                                 // always bound as the string "-1". IDGRUPO is written without a
                                 // table prefix, so it resolves to whichever joined table has that
                                 // column.
