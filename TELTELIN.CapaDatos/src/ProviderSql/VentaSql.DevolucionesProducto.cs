@@ -57,7 +57,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 // reports an ambiguous column.
                                 SqlCmd = @"SELECT TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,SUM(CANTIDAD) AS CANTIDAD, SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIVA) AS IVA,SUM(TBAVENTAART.TOTALIESPS) AS IESPS, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL FROM TBAPRODUCTO INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO = TBAVENTAART.IDPRODUCTO INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA = TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
                                                   "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND " +
-                                                  " convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' AND IDTIPODOC = 16"; //todas las sucursales
+                                                  " convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.AFECTO=@VC AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' AND IDTIPODOC = 16"; //todas las sucursales
                                 if (IdProducto == null)
                                 {
                                     // Each CASE yields NULL unless @OrdenarPor picks it, so only
@@ -104,7 +104,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 // AgregarParametrosSucursal, which uses the same split.
                                 SqlCmd = @"SELECT TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,SUM(CANTIDAD) AS CANTIDAD, SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL,SUM(TBAVENTAART.TOTALIVA) AS IVA,SUM(TBAVENTAART.TOTALIESPS) AS IESPS, SUM(TBAVENTAART.IMPORTENETO) AS TOTAL FROM TBAPRODUCTO INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO = TBAVENTAART.IDPRODUCTO INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA = TBAVENTA.IDVENTA AND TBAVENTA.IDAPLICACION = TBAVENTAART.IDAPLICACION " +
                                                  "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND " +
-                                                 " convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' AND IdSucursal IN (" + MarcadoresSucursal(IdSucursal) + ") AND IDTIPODOC = 16 ";
+                                                 " convert(datetime, convert(varchar, FECHADEVENTA, 103), 103) BETWEEN @desde AND @hasta AND TBAVENTA.AFECTO=@VC AND TBAVENTAART.IDESTATUSART IS NULL AND CANCELADO <> '-1' AND IdSucursal IN (" + MarcadoresSucursal(IdSucursal) + ") AND IDTIPODOC = 16 ";
                                 if (IdProducto == null)
                                 {
                                     SqlCmd += " GROUP BY TBAPRODUCTO.NOMBRE, TBAPRODUCTO.CODIGO ORDER BY CASE WHEN @OrdenarPor = 1 THEN TBAPRODUCTO.NOMBRE END ASC, CASE WHEN @OrdenarPor = 2 THEN TBAPRODUCTO.CODIGO END ASC, CASE WHEN @OrdenarPor = 3 THEN SUM(CANTIDAD)END DESC, CASE WHEN @OrdenarPor = 4 THEN SUM(TBAVENTAART.IMPORTENETO)END DESC";
@@ -130,7 +130,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                         {
                             if (string.IsNullOrEmpty(IdSucursal))
                             {
-                                // From this branch on, TBAVENTA.AFECTO must equal the string "-1"
+                                // As in every branch, TBAVENTA.AFECTO must equal the string "-1"
                                 // bound to @VC. Rows with a NULL AFECTO are excluded as well.
                                 SqlCmd = @"SELECT TBAPRODUCTO.NOMBRE,TBAPRODUCTO.CODIGO,SUM(CANTIDAD) AS CANTIDAD,SUM(TBAVENTAART.SUBTOTAL) AS SUBTOTAL, SUM(TBAVENTAART.TOTALIVA) AS IVA,SUM(TBAVENTAART.TOTALIESPS) AS IESPS,SUM(TBAVENTAART.IMPORTENETO) AS TOTAL FROM TBAPRODUCTO INNER JOIN TBAVENTAART ON TBAPRODUCTO.IDPRODUCTO=TBAVENTAART.IDPRODUCTO INNER JOIN TBAVENTA ON TBAVENTAART.IDVENTA=TBAVENTA.IDVENTA AND TBAVENTAART.IDAPLICACION = TBAVENTA.IDAPLICACION " +
                                                     "WHERE convert(time, REPLACE(REPLACE(HORADEVENTA,'.',''),' ','')) BETWEEN @HoraInicio AND @HoraFin AND " +
