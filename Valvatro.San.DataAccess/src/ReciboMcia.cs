@@ -159,23 +159,31 @@ namespace Valvatro.San.DataAccess
         /// </summary>
         public static int Insert(ReciboMcia reciboMcia, string connString)
         {
-            // This method always returns 0 whether or not the table was created.
+            // Returns the number of rows written: 1 for a stored receipt, 0 when the insert fails.
+            int recordsAffected = 0;
+
             using (OdbcConnection con = new OdbcConnection(connString))
             {
-                // Creates a table from the record layout and takes no data from the argument. If
-                // the table already exists, the statement fails and the error is only printed.
-                OdbcCommand cmd = new OdbcCommand("CREATE TABLE [ReciboMciaTemp] (Tienda INTEGER, DocNo DOUBLE, Terminal INTEGER, Factura DOUBLE, Fecha TIMESTAMP, Proveedor INTEGER, EmpNo INTEGER, Referencia VARCHAR(20));", con);
-                // The index is created only after the table exists. It rejects a second row with
-                // the same Tienda and DocNo.
-                OdbcCommand cmdIndice = new OdbcCommand("CREATE UNIQUE INDEX Z ON ReciboMciaTemp (Tienda, DocNo)", con);
+                // Writes the record into ReciboMcia, the table that the Get readers query. If the
+                // insert fails, the error is only printed.
+                OdbcCommand cmd = new OdbcCommand("INSERT INTO ReciboMcia (Tienda, DocNo, Terminal, Factura, Fecha, Proveedor, EmpNo, Referencia) VALUES (?, ?, ?, ?, ?, ?, ?, ?)", con);
+                // ODBC binds the ? markers by position, so the parameters follow the column list.
+                // Unset values are written as NULL.
+                cmd.Parameters.AddWithValue("@Tienda", reciboMcia.Tienda);
+                cmd.Parameters.AddWithValue("@DocNo", reciboMcia.DocNo);
+                cmd.Parameters.AddWithValue("@Terminal", (object)reciboMcia.Terminal ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@Factura", (object)reciboMcia.Factura ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@Fecha", (object)reciboMcia.Fecha ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@Proveedor", (object)reciboMcia.Proveedor ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@EmpNo", (object)reciboMcia.EmpNo ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@Referencia", (object)reciboMcia.Referencia ?? DBNull.Value);
                 try
                 {
                     // 1.1. open the SQL connection
                     con.Open();
 
-                    // 1.2. create the table and its index
-                    cmd.ExecuteNonQuery();
-                    cmdIndice.ExecuteNonQuery();
+                    // 1.2. insert the record
+                    recordsAffected = cmd.ExecuteNonQuery();
 
                     // 1.3. close the SQL connection
                     con.Close();
@@ -191,7 +199,7 @@ namespace Valvatro.San.DataAccess
             }
 
             // 3. return the result
-            return 0;
+            return recordsAffected;
         }
     }
 }
