@@ -12,9 +12,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
     public class CuentaBancoSql
     {
         /// <summary>
-        /// Returns every bank account row. If the connection or the query fails, the error is only
-        /// written to the console and the rows read so far are returned, so an empty list can mean
-        /// either no rows or a failure.
+        /// Returns every bank account row. If the connection or the query fails, the error is
+        /// written to the console and rethrown, so a returned list is complete.
         /// </summary>
         public static List<CuentaBanco> GetAll(string connString)
         {
@@ -41,6 +40,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             return ret;
