@@ -75,7 +75,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Returns the new identity, or 0 if anything failed, since errors are swallowed.
+        /// Returns the new identity. Errors are written to the console and rethrown.
         /// </summary>
         public static int Insert(Ecommerce item, string connString)
         {
@@ -97,6 +97,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return newId;
         }
