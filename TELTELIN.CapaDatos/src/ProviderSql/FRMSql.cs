@@ -20,7 +20,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// <summary>
         /// With a parent id, returns that parent's children of the given type; with null, returns
         /// the top-level screens of that type. Both cases keep only screens whose module has
-        /// CONTRATADO = 1. On any error it writes the message and returns whatever was read so far.
+        /// CONTRATADO = 1. On any error it writes the message and rethrows it.
         /// </summary>
         public static List<FRM> GetAllByIdFRMPadre(int? id, int tipoId, string connString)
         {
@@ -59,6 +59,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
