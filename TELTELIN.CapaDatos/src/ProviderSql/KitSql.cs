@@ -119,8 +119,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
 		}
 
 		/// <summary>
-		/// Returns the new IDKIT, or 0 when the insert fails, since the error is only written to
-		/// the console.
+		/// Returns the new IDKIT. When the insert fails, the error is written to the console and
+		/// rethrown.
 		/// </summary>
 		public static int Insert(Kit item, string connString)
 		{
@@ -144,6 +144,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 			catch (Exception ex)
 			{
 				Console.Write(ex.Message);
+				throw;
 			}
 
 			return result;
