@@ -5,9 +5,8 @@ using System.Data.SqlClient;
 namespace TELTELIN.CapaDatos.ProviderSql
 {
     /// <summary>
-    /// Data access for TBAAVAL, the guarantors linked to a client through IDCLIENTE. In Insert,
-    /// errors are written to the console and not thrown, so callers see a result of 0 rather than
-    /// an exception. GetAll and Update write errors to the console and then rethrow them.
+    /// Data access for TBAAVAL, the guarantors linked to a client through IDCLIENTE. GetAll,
+    /// Insert and Update write errors to the console and then rethrow them.
     /// </summary>
     public class AvalSql
     {
@@ -119,8 +118,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
             }
             catch (Exception ex)
             {
-                // On failure the method returns 0, the same as when the row already existed.
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
