@@ -238,8 +238,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Only SqlException is caught. For example, a delete blocked by a foreign key returns 0
-        /// instead of throwing.
+        /// Only SqlException is caught; it is written to the console and rethrown, so a delete
+        /// blocked by a foreign key reaches the caller instead of returning 0.
         /// </summary>
         public static int Delete(int id, string connString)
         {
@@ -257,6 +257,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (SqlException ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return _result;
         }
