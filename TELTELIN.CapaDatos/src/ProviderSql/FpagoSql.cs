@@ -133,7 +133,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         /// <summary>
         /// Updates only when the row exists. Returns the affected row count, or 0 when the row is
-        /// missing or an error was swallowed.
+        /// missing. Errors are written to the console and rethrown.
         /// </summary>
         public static int Update(Fpago item, string connString)
         {
@@ -157,6 +157,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
             return _result;
         }
