@@ -15,8 +15,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
         }
 
         /// <summary>
-        /// Returns the movement with this id, or null when no row matches or the query fails.
-        /// Errors are only written to the console.
+        /// Returns the movement with this id, or null when no row matches. Errors are written to
+        /// the console and rethrown, so Save never takes a failed lookup for a new movement.
         /// </summary>
         public Kardex Get(int id)
         {
@@ -40,7 +40,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
-                return item;
+                throw;
             }
         }
 
