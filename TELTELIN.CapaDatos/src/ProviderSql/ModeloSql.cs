@@ -88,7 +88,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// </summary>
         public static int Insert(Modelo item, string connString)
         {
-            // 0 means not inserted: the id already exists, or an exception was swallowed.
+            // 0 means not inserted because the id already exists; errors are rethrown.
             var result = 0;
             try
             {
@@ -112,6 +112,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (System.Exception ex)
             {
                 System.Console.Write(ex.Message);
+                throw;
             }
             return result;
         }
