@@ -6,7 +6,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
     using System.Data.SqlClient;
     /// <summary>
     /// Data access for TBAUMEDIDA. Unlike UbicacionSql, read and write errors are written to the
-    /// console and swallowed, so callers see 0 (-1 for a failed Insert), null or an empty list instead of an exception.
+    /// console and swallowed, so callers see 0 (-1 for a failed Insert or Update), null or an empty
+    /// list instead of an exception.
     /// </summary>
     public class UmedidaSql
     {
@@ -106,7 +107,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                     }
                 }
             }
-            catch (Exception ex) { Console.Write(ex.Message); }
+            catch (Exception ex) { Console.Write(ex.Message); intResult = -1; }
             return intResult;
         }
 
