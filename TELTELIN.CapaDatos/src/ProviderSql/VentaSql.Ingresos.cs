@@ -456,9 +456,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 }
 
                 // The layaway total is left out of TotalSuma; it is reported on its own in
-                // TotalApartados. Example: Abonos 100, contado 500, credito 200, factura 300,
-                // notas 50 give a total of 1150.
-                total = (Abonos + contado + credito + factura + notas);
+                // TotalApartados. factura and notas split the same sales as contado and credito,
+                // by document type, so they are not added again. Example: Abonos 100, contado
+                // 500 and credito 200 give a total of 800.
+                total = (Abonos + contado + credito);
                 // Only this last query fills the returned table, with one row holding TOTALVENTA
                 // and ANTICIPO over document types 1 and 2. Both come back as DBNull when no sale
                 // matches. cmd here is always the command built just above on conexion.
