@@ -97,9 +97,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 // AddWithValue sends a C# null as a parameter with no value rather
-                                // than as SQL NULL. OrdenarPor therefore needs a value for the
-                                // command to run.
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                // than as SQL NULL, so a null OrdenarPor is bound as DBNull. Every
+                                // CASE then gives NULL and the row order is unspecified.
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -124,7 +124,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@desde", FechaInicio);
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                         }
 
@@ -148,7 +148,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@desde", FechaInicio);
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -165,7 +165,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@desde", FechaInicio);
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                         }
 
@@ -192,7 +192,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@desde", FechaInicio);
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -209,7 +209,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@desde", FechaInicio);
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                         }
 
@@ -233,7 +233,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@desde", FechaInicio);
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -251,7 +251,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@desde", FechaInicio);
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                         }
                     }
@@ -280,11 +280,11 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 // The cashier filter always goes together with USUARIOIDAPP =
                                 // @IDAPLICACION. IdAplicacion is read only when IdCajero has a
-                                // value, and then it needs a value too, for the same AddWithValue
-                                // reason as OrdenarPor.
+                                // value. A null one is bound as DBNull, like OrdenarPor, and then
+                                // no sale matches.
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -303,8 +303,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                         }
 
@@ -326,8 +326,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -346,8 +346,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                         }
                     }
@@ -371,8 +371,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -392,8 +392,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                         }
 
@@ -415,8 +415,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
                             else
                             {
@@ -436,8 +436,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
                                 cmd.Parameters.AddWithValue("@hasta", FechaFin);
                                 cmd.Parameters.AddWithValue("@VC", "-1");
                                 cmd.Parameters.AddWithValue("@IDCAJERO", IdCajero);
-                                cmd.Parameters.AddWithValue("@IDAPLICACION", IdAplicacion);
-                                cmd.Parameters.AddWithValue("@OrdenarPor", OrdenarPor);
+                                cmd.Parameters.AddWithValue("@IDAPLICACION", (object)IdAplicacion ?? DBNull.Value);
+                                cmd.Parameters.AddWithValue("@OrdenarPor", (object)OrdenarPor ?? DBNull.Value);
                             }
 
                         }
