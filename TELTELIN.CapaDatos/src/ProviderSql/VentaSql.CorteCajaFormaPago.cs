@@ -223,11 +223,10 @@ namespace TELTELIN.CapaDatos.ProviderSql
         public static DataTable getVentasDepartamentoGrupoUtilidad(DateTime fechaInicio, DateTime fechaFin, string cadenaConexion, int? idCajero, bool RalveTiaesactivo, string idSucursal, string  usuarioIdApp)
         {
             DataTable tabla = new DataTable();
-            
+            SqlConnection MiConexion = new SqlConnection(cadenaConexion);
             try
             {
                 string sql;
-                SqlConnection MiConexion = new SqlConnection(cadenaConexion);
                 MiConexion.Open();
                 SqlCommand MiSqlComm;
                 List<SqlParameter> parametrosSucursal = new List<SqlParameter>();
@@ -299,12 +298,14 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 MiSqlComm.Parameters.AddRange(parametrosSucursal.ToArray());
                 tabla.Load(MiSqlComm.ExecuteReader());
 
-                MiConexion.Close();
-
             }
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                MiConexion.Close();
             }
 
             return tabla;
