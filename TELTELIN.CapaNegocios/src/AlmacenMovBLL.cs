@@ -73,6 +73,9 @@ namespace TELTELIN.CapaNegocios
 					};
 
 					int idAlmMov = AlmacenMovimientoSql.Insert(entityAlmMov, connString, ralveTiaEsActivo);
+					// Insert traces its error and returns 0 when the header is not saved. Throwing
+					// leaves the scope without Complete, so the steps above roll back.
+					if (idAlmMov <= 0) throw new Exception("No se pudo guardar el movimiento de almacén");
 
 					// The detail line points to the header through the id returned by the insert
 					// above, so the header must be saved first.
