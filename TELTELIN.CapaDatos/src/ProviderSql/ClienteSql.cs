@@ -159,7 +159,8 @@ namespace TELTELIN.CapaDatos.ProviderSql
 
         /// <summary>
         /// Overwrites every column from item, so any property left null is written as NULL. Returns
-        /// rows affected, or 0 when the id is not found or on a swallowed error.
+        /// rows affected, or 0 when the id is not found. Any exception is written to the console and
+        /// rethrown to the caller.
         /// </summary>
         public static int Update(Cliente item, string connString)
         {
@@ -169,7 +170,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
                 using (SqlConnection conn = new SqlConnection(connString))
                 {
                     // The update runs only when Get finds the row; for an unknown id result stays
-                    // 0, the same value as a failure caught below.
+                    // 0.
                     Cliente entity = Get(item.IDCLIENTE, connString);
                     if (entity != null)
                     {
@@ -188,6 +189,7 @@ namespace TELTELIN.CapaDatos.ProviderSql
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             return result;
