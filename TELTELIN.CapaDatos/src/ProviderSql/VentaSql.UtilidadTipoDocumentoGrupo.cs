@@ -12,8 +12,9 @@ namespace TELTELIN.CapaDatos.ProviderSql
         /// Returns cash and credit totals, quantities, sale counts and profit ratios for the
         /// product group in IdGrupo over the date range, together with a table of the invoiced
         /// lines. IdCajero == null means all cashiers. A null or empty IdSucursal means all
-        /// branches. RalveTiaEsActivo selects the cloud query form, which filters by
-        /// application.
+        /// branches. RalveTiaEsActivo selects the cloud query form, which joins sale lines on the
+        /// application as well; IdAplicacion, the cashier's USUARIOIDAPP, applies only with a
+        /// cashier.
         /// </summary>
         public static ReporteVentaDetallado GetVentasDetalladasTipoDocUtilidadGrupo(int? IdCajero, string IdAplicacion, string IdSucursal, int? IdGrupo,
 
